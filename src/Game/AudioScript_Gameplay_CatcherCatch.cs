@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Game
+{
+	public class AudioScript_Gameplay_CatcherCatch : MonoBehaviour
+	{
+		[SerializeField]
+		private string audioID; /// The string identifying an audio in given sound bank
+		
+		/// <summary>
+		/// Plays the catch sound positioned at the ball's transform.
+		/// </summary>
+		public void Play()
+		{
+			ManagerSingleton<AudioScripts>.Instance.Play3DAudioScript(audioID, this.GetType().Name, ManagerSingleton<BallGameModel>.Instance.Baseball.transform);
+		}
+	}
+}

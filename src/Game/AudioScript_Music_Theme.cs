@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Game
+{
+	public class AudioScript_Music_Theme : MonoBehaviour
+	{
+		[SerializeField]
+		private string _audioID; /// The string identifying an audio in given sound bank
+
+		[SerializeField]
+		private float _fadeOut = 0.0f;
+
+		public string AudioID
+		{
+			get{ return _audioID;}
+		}
+
+		public void Play()
+		{
+			ManagerSingleton<AudioScripts>.Instance.PlayMusicScript(AudioID, GetType().Name);
+		}
+
+		public void Stop()
+		{
+			ManagerSingleton<AudioScripts>.Instance.StopMusicScript(AudioID, _fadeOut);
+		}
+	}
+}

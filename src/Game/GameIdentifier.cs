@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Game name used as an identifier string.
+	/// </summary>
+	public static class GameIdentifier
+	{
+		public const string kGameIdentifier = "RBIBaseball";
+	}
+}

@@ -1,0 +1,24 @@
+namespace Game
+{
+    public static class HandednessExt
+    {
+        /// <summary>
+        /// This gives the localized label for batting or throwing hand. Unknown values give an
+        /// empty string.
+        /// </summary>
+        public static string GetHandednessString(this eHandedness hand)
+        {
+            switch (hand)
+            {
+                case eHandedness.Left:
+                    return UILocalization.kPlayerLeftHand;
+                case eHandedness.Right:
+                    return UILocalization.kPlayerRightHand;
+                case eHandedness.Switch:
+                    return UILocalization.kPlayerSwitchHand;
+                default:
+                    return string.Empty;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Raises Initialized once setup that finishes later is complete.
+	/// </summary>
+	public interface IAsyncInitialization
+	{
+		event OnInitialized Initialized;
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Result of a finished game.
+	/// </summary>
+	public interface IGameResult
+	{
+		TeamSide WinningSide { get; }
+	}
+}

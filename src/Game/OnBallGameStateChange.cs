@@ -1,0 +1,7 @@
+namespace Game
+{
+	/// <summary>
+	/// Raised with the state just entered.
+	/// </summary>
+	public delegate void OnBallGameStateChange(eBallGameState newState);
+}

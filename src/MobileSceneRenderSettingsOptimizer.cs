@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MobileSceneRenderSettingsOptimizer : MonoBehaviour
+{
+  public Color AmbiantColor;
+
+  public void Awake()
+  {
+    RenderSettings.ambientLight = AmbiantColor;
+  }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Needed just for the ManagerSingleton...keeps the SteamWorksMatchmaking code the same as online...will keep this around in case we bring it in later.
+/// </summary>
+
+public class SteamworksMatchmaking : ManagerSingleton<SteamworksMatchmaking>
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Colour range used for rendering. Auto decides for itself.
+/// </summary>
+public enum TOD_ColorRangeType
+{
+	Auto,
+	HDR,
+	LDR
+}

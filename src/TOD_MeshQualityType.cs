@@ -1,0 +1,9 @@
+/// <summary>
+/// Detail level of the sky mesh.
+/// </summary>
+public enum TOD_MeshQualityType
+{
+	Low,
+	Medium,
+	High
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Time of day for a game. None is last, so it is not the default.
+/// </summary>
+public enum eDayOrNight
+{
+	Day,
+	Night,
+	None
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Roster navigation blocks. Count can size arrays.
+/// </summary>
+public enum eNavBlock
+{
+	Lineup,
+	Bench,
+	Count
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Platform identifiers. Count is 3.
+/// </summary>
+public enum ePlatforms
+{
+	PC,
+	XboxOne,
+	PS4,
+	Count
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Who controls a side.
+/// </summary>
+public enum ePlayerType
+{
+	Human,
+	Computer
+}

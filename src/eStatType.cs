@@ -1,0 +1,9 @@
+/// <summary>
+/// Category a stat belongs to.
+/// </summary>
+public enum eStatType
+{
+	Pitching,
+	Batting,
+	Natural
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Kind of network-synced object; see IStateSyncedObject.
+/// </summary>
+public enum eStateSyncedObjectType
+{
+	BallGameModel,
+	Camera,
+	Baseball,
+	Fielder,
+	Runner,
+	Umpire,
+	Input
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Log severity from most verbose to least.
+/// </summary>
+public enum loglevel
+{
+	details,
+	normal,
+	error
+}
