@@ -1,5 +1,4 @@
 using Game;
-using GameFramework.Algorithms;
 using GameFramework.Math.Double;
 using ComplexMath;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameMessage;
 using GameFramework.debug;
 using GameFramework.debug.control;
 using Game;

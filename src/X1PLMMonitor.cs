@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEditor;
 
 
 // vvvv PLATFORM MONITOR vvvv

@@ -2,7 +2,6 @@
 
 using GameFramework;
 using GameFramework.SaveGame;
-using GameFramework.SaveGame.IO;
 using GameFramework.Profile;
 
 using System;

@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.SaveGame.IO;
 using GameFramework.Profile;
 
 using System;

@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using GameFramework;
 using AchievementData;
-using GfxCharacters;
 using Game;
-using UnorderedCollections;
-using Crittercism;
-using Game.Deprecated.Data;
 
 namespace Game 
 {

@@ -1,6 +1,5 @@
 using System;
 using GameFramework;
-using GameFramework.GameLogic;
 using UnityEngine;
 
 namespace Game

@@ -1,7 +1,5 @@
 using UnityEngine;
-using TriangleNet.Geometry;
 using GameFramework;
-using TsiU;
 
 namespace Game
 {

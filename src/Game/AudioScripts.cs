@@ -1,4 +1,3 @@
-using BallGame;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

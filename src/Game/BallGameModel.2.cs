@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using GameAI;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common;
-using Foundation;
 using GameFramework;
-using GameManagement;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

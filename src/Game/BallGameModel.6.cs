@@ -3,15 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Attributes;
-using BallGame.AbilitySystem;
-using BallGame.RankedMode.Customization;
 using Facebook;
 using Game.debug;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.Dispatcher;
-using GameFramework.PlayHaven;
 using UnityEngine;
 
 #endregion

@@ -6,7 +6,6 @@ using Facebook.Unity;
 using Game.SaveGame;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.GameStateMachine;
 using UnityEngine;
 
 namespace Game

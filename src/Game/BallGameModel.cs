@@ -3,17 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.messaging;
-using ConsoleMenu;
-using Metaps;
-using Metaps.Analytics;
-using Game.Replay;
-using Game.util;
-using Game.BGMgr;
 
 using Executor = GameFramework.Executor;
-using game;
-using Rbi;
 
 namespace Game
 {

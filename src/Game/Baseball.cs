@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using GameFramework;
-using GameFramework.Behaviors;
 using GameFramework.debug;
 using BehaviorDesigner.Runtime;
 using Facebook.Unity;

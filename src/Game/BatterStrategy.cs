@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using GameFramework;
-using Rallator.SimulationEngine;
-using Rallator.Database.Sim.Sqlite;
 using Game.debug;
 
 namespace Game

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Extensions;
 using GameFramework;
 using GameFramework.Math.Float;
 using com.adobe.mobile;

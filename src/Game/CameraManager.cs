@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using GameFramework;
 using GameFramework.debug;
-using Scaleform;
 using UILocalization;
 
 #if !MONO_SCRIPT_LIBRARY

@@ -5,8 +5,6 @@ using System.Linq;
 using GameFramework;
 using GameFramework.Math;
 using GameFramework.Math.Float;
-using GameFramework.Math.Int;
-using GameFramework.Geometry;
 
 namespace Game{
 

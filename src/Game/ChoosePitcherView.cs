@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using GameFramework.debug;
-using DataAccess;
 using Log = GameFramework.debug.Log;
-using CYVERA.Sim.Engine;
 
 namespace Game
 {

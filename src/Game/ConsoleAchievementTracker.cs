@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameFramework.Achievements;
-using GameFramework.GameLogic;
 using Game;
 using GameFramework;
 

@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.GameStats;
 
 namespace Game
 {

@@ -5,13 +5,9 @@ using UnityEngine;
 
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Matchstick.Network.Actions;
 using GameFramework;
 using GameFramework.Math.Float;
-using GameFramework.Achievements;
-using GameFramework.AI;
 using GameFramework.debug;
-using GameFramework.localization;
 
 namespace Game
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameFramework.Localization;
-using Game.UI;
 
 namespace Game
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ProTran;
 using UnityEngine;
-using Facebook.MiniJSON;
 using GameFramework;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.window;
 
 namespace Game
 {

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameFramework;
-using PBESimData;
-using Game.TeamSelection;
 
 namespace Game
 {

@@ -1,8 +1,6 @@
 using System;
 
 using GameFramework;
-using PBESimData;
-using Game.TeamSelection;
 
 using UnityEngine;
 

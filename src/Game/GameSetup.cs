@@ -1,8 +1,6 @@
 using UnityEngine;
 using GameFramework;
 using System;
-using ContinuedGame;
-using ContinuedGame.GameData;
 namespace Game
 {
     public partial class GameSetup

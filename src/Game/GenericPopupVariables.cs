@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using GameFramework;
-using PBESimData;
-using Game.TeamSelection;
 
 namespace Game
 {

@@ -3,7 +3,6 @@ namespace Game
     using System;
     using System.Collections.Generic;
     using GameFramework;
-    using TSUnity;
     using UnityEngine;
 
     public class HUDView : UIScreenView

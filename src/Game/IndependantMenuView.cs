@@ -1,4 +1,3 @@
-using Fabric;
 using GameFramework;
 using UnityEngine;
 

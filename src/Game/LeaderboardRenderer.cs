@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameFramework.Localization;
 using Game;
-using Game.Data;
 
 namespace Game
 {

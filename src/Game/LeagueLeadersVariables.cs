@@ -1,6 +1,4 @@
 using System;
-using DG.Tweening;
-using Extensions;
 using UnityEngine;
 
 namespace Game

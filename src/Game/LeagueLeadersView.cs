@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BaseballData;
-using CompletionSignal;
-using Database;
-using FranchiseAction;
 using GameFramework;
-using Kernys.Bson;
-using CoroutineTool;
-using MarchingBytes;
 
 namespace Game
 {

@@ -3,10 +3,8 @@ using GameFramework.Task;
 using System;
 using System.Collections;
 using UnityEngine;
-using NineOldAndroids;
 using GFAsyncLib;
 using GFContextLib;
-using GameFramework.CommandLine;
 using GameFramework.debug;
 using GameFramework.debug.control;
 

@@ -3,7 +3,6 @@ using GFAsyncLib;
 using GFContextLib;
 using GameFramework;
 using GameFramework.GlobalStorage;
-using selection;
 
 namespace Game
 {

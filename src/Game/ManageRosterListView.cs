@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameFramework;
-using GameFramework.Localization;
 using UnityEngine;
 using Game.SaveGame;
 

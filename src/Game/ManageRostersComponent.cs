@@ -1,7 +1,6 @@
 using GameFramework;
 using GFAsyncLib;
 using GFContextLib;
-using roster;
 using UnityEngine;
 using Task = GameFramework.Task;
 

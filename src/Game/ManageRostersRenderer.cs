@@ -1,7 +1,6 @@
 using GameFramework;
 using System;
 using UnityEngine;
-using Gameplay;
 
 namespace Game
 {

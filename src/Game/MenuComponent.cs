@@ -1,7 +1,6 @@
 using GameFramework;
 using GFAsyncLib;
 using GFContextLib;
-using GameFramework.Wait;
 using UnityEngine;
 
 namespace Game

@@ -6,7 +6,6 @@ using UnityEngine;
 using GameFramework;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.InputSystem;
 
 /// <summary>
 /// Controls screen step. When opened from anywhere other than the main menu, it toggles the pause

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using GameFramework;
-using Assets.Scripts.Content;
 
 namespace Game
 {

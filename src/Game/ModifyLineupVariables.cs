@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameFramework;
-using GameFramework.Localization;
 using GameFramework.GameStructure;
-using GameFramework.GameStructure.Game;
 
 namespace Game
 {

@@ -2,9 +2,7 @@ using System;
 
 using UnityEngine;
 
-using GameFramework.Localization;
 
-using GameFramework.GameStructure.Game;
 
 namespace Game
 {

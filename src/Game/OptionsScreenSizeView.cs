@@ -5,9 +5,7 @@ using UnityEngine;
 
 using GameFramework;
 using GameFramework.GameStructure;
-using GameFramework.GameStructure.Game;
 
-using GameFramework.Localization;
 
 namespace Game
 {

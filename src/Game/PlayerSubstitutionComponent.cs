@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using com.adobe.mobile;
-using com.ootii.Messages;
 using GameFramework;
 using UnityEngine;
 using GFAsyncLib;

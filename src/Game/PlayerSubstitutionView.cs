@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameFramework;
 using Game.EventData;
-using FastDataStructures;
-using Gameplay;
 
 namespace Game
 {

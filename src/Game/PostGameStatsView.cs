@@ -7,7 +7,6 @@ using UnityEngine;
 using Game;
 
 using BehaviorDesigner.Runtime;
-using InControl;
 
 namespace Game
 {

@@ -1,7 +1,6 @@
 using System;
 using GameFramework;
 using GFContextLib;
-using GameUtilities;
 using UnityEngine;
 
 namespace Game

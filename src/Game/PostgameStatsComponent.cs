@@ -5,7 +5,6 @@ using Game.SaveGame;
 
 using GameFramework.SaveGame;
 
-using ServerRules;
 
 namespace Game
 {

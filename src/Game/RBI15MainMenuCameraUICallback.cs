@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Mono;
 using Behavior;
 
 namespace Game

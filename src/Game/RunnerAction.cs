@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameFramework.GameLogic;
 using GameFramework;
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SmartLocalization;
 using BehaviorDesigner.Runtime;
 using Game;
 using Rand = UnityEngine.Random;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameFramework;
-using Dorrozo;
 
 namespace Game
 {

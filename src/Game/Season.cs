@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Text;
-using Global;
 
 namespace Game
 {

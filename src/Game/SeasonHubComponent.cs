@@ -1,5 +1,4 @@
 using Game.EventData;
-using Game.Simulation;
 using GameFramework;
 using GameFramework.GameStructure;
 using GFContextLib;

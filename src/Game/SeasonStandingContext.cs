@@ -2,7 +2,6 @@ using GameFramework;
 using UnityEngine;
 using GFAsyncLib;
 using GFContextLib;
-using DownloadableContent;
 
 namespace Game
 {

@@ -1,7 +1,5 @@
 using System;
-using Framework;
 using System.Collections.Generic;
-using Game.UI;
 using CYVERA.Types;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using GameFramework;
 using GameFramework.debug;
-using GameFramework.stateMachine;
 using GFAsyncLib;
 using GFContextLib;
-using UI.Components;
 using UnityEngine;
 
 namespace Game

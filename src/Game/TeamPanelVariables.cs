@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BladeWorks;
 
 namespace Game
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameServices;
-using EA.Gamebryo.GameData;
 
 namespace Game
 {

@@ -1,10 +1,7 @@
 using System;
 
-using Metronome;
-using Session.Features;
 
 using GameFramework.Bundle;
-using GameFramework.Localization;
 
 using GFAsyncLib;
 using GFContextLib;

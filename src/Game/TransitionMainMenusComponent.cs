@@ -1,7 +1,5 @@
-using Metronome;
 
 using GameFramework.Bundle;
-using GameFramework.Localization;
 
 using GFAsyncLib;
 using GFContextLib;

@@ -1,4 +1,3 @@
-using SelbeLix.Sports.MLB.Simulation.Model.Game;
 using Session.Session.States ;
 using UnityEngine;
 
@@ -8,30 +7,19 @@ using UnityEngine.EventSystems;
 
 using Session;
 
-using GameFramework.Platform;
-using GameFramework.Location;
-using GameFramework.Localization;
 
 using GFAsyncLib;
 using GFContextLib;
 
 using FB;
 
-using Maintenance;
 
 using Core;
 using InputManager = Core.InputManager;
 
-using Session.Achievements;
 
-using SelbeLix.Foundation;
 
-using Session.Features;
 
-using Metronome;
-using Session.Boot;
-using Session.Popups;
-using Session.Publishers.Popups;
 using Device = GameFramework.Device;
 using GameFramework.Bundle;
 using Bundle = GameFramework.Bundle.Bundle;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Input;
 using GameFramework;
 using System.Collections.Generic;
 

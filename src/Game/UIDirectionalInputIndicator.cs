@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Game.Input;
 
 namespace Game
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Object = UnityEngine.Object;
 using GameFramework;
-using Fabric;
 
 namespace Game
 {   

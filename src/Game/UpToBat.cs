@@ -1,6 +1,5 @@
 using Game;
 using GameFramework;
-using Game.AI;
 using UnityEngine;
 
 namespace Game

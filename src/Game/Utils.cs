@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using GFContextLib;
 using GameFramework;
 using GameFramework.debug;
-using Events;
 using GameFramework.Profile;
 
 using System.Net;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Game.Geom;
 using GameFramework;
-using Game.AI;
 
 namespace Game
 {

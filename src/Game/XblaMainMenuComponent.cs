@@ -1,27 +1,15 @@
-using SelbeLix.Sports.MLB.Simulation.Model.Game;
 using Session.Session.States ;
 using System;
 using Game;
 using UnityEngine;
 
-using GameFramework.Platform;
-using Session.Session;
-using Session.Features;
 
 using GFAsyncLib;
 using GFContextLib;
 
-using GameFramework.Localization;
 
 using Core;
-using Session.Privileges.Requests;
 
-using Session.Achievements;
-using Metronome;
-using Session.Popups;
-using Session.Publishers.Popups;
-using GameFramework.MetricsService;
-using Sytanor.Analytics.Event;
 
 using Foundation = SelbeLix.Foundation;
 using GameFramework;

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LeaderboardData;
 using GameFramework;
-using Game.Deprecated.Data;
-using Crittercism;
-using GameFramework.SaveData;
 
 
 namespace Game.Leaderboard

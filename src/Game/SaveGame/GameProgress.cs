@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Text;
 using GameFramework;
-using GameFramework.Localization;
 
 namespace Game.SaveGame
 {

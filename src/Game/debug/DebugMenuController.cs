@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.Input;
 using GameFramework.debug;
 using GameFramework.debug.control;
 using UnityEngine;

@@ -1,8 +1,5 @@
-using Game.Data;
-using GameFramework.utilities;
 using GameFramework.debug;
 using Game.debug;
-using Game.general;
 
 using UnityEngine;
 

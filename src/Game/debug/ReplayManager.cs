@@ -6,7 +6,6 @@ using GameFramework.UI;
 using GameFramework.debug;
 using System.Collections.Generic;
 using System;
-using Game.Assets.Scripts.Game.Universal.Announcer;
 
 namespace Game.debug
 {
