@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.HideInInspector (engine): editor-only marker; nothing to do at run time.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+}
