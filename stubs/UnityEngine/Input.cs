@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input (engine): the keys, buttons, axes, mouse and touches the game reads
 // in a frame. Nothing is read from a device: the start program feeds the state from typed lines
 // through the stand-in's own calls below, and the state it sets for the next frame takes effect when
-// that frame begins (EngineLoop calls Input.BeginFrame at the start of each frame).
+// that frame begins: the start program calls Input.BeginFrame() just before each EngineLoop.Step.
 //   SetKeysForNextFrame / PressKey:  keys down during the next frame only (GetKeyDown and GetKey true);
 //                                    in the frame after, GetKeyUp is true, unless pressed again.
 //   PressButton:                     a named button (GetButton*), same one-frame rule.
@@ -38,6 +38,11 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Vector3 s_MousePosition;
         private static Vector3 s_Acceleration;
+
+        static Input()
+        {
+            EngineLoop.Resetting += Reset;
+        }
 
         // ---- stand-in API for the start program ----
 
@@ -113,7 +118,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Stand-in's own: forgets every key, button, axis, touch and position.</summary>
+        /// <summary>Stand-in's own: forgets every key, button, axis, touch and position (also done by EngineLoop.Reset).</summary>
         public static void Reset()
         {
             lock (s_Lock)

@@ -19,6 +19,11 @@ namespace UnityEngine.SceneManagement
         private static int s_NextHandle = 1;
         private static Scene s_Active = NewScene("");
 
+        static SceneManager()
+        {
+            EngineLoop.Resetting += Reset;
+        }
+
         /// <summary>An AsyncOperation that runs one scene load on the frame after it was asked for.</summary>
         private sealed class LoadOperation : AsyncOperation
         {
@@ -54,7 +59,8 @@ namespace UnityEngine.SceneManagement
             s_Builders[sceneName] = new KeyValuePair<string, Action>(sceneName, build ?? throw new ArgumentNullException(nameof(build)));
         }
 
-        /// <summary>Stand-in's own: forgets the registered builders and the loaded scenes (the program starts in an empty scene).</summary>
+        /// <summary>Stand-in's own: forgets the registered builders and goes back to the empty scene the program
+        /// starts in (also done by EngineLoop.Reset).</summary>
         public static void Reset()
         {
             s_Builders.Clear();
@@ -103,10 +109,12 @@ namespace UnityEngine.SceneManagement
             Scene scene = NewScene(name);
             if (mode == LoadSceneMode.Single)
             {
-                EngineLoop.UnloadSceneObjects();
+                EngineLoop.DestroySceneObjects();
                 s_Active = scene;
             }
             EngineLoop.ActiveSceneTag = scene;
+            // As when a scene file loads, Awake and OnEnable come once the whole scene is built.
+            EngineLoop.BeginDeferredAwake();
             try
             {
                 build();
@@ -114,6 +122,7 @@ namespace UnityEngine.SceneManagement
             finally
             {
                 EngineLoop.ActiveSceneTag = s_Active;
+                EngineLoop.EndDeferredAwake();
             }
         }
     }
