@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources (engine): loads assets by path from the folder Assets/Resources/.
 // Where Assets/ is: Resources.AssetsRoot, a stand-in setting for the start program and tests (the full
-// path of the Assets folder); left unset, it is found by searching upward from the current directory
-// (then from the program's own folder) for a folder that holds "Assets".
+// path of the Assets folder); left unset, it is Application.dataPath when that folder exists, else found
+// by searching upward from the current directory (then from the program's own folder) for a folder that
+// holds "Assets".
 // A path names a file under Assets/Resources/ without its extension ("UI/Popup" -> UI/Popup.json):
 //   .json         a prefab or ScriptableObject in the form described in AssetJson.cs (or, asked for as
 //                 a TextAsset, its text);
@@ -51,6 +52,7 @@ namespace UnityEngine
 
         private static string SearchAssetsFolder()
         {
+            if (Directory.Exists(Application.dataPath)) return Path.GetFullPath(Application.dataPath);
             foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
             {
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)

@@ -19,5 +19,7 @@ namespace UnityEngine
         }
 
         public TextureWrapMode wrapMode { get; set; }
+
+        public float mipMapBias { get; set; }
     }
 }

@@ -15,6 +15,8 @@ namespace UnityEngine
             this.format = format;
         }
 
+        private Texture2D() : this(1, 1) { }
+
         public TextureFormat format { get; }
 
         private Color[] Pixels => m_Pixels ?? (m_Pixels = new Color[m_Width * m_Height]);
@@ -40,7 +42,21 @@ namespace UnityEngine
             m_Pixels = (Color[])colors.Clone();
         }
 
+        /// <summary>Copies a rectangle of the active render target to (destX, destY). Nothing is ever drawn,
+        /// so what it copies is blank: those pixels become transparent black.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            int w = (int)source.width, h = (int)source.height;
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 0f));
+        }
+
         /// <summary>Nothing to upload: the pixels are only held.</summary>
         public void Apply() { }
+
+        public void Apply(bool updateMipmaps) { }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
     }
 }
