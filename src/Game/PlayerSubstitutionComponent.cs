@@ -9,7 +9,6 @@ using GFAsyncLib;
 using RBITeam;
 using GFContextLib;
 using Game.EventData;
-using UnityEngine.SocialPlatforms;
 
 namespace Game
 {

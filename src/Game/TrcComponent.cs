@@ -3,7 +3,6 @@ using UnityEngine;
 
 using System;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 
 using Session;
 

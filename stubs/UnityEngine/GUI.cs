@@ -20,6 +20,11 @@ namespace UnityEngine
         public static void Label(Rect position, Texture image) { s_NextControlName = null; }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { s_NextControlName = null; }
 
+        public static void Box(Rect position, string text) { s_NextControlName = null; }
+
+        public static void BeginGroup(Rect position) { }
+        public static void EndGroup() { }
+
         public static bool Button(Rect position, string text)
         {
             s_NextControlName = null;

@@ -84,6 +84,25 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Floats[name] = value;
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out float f) ? f : 0f;
 
+        /// <summary>Sets every colour and number held by either material to the blend of the two at t (0..1).</summary>
+        public void Lerp(Material start, Material end, float t)
+        {
+            t = Mathf.Clamp01(t);
+            Dictionary<string, Color> colors = new Dictionary<string, Color>();
+            foreach (string key in Keys(start.m_Colors, end.m_Colors)) colors[key] = Color.Lerp(start.GetColor(key), end.GetColor(key), t);
+            Dictionary<string, float> floats = new Dictionary<string, float>();
+            foreach (string key in Keys(start.m_Floats, end.m_Floats)) floats[key] = Mathf.Lerp(start.GetFloat(key), end.GetFloat(key), t);
+            foreach (KeyValuePair<string, Color> kv in colors) m_Colors[kv.Key] = kv.Value;
+            foreach (KeyValuePair<string, float> kv in floats) m_Floats[kv.Key] = kv.Value;
+        }
+
+        private static HashSet<string> Keys<T>(Dictionary<string, T> a, Dictionary<string, T> b)
+        {
+            HashSet<string> keys = new HashSet<string>(a.Keys);
+            keys.UnionWith(b.Keys);
+            return keys;
+        }
+
         /// <summary>Nothing is drawn, so there is no pass to set up; the pass is there.</summary>
         public bool SetPass(int pass) => true;
     }

@@ -4,7 +4,6 @@ using GameFramework.debug.control;
 using UnityEngine;
 
 using Game.debug;
-using UnityEngine.UI;
 
 namespace Game.debug
 {

@@ -1,7 +1,6 @@
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime.Tasks.Movement;
 using UnityEngine;
-using UnityEngine.AI;
 using GameFramework;
 
 namespace BehaviorDesigner.Runtime.Tasks.Movement
