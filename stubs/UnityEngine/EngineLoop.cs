@@ -2,7 +2,7 @@
 // The start program and tests call Step once per frame; the other stand-in files use the hooks below.
 //
 // Frame order in Step: time advances; operations tick; Start for behaviours not started yet;
-// FixedUpdate for each fixed step due; Update; delayed invokes; coroutines resumed (null, WaitForSeconds,
+// FixedUpdate for each fixed step due; Update; coroutines resumed (null, WaitForSeconds,
 // finished AsyncOperation); LateUpdate; WaitForEndOfFrame coroutines; pending Destroy calls.
 // Awake and OnEnable are sent when a behaviour is added to an active object or its object becomes
 // active (inside a BeginDeferredAwake/EndDeferredAwake scope they wait for the scope's end).
@@ -15,13 +15,6 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal sealed class InvokeEntry
-        {
-            public string MethodName;
-            public float Due;
-            public float Repeat;
-        }
-
         private struct PendingDestroy
         {
             public Object Target;
@@ -87,7 +80,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Updatable(mb)) SendLifecycle(mb, "Update");
 
-            RunInvokes();
             ResumeCoroutines(false);
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
@@ -132,27 +124,6 @@ namespace UnityEngine
                 }
             }
             s_Operations.RemoveAll(o => o.isDone);
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (mb.m_Invokes.Count == 0 || mb.m_Destroyed) continue;
-                foreach (InvokeEntry entry in mb.m_Invokes.ToArray())
-                {
-                    if (mb.m_Destroyed || !mb.m_Invokes.Contains(entry) || Time.time < entry.Due) continue;
-                    if (entry.Repeat > 0f) entry.Due += entry.Repeat;
-                    else mb.m_Invokes.Remove(entry);
-                    MethodInfo m = EngineMessages.Find(mb.GetType(), entry.MethodName);
-                    if (m == null)
-                    {
-                        Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + entry.MethodName + " couldn't be called.");
-                        continue;
-                    }
-                    EngineMessages.Call(mb, m, null, false);
-                }
-            }
         }
 
         private static void RunPendingDestroys()
@@ -303,8 +274,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.IsInScene) yield return go;
             }
         }
-
-        internal static int RootSiblingIndex(Transform t) => GetRootObjects(false).IndexOf(t.m_GameObject);
 
         /// <summary>Loaded objects of a type, as FindObjectsOfType sees them.</summary>
         internal static IEnumerable<Object> EnumerateLoadedObjects(Type type, bool includeInactive)
@@ -527,7 +496,6 @@ namespace UnityEngine
                 if (sendMessages) Deactivate(mb);
                 if (sendMessages && mb.m_Awoken && mb.m_GameObject.IsInScene) EngineMessages.Send(mb, "OnDestroy");
                 foreach (Coroutine co in mb.m_Coroutines.ToArray()) StopCoroutine(co);
-                mb.m_Invokes.Clear();
             }
             try
             {
@@ -717,12 +685,7 @@ namespace UnityEngine
             }
         }
 
-        // ================= invokes and messages =================
-
-        internal static void AddInvoke(MonoBehaviour mb, string methodName, float time, float repeatRate)
-        {
-            mb.m_Invokes.Add(new InvokeEntry { MethodName = methodName, Due = Time.time + Math.Max(0f, time), Repeat = repeatRate });
-        }
+        // ================= messages =================
 
         /// <summary>Calls the named method on every script of a live object; true if one had it.</summary>
         internal static bool SendMessageTo(GameObject go, string methodName, object value)

@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public Transform transform => m_Transform;
 
-        public GameObject gameObject => this;
-
         public string tag
         {
             get => m_Tag;
@@ -121,15 +119,9 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
-            GetComponents(result);
-            return result.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
             foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c is T t) results.Add(t);
+                if (!c.m_Destroyed && c is T t) result.Add(t);
+            return result.ToArray();
         }
 
         private IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
@@ -152,23 +144,9 @@ namespace UnityEngine
                 if (includeInactive || t.m_GameObject.activeInHierarchy) yield return t.m_GameObject;
         }
 
-        public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
-
-        public Component GetComponentInChildren(Type t, bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            foreach (GameObject go in SelfAndDescendants(includeInactive))
-            {
-                Component c = go.GetComponent(t);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            foreach (GameObject go in SelfAndDescendants(includeInactive))
+            foreach (GameObject go in SelfAndDescendants(false))
             {
                 T c = go.GetComponent<T>();
                 if (c != null) return c;
@@ -176,40 +154,15 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component[] GetComponentsInChildren(Type t) => GetComponentsInChildren(t, false);
-
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            foreach (GameObject go in SelfAndDescendants(includeInactive)) result.AddRange(go.GetComponents(t));
-            return result.ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> result = new List<T>();
-            GetComponentsInChildren(includeInactive, result);
-            return result.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
             foreach (GameObject go in SelfAndDescendants(includeInactive))
                 foreach (Component c in go.m_Components)
-                    if (!c.m_Destroyed && c is T t) results.Add(t);
-        }
-
-        public Component GetComponentInParent(Type t)
-        {
-            foreach (GameObject go in SelfAndAncestors(false))
-            {
-                Component c = go.GetComponent(t);
-                if (c != null) return c;
-            }
-            return null;
+                    if (!c.m_Destroyed && c is T t) result.Add(t);
+            return result.ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -222,31 +175,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component[] GetComponentsInParent(Type t) => GetComponentsInParent(t, false);
-
-        public Component[] GetComponentsInParent(Type t, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            foreach (GameObject go in SelfAndAncestors(includeInactive)) result.AddRange(go.GetComponents(t));
-            return result.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> result = new List<T>();
-            foreach (GameObject go in SelfAndAncestors(includeInactive))
-                foreach (Component c in go.m_Components)
-                    if (!c.m_Destroyed && c is T t) result.Add(t);
-            return result.ToArray();
-        }
-
         // ---- messages ----
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -254,10 +183,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
@@ -268,8 +193,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)

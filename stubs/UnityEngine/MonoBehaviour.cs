@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (engine): a script component. The frame loop (EngineLoop)
 // finds its messages (Awake, Start, Update, ...) by name, private ones included, and runs its
-// coroutines and delayed invokes.
+// coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,9 +14,6 @@ namespace UnityEngine
         internal bool m_EnableSent;
         internal bool m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
-        internal readonly List<EngineLoop.InvokeEntry> m_Invokes = new List<EngineLoop.InvokeEntry>();
-
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) => Debug.Log(message);
 
@@ -58,19 +55,5 @@ namespace UnityEngine
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) EngineLoop.StopCoroutine(c);
         }
-
-        // ---- delayed calls ----
-
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => m_Invokes.Clear();
-
-        public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.MethodName == methodName);
-
-        public bool IsInvoking() => m_Invokes.Count > 0;
-
-        public bool IsInvoking(string methodName) => m_Invokes.Exists(i => i.MethodName == methodName);
     }
 }

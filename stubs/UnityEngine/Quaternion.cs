@@ -102,7 +102,7 @@ namespace UnityEngine
             a %= 360f;
             if (a < 0f) a += 360f;
             if (a >= 360f) a -= 360f;
-            return a;
+            return a + 0f; // no negative zero
         }
 
         private static Quaternion Normalized(Quaternion q)
