@@ -25,19 +25,15 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write("Log", "", message);
-        public static void Log(object message, Object context) => Write("Log", "", message);
         public static void LogFormat(string format, params object[] args) => Write("Log", "", string.Format(format, args));
 
         public static void LogWarning(object message) => Write("Warning", "Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", "Warning: ", message);
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning", "Warning: ", string.Format(format, args));
 
         public static void LogError(object message) => Write("Error", "Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error", "Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error", "Error: ", string.Format(format, args));
 
         public static void LogException(Exception exception) => Write("Exception", "Exception: ", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception", "Exception: ", exception);
 
         /// <summary>Pauses the editor; a player ignores it.</summary>
         public static void Break() { }

@@ -550,7 +550,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, owner);
+                Debug.LogException(e.InnerException ?? e);
                 return null;
             }
         }
@@ -599,7 +599,7 @@ namespace UnityEngine
                     }
                     catch (Exception e)
                     {
-                        Debug.LogException(e, co.m_Owner);
+                        Debug.LogException(e);
                         Finish(co);
                         return;
                     }

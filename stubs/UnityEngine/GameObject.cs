@@ -41,6 +41,8 @@ namespace UnityEngine
 
         public Transform transform => m_Transform;
 
+        public GameObject gameObject => this;
+
         public string tag
         {
             get => m_Tag;

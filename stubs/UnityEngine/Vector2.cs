@@ -44,6 +44,8 @@ namespace UnityEngine
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
 
+        public float SqrMagnitude() => x * x + y * y;
+
         public Vector2 normalized
         {
             get

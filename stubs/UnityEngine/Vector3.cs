@@ -52,6 +52,8 @@ namespace UnityEngine
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
 
+        public float SqrMagnitude() => x * x + y * y + z * z;
+
         public Vector3 normalized => Normalize(this);
 
         public void Normalize() { this = Normalize(this); }
