@@ -170,6 +170,18 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in LiveBehaviours()) EngineMessages.Send(mb, "OnApplicationFocus", focused);
         }
 
+        /// <summary>Calls the named message (with value when the method takes one) on every script of the
+        /// active objects, as the engine does for its own messages (OnLevelWasLoaded, OnGUI, network events...);
+        /// enabledOnly skips disabled scripts (as for OnGUI and the render messages).</summary>
+        public static void SendToAll(string methodName, object value = null, bool enabledOnly = false)
+        {
+            foreach (MonoBehaviour mb in LiveBehaviours())
+                if (!mb.m_Destroyed && mb.m_GameObject.IsLive && (!enabledOnly || mb.m_Enabled)) EngineMessages.Send(mb, methodName, value);
+        }
+
+        /// <summary>Calls the named message on the scripts of one active object; true if one had it.</summary>
+        public static bool SendTo(GameObject go, string methodName, object value = null) => SendMessageTo(go, methodName, value);
+
         private static List<MonoBehaviour> LiveBehaviours()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
