@@ -2,8 +2,6 @@
 // The stand-in's other files derive from it (scene loads, resource and bundle requests): a subclass
 // reports progress with SetProgress and ends with Complete, either at once or from its own Tick,
 // which EngineLoop calls once per frame (before coroutines resume) until the operation is done.
-using System;
-
 namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
@@ -24,21 +22,18 @@ namespace UnityEngine
 
         public int priority { get; set; }
 
-        public event Action<AsyncOperation> completed;
-
         /// <summary>Stand-in's own: sets the reported progress (0..1) of a running operation.</summary>
         protected internal void SetProgress(float value)
         {
             if (!m_IsDone) m_Progress = Mathf.Clamp01(value);
         }
 
-        /// <summary>Stand-in's own: ends the operation (progress 1, isDone true) and raises completed.</summary>
+        /// <summary>Stand-in's own: ends the operation (progress 1, isDone true).</summary>
         protected internal void Complete()
         {
             if (m_IsDone) return;
             m_Progress = 1f;
             m_IsDone = true;
-            completed?.Invoke(this);
         }
 
         /// <summary>Stand-in's own: called by EngineLoop once a frame while the operation is not done.</summary>
