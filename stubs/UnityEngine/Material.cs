@@ -89,7 +89,10 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             Dictionary<string, Color> colors = new Dictionary<string, Color>();
-            foreach (string key in Keys(start.m_Colors, end.m_Colors)) colors[key] = Color.Lerp(start.GetColor(key), end.GetColor(key), t);
+            foreach (string key in Keys(start.m_Colors, end.m_Colors)) {
+                Color a = start.GetColor(key), b = end.GetColor(key);
+                colors[key] = new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            }
             Dictionary<string, float> floats = new Dictionary<string, float>();
             foreach (string key in Keys(start.m_Floats, end.m_Floats)) floats[key] = Mathf.Lerp(start.GetFloat(key), end.GetFloat(key), t);
             foreach (KeyValuePair<string, Color> kv in colors) m_Colors[kv.Key] = kv.Value;

@@ -35,15 +35,8 @@ namespace UnityEngine
             protected internal override void Tick()
             {
                 Complete();
-                HashSet<GameObject> targets = new HashSet<GameObject>();
-                foreach (Object o in Object.FindObjectsOfType(typeof(MonoBehaviour)))
-                    targets.Add(((MonoBehaviour)o).gameObject);
-                foreach (GameObject go in targets)
-                {
-                    if (go == null) continue;
-                    if (m_HasValue) go.SendMessage(m_Message, m_Value, SendMessageOptions.DontRequireReceiver);
-                    else go.SendMessage(m_Message, SendMessageOptions.DontRequireReceiver);
-                }
+                if (m_HasValue) EngineLoop.SendToAll(m_Message, m_Value);
+                else EngineLoop.SendToAll(m_Message);
             }
         }
 
@@ -106,7 +99,8 @@ namespace UnityEngine
                     view.group = group;
                     if (first == null) first = view;
                 }
-                go.SendMessage("OnNetworkInstantiate", new NetworkMessageInfo(Time.realtimeSinceStartup, player, first), SendMessageOptions.DontRequireReceiver);
+                NetworkMessageInfo info = new NetworkMessageInfo(Time.realtimeSinceStartup, player, first);
+                foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) EngineLoop.SendTo(t.gameObject, "OnNetworkInstantiate", info);
             }
             return clone;
         }
