@@ -278,7 +278,7 @@ namespace UnityEngine
         internal static void RegisterOperation(AsyncOperation op) => s_Operations.Add(op);
 
         /// <summary>Game objects of the scene (not destroyed, not assets), active or not, in creation order.</summary>
-        internal static IEnumerable<GameObject> LiveGameObjects()
+        internal static IEnumerable<GameObject> SceneGameObjects()
         {
             for (int i = 0; i < s_GameObjects.Count; i++)
             {
@@ -295,7 +295,7 @@ namespace UnityEngine
             bool wantsComponents = typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component));
             if (wantsGameObjects || wantsComponents)
             {
-                foreach (GameObject go in new List<GameObject>(LiveGameObjects()))
+                foreach (GameObject go in new List<GameObject>(SceneGameObjects()))
                 {
                     if (!includeInactive && !go.activeInHierarchy) continue;
                     if (wantsGameObjects) yield return go;

@@ -219,7 +219,7 @@ namespace UnityEngine
                 int slash = path.IndexOf('/');
                 string first = slash < 0 ? path : path.Substring(0, slash);
                 string rest = slash < 0 ? null : path.Substring(slash + 1);
-                foreach (GameObject go in EngineLoop.LiveGameObjects())
+                foreach (GameObject go in EngineLoop.SceneGameObjects())
                 {
                     if (go.m_Name != first) continue;
                     if (rootOnly && go.m_Transform.m_Parent != null) continue;
@@ -233,7 +233,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
                 if (go.m_Name == name && go.activeInHierarchy) return go;
             return null;
         }
@@ -242,7 +242,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
                 if (go.m_Tag == tag && go.activeInHierarchy) return go;
             return null;
         }
@@ -250,7 +250,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
                 if (go.m_Tag == tag && go.activeInHierarchy) result.Add(go);
             return result.ToArray();
         }
