@@ -7,6 +7,10 @@ namespace GFContextLib
 	[Flags]
 	public enum GFContextRunScope : uint
 	{
+		/// <summary>
+		/// No state: the component never runs.
+		/// </summary>
+		eRunNone = 0u,
 		eRunWhenLoaded = 1u,
 		eRunWhenEntered = 2u,
 		eRunWhenFocused = 4u,
