@@ -1136,8 +1136,8 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
         uint currContextUid = BootManager.Instance.GameContextSystem.GetContextMgr<GameFlowContextMgr>().CurrentContextUid;
 
         // is game context the lobby?
-        if (currContextUid == (uint)eContextUid.FRIENDLY_OPPONENT_MENU ||
-            currContextUid == (uint)eContextUid.PLAY_FRIEND)
+        if (currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext ||
+            currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyChoosePitcherContext)
         {
             retVal = true;
         }

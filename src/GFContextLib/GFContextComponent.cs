@@ -61,11 +61,13 @@ namespace GFContextLib
 		private GFContext _context;
 
 		/// <summary>
-		/// With no run scope given, Run is never called.
+		/// With no task counts given, the component runs one enter task and one leave task; with no
+		/// run scope given, it runs while the context is active (entering, entered or leaving).
 		/// </summary>
-		protected GFContextComponent(ActionTaskCount aTaskCount, GFContextRunScope aRunScope = GFContextRunScope.eRunNone)
+		protected GFContextComponent(ActionTaskCount aTaskCount = null,
+		                             GFContextRunScope aRunScope = GFContextRunScope.eRunWhenActive)
 		{
-			_taskCount = aTaskCount;
+			_taskCount = aTaskCount ?? new ActionTaskCount(0u, 0u, 1u, 1u);
 			_runScope = aRunScope;
 		}
 

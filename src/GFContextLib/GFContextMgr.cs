@@ -238,6 +238,12 @@ namespace GFContextLib
 		/// </summary>
 		public void LoadContext(uint aContextUid)
 		{
+			if (!_registrations.ContainsKey(aContextUid))
+			{
+				Debug.LogWarning(string.Format("{0}.LoadContext: context uid {1} is not registered", GetType().Name, aContextUid));
+				return;
+			}
+
 			if (GetOrCreateContext(aContextUid) != null)
 			{
 				_registrations[aContextUid].WantLoaded = true;

@@ -181,7 +181,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                 if(popupData.Type == PopupButtonData.eButtonType.Choice1)
                 {
                     // Loop back to beginning of Frontend contexts. If we disconnect from this screen, we have no choice but to offline play.
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eExitToFrontEnd, 0u, device, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0u, device, true);
                 }
                 break;
             case PopupTransitionMap.ePopupTransition.AdvanceFromChoosePitcher:
@@ -210,7 +210,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                         //Save slot data & sync
                         ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
                         UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame);
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eEnterShowdown, 0u, device, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0u, device, true);
                         break;
                     case PopupButtonData.eButtonType.Choice2:
                         UIScreenFactory.ChoosePitcherViewInstance.OnUIScreenViewEvent -= OnUICallback;
@@ -221,17 +221,17 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                         switch(_prevContext)
                         {
                             case GameFlowContextMgr.ContextUid.eSeasonModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eBackToSeasonMenu, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonModeContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.ShowExhibitionMenu, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eBackToSpsMenu, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
                             case GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eBackToFranchiseMenu, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext, 0u, device, true);
                                 break;
                             default:
                                 break;
@@ -256,7 +256,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
         // status matches the side that quit.
         var disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostCanceled : GlobalData.eDisconnectionStatus.GuestCanceled;
         StopFriendlyConnection(disconnectionStatus);
-        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eExitToFrontEnd, 0u, device, true);
+        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0u, device, true);
     }
 
     private void StopFriendlyConnection(GlobalData.eDisconnectionStatus status)
@@ -292,16 +292,16 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     // previous context other than friendly or ranked gets nothing here.
                     if(_prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext)
                     {
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eFriendlyModePopupChoosePitcher, 0u, device, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyChoosePitcherContext, 0u, device, true);
                     }
                     else if(_prevContext == GameFlowContextMgr.ContextUid.eRankedModeContext)
                     {
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eRankedModePopupChoosePitcher, 0u, device, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedChoosePitcherContext, 0u, device, true);
                     }
                     break;
                 case UIEventID.eOnlineWarningPopup:
                     var transitionId = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionTeamSelect : PopupTransitionMap.ePopupTransition.RankedDisconnectionInFrontEnd;
-                    GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)transitionId);
+                    GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId);
                     ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     break;
             }
@@ -321,7 +321,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     if(MultiplayerManager.IsOnlineGame)
                     {
                         var popupTransitionId = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
-                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)popupTransitionId, Context.UserData);
+                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupTransitionId, Context.UserData);
                         ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupTransitionId);
                     }
                     else
@@ -356,7 +356,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     else
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.AdvanceFromChoosePitcher;
-                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)transitionId);
+                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId);
                         ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     }
                     break;

@@ -11,7 +11,7 @@ namespace Game
 		// Private variables
 		private PopupTransitionMap.ePopupTransition _popupTransitionId;
 		
-		public GenericPopupComponent() : base(new ActionTaskCount(0u, 0u, 1u, 1u, 0u, 0u), GFContextRunScope.None)
+		public GenericPopupComponent() : base(new ActionTaskCount(0u, 0u, 1u, 1u, 0u, 0u), GFContextRunScope.eRunNone)
 		{}
 		
 		protected override GFAsyncTask Enter(uint aActionTask)

@@ -177,7 +177,7 @@ namespace Game
 			
 			// Add event for UI
 			UIScreenFactory.HUDMenuViewInstance.OnUIScreenViewEvent += OnUICallback;
-			Context.PopupUserFeedbackComponent.onTransitionCompleted += OnPopupFeedback;
+			((MenuContext)Context).PopupUserFeedbackComponent.onTransitionCompleted += OnPopupFeedback;
 
 			// Add event for MP
 			if (ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer)
@@ -277,7 +277,7 @@ namespace Game
 				_onlineGameEventIsDisplayed = true;
 			}
 			
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		protected override GFAsyncLib.GFAsyncTask Unfocus(uint aActionTask)
@@ -296,7 +296,7 @@ namespace Game
 				ManagerSingleton<OnboardingPanel>.Instance.gameObject.SetActive(false);
 			}
 			
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		/// <summary>
@@ -343,7 +343,7 @@ namespace Game
 			
 			// Remove event for UI
 			UIScreenFactory.HUDMenuViewInstance.OnUIScreenViewEvent -= OnUICallback;
-			Context.PopupUserFeedbackComponent.onTransitionCompleted -= OnPopupFeedback;
+			((MenuContext)Context).PopupUserFeedbackComponent.onTransitionCompleted -= OnPopupFeedback;
 			
 			// Remove event for MP
 			if (ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer)
@@ -355,7 +355,7 @@ namespace Game
 			// Clean must run after the handlers are removed, so no event can fill state again
 			// after the reset.
 			Clean();
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		/// <summary>
@@ -690,7 +690,7 @@ namespace Game
 		{
 			GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().
 					RequestContextTransition(1u, (uint)popupType, Context.UserData, true);
-				Context.PopupUserFeedbackComponent.RunTransition(transition, popupType);
+				((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupType);
 		}
 		
 		/// <summary>
@@ -736,7 +736,7 @@ namespace Game
 					// Session unavailable in friendly play goes back to the pre-game screen
 					// through the loading screen. The game is not forfeited.
 					ManagerSingleton<GlobalData>.Instance.GamePhase = eGamePhase.LOADING_SCREEN;
-					ContextMgr.RequestContextTransition(ContextTransitionMap.eContextTransition.LoadingToPreGame, 0, device, true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
 				}
 				break;
 			}
@@ -1006,7 +1006,7 @@ namespace Game
 			}
 
 			ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-				ContextTransitionMap.eContextTransition.Load2PostGame,
+				(uint)PopupFlowContextMgr.ContextUid.eHomeRunSequencePopupContext,
 				0,
 				device,
 				true);
@@ -1132,7 +1132,7 @@ namespace Game
 				ManagerSingleton<MultiplayerManager>.Instance.StopRankedMatch();
 			}
 
-			ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(ContextTransitionMap.eContextTransition.Game2PreGame, 0, device, true);
+			ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePostGameStatsContext, 0, device, true);
 		}
 		
 		private void OnPlayReset(bool newHalfInning, bool newBatter)

@@ -82,7 +82,7 @@ namespace Game
                     {
     					ManagerSingleton<GlobalData>.Instance.LoadAchievementList();
                         // The achievement list is loaded before the main menu flow is requested.
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenuFlow, 0, null, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenuContext, 0, null, true);
                         returnTask = AsyncTaskMgr.DoneInstance;
                     }
                     break;
@@ -107,7 +107,7 @@ namespace Game
             base.Run(deltaTime);
 
             // The adapted task is driven by hand each frame until it leaves the Working state.
-            if (_runnableTask != null && _runnableTask.TaskStatus == GameFramework.Task.Status.Working)
+            if (_runnableTask != null && _runnableTask.TaskStatus == GFAsyncLib.GFAsyncTask.Status.eRunning)
             {
                 _runnableTask.Execute(deltaTime);
             }

@@ -176,9 +176,9 @@ namespace Game
                 _signInRequested = true;
                 Core.MessageBox(UILocalization.kSignedOut_Title, UILocalization.kSignedOut_NoLeaderboards);
                 // Entering from the credits flow goes on to the more menu instead of back.
-                if (ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.CreditsFlow)
+                if (ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.eMainMenuContextExtras)
                 {
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MoreMenuFlow, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextExtras, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice, true);
                 }
                 else
                 {

@@ -85,7 +85,7 @@ namespace Game
         
         private void OnLegalScreenFinished()
         {
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.InitialLoadingFlow); 
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInitialLoadingContext); 
         }
         #endregion
     }

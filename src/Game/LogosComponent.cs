@@ -75,7 +75,7 @@ namespace Game
 
         void OnVideoSequenceCompleted()
         {
-            ContextMgr.RequestContextTransition((uint)eState.DeviceCheckCompliance, (uint)eStateType.eNormal_NoDialog, null, true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eLegalScreenContext, (uint)GFContextMgr.ContextTransitionId.eDefault, null, true);
         }
 
     }

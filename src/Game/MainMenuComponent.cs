@@ -198,7 +198,7 @@ namespace Game
 			// The popup is always raised for the main user's device, not the device that sent the
 			// input.
 			GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-				ContextIds.PopupFlowContextId,
+				(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 				(uint)popupType,
 				ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 
@@ -236,7 +236,7 @@ namespace Game
 					{
 						PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonChooseRosterSize;
 						GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-							ContextIds.PopupFlowContextId,
+							(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 							(uint)transition,
 							device);
 
@@ -268,11 +268,11 @@ namespace Game
 						// Franchise and Postseason start a context from here.
 						if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Franchise)
 						{
-							ContextMgr.RequestContextTransition(ContextIds.ContextStartFranchiseModeId, 0, device);
+							ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterlistNewFranchiseModeContext, 0, device);
 						}
 						else if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Postseason)
 						{
-							ContextMgr.RequestContextTransition(ContextIds.ContextStartPostseasonModeId, 0, device);
+							ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterListPostSeasonRosterSelectContext, 0, device);
 						}
 					}
 					else
@@ -314,11 +314,11 @@ namespace Game
 
 			switch(ContextMgr.PreviousContextUid)
 			{
-				case ContextIds.ContextStartExhibitionModeId:
+				case (uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext:
 					UIScreenFactory.MainMenuViewInstance.FocusMainMenu((int)ePlayMainMenuSection.CountStart);
 					break;
-				case ContextIds.ContextResetGameId:
-				case ContextIds.ContextBackOutOfFranchise:
+				case (uint)GameFlowContextMgr.ContextUid.eManageRosterlistNewFranchiseModeContext:
+				case (uint)GameFlowContextMgr.ContextUid.eNewFranchiseContext:
 					_mainSection = ePlayMainMenuSection.Season;
 					if (CurrentSeason.Initialized)
 					{
@@ -331,7 +331,7 @@ namespace Game
 						UIScreenFactory.MainMenuViewInstance.FocusMainMenu((int)ePlayMainMenuSection.Season);
 					}
 					break;
-				case ContextIds.ContextBackOutOfFranchiseSeason:
+				case (uint)GameFlowContextMgr.ContextUid.eSeasonHubContext:
 					// GameMode was set before leaving, so it tells which submenu to restore here.
 					if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Postseason)
 					{
@@ -344,7 +344,7 @@ namespace Game
 						SetFranchiseSubMenu(eFranchiseSubSection.ContinueFranchise);
 					}
 					break;
-				case ContextIds.ContextBackOutOfStandalonePostseason:
+				case (uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext:
 					_mainSection = ePlayMainMenuSection.PostSeason;
 
 					if (CurrentStandalonePostseason.Initialized)
@@ -451,7 +451,7 @@ namespace Game
 			}
 			else
 			{
-				ContextMgr.RequestContextTransition(ContextIds.ActionExitMenus, 0, fromDevice);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuFromMainMenuContext, 0, fromDevice);
 			}
 		}
 
@@ -465,7 +465,7 @@ namespace Game
 						ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = eGameMode.Exhibition;
 						ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Exhibition.EnableAutosave();
 						ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Exhibition.ResetGameInProgress();
-						ContextMgr.RequestContextTransition(ContextIds.ContextStartExhibitionModeId, 0, device);
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext, 0, device);
 						break;
 					case (int)ePlayMainMenuSection.Season:
 						_mainSection = ePlayMainMenuSection.Season;
@@ -484,7 +484,7 @@ namespace Game
 
 							PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonChooseRosterSize;
 							GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-							ContextIds.PopupFlowContextId,
+							(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 							(uint)transition,
 							device);
 
@@ -508,7 +508,7 @@ namespace Game
 
 							PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonChooseRosterSize;
 							GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-							ContextIds.PopupFlowContextId,
+							(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 							(uint)transition,
 							device);
 
@@ -526,7 +526,7 @@ namespace Game
 					case (int)eExtrasMainMenuSection.Achievements:
 						break;
 					case (int)eExtrasMainMenuSection.Controls:
-						ContextMgr.RequestContextTransition(ContextIds.ContextControlsId, 0, GetDevice());
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eControlsContext, 0, GetDevice());
 						break;
 					case (int)eExtrasMainMenuSection.Leaderboards:
 						// The order is sign-in, then version, then parental control. The first
@@ -549,7 +549,7 @@ namespace Game
 						// The handler is dropped before the transition so that a second tap cannot
 						// request leaderboards twice.
 						UIScreenFactory.MainMenuViewInstance.OnUIScreenViewEvent -= OnUICallback;
-						ContextMgr.RequestContextTransition(ContextIds.ContextLeaderboardsId, 0, device);
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eLeaderboardContext, 0, device);
 						com.adobe.mobile.ADBMobile.TrackAction("Viewed the leaderboards", null);
 						break;
 					case (int)eExtrasMainMenuSection.AboutRBI:
@@ -575,7 +575,7 @@ namespace Game
 			// This waits one frame before changing the mode and requesting the transition.
 			yield return 0;
 			ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = eGameMode.Ranked;
-			ContextMgr.RequestContextTransition(ContextIds.ContextRankedMenuId, 0, device);
+			ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedModeContext, 0, device);
 		}
 
 		private void HandleSubMenuSelection(CommonButtonData dataSelected, Device device)
@@ -594,13 +594,13 @@ namespace Game
 						case (int)eFranchiseSubSection.NewFranchise:
 							PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonOverwriteWarning;
 							GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-							ContextIds.PopupFlowContextId,
+							(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 							(uint)transition,
 							device);
 							((MenuContext)this.Context).PopupUserFeedbackComponent.RunTransition(popupTransition, transition);
 							break;
 						case (int)eFranchiseSubSection.ContinueFranchise:
-						ContextMgr.RequestContextTransition(ContextIds.ContextBackOutOfFranchiseSeason, 0, device);
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, device);
 							break;
 					}					
 					break;
@@ -618,7 +618,7 @@ namespace Game
 							UIScreenFactory.MainMenuViewInstance.OnUIScreenViewEvent -= OnUICallback;
 							PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewPostseasonOverwriteWarning;
 							GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-							ContextIds.PopupFlowContextId,
+							(uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 							(uint)transition,
 							device);
 							((MenuContext)this.Context).PopupUserFeedbackComponent.RunTransition(popupTransition, transition);
@@ -627,7 +627,7 @@ namespace Game
 						// The postseason Continue path also goes through
 						// ContextBackOutOfFranchiseSeason. InitScreen then chooses the postseason
 						// or season submenu from GameMode.
-						ContextMgr.RequestContextTransition(ContextIds.ContextBackOutOfFranchiseSeason, 0, device);
+						ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, device);
 							break;
 					}					
 					break;
@@ -966,11 +966,11 @@ namespace Game
 			if (MultiplayerManager.IsRankedGame)
 			{
 				// Context.UserData holds the device index that these transitions use.
-				ContextMgr.RequestContextTransition(ContextIds.ContextRankedMenuId, 0, (Device)(int)Context.UserData);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedModeContext, 0, (Device)(int)Context.UserData);
 			}
 			else
 			{
-				ContextMgr.RequestContextTransition(ContextIds.ContextFriendlyLobbyId, 0, (Device)(int)Context.UserData);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext, 0, (Device)(int)Context.UserData);
 			}
 		}
 
@@ -981,11 +981,11 @@ namespace Game
 
 			if (MultiplayerManager.IsRankedGame)
 			{
-				ContextMgr.RequestContextTransition(ContextIds.ContextRankedMenuId, 0, (Device)(int)Context.UserData);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedModeContext, 0, (Device)(int)Context.UserData);
 			}
 			else
 			{
-				ContextMgr.RequestContextTransition(ContextIds.ContextFriendlyLobbyId, 0, (Device)(int)Context.UserData);
+				ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext, 0, (Device)(int)Context.UserData);
 			}
 		}
 
@@ -1024,7 +1024,7 @@ namespace Game
 			// the one who starts it hosts the match
 			ManagerSingleton<GlobalData>.Instance.GameSetup.IsFriendlyLobbyCreator = true;
 
-			ContextMgr.RequestContextTransition(ContextIds.ContextFriendlyLobbyId, 0, (Device)(int)Context.UserData);
+			ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext, 0, (Device)(int)Context.UserData);
 		}
 		// Couldn't start a friendly match up
 		void OnHostFailed()

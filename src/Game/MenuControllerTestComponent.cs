@@ -73,7 +73,7 @@ public class ControlsComponent : MultiplayerManagerCallbackListenerComponent
                 // Unsubscribing before the back transition keeps a repeated back event from
                 // requesting the transition twice.
                 UIScreenFactory.ControlsViewInstance.OnUIScreenViewEvent -= this.OnUICallback;
-                ContextMgr.RequestContextBackTransition((uint)GameFlowContextMgr.eGameFlowSameStepTransitions.eControlsContextBack, 0, device);
+                ContextMgr.RequestContextBackTransition((uint)GFContextMgr.ContextTransitionId.eDefault, 0, device);
                 break;
         }
     }

@@ -67,7 +67,7 @@ namespace Game
             ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.HasChoosenMobileInputType = true;
             ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveOptionsData();
 
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRosterSelectionContext, 0, device, true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRosterCheckContext, 0, device, true);
         }
     }
 }

@@ -142,7 +142,7 @@ namespace Game
 
                     if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                     {
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
                     }
                     break;
             }
@@ -163,7 +163,7 @@ namespace Game
             GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostDisconnected : GlobalData.eDisconnectionStatus.GuestDisconnected;
             StopFriendlyConnection(disconnectionStatus);
 
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
         }
 
 
@@ -203,7 +203,7 @@ namespace Game
                         // Print confirmation Pop up.
                         PopupTransitionMap.ePopupTransition popupTransition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext
                                                 ? PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupFromSystemContext, (uint)popupTransition, Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupTransition, Context.UserData, true);
                         ((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupTransition);
                     }
                     else
@@ -224,7 +224,7 @@ namespace Game
                                 break;
                             case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
                             case GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseModeContext, 0, (device), true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eNewFranchiseContext, 0, (device), true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
                                 ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext, 0, (device), true);
@@ -258,7 +258,7 @@ namespace Game
                     ManagerSingleton<GlobalData>.Instance.GameSetup.InitLineup();
 
                     UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedStartUpContext, (uint)0, (device), true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, (uint)0, (device), true);
                     break;
 
                 case UIEventID.eOnlineWarningPopup:
@@ -267,7 +267,7 @@ namespace Game
                             ? PopupTransitionMap.ePopupTransition.OnlineWarningFriendly
                             : PopupTransitionMap.ePopupTransition.OnlineWarningRankedNotice;
 
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupFromSystemContext, (uint)transitionId,
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId,
                             null, true);
 
                         ((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);

@@ -143,12 +143,12 @@ namespace Game
                     if (_shouldForceRosterSelection && !_initialRosterCheck)
                     {
                         ManagerSingleton<GlobalData>.Instance.GameSetup.DefaultToDownloadRoster = true;
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRosterUpdatedContext, 0, (GetDevice()), true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterListLoadDeleteContext, 0, (GetDevice()), true);
                     }
                     else if (_shouldForceRosterSelection && _initialRosterCheck)
                     {
                         ManagerSingleton<GlobalData>.Instance.GameSetup.DefaultToDownloadRoster = true;
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInitialRosterUpdatedContext, 0, (GetDevice()), true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterListInitialContext, 0, (GetDevice()), true);
                     }
                     else
                     {
@@ -197,7 +197,7 @@ namespace Game
 
         protected virtual void DeconnectionForNoServices()
         {
-            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, (GetDevice()), true);
+            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, (GetDevice()), true);
         }
 
         protected virtual void DeactivateInputs()
@@ -276,7 +276,7 @@ namespace Game
             bool startFallback = false;
             // With no popup open, the player is told why and sent to the main menu; if a popup is
             // open it is only closed, with no menu transition.
-            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)PopupFlowContextMgr.ContextUid.eUndef)
+            if (ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)PopupFlowContextMgr.ContextUid.eNoContext)
             {
                 startFallback = true;
                 if (Core.IsUserSignedIn((uint)GetDevice(), false))
@@ -295,7 +295,7 @@ namespace Game
 
             if (startFallback)
             {
-                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, (GetDevice()), true);
+                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, (GetDevice()), true);
             }
         }
 
@@ -333,11 +333,11 @@ namespace Game
 
             if(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Demo)
             {
-                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, (GetDevice()), true);
+                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, (GetDevice()), true);
             }
             else
             {
-                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eModifyLineupContext, 0, (GetDevice()), true);
+                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyModifyLineupContext, 0, (GetDevice()), true);
             }
         }
 
@@ -345,7 +345,7 @@ namespace Game
         {
             if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Demo)
             {
-                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, (GetDevice()), true);
+                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, (GetDevice()), true);
             }
             else
             {
@@ -391,7 +391,7 @@ namespace Game
             {
                 // Invalid means the component's own device is used.
                 GameFramework.Device deviceLocal = device == GameFramework.Device.Invalid ? GetDevice() : device;
-                var req = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupFromSystemContext, (uint)transition, deviceLocal, true);
+                var req = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transition, deviceLocal, true);
                 ((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(req, transition);
             }
         }

@@ -8,7 +8,7 @@ namespace Game
     /// </summary>
     public abstract class MultiplayerManagerCallbackListenerComponent : MultiplayerGlobalDataListenerComponent
     {
-        public MultiplayerManagerCallbackListenerComponent(GFContextLib.GFContextComponent.ActionTaskCount taskCount, GFContextLib.GFContextRunScope aRunScope = GFContextLib.GFContextRunScope.eRunWhenActive)
+        public MultiplayerManagerCallbackListenerComponent(GFContextLib.GFContextComponent.ActionTaskCount taskCount = null, GFContextLib.GFContextRunScope aRunScope = GFContextLib.GFContextRunScope.eRunWhenActive)
             : base(taskCount, aRunScope)
         {
 
@@ -98,7 +98,7 @@ namespace Game
             ReactivateInputs();
 
             // Unlike the base version, this goes to lineup editing even in Demo mode.
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eModifyLineupContext, 0, (GetDevice()), true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFriendlyModifyLineupContext, 0, (GetDevice()), true);
         }
 
         /// <summary>

@@ -12,6 +12,10 @@ namespace Game
 	{
 		public enum ContextUid : uint
 		{
+			/// <summary>
+			/// No options popup: zero is never registered.
+			/// </summary>
+			eNoContext = (uint)0x0000,
 			eGeneralOptionsPopupContext = (uint)0x0001,
 		}
 

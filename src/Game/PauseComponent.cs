@@ -104,7 +104,7 @@ namespace Game
     private void OnAiBatterSelect(PlayerData playerToUse)
     {
       if(playerToUse != null)
-        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eBatterSubstitutionContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
+        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
     }
     
     private void OnAiPitcherSelect(PlayerData playerToUse)
@@ -114,7 +114,7 @@ namespace Game
       if (playerToUse != null && _ignoreAIPitcherSelect == false)
       {
         _ignoreAIPitcherSelect = true;
-        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitutionContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
+        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
       }
     }
     
@@ -242,7 +242,7 @@ namespace Game
     protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
     {
       GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-        (uint)PopupFlowContextMgr.ContextUid.eDisplayPopup,
+        (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
         (uint)popupType,
         ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
       ((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupType);
@@ -511,7 +511,7 @@ namespace Game
 
           ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay(0.0f, BladeScreenWipe.eWipeState.Closed, delegate()
           {
-            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePreTitleContext, 0u, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
+            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenuContext, 0u, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
           });
           break;
       }
@@ -556,8 +556,8 @@ namespace Game
       UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.ePause, false);
 
       PauseMenuFlowContextMgr.ContextUid contextUid = (isPitcherSubstitution ?
-                                                       PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitutionContext :
-                                                       PauseMenuFlowContextMgr.ContextUid.eBatterSubstitutionContext);
+                                                       PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext :
+                                                       PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext);
 
       Device inputDevice = (isLocalSubstitution ? device : Device.LocalUserCount);
       ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)contextUid, 0u, new object[] { inputDevice , null});

@@ -197,8 +197,8 @@ namespace Game
                 BootManager.Instance.ForceContextEnd();
                 GlobalData.Instance.GamePhase = eGamePhase.LOADING_SCREEN;
                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                    (uint)GameFlowContextMgr.ContextUid.eMainMenu, 
-                    (uint)MenuFlowContextMgr.ContextUid.eLoadingScreen,
+                    (uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 
+                    (uint)GFContextMgr.ContextTransitionId.eDefault,
                     new object[] { GlobalData.Instance.Session.MainUser.Device, PopupTransitionMap.ePopupTransition.StorageDeviceRemoved }, true);
 
                 // Resets the pause flow's previous context, so leaving doesn't go back into the
@@ -302,7 +302,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                (uint)PopupFlowContextMgr.ContextUid.eAlertPopup, (uint)popupType, GlobalData.Instance.Session.MainUser.Device, true);
+                (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, GlobalData.Instance.Session.MainUser.Device, true);
             ((MenuContext)this.Context).PopupUserFeedbackComponent.RunTransition(contextTransition, popupType);
         }
 
@@ -321,8 +321,8 @@ namespace Game
 
                             if (GlobalData.Instance.GameSetup.GameMode == eGameMode.Friendly)
                             {
-                                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenu,
-                                    (uint)MenuFlowContextMgr.ContextUid.eMainMenu, GlobalData.Instance.Session.MainUser.Device, true);
+                                ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay,
+                                    (uint)GFContextMgr.ContextTransitionId.eDefault, GlobalData.Instance.Session.MainUser.Device, true);
 
                                 // The opponent is only told when the quitting device is the remote
                                 // one, meaning not Device.LocalUserCount, and a connection exists.
@@ -341,7 +341,7 @@ namespace Game
                                 GlobalData.Instance.StartCoroutine(DelayDisconnection(device));
 
                                 ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(
-                                    (uint)GameFlowContextMgr.ContextUid.eRankedLost, 0, device, true);
+                                    (uint)GameFlowContextMgr.ContextUid.eLeaderboardContext, 0, device, true);
                             }
 
                             ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().PreviousContextUid = 0;
@@ -364,7 +364,7 @@ namespace Game
                 case PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionInGame:
                     _independantMenuView.SetRankedTimerVisibility(false);
                     BootManager.Instance.ForceContextEnd();
-                    this.ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenu, (uint)MenuFlowContextMgr.ContextUid.eMainMenu, device, true);
+                    this.ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, (uint)GFContextMgr.ContextTransitionId.eDefault, device, true);
                     break;
             }
         }

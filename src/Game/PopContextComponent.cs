@@ -7,7 +7,7 @@ namespace Game
     public class PopContextComponent : GFContextLib.GFContextComponent
     {
         public PopContextComponent()
-            : base(new ActionTaskCount(0, 0, 1, 0, 0, 0), GFContextLib.GFContextRunScope.eRunRequestMask)
+            : base(new ActionTaskCount(0, 0, 1, 0, 0, 0), GFContextLib.GFContextRunScope.eRunWhenActive)
         {
         }
         

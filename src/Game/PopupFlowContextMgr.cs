@@ -11,6 +11,10 @@ namespace Game
 	{
 		public enum ContextUid : uint
 		{
+			/// <summary>
+			/// No popup: zero is never registered.
+			/// </summary>
+			eNoContext = (uint)0x0000,
 			eGenericPopupContext = (uint)0x0001,
 			eGameOptionsPopupContext,
 			ePauseOptionsPopupContext,

@@ -70,11 +70,11 @@ namespace Game
         {
             if (transitionId == PopupTransitionMap.ePopupTransition.FullSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Ok)
             {
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ChampionshipSeriesVictoryScreen, 0, device);
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, device);
             }
             else if (transitionId == PopupTransitionMap.ePopupTransition.PostSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Ok)
             {
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.EndOfSeason, 0, device);
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, device);
             }
             else if (transitionId == PopupTransitionMap.ePopupTransition.SimSingleGame)
             {
@@ -126,7 +126,7 @@ namespace Game
                     // Unsubscribed before transitioning so no further UI events reach this screen.
                     UIScreenFactory.PostSeasonViewInstance.OnUIScreenViewEvent -= OnUICallback;
 
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.FranchiseScreen, 0, device);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, device);
                     
                     break;
                 case UIEventID.eSimSingleGame:
@@ -137,7 +137,7 @@ namespace Game
 
                     PopupTransitionMap.ePopupTransition popupType = PopupTransitionMap.ePopupTransition.SimSingleGame;
                     GFContextLib.GFContextMgr.ContextTransition transition =
-                            ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                            ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                         (uint)popupType,
                                                                                                         dev);
 

@@ -82,7 +82,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextLib.GFContextMgr.ContextTransition transition =
-                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                 (uint)popupType,
                                                                                                 Context.UserData);
 
@@ -264,16 +264,16 @@ namespace Game
                 case eGameMode.Exhibition:
                     ResetAutosave();
                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenu, 0, primaryDevice);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, primaryDevice);
                     break;
 
                 case eGameMode.Demo:
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenu, 0, primaryDevice);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, primaryDevice);
                     break;
 
                 case eGameMode.Friendly:
                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenu, 0, primaryDevice);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, primaryDevice);
                     break;
 
                 case eGameMode.Franchise:
@@ -293,7 +293,7 @@ namespace Game
                     // Ranked returns to its own screen only when the user is still signed in;
                     // otherwise it falls back to the main menu.
                     GameFlowContextMgr.ContextUid nextContextUid = 
-                        GameFramework.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.RankedScreen : GameFlowContextMgr.ContextUid.MainMenu;
+                        GameFramework.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.eRankedModeContext : GameFlowContextMgr.ContextUid.eMainMenuContextPlay;
 
                     ContextMgr.RequestContextTransition((uint)nextContextUid, 0, primaryDevice);
                     break;
@@ -315,9 +315,9 @@ namespace Game
             // A completed season goes to the season-over screen, otherwise back to the franchise
             // hub.
             if(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.SeasonOver, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
             else
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.FranchiseScreen, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
 
             mv.RequestSavingIcon(false);
         }
@@ -331,7 +331,7 @@ namespace Game
 
             ResetAutosave();
             ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.PostseasonScreen, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, UIScreenFactory.PostGameStatsViewInstance.PrimaryDevice);
 
             mv.RequestSavingIcon(false);
         }
@@ -385,7 +385,7 @@ namespace Game
 
         private void OnExitTimerFinished()
         {
-            ContextMgr.RequestContextTransition((uint)MainContextUid.eMainMenu, 0, null);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, null);
         }
 
         protected override GameFramework.Device GetDevice()

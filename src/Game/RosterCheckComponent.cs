@@ -11,7 +11,7 @@ namespace Game
         , IRosterUpdateListener
     {
         public RosterCheckComponent()
-            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextLib.GFContextRunScope.eRunRequestMask)
+            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextLib.GFContextRunScope.eRunWhenActive)
         {
         }
 
@@ -151,7 +151,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextLib.GFContextMgr.ContextTransition transition =
-                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                     (uint)popupType,
                                                                                                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 

@@ -422,7 +422,7 @@ namespace Game
             {
                 franchise.GameInProgress.IsDataValid = false;
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.SaveGameProgressData();
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonRolloverRecapContext,
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubNewFranchiseContext,
                     0, UIScreenFactory.SeasonHubViewInstance.PrimaryDevice, true);
             }
             else
@@ -453,14 +453,14 @@ namespace Game
 
                         UIScreenFactory.SeasonHubViewInstance.GoingIntoGame = true;
 
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eCompetitionContext,
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext,
                         0, device, true);
                         break;
 
                     case PopupButtonData.eButtonType.Choice2:
                         PrepareGame(false);
                         // Launch Play Ball!
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eCalloutContext,
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext,
                             0, device, true);
                         break;
 
@@ -505,20 +505,20 @@ namespace Game
                 {
                     case PopupButtonData.eButtonType.Choice1:
                         {
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseStrategyContext,
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchisePlayerStatsContext,
                             0, device, true);
                             break;
                         }
                     case PopupButtonData.eButtonType.Choice2:
                         {
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseAllTeamStatsContext,
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseLeagueLeadersContext,
                             0, device, true);
                             break;
                         }
 
                     case PopupButtonData.eButtonType.Choice3:
                         {
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseLeagueStandingsContext,
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseSeasonStandingContext,
                             0, device, true);
                             break;
                         }

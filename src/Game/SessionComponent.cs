@@ -58,7 +58,7 @@ namespace Game
 			if (_leaving)
 			{
 				uint currentContext = ((GameFlowContextMgr)ContextSystem.GetContextMgr<GameFlowContextMgr>()).CurrentContextUid;
-				if (currentContext == (uint)GameFlowContextMgr.ContextUid.eMainMenuLogo)
+				if (currentContext == (uint)GameFlowContextMgr.ContextUid.eStartMenuContext)
 				{
 					_leaving = false;
 					// The session is unhooked before Reset so no end event raised during the reset

@@ -70,7 +70,7 @@ namespace Game
                 mainDevice = GameFramework.Device.UnityInputDevice1;
                 ManagerSingleton<GlobalData>.Instance.Session.StartingDevice = mainDevice;
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
 
             
@@ -268,7 +268,7 @@ namespace Game
                 // loaded save.
                 ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = autosaveObj.GameMode;
                 GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint) PopupFlowContextMgr.ContextUid.eStartMenuPopupContext,
+                    (uint) PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                     (uint)continuePoppup, mainDevice, true);
                 ((StartMenuContext)Context).PopupUserFeedbackComponent.RunTransition(contextTransition, continuePoppup);
             }
@@ -388,7 +388,7 @@ namespace Game
             else
             {
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
         }
 
@@ -406,7 +406,7 @@ namespace Game
             _inPopup = true;
             PopupTransitionMap.ePopupTransition popupTransitionId = PopupTransitionMap.ePopupTransition.SaveIconExplained;
             GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                (uint)PopupFlowContextMgr.ContextUid.eStartMenuPopupContext,
+                (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                 (uint)(popupTransitionId), mainDevice, true);
             ((StartMenuContext)Context).PopupUserFeedbackComponent.RunTransition(contextTransition, popupTransitionId);
 
@@ -448,7 +448,7 @@ namespace Game
             {
                 TransitionToRosterOrScreenSize();
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
             else if (transitionId == PopupTransitionMap.ePopupTransition.ForceContinuePreviousGame)
             {
@@ -467,7 +467,7 @@ namespace Game
                     UIScreenFactory.StartMenuViewInstance.ContinuingGame = true;
                     ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = _latestGameInProgress.GameMode;
                     _latestGameInProgress.PrepareGame(true);
-                    ContextMgr.RequestContextTransition((uint)XblaMainMenuFlowContextMgr.ContextUid.eIntermediateRosterLoadContext, 0, device, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device, true);
                 }
 
                 UIScreenFactory.StartMenuViewInstance.SetFullScreenCurtain(false);

@@ -58,7 +58,7 @@ namespace Game
         private bool _isUniformSelectOpenP1 = false;
         private bool _isUniformSelectOpenP2 = false;
         private bool _isGameOptionsEnabled = true;
-        private GameFlowContextMgr.ContextUid _screenState = GameFlowContextMgr.ContextUid.eNone;
+        private GameFlowContextMgr.ContextUid _screenState = GameFlowContextMgr.ContextUid.eNoContext;
 
         private float[] _sideSwipeCache = new float[2];
 

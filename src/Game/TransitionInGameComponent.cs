@@ -223,7 +223,7 @@ namespace Game
 
 			if (Context.IsLeavingTagGroup(kInGameTagGroup))
 			{
-				ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((int)LoadingFlowContextMgr.eContext.HRTransitionIntoInGame, 0, null, true);
+				ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((int)LoadingFlowContextMgr.ContextUid.eInGameLoadingContext, 0, null, true);
 
 				// Four user slots. Only the main user's device gets the menu presence; every other
 				// slot, or all of them with no session or main user, is set to idle.

@@ -116,7 +116,7 @@ namespace Game
 
 			if(Context.IsLeavingTagGroup(kMainMenusTagGroup))
 			{
-				ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((uint)LoadingFlowContextMgr.eContext.HRTransitionIntoMainMenus, 0, null, true);
+				ContextSystem.GetContextMgr<LoadingFlowContextMgr>().RequestContextTransition((uint)LoadingFlowContextMgr.ContextUid.eMainMenusLoadingContext, 0, null, true);
 
 				SetPresence();
 

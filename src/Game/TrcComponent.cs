@@ -60,7 +60,7 @@ namespace Game
 		public static bool IsActive()
 		{
 			uint currentContext = ManagerSingleton<BootManager>.Instance.GameContextSystem.GetContextMgr<TrcFlowContextMgr>().CurrentContextUid;
-			return currentContext == (uint)TrcFlowContextMgr.eContext.Screen;
+			return currentContext == (uint)TrcFlowContextMgr.ContextUid.eTrcContext;
 		}
 
 		protected override GFAsyncTask Enter( uint aActionTask )
