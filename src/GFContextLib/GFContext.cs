@@ -53,6 +53,7 @@ namespace GFContextLib
 		private readonly List<uint> _tags = new List<uint>();
 
 		private GFContextActionRun _actionRun;
+		private GFContextActionRun _focusRun;
 		private GFContext _enteredFrom;
 		private GFContext _leavingTo;
 
@@ -102,13 +103,25 @@ namespace GFContextLib
 		/// </summary>
 		internal GFMasterAsyncTask LeaveTask { get; set; }
 
+		/// <summary>
+		/// True while a load, unload, enter or leave action is in progress.
+		/// </summary>
 		internal bool IsActing
 		{
 			get { return _actionRun != null; }
 		}
 
 		/// <summary>
-		/// Whether a task of the last finished action failed.
+		/// True while a focus or unfocus action is in progress. Focus changes run beside the other
+		/// actions: a context can be unfocused while it is entering or leaving.
+		/// </summary>
+		internal bool IsChangingFocus
+		{
+			get { return _focusRun != null; }
+		}
+
+		/// <summary>
+		/// Whether a task of the last finished load, unload, enter or leave action failed.
 		/// </summary>
 		internal bool LastActionFailed { get; private set; }
 
@@ -187,6 +200,8 @@ namespace GFContextLib
 		/// </summary>
 		internal void StartAction(GFContextAction aAction)
 		{
+			GFContextActionRun run = new GFContextActionRun(this, aAction, _components, _componentDependencies);
+
 			switch (aAction)
 			{
 				case GFContextAction.eLoad:
@@ -209,23 +224,47 @@ namespace GFContextLib
 					break;
 			}
 
-			_actionRun = new GFContextActionRun(this, aAction, _components, _componentDependencies);
-			_actionRun.Update();
+			if (aAction == GFContextAction.eUnfocus || aAction == GFContextAction.eFocus)
+			{
+				_focusRun = run;
+			}
+			else
+			{
+				_actionRun = run;
+			}
+
+			run.Update();
 		}
 
 		/// <summary>
-		/// Moves the action in progress on; returns true when something changed. When the action
+		/// Moves the actions in progress on; returns true when something changed. When an action
 		/// finishes, the context takes its final status, also when a task failed: the failure is
-		/// logged and kept in LastActionFailed, and the action is over.
+		/// logged (and kept in LastActionFailed), and the action is over. Once the context is
+		/// left, it counts as focused again, and a focus change still in progress is dropped.
 		/// </summary>
 		internal bool UpdateAction()
 		{
-			if (_actionRun == null)
+			bool progressed = false;
+
+			if (_focusRun != null)
 			{
-				return false;
+				progressed |= _focusRun.Update();
+
+				if (_focusRun.IsFinished)
+				{
+					FocusStatus = _focusRun.Action == GFContextAction.eUnfocus ? GFContextFocusStatus.eUnfocused
+					                                                            : GFContextFocusStatus.eFocused;
+					_focusRun = null;
+					progressed = true;
+				}
 			}
 
-			bool progressed = _actionRun.Update();
+			if (_actionRun == null)
+			{
+				return progressed;
+			}
+
+			progressed |= _actionRun.Update();
 
 			if (!_actionRun.IsFinished)
 			{
@@ -246,15 +285,9 @@ namespace GFContextLib
 					EnterStatus = GFContextEnterStatus.eEntered;
 					break;
 				case GFContextAction.eLeave:
-					// A context that is not entered counts as focused again.
 					EnterStatus = GFContextEnterStatus.eNotEntered;
 					FocusStatus = GFContextFocusStatus.eFocused;
-					break;
-				case GFContextAction.eUnfocus:
-					FocusStatus = GFContextFocusStatus.eUnfocused;
-					break;
-				case GFContextAction.eFocus:
-					FocusStatus = GFContextFocusStatus.eFocused;
+					_focusRun = null;
 					break;
 			}
 

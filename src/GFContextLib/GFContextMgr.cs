@@ -321,7 +321,7 @@ namespace GFContextLib
 
 				progressed = UpdateContextActions();
 				progressed |= UpdateTransition();
-				progressed |= UpdateIdleContexts();
+				progressed |= UpdateFocusAndLoads();
 			}
 
 			for (int i = 0; i < _contexts.Count; ++i)
@@ -336,7 +336,7 @@ namespace GFContextLib
 
 			for (int i = 0; i < _contexts.Count; ++i)
 			{
-				if (_contexts[i].IsActing && _contexts[i].UpdateAction())
+				if ((_contexts[i].IsActing || _contexts[i].IsChangingFocus) && _contexts[i].UpdateAction())
 				{
 					progressed = true;
 				}
@@ -350,12 +350,6 @@ namespace GFContextLib
 			if (_runningTransition == null)
 			{
 				if (_pendingTransitions.Count == 0)
-				{
-					return false;
-				}
-
-				// A focus change of the current context finishes before it is left.
-				if (_currentContext != null && _currentContext.IsActing)
 				{
 					return false;
 				}
@@ -578,17 +572,16 @@ namespace GFContextLib
 		}
 
 		/// <summary>
-		/// Between transitions: the current context follows the focus the system wants for the
-		/// flow. At any time: the other contexts are loaded or unloaded as LoadContext and
-		/// UnloadContext asked.
+		/// The current context, while entering, entered or leaving, follows the focus the system
+		/// wants for the flow. The other contexts are loaded or unloaded as LoadContext and
+		/// UnloadContext asked, once they are not entered.
 		/// </summary>
-		private bool UpdateIdleContexts()
+		private bool UpdateFocusAndLoads()
 		{
 			bool progressed = false;
 
-			if (_runningTransition == null && _pendingTransitions.Count == 0 &&
-			    _currentContext != null && !_currentContext.IsActing &&
-			    _currentContext.EnterStatus == GFContextEnterStatus.eEntered)
+			if (_currentContext != null && !_currentContext.IsChangingFocus &&
+			    _currentContext.EnterStatus != GFContextEnterStatus.eNotEntered)
 			{
 				if (!_focusWanted && _currentContext.FocusStatus == GFContextFocusStatus.eFocused)
 				{
