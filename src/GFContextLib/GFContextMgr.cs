@@ -12,7 +12,9 @@ namespace GFContextLib
 	/// other: the current context is left (its components' Leave tasks, in dependency order), then
 	/// the next one is loaded if needed and entered (its Enter tasks), receiving the transition id
 	/// and the user data. The contexts left on the way are kept as a history that back
-	/// transitions return through. Uid 0 means "no context".
+	/// transitions return through. Beside these actions, the current context is unfocused while
+	/// the context system says a flow above covers this one, and focused again after. A failed
+	/// task, or a context that cannot be found or built, is logged. Uid 0 means "no context".
 	/// </summary>
 	public abstract class GFContextMgr
 	{
