@@ -595,7 +595,7 @@ namespace Game
                             // values that agree in their low five bits share a bit. Example:
                             // stadium value 4 sets bit 4 (value 16), and a second game in that
                             // stadium leaves the counter unchanged.
-                            _consoleAchievement.Achievements[_achievementIndex] |= 1 << ((int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_gameSetup.GetTeam(TeamSide.Home)).Stadium & 31);
+                            _consoleAchievement.Achievements[_achievementIndex] |= 1 << ((int)ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_gameSetup.GetTeam(TeamSide.Home)).Stadium & 31);
                             UnlockAchievementIfReached();
                         }
                         else if (_achievementType == AchievementData.AchievementType.SavesInARow)

@@ -48,11 +48,11 @@ namespace Game
         {
             // Capacity is one bundle per team plus the count of roster types minus one, which
             // covers the team-info bundle.
-            List<GameFramework.Bundle.BundlePath> allRosterBundles = new List<GameFramework.Bundle.BundlePath>((int)eTeam.eTeam_count + (int)eRosterType.eRosterType_count - 1);
+            List<GameFramework.Bundle.BundlePath> allRosterBundles = new List<GameFramework.Bundle.BundlePath>((int)eTeam.Count + (int)eRosterType.Count - 1);
 
             // The loop assumes Arizona is the first team and that team values are contiguous up to
             // eTeam_count.
-            for (eTeam team = eTeam.Arizona; team < eTeam.eTeam_count; ++team)
+            for (eTeam team = eTeam.Arizona; team < eTeam.Count; ++team)
             {
                 allRosterBundles.Add(GetTeamPlayerPicturesBundlePath(team, rosterType));
             }
@@ -122,11 +122,11 @@ namespace Game
             bundles.Add(new GameFramework.Bundle.BundlePath(kTeamAssetsPath + "Uniforms/" + homeUniform + bundleExt));
             bundles.Add(new GameFramework.Bundle.BundlePath(kTeamAssetsPath + "Uniforms/" + awayUniform + bundleExt));
 
-            var textInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBUniformTextInfo(homeUniform);
+            var textInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERAUniformTextInfo(homeUniform);
             // When both uniforms use the same font, the font bundle path is added twice.
             bundles.Add(new GameFramework.Bundle.BundlePath(kTeamAssetsPath + "Uniforms/Fonts/" + textInfo.Font + bundleExt));
             
-            textInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBUniformTextInfo(awayUniform);
+            textInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERAUniformTextInfo(awayUniform);
             bundles.Add(new GameFramework.Bundle.BundlePath(kTeamAssetsPath + "Uniforms/Fonts/" + textInfo.Font + bundleExt));
 
             return bundles;

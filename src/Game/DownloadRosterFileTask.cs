@@ -7,7 +7,7 @@ namespace Game
     public class DownloadRosterFileTask : DownloadFileTask
     {
         public DownloadRosterFileTask(eRosterServerType serverType, string filename, Action<FileDownloaderResult> resultCallback, 
-                                        Action<DownloadFileTask> startDownloadWatch, Action onDownloadEnd)
+                                        Action<DownloadFileTask> startDownloadWatch, Action onDownloadEnd = null)
             : base(RosterServerTypeExt.GetUrl(serverType, ManagerSingleton<GlobalData>.Instance.RosterUpdateSettings.RosterServer) + filename,
             RosterWorkBuffer.Buffer, resultCallback, startDownloadWatch, onDownloadEnd)
         {

@@ -951,8 +951,8 @@ namespace Game
 		/// </summary>
 		public string GetGameInfoString()
 		{
-			MLBTeamInfo homeTeam = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(HomeTeamInfo.Team);
-			MLBTeamInfo awayTeam = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(AwayTeamInfo.Team);
+			CYVERATeamInfo homeTeam = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(HomeTeamInfo.Team);
+			CYVERATeamInfo awayTeam = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(AwayTeamInfo.Team);
 			string status = homeTeam.Abbreviation + " " + HomeTeamInfo.TeamScoreData.TotalRuns + ", " + awayTeam.Abbreviation + " " +
 				AwayTeamInfo.TeamScoreData.TotalRuns + " - " + InningSideExt.AsString(InningInfo.CurrentInningSide) + " " +
 				(InningInfo.CurrentInning+1) + GetInningSuffix(InningInfo.CurrentInning+1);

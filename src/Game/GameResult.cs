@@ -49,7 +49,7 @@ namespace Game
 
         public TeamSide WinningSide
         {
-            get { return _homeTeamWon ? TeamSide.kHometeam : TeamSide.kAwayteam; }
+            get { return _homeTeamWon ? TeamSide.Home : TeamSide.Away; }
         }
 
         public int HomeTeamScore

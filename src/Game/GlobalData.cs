@@ -24,6 +24,8 @@ public class GlobalData : ManagerSingleton<GlobalData>
 	
 	public const int kClassicRosterSize = 16;
 	public const int kFullRosterSize = 25;
+	public const int kDefaultRosterSize = kFullRosterSize;
+	public const int kTeamCount = (int)eTeam.NormalTeamCount;
 
 
     // File container with all the xml configuration that comes from the push w/ no download tables
@@ -133,7 +135,7 @@ public class GlobalData : ManagerSingleton<GlobalData>
     /// <summary>
     /// Get current user team
     /// </summary>
-    public eTeam userTeam = eTeam.eHomeTeam;
+    public eTeam userTeam = eTeam.None;
     public bool IsVideoPlaying = false;
     public bool HasPlayedIntroSequence = false;
 

@@ -598,7 +598,7 @@ namespace Game
 
             if (teamLogo != null)
             {
-                teamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).Id];
+                teamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).Id];
             }
 
             if (teamNameUI != null)

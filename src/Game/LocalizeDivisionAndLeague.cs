@@ -7,7 +7,7 @@ namespace Game
 		/// <summary>
 		/// Any league other than AmericanLeague is treated as National League.
 		/// </summary>
-		public static string GetLocalizedDivisionAndLeague(MLBTeamInfo userTeamInfo)
+		public static string GetLocalizedDivisionAndLeague(CYVERATeamInfo userTeamInfo)
 		{
 			if (userTeamInfo.League == eLeague.AmericanLeague)
 				return GetLocalizedAmericanLeague(userTeamInfo);
@@ -15,7 +15,7 @@ namespace Game
 				return GetLocalizedNationalLeague(userTeamInfo);
 		}
 
-		static string GetLocalizedAmericanLeague(MLBTeamInfo userTeamInfo)
+		static string GetLocalizedAmericanLeague(CYVERATeamInfo userTeamInfo)
 		{
 			switch (userTeamInfo.Division)
 			{
@@ -31,7 +31,7 @@ namespace Game
 			}
 		}
 
-		static string GetLocalizedNationalLeague(MLBTeamInfo userTeamInfo)
+		static string GetLocalizedNationalLeague(CYVERATeamInfo userTeamInfo)
 		{
 			switch (userTeamInfo.Division)
 			{

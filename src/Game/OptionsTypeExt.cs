@@ -10,7 +10,7 @@ namespace Game
     /// </summary>
     public static bool IsValid(this OptionsType type)
     {
-      return type < OptionsType.kCount && type >= OptionsType.kWatchWin;
+      return type < OptionsType.Count && type >= OptionsType.MainMenuOptions;
     }
   }
 }

@@ -76,7 +76,7 @@ namespace Game
 			_totals = new int[(int)eBattingListColumns.BattingAvg - 1];
 			_numDataRows = 0;
 			
-			_headerFields[0].text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).City;
+			_headerFields[0].text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).City;
 			_headerFields[1].text = UILocalization.kPlayerStatsAtBats;
 			_headerFields[2].text = UILocalization.kPlayerStatsRuns;
 			_headerFields[3].text = UILocalization.kPlayerStatsHits;

@@ -53,7 +53,7 @@ namespace Game
 			// column - 1.
 			_totals = new int[(int)ePitchingListColumns.ERAvg - 1];
 
-			_headerFields[0].text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).City;
+			_headerFields[0].text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).City;
 			_headerFields[1].text = UILocalization.kPlayerStatsInningPitched;
 			_headerFields[2].text = UILocalization.kPlayerStatsHits;
 			_headerFields[3].text = UILocalization.kPlayerStatsRuns;

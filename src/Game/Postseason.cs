@@ -8,7 +8,7 @@ namespace Game
 
 	using UnityEngine;
 
-	using Session;
+	using static Session;
 
 	/// <summary>
 	/// Contains all of the information for a complete CYVERA postseason.
@@ -335,7 +335,7 @@ namespace Game
 
 			_wildCardTeams.Clear();
 
-			for(eLeague l = eLeague.American; l < eLeague.LeagueCount; ++l)
+			for(eLeague l = eLeague.American; l < eLeague.Count; ++l)
 			{
 				for(ePostseasonSlot s = ePostseasonSlot.EastDivision; s <= ePostseasonSlot.WildCard2; ++s)
 				{
@@ -350,7 +350,7 @@ namespace Game
 				}
 			}
 
-			for(eLeague l = eLeague.American; l < eLeague.LeagueCount; ++l)
+			for(eLeague l = eLeague.American; l < eLeague.Count; ++l)
 			{
 				// Wildcard Series
 				var wildCardSeries = GetSeries(l, ePostseasonLevel.WildCardSeries, 0);
@@ -877,7 +877,7 @@ namespace Game
 		{
 			List<eTeam> teams = new List<eTeam>();
 			teams.AddRange(_wildCardTeams);
-			for(eLeague l = eLeague.American; l < eLeague.LeagueCount; l++)
+			for(eLeague l = eLeague.American; l < eLeague.Count; l++)
 			{
 				// Each league has two division series. Teams already taken from the wild card list
 				// are skipped, so no team is added twice.
@@ -906,13 +906,13 @@ namespace Game
 		private static void GenerateRandomPostseasonParameters(eTeam userTeam, out eLeague allStarGameWinner, out eTeam[,] postseasonSlotWinners, out float[,] teamsWinPercentages, System.Random randomGenerator) 
 		{
 			allStarGameWinner = (randomGenerator.NextDouble() < 0.5) ? eLeague.American : eLeague.National;
-			postseasonSlotWinners = new eTeam[(int)eLeague.LeagueCount,(int)ePostseasonSlot.WildCard2+1];
-			teamsWinPercentages = new float[(int)eLeague.LeagueCount,(int)ePostseasonSlot.WildCard2+1];
+			postseasonSlotWinners = new eTeam[(int)eLeague.Count,(int)ePostseasonSlot.WildCard2+1];
+			teamsWinPercentages = new float[(int)eLeague.Count,(int)ePostseasonSlot.WildCard2+1];
 			
-			for(eLeague l = eLeague.American; l < eLeague.LeagueCount; ++l)
+			for(eLeague l = eLeague.American; l < eLeague.Count; ++l)
 			{
 				List<eTeam> potentialWildCardTeams = new List<eTeam>();
-				for(eDivision d = eDivision.East; d < eDivision.Division_Count; ++d)
+				for(eDivision d = eDivision.East; d < eDivision.NormalDivisionCount; ++d)
 				{
 					List<eTeam> teams = l.GetDivisionTeams(d);
 					if(userTeam.GetDivision() == d && userTeam.GetLeague() == l)

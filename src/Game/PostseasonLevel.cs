@@ -48,8 +48,8 @@ namespace Game
 
 			switch (side)
 			{
-				case TeamSide.Home: return homeGames[gameNumber] ? ePostseasonSeriesSide.Home : ePostseasonSeriesSide.Away;
-				case TeamSide.Away: return homeGames[gameNumber] ? ePostseasonSeriesSide.Away : ePostseasonSeriesSide.Home;
+				case TeamSide.Home: return homeGames[gameNumber] ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam;
+				case TeamSide.Away: return homeGames[gameNumber] ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam;
 				default: return ePostseasonSeriesSide.None;
 			} 
 		}

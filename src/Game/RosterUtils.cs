@@ -9,6 +9,11 @@ namespace Game
     public class RosterUtils
     {
         /// <summary>
+        /// Every team, the two all-star teams included, has its own picture bundle in the roster.
+        /// </summary>
+        public const int kNumTeamsOnTheRoster = (int)eTeam.Count;
+
+        /// <summary>
         /// Uses the local date, so every name created on the same day starts with the same text.
         /// </summary>
         public static string GetCurrentDateString()

@@ -36,7 +36,7 @@ namespace Game
 				if(Initialized)
 				{
 					int possibleGamesPerSeason = SeasonTypeExt.GetLength(SeasonType, false);
-					for (int i = 0; i < (int)eTeam.LastTeam; ++i)
+					for (int i = 0; i < (int)eTeam.NormalTeamCount; ++i)
 					{
 						allPlayed = _teamsWinLossRecords[i].GamesPlayed == possibleGamesPerSeason;
 						if(!allPlayed)
@@ -258,10 +258,10 @@ namespace Game
 			for (int i = 0; i < _gameScores.Length; ++i)
 				_gameScores[i] = new LWGameScore(0, 0, false);
 
-			_teamsWinLossRecords = new WinLossRecord[(int)eTeam.LastTeam];
-			_teamPlayerStats = new TeamPlayerStats[(int)eTeam.LastTeam];
-			_teamsLastGamesResults = new int[(int)eTeam.LastTeam];
-			_teamsCurrentStreaks = new int[(int)eTeam.LastTeam];
+			_teamsWinLossRecords = new WinLossRecord[(int)eTeam.NormalTeamCount];
+			_teamPlayerStats = new TeamPlayerStats[(int)eTeam.NormalTeamCount];
+			_teamsLastGamesResults = new int[(int)eTeam.NormalTeamCount];
+			_teamsCurrentStreaks = new int[(int)eTeam.NormalTeamCount];
 			_postseason = new Postseason(eSeasonKind.RegularPostSeason);
 			RosterSize = 25;
 			_maxPlayersPerTeam = GlobalData.kDefaultMaxPlayersPerTeam;
@@ -288,11 +288,11 @@ namespace Game
 			for (int i = 0; i < _gameScores.Length; ++i)
 				_gameScores[i] = new LWGameScore(data, ref ptr);
 
-			_teamsWinLossRecords = new WinLossRecord[(int)eTeam.LastTeam];
-			_teamPlayerStats = new TeamPlayerStats[(int)eTeam.LastTeam];
-			_teamsLastGamesResults = new int[(int)eTeam.LastTeam];
-			_teamsCurrentStreaks = new int[(int)eTeam.LastTeam];
-			for (int i = 0; i < (int)eTeam.LastTeam; ++i)
+			_teamsWinLossRecords = new WinLossRecord[(int)eTeam.NormalTeamCount];
+			_teamPlayerStats = new TeamPlayerStats[(int)eTeam.NormalTeamCount];
+			_teamsLastGamesResults = new int[(int)eTeam.NormalTeamCount];
+			_teamsCurrentStreaks = new int[(int)eTeam.NormalTeamCount];
+			for (int i = 0; i < (int)eTeam.NormalTeamCount; ++i)
 			{
 				_teamsWinLossRecords[i] = new WinLossRecord(data, ref ptr);
 				_teamPlayerStats[i] = new TeamPlayerStats(data, ref ptr);
@@ -337,7 +337,7 @@ namespace Game
 				ptr = _gameScores[i].SerializeToBuffer(ref buffer, ptr);
 
 			{
-				for (int i = 0; i < (int)eTeam.LastTeam; ++i)
+				for (int i = 0; i < (int)eTeam.NormalTeamCount; ++i)
 				{
 					ptr = _teamsWinLossRecords[i].SerializeToBuffer(ref buffer, ptr);
 					ptr = _teamPlayerStats[i].SerializeToBuffer(ref buffer, ptr);
@@ -373,7 +373,7 @@ namespace Game
 			size = kNumSeasonIntParams * sizeof(Int32)
 				+ Postseason.GetObjectSize()
 				+ SeasonTypeExt.GetLength(eSeasonType.Full, true) * LWGameScore.GetObjectSize()
-				+ (int)eTeam.LastTeam * (WinLossRecord.GetObjectSize() + TeamPlayerStats.GetObjectSize() + 2 * sizeof(Int32));
+				+ (int)eTeam.NormalTeamCount * (WinLossRecord.GetObjectSize() + TeamPlayerStats.GetObjectSize() + 2 * sizeof(Int32));
 
 			return size;
 		}
@@ -403,7 +403,7 @@ namespace Game
 			_userTeam = -1;
 			_userSchedule = null;
 			AllStarGameWinner = eLeague.None;
-			for (int i = 0; i < (int)eTeam.LastTeam; ++i)
+			for (int i = 0; i < (int)eTeam.NormalTeamCount; ++i)
 			{
 				_teamsWinLossRecords[i] = new WinLossRecord();
 				_teamsLastGamesResults[i] = 0;
@@ -415,7 +415,7 @@ namespace Game
 
 		public void InitStats()
 		{
-			for (eTeam team = eTeam.Arizona; team < eTeam.LastTeam; team++)
+			for (eTeam team = eTeam.Arizona; team < eTeam.NormalTeamCount; team++)
 			{
 				var rbiTeam = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(team, RosterType);
 				var homePlayers = rbiTeam.GetRosterData(true, eHandedness.Right, RosterSize);
@@ -690,23 +690,23 @@ namespace Game
 		/// </summary>
 		void GetPostseasonParameters(out eTeam[,] postseasonSlotWinners, out float[,] teamsWinPercentages)
 		{
-			postseasonSlotWinners = new eTeam[(int)eLeague.LastLeague, (int)ePostseasonSlot.LastPostseasonSlot];
-			teamsWinPercentages = new float[(int)eLeague.LastLeague, (int)ePostseasonSlot.LastPostseasonSlot];
-			for (eLeague league = eLeague.American; league < eLeague.LastLeague; league++)
+			postseasonSlotWinners = new eTeam[(int)eLeague.Count, (int)ePostseasonSlot.Count];
+			teamsWinPercentages = new float[(int)eLeague.Count, (int)ePostseasonSlot.Count];
+			for (eLeague league = eLeague.American; league < eLeague.Count; league++)
 			{
 				List<List<KeyValuePair<eTeam, WinLossRecord>>> sortedDivisions;
 				List<KeyValuePair<eTeam, WinLossRecord>> sortedWildCardTeams;
 				GetLeagueRankings(league, out sortedDivisions, out sortedWildCardTeams);
-				for (eDivision division = eDivision.East; division < eDivision.LastDivision; division++)
+				for (eDivision division = eDivision.East; division < eDivision.NormalDivisionCount; division++)
 				{
 					ePostseasonSlot divisionPostseasonSlot = division.GetPostseasonSlot();
 					postseasonSlotWinners[(int)league, (int)divisionPostseasonSlot] = sortedDivisions[(int)division][0].Key;
 					teamsWinPercentages[(int)league, (int)divisionPostseasonSlot] = sortedDivisions[(int)division][0].Value.WinPercentage;
 				}
-				postseasonSlotWinners[(int)league, (int)ePostseasonSlot.WildCardLeader] = sortedWildCardTeams[0].Key;
-				teamsWinPercentages[(int)league, (int)ePostseasonSlot.WildCardLeader] = sortedWildCardTeams[0].Value.WinPercentage;
-				postseasonSlotWinners[(int)league, (int)ePostseasonSlot.WildCardRunnerUp] = sortedWildCardTeams[1].Key;
-				teamsWinPercentages[(int)league, (int)ePostseasonSlot.WildCardRunnerUp] = sortedWildCardTeams[1].Value.WinPercentage;
+				postseasonSlotWinners[(int)league, (int)ePostseasonSlot.WildCard1] = sortedWildCardTeams[0].Key;
+				teamsWinPercentages[(int)league, (int)ePostseasonSlot.WildCard1] = sortedWildCardTeams[0].Value.WinPercentage;
+				postseasonSlotWinners[(int)league, (int)ePostseasonSlot.WildCard2] = sortedWildCardTeams[1].Key;
+				teamsWinPercentages[(int)league, (int)ePostseasonSlot.WildCard2] = sortedWildCardTeams[1].Value.WinPercentage;
 			}
 		}
 
@@ -722,7 +722,7 @@ namespace Game
 			var wildCardRunnerUpRecord = sortedWildCardTeams[kWildCardPerLeague].Value as WinLossRecord;
 
 			List<List<StandingsEntry>> standings = new List<List<StandingsEntry>>();
-			for (eDivision division = eDivision.East; division < eDivision.LastDivision; division++)
+			for (eDivision division = eDivision.East; division < eDivision.NormalDivisionCount; division++)
 			{
 				standings.Add(GenerateDivisionStandings(sortedDivisions[(int)division], worstWildCardLeaderRecord, wildCardRunnerUpRecord));
 			}
@@ -739,7 +739,7 @@ namespace Game
 		{
 			sortedWildCardTeams = new List<KeyValuePair<eTeam, WinLossRecord>>();
 			sortedDivisions = new List<List<KeyValuePair<eTeam, WinLossRecord>>>();
-			for (eDivision division = eDivision.East; division < eDivision.LastDivision; division++)
+			for (eDivision division = eDivision.East; division < eDivision.NormalDivisionCount; division++)
 			{
 				var sortedDivision = GetSortedDivision(league, division);
 				sortedDivisions.Add(sortedDivision);

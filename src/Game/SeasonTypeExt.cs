@@ -7,7 +7,7 @@ namespace Game
 		/// </summary>
 		private static readonly int[] _kSeasonLength = new[] {162, 81, 52};
 
-		public static int GetLength(this eSeasonType seasonType, bool includeAllStarGame)
+		public static int GetLength(this eSeasonType seasonType, bool includeAllStarGame = false)
 		{
 			var baseLength = _kSeasonLength[(int)seasonType];
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVERA.Types;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using System.Linq;
@@ -276,10 +275,10 @@ namespace Game
                             // Batter power is a weighted blend of the three power directions and
                             // contact, truncated to int. Example: pull 60, center 70, opposite 50
                             // and contact 80 with each percent at 0.25 give 65.
-                            batterPower = (int)(batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Pwr_Pull, true) * _simData.BatterPullAggregatePercent +
-                                        batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Pwr_Center, true) * _simData.BatterCenterAggregatePercent +
-                                        batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Pwr_Opp, true) * _simData.BatterOppositeAggregatePercent +
-                                        batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Contact, true) * _simData.BatterContactAggregatePercent);
+                            batterPower = (int)(batter._playerData.BattingStats.GetStat(eStats.Pwr_Pull, true) * _simData.BatterPullAggregatePercent +
+                                        batter._playerData.BattingStats.GetStat(eStats.Pwr_Center, true) * _simData.BatterCenterAggregatePercent +
+                                        batter._playerData.BattingStats.GetStat(eStats.Pwr_Opp, true) * _simData.BatterOppositeAggregatePercent +
+                                        batter._playerData.BattingStats.GetStat(eStats.Contact, true) * _simData.BatterContactAggregatePercent);
 
                             // Pitcher difficulty uses the same blend pattern over speed
                             // difference, curve, sink and average fastball speed. The cast
@@ -778,7 +777,7 @@ namespace Game
                 SimScoreboard.SimPlayerInfo batter = _scoreboard.GetCurrentBatter();
                 // Only center power is used for these boosts. The hit check above blends all three
                 // power directions.
-                batterPower = (int)batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Pwr_Center, true);
+                batterPower = (int)batter._playerData.BattingStats.GetStat(eStats.Pwr_Center, true);
             }
 
             int doubleBoost = 0;
@@ -853,7 +852,7 @@ namespace Game
             else
             {
                 SimScoreboard.SimPlayerInfo batter = _scoreboard.GetCurrentBatter();
-                batterSpeed = (int)batter._playerData.BattingStats.GetStat(global::CYVERA.Types.eStats.Speed, true);
+                batterSpeed = (int)batter._playerData.BattingStats.GetStat(eStats.Speed, true);
             }
 
             int doubleBoost = 0;

@@ -61,12 +61,12 @@ namespace Game {
 			set { _teams = value; }
 		}
 		public eTeam HomeTeam {
-			get { return _teams[(int)TeamSide.eHomeTeam]; }
-			set { _teams[(int)TeamSide.eHomeTeam] = value; }
+			get { return _teams[(int)TeamSide.Home]; }
+			set { _teams[(int)TeamSide.Home] = value; }
 		}
 		public eTeam AwayTeam {
-			get { return _teams[(int)TeamSide.eAwayTeam]; }
-			set { _teams[(int)TeamSide.eAwayTeam] = value; }
+			get { return _teams[(int)TeamSide.Away]; }
+			set { _teams[(int)TeamSide.Away] = value; }
 		}
 
 		public int[] Scores {
@@ -75,12 +75,12 @@ namespace Game {
 		}
 		// Convenience properties
 		public int HomeScore {
-			get { return _scores[(int)TeamSide.eHomeTeam]; }
-			set { _scores[(int)TeamSide.eHomeTeam] = value; }
+			get { return _scores[(int)TeamSide.Home]; }
+			set { _scores[(int)TeamSide.Home] = value; }
 		}
 		public int AwayScore {
-			get { return _scores[(int)TeamSide.eAwayTeam]; }
-			set { _scores[(int)TeamSide.eAwayTeam] = value; }
+			get { return _scores[(int)TeamSide.Away]; }
+			set { _scores[(int)TeamSide.Away] = value; }
 		}
 
 		public int[] Errors {
@@ -89,12 +89,12 @@ namespace Game {
 		}
 		// Convenience properties
 		public int HomeErrors {
-			get { return _errors[(int)TeamSide.eHomeTeam]; }
-			set { _errors[(int)TeamSide.eHomeTeam] = value; }
+			get { return _errors[(int)TeamSide.Home]; }
+			set { _errors[(int)TeamSide.Home] = value; }
 		}
 		public int AwayErrors {
-			get { return _errors[(int)TeamSide.eAwayTeam]; }
-			set { _errors[(int)TeamSide.eAwayTeam] = value; }
+			get { return _errors[(int)TeamSide.Away]; }
+			set { _errors[(int)TeamSide.Away] = value; }
 		}
 
 		public int[] BatterIndices {
@@ -103,12 +103,12 @@ namespace Game {
 		}
 		// Convenience properties
 		public int HomeTeamCurrentBatterIndex {
-			get { return _batterIndices[(int)TeamSide.eHomeTeam]; }
-			set { _batterIndices[(int)TeamSide.eHomeTeam] = value; }
+			get { return _batterIndices[(int)TeamSide.Home]; }
+			set { _batterIndices[(int)TeamSide.Home] = value; }
 		}
 		public int AwayTeamCurrentBatterIndex {
-			get { return _batterIndices[(int)TeamSide.eAwayTeam]; }
-			set { _batterIndices[(int)TeamSide.eAwayTeam] = value; }
+			get { return _batterIndices[(int)TeamSide.Away]; }
+			set { _batterIndices[(int)TeamSide.Away] = value; }
 		}
 
 		public int Inning {
@@ -124,11 +124,11 @@ namespace Game {
 		}
 		
 		public TeamSide GetOffenseSide() {
-			return _inningSide == InningSide.Top ? TeamSide.eAwayTeam : TeamSide.eHomeTeam;
+			return _inningSide == InningSide.Top ? TeamSide.Away : TeamSide.Home;
 		}
 
 		public TeamSide GetDefenseSide() {
-			return _inningSide == InningSide.Top ? TeamSide.eHomeTeam : TeamSide.eAwayTeam;
+			return _inningSide == InningSide.Top ? TeamSide.Home : TeamSide.Away;
 		}
 
 		public int Outs {
@@ -249,8 +249,8 @@ namespace Game {
 
 			// Set team info
 			_teams = new eTeam[2];
-			_teams[(int)TeamSide.eHomeTeam] = homeTeam;
-			_teams[(int)TeamSide.eAwayTeam] = awayTeam;
+			_teams[(int)TeamSide.Home] = homeTeam;
+			_teams[(int)TeamSide.Away] = awayTeam;
 
 			// Calculate avg pitch cost
 			float avg = 0.0f;
@@ -340,7 +340,7 @@ namespace Game {
 			// cleared here, so each side should be prepared once after Reset.
 			for(int i = 0; i < pitcherList.Count; ++i) {
 				PlayerData pitcherData = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(pitcherList[i].PlayerId);
-				if(teamSide == TeamSide.eHomeTeam) {
+				if(teamSide == TeamSide.Home) {
 					_homePitcherList.Add(pitcherData);
 				} else {
 					_awayPitcherList.Add(pitcherData);
@@ -366,7 +366,7 @@ namespace Game {
 		public SimPlayerInfo GetCurrentBatter() {
 			int offenseSide = (int)GetOffenseSide();
 			// Each team keeps its own batting position, so the order carries over between innings.
-			int batterIndex = GetOffenseSide() == TeamSide.eHomeTeam ? HomeTeamCurrentBatterIndex : AwayTeamCurrentBatterIndex;
+			int batterIndex = GetOffenseSide() == TeamSide.Home ? HomeTeamCurrentBatterIndex : AwayTeamCurrentBatterIndex;
 			LineupCard.BatterEntry batterListEntry = _lineupCards[offenseSide].GetCurrentBatterEntry(batterIndex);
 			SimPlayerInfo spi = new SimPlayerInfo(batterListEntry.PlayerData, _teamPlayerGameStats[offenseSide].GetPlayerStatsRecord(batterListEntry.PlayerData.Id));
 			return spi;
@@ -377,7 +377,7 @@ namespace Game {
 		/// This should only be called at the end of each batter.
 		/// </summary>
 		public void AdvanceToNextBatter() {
-			if(GetOffenseSide() == TeamSide.eHomeTeam) {
+			if(GetOffenseSide() == TeamSide.Home) {
 				++HomeTeamCurrentBatterIndex;
 				if(HomeTeamCurrentBatterIndex == 9) {
 					HomeTeamCurrentBatterIndex = 0;
@@ -474,8 +474,8 @@ namespace Game {
 			}
 
 			SimEngine.SimLog += "@@@ Inning: " + _inningSide + " of the " + _inning + " Outs: " + _outs + "\n";
-			SimEngine.SimLog += "@@@ Score: Away: " + _scores[(int)TeamSide.eAwayTeam] + " (E: " + _errors[(int)TeamSide.eAwayTeam] + ")" +
-				" - Home: " + _scores[(int)TeamSide.eHomeTeam] + " (E: " + _errors[(int)TeamSide.eHomeTeam] + ")" + "\n";
+			SimEngine.SimLog += "@@@ Score: Away: " + _scores[(int)TeamSide.Away] + " (E: " + _errors[(int)TeamSide.Away] + ")" +
+				" - Home: " + _scores[(int)TeamSide.Home] + " (E: " + _errors[(int)TeamSide.Home] + ")" + "\n";
 		}
 
 
@@ -928,7 +928,7 @@ namespace Game {
 		/// </summary>
 		public void SetPostGameStats() {
 			// A tie picks the away side, but the ids stay -1 only if no team ever took the lead.
-			TeamSide winTeamSide = ((_scores[(int)TeamSide.eHomeTeam] - _scores[(int)TeamSide.eAwayTeam]) > 0 ? TeamSide.eHomeTeam : TeamSide.eAwayTeam);
+			TeamSide winTeamSide = ((_scores[(int)TeamSide.Home] - _scores[(int)TeamSide.Away]) > 0 ? TeamSide.Home : TeamSide.Away);
 			LineupCard winTeam = _lineupCards[(int)winTeamSide];
 
 			if(_winningPitcherId != -1) {

@@ -123,8 +123,8 @@ namespace Game
 		private bool		_registered					= false;
 		private eTeam		_homeTeam;
 		private eTeam		_awayTeam;
-		MLBTeamInfo			_homeTeamInfo;	
-		MLBTeamInfo			_awayTeamInfo;
+		CYVERATeamInfo			_homeTeamInfo;	
+		CYVERATeamInfo			_awayTeamInfo;
 		private UITexture	_homeNameLogo;
 		private UITexture	_awayNameLogo;
 		private Color		_homeTeamUIColor;
@@ -160,8 +160,8 @@ namespace Game
 			// state leaves Start, when the setup is known to be complete.
 			_homeTeam = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home);
 			_awayTeam = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Away);
-			_homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_homeTeam);
-			_awayTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_awayTeam);
+			_homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_homeTeam);
+			_awayTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_awayTeam);
 
 			// Add delegates
 			ManagerSingleton<BallGameModel>.Instance.AddStrikeCountDelegate(OnStrikeCount);
@@ -465,8 +465,8 @@ namespace Game
 			eTeam homeTeam = setup.GetTeam(TeamSide.Home);
 			eTeam	awayTeam = setup.GetTeam(TeamSide.Away);
 			
-			_homeNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(homeTeam).Name;
-			_awayNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(awayTeam).Name;
+			_homeNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(homeTeam).Name;
+			_awayNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(awayTeam).Name;
 			_homeRuns.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Home).ToString();
 			_awayRuns.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Away).ToString();
 			_homeHits.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalHits(TeamSide.Home).ToString();

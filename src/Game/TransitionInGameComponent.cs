@@ -110,7 +110,7 @@ namespace Game
 					case LoadTasks.eLoadScenes:
 						_isLoadingCompleted = false;
 
-						eTeam teamId = (eTeam)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home)).Stadium;
+						eTeam teamId = (eTeam)ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home)).Stadium;
 							
 							//New stadiums to load
 							string timeOfDayName;
@@ -126,7 +126,7 @@ namespace Game
 								timeOfDayName = "_N";
 							}
 							
-							string tempStadiumName = "Stadium_" + ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamId).Abbreviation;
+							string tempStadiumName = "Stadium_" + ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamId).Abbreviation;
 							string levelName = tempStadiumName + timeOfDayName;
 							Crowd.CrowdLocatorFileName = tempStadiumName + "_CrowdLocators";
 							
@@ -163,7 +163,7 @@ namespace Game
 																	  {
 								// apply wall collider
 								
-								var teamAbbreviation = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamId).Abbreviation;
+								var teamAbbreviation = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamId).Abbreviation;
 								// Expects a stadium object named abbreviation + "_Wall_Collider".
 								// If none is found, wall is null and AddComponent throws.
 								var wall = GameObject.Find(teamAbbreviation + "_Wall_Collider");

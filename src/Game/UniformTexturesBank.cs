@@ -15,7 +15,7 @@ namespace Game
         [Serializable]
         public class UniformTextureInfo
         {
-            public UniformSelectRenderer.eUniformType Type;
+            public eUniformType Type;
             public Texture2D Texture;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameFramework;
 using GameFramework.GlobalStorage;
+using GlobalStorage = GameFramework.GlobalStorage;
 using GameFramework.debug;
 using GameFramework.Hash;
 using UnityEngine;

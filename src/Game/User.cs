@@ -5,11 +5,12 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using GameFramework;
 using GameFramework.debug;
 using GameFramework.debug.control;
 using GameFramework.Profile;
 using GameFramework.SaveGame;
-using GameFramework.SaveGame.Operation;
+using static GameFramework.SaveGame.Operation;
 using Game.SaveGame;
 
 namespace Game

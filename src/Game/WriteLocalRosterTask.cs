@@ -2,6 +2,7 @@ using System;
 using Game;
 using GameFramework;
 using GameFramework.GlobalStorage;
+using GlobalStorage = GameFramework.GlobalStorage;
 using GameFramework.debug;
 
 namespace Game

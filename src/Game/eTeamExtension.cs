@@ -21,7 +21,7 @@ namespace Game
         /// </summary>
         public static eTeam CorrespondingAllStar(this eTeam team)
         {
-            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.AtlanticLeague ? eTeam.AL_AllStar : eTeam.NL_AllStar;
+            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.American ? eTeam.AL_AllStar : eTeam.NL_AllStar;
         }
 
         /// <summary>

@@ -21,14 +21,14 @@ namespace Game.SaveGame
 		public float SfxVolumeValue = 1.0f;
 		public float VoiceVolumeValue = 1.0f;
 
-		private int _ballHeightIndicator = (int)eBallHeightIndicator.Arrow;
-      private int _cpuDifficulty = (int)eAiDifficulty.Pro;
-      private int _favoriteTeam = (int)eTeam.NewYorkYankees;
+		private int _ballHeightIndicator = (int)eBallHeightIndicator.Classic;
+      private int _cpuDifficulty = (int)eAiDifficulty.Medium;
+      private int _favoriteTeam = (int)eTeam.NewYork_Y;
 		
-      private int _fieldingControlType = (int)eFielderControlType.Closest;
+      private int _fieldingControlType = (int)eFielderControlType.Manual;
       private int _fieldingControlScheme = 0;
 
-      private int _baseRunningType = (int)eBaseRunningType.Automatic;
+      private int _baseRunningType = (int)eBaseRunningType.Smart;
       private int _windowMode = (int)eWindowMode.Fullscreen;
       
       private float _musicVolumeValue = 1.0f;
@@ -221,7 +221,7 @@ namespace Game.SaveGame
       #region Private
       public bool HasChoosenMobileInputType = false;
       private int _rosterType = (int)eRosterType.Current;
-      private int _mobileControlType = (int)eMobileControlType.Swipe;
+      private int _mobileControlType = (int)eMobileControlType.Natural;
 
       public bool HasChoosenScreenSize = false;
       private int _resolutionSelection = 0;
@@ -233,7 +233,7 @@ namespace Game.SaveGame
       private float _tempMusicVolumeValue;
       private bool useTempMusicVolume = false;
 
-		private int _rateMyAppStatus = (int)RateMyAppPopup.RateMyAppStatus.NeverSeenPopUp;
+		private int _rateMyAppStatus = (int)RateMyAppPopup.RateMyAppStatus.NotShownYet;
       public long RateMyAppTimerBinary;
       #endregion
    }
