@@ -9,7 +9,7 @@ namespace Game
 		/// </summary>
 		public static string GetLocalizedDivisionAndLeague(CYVERATeamInfo userTeamInfo)
 		{
-			if (userTeamInfo.League == eLeague.AmericanLeague)
+			if (userTeamInfo.League == eLeague.American)
 				return GetLocalizedAmericanLeague(userTeamInfo);
 			else
 				return GetLocalizedNationalLeague(userTeamInfo);

@@ -2624,7 +2624,7 @@ namespace Game
                 }
                 // The save slot points at the whole in-memory team list for the active roster
                 // type. UpdateRosterData above must already have pushed the edits there.
-                if (rosterType == eRosterType.Normal)
+                if (rosterType == eRosterType.Original)
                 {
                     roster.TeamList = ManagerSingleton<SimulationDataManager>.Instance.RBITeamList.RBITeams;
                 }

@@ -621,7 +621,7 @@ namespace Game
 					if(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
 						ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-						if(postSeasonLevel >= ePostseasonLevel.Championship)
+						if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 							playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamQuery).GetPlayerStatsRecord(pitcherId);
 						else
 						{
@@ -658,7 +658,7 @@ namespace Game
 					ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
 					// Standalone postseason games below Championship use the player's built-in
 					// pitching stats and not any record.
-					if(postSeasonLevel >= ePostseasonLevel.Championship)
+					if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 						playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(defenseTeam).GetPlayerStatsRecord(pitcherId);
 					else
 						statsFound = false;
@@ -833,7 +833,7 @@ namespace Game
 					if(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
 						ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-						if(postSeasonLevel >= ePostseasonLevel.Championship)
+						if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 							playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamQuery).GetPlayerStatsRecord(batterId);
 						else
 						{
@@ -872,7 +872,7 @@ namespace Game
 					ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
 					// Below the Championship level the batter's built-in stats are used and not
 					// any record.
-					if(postSeasonLevel >= ePostseasonLevel.Championship)
+					if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 						playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(offenseTeam).GetPlayerStatsRecord(batterId);
 					else
 						statsFound = false;
