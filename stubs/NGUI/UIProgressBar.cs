@@ -1,0 +1,52 @@
+// Stand-in for UIProgressBar (NGUI, a Unity UI library): a value between 0 and 1, optionally
+// snapped to a number of steps. Nothing is drawn; the bar keeps its value and fill direction.
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour
+{
+	public enum FillDirection
+	{
+		LeftToRight,
+		RightToLeft,
+		BottomToTop,
+		TopToBottom,
+	}
+
+	public delegate void OnDragFinished();
+
+	/// <summary>Called when the user lets go of the bar after dragging it.</summary>
+	public OnDragFinished onDragFinished;
+
+	[SerializeField] private float _value = 1f;
+	[SerializeField] private int _numberOfSteps;
+	[SerializeField] private FillDirection _fillDirection = FillDirection.LeftToRight;
+
+	/// <summary>Steps the value snaps to; 0 or 1 leaves it continuous.</summary>
+	public int numberOfSteps
+	{
+		get { return _numberOfSteps; }
+		set
+		{
+			_numberOfSteps = value;
+			this.value = _value;
+		}
+	}
+
+	public FillDirection fillDirection
+	{
+		get { return _fillDirection; }
+		set { _fillDirection = value; }
+	}
+
+	/// <summary>The value, clamped to [0, 1] and snapped to the steps.</summary>
+	public float value
+	{
+		get { return _value; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (_numberOfSteps > 1) v = Mathf.Round(v * (_numberOfSteps - 1)) / (_numberOfSteps - 1);
+			_value = v;
+		}
+	}
+}
