@@ -25,12 +25,14 @@ public static class NGUIMath
 				Vector3 corner = new Vector3((c & 1) == 0 ? local.min.x : local.max.x, (c & 2) == 0 ? local.min.y : local.max.y, 0f);
 				Vector3 p = trans.InverseTransformPoint(w.transform.TransformPoint(corner));
 				if (!any) { min = p; max = p; any = true; }
-				else { min = Vector3.Min(min, p); max = Vector3.Max(max, p); }
+				else
+				{
+					min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+					max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
+				}
 			}
 		}
 		if (!any) return new Bounds(Vector3.zero, Vector3.zero);
-		Bounds b = new Bounds(min, Vector3.zero);
-		b.Encapsulate(max);
-		return b;
+		return new Bounds((min + max) * 0.5f, max - min);
 	}
 }

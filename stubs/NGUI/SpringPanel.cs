@@ -30,7 +30,7 @@ public class SpringPanel : MonoBehaviour
 	{
 		Transform t = transform;
 		Vector3 before = t.localPosition;
-		float share = 1f - Mathf.Exp(-_strength * Time.unscaledDeltaTime);
+		float share = 1f - (float)System.Math.Exp(-_strength * Time.unscaledDeltaTime);
 		Vector3 after = Vector3.Lerp(before, _target, share);
 		bool arrived = (after - _target).sqrMagnitude < 0.0001f;
 		if (arrived) after = _target;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
 	[SerializeField] private float _alpha = 1f;
-	[SerializeField] private Vector4 _clipRegion = Vector4.zero;
+	[SerializeField] private Vector4 _clipRegion;
 	[SerializeField] private Vector2 _clipOffset = Vector2.zero;
 
 	public override float alpha
@@ -68,19 +68,20 @@ public class UIPanel : UIRect
 	{
 		if (!clips) return true;
 		Bounds local = w.CalculateBounds();
-		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, 0f);
-		Vector3 max = new Vector3(float.MinValue, float.MinValue, 0f);
+		float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
 		for (int i = 0; i < 4; ++i)
 		{
 			Vector3 corner = new Vector3((i & 1) == 0 ? local.min.x : local.max.x, (i & 2) == 0 ? local.min.y : local.max.y, 0f);
 			Vector3 p = transform.InverseTransformPoint(w.transform.TransformPoint(corner));
-			min = Vector3.Min(min, p);
-			max = Vector3.Max(max, p);
+			minX = Mathf.Min(minX, p.x);
+			minY = Mathf.Min(minY, p.y);
+			maxX = Mathf.Max(maxX, p.x);
+			maxY = Mathf.Max(maxY, p.y);
 		}
 		float cx = _clipRegion.x + _clipOffset.x;
 		float cy = _clipRegion.y + _clipOffset.y;
 		float hw = _clipRegion.z * 0.5f;
 		float hh = _clipRegion.w * 0.5f;
-		return max.x > cx - hw && min.x < cx + hw && max.y > cy - hh && min.y < cy + hh;
+		return maxX > cx - hw && minX < cx + hw && maxY > cy - hh && minY < cy + hh;
 	}
 }

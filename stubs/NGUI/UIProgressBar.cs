@@ -20,6 +20,19 @@ public class UIProgressBar : MonoBehaviour
 	[SerializeField] private float _value = 1f;
 	[SerializeField] private int _numberOfSteps;
 	[SerializeField] private FillDirection _fillDirection = FillDirection.LeftToRight;
+	[SerializeField] private float _alpha = 1f;
+
+	/// <summary>The bar's transparency, given to every widget of the bar (on its object and below).</summary>
+	public float alpha
+	{
+		get { return _alpha; }
+		set
+		{
+			_alpha = Mathf.Clamp01(value);
+			UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
+			for (int i = 0; i < widgets.Length; ++i) widgets[i].alpha = _alpha;
+		}
+	}
 
 	/// <summary>Steps the value snaps to; 0 or 1 leaves it continuous.</summary>
 	public int numberOfSteps

@@ -48,20 +48,20 @@ public abstract class UITweener : MonoBehaviour
 
 		if (style == Style.Loop)
 		{
-			if (_factor > 1f) _factor -= Mathf.Floor(_factor);
-			else if (_factor < 0f) _factor += Mathf.Ceil(-_factor);
+			if (_factor > 1f) _factor -= Mathf.FloorToInt(_factor);
+			else if (_factor < 0f) _factor += Mathf.CeilToInt(-_factor);
 		}
 		else if (style == Style.PingPong)
 		{
 			if (_factor > 1f)
 			{
-				_factor = 1f - (_factor - Mathf.Floor(_factor));
+				_factor = 1f - (_factor - Mathf.FloorToInt(_factor));
 				_direction = -_direction;
 			}
 			else if (_factor < 0f)
 			{
 				_factor = -_factor;
-				_factor -= Mathf.Floor(_factor);
+				_factor -= Mathf.FloorToInt(_factor);
 				_direction = -_direction;
 			}
 		}
