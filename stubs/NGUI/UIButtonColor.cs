@@ -33,9 +33,10 @@ public class UIButtonColor : MonoBehaviour
 		set { enabled = value; }
 	}
 
+	/// <summary>Finds the target widget (once it exists) and keeps its color as the normal one.</summary>
 	void Init()
 	{
-		if (_initDone) return;
+		if (_initDone && _widget != null) return;
 		_initDone = true;
 		if (tweenTarget == null) tweenTarget = gameObject;
 		_widget = tweenTarget.GetComponent<UIWidget>();

@@ -25,11 +25,12 @@ public class UIScrollView : MonoBehaviour
 	Vector3 _startPosition;
 	Vector2 _startClipOffset;
 
-	void Awake()
+	void Start()
 	{
 		SaveStart();
 	}
 
+	/// <summary>Keeps where the panel is as its start, once: when the scroll view starts or is first reset, whichever comes first.</summary>
 	void SaveStart()
 	{
 		if (_startSaved) return;
@@ -39,7 +40,7 @@ public class UIScrollView : MonoBehaviour
 		if (panel != null) _startClipOffset = panel.clipOffset;
 	}
 
-	/// <summary>Stops any spring and puts the content back at the start: the panel's first position and clip offset.</summary>
+	/// <summary>Stops any spring and puts the content back at the start: the panel's start position and clip offset.</summary>
 	public void ResetPosition()
 	{
 		SaveStart();
