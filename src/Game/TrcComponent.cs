@@ -11,7 +11,6 @@ using Session;
 using GFAsyncLib;
 using GFContextLib;
 
-using FB;
 
 
 using Core;

@@ -1,3 +1,5 @@
+// Time of Day sky package (left in the first commit under src/, moved here so that the sky
+// stand-in TOD_Sky can use it): TOD_Min/TOD_Max attributes, the time cycle and location parameters.
 using System;
 using UnityEngine;
 
