@@ -140,12 +140,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             {
                 // The cast result is used without a null check, so the object must be a
                 // SharedTransform that holds a transform.
-                targetTransform = _fielder.FielderBT.GetMovementTargetObj() as SharedTransform;
+                targetTransform = (SharedTransform)_fielder.FielderBT.GetMovementTargetObj();
                 return targetTransform.Value.position;
             }
             if (movementType == Game.eMovementType.Position)
             {
-                targetPosition = _fielder.FielderBT.GetMovementTargetPos() as SharedVector3;
+                targetPosition = (SharedVector3)_fielder.FielderBT.GetMovementTargetPos();
                 return targetPosition.Value;
             }
 
