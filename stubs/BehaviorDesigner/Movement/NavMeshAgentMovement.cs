@@ -2,7 +2,6 @@
 // the behaviour-tree library): base of the tasks that move their GameObject with its
 // NavMeshAgent; OnStart hands the task's speeds to the agent.
 using UnityEngine;
-using UnityEngine.AI;
 
 namespace BehaviorDesigner.Runtime.Tasks.Movement
 {
