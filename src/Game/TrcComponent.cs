@@ -10,7 +10,6 @@ using Session;
 using GFAsyncLib;
 using GFContextLib;
 
-using FB;
 
 
 using Core;
