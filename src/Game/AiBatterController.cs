@@ -140,7 +140,7 @@ namespace Game
             // was decided (made explicit by the if-else statements within)
             if (baseball != null
                 && Batter.BattingState == BattingState.Idle && !_decisionDone
-                && BatterStrategy.SwingDecision != BatterStrategy.eSwingDecision.NoDecision
+                && BatterStrategy.SwingDecision != BatterStrategy.eSwingDecision.None
                 && BatterStrategy.SwingDecision != BatterStrategy.eSwingDecision.LetPass)
             {
                 _decisionDone = true;

@@ -15,15 +15,15 @@ namespace Game
             switch (aiDifficulty)
             {
                 case eAiDifficulty.Easy:
-                    diff = isAi ? BattingDifficulty.GS : BattingDifficulty.Easy;
+                    diff = isAi ? BattingDifficulty.AiEasy : BattingDifficulty.Easy;
                     break;
 
                 case eAiDifficulty.Medium:
-                    diff = isAi ? BattingDifficulty.CYVERA : BattingDifficulty.Medium;
+                    diff = isAi ? BattingDifficulty.AiMedium : BattingDifficulty.Medium;
                     break;
 
                 case eAiDifficulty.Hard:
-                    diff = isAi ? BattingDifficulty.HOF : BattingDifficulty.Hard;
+                    diff = isAi ? BattingDifficulty.AiHard : BattingDifficulty.Hard;
                     break;
             }
 

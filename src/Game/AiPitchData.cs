@@ -92,7 +92,7 @@ namespace Game
 
 			// factor in handiness (for AI. It turns out that the user selects Right/Left/Arm/Glove side in the UI, not Inside/Outside, funny...)
 			if ((pitchSide == ePitchSide.Opposite && pitcherHandedness == eHandedness.Right) ||
-				(pitchSide == ePitchSide.Same && pitcherHandedness == eHandedness.Left))
+				(pitchSide == ePitchSide.PitcherSide && pitcherHandedness == eHandedness.Left))
 			{
 				pitchSideDir = -1;
 			}
@@ -126,7 +126,7 @@ namespace Game
 			// complete the effect of the curve in the chosen direction.
 			float minPitcherRatio, maxPitcherRatio;
 			// Chooses a rubber ratio in -1 to 1, then scales it by the maximum move distance.
-			if (curveType == eCurveType.Straight)
+			if (curveType == eCurveType.None)
 			{
 				// Straights always need to aim exactly at target.
 				// We can check against x=0 to see if this is a strike or ball

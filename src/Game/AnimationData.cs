@@ -381,7 +381,7 @@ namespace Game {
 				// angleDirection comes from ThrowManager, and left-side throwers flip again; e.g.
 				// 30 with angleDirection -1 for a left-side thrower ends as 30.
 				ThrowAngle = ThrowAngle * angleDirection;
-				if (thrower.PlayerData.ThrowSide == eThrowSide.Left) {
+				if (thrower.PlayerData.ThrowSide == eHandedness.Left) {
 					ThrowAngle = ThrowAngle * -1;
 				}
 			}

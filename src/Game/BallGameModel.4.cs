@@ -517,7 +517,7 @@ namespace Game
             ISeason season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
             if (season != null)
             {
-                if (season.SeasonKind == eSeasonKind.Regular)
+                if (season.SeasonKind == eSeasonKind.RegularSeason)
                 {
                     // need to do various components of the regular season
                     Season regSeason = season as Season;

@@ -9,232 +9,6 @@ namespace Game
 {
     public partial class BallGameModel : ManagerSingleton<BallGameModel>, IStateSyncedObject
     {
-        #region Data
-
-        [SerializeField]
-        private SharedNoDoubterCameraConstants _noDoubterCameraConstants;
-
-        private List<MonoBehaviour> objectsToDestroy;
-
-        [SerializeField]
-        private UmpireConstants _umpireconstants;
-
-        private bool _isNoDoubter = false;
-
-        /// <summary>
-        /// The strike zone collider
-        /// </summary>
-        public BoxCollider StrikeZoneCollider { get { return _StrikeZoneCollider; } }
-
-        /// <summary>
-        /// Gets or sets the state.
-        /// </summary>
-        /// <value>
-        /// The state.
-        /// </value>
-        public eBallGameState State
-        {
-            set
-            {
-                _dtBallGameState = value;
-            }
-            get
-            {
-                return _dtBallGameState;
-            }
-        }
-
-        [SerializeField]
-        private Transform[] _defenseDefaultPositions;
-
-        [SerializeField]
-        private Transform[] _defaultUmpireTransforms;
-
-        /// <summary>
-        /// The _fielder base positions
-        /// </summary>
-        [SerializeField]
-        private Transform[] _fielderBasePositions;
-
-        /// <summary>
-        /// The _extreme foul detector
-        /// </summary>
-        [SerializeField]
-        private ExtremeFoulDetector _extremeFoulDetector;
-
-        /// <summary>
-        /// The _extreme foul delays
-        /// </summary>
-        [SerializeField]
-        private ExtremeFoulDelays _extremeFoulDelays;
-
-        /// <summary>
-        /// Gets the fielder constants.
-        /// </summary>
-        /// <value>
-        /// The fielder constants.
-        /// </value>
-        public FielderConstants FielderConstants { get { return _FielderConstants; } }
-
-        /// <summary>
-        /// Gets the attribute context.
-        /// </summary>
-        /// <value>
-        /// The attribute context.
-        /// </value>
-        public AttributeEditorContext AttributeContext { get { return _AttributeEditorContext; } }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [close play run has scored].
-        /// </summary>
-        /// <value>
-        ///   <c>true</c> if [close play run has scored]; otherwise, <c>false</c>.
-        /// </value>
-        public bool ClosePlayRunHasScored { get; set; }
-
-        /// <summary>
-        /// Gets or sets the game over.
-        /// </summary>
-        /// <value>
-        /// The game over.
-        /// </value>
-        public eGameOverType GameOverType { get; set; }
-
-        /// <summary>
-        /// Gets a value indicating whether this instance is game over.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance is game over; otherwise, <c>false</c>.
-        /// </value>
-        public bool IsGameOver { get { return GameOverType != eGameOverType.eNone; } }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [setup new batter].
-        /// </summary>
-        /// <value>
-        ///   <c>true</c> if [setup new batter]; otherwise, <c>false</c>.
-        /// </value>
-        private bool SetupNewBatter { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [foul pals pause button press allowed].
-        /// </summary>
-        public bool IsPauseButtonPressAllowed { get; set; }
-
-        /// <summary>
-        /// Gets a value indicating whether [foul pals ball bunted].
-        /// </summary>
-        public bool WasBallBunted
-        {
-            get
-            {
-                return HitType == eHitType.Bunt || HitType == eHitType.SacrificeBunt;
-            }
-        }
-
-        /// <summary>
-        /// Gets the defense uniform.
-        /// </summary>
-        /// <value>
-        /// The defense uniform.
-        /// </value>
-        public UniformInfo DefenseUniform { get { return GetDefenseUniform(); } }
-
-        /// <summary>
-        /// Gets the offense uniform.
-        /// </summary>
-        /// <value>
-        /// The offense uniform.
-        /// </value>
-        public UniformInfo OffenseUniform { get { return GetOffenseUniform(); } }
-
-        /// <summary>
-        /// Gets or sets the play location.
-        /// </summary>
-        /// <value>
-        /// The play location.
-        /// </value>
-        public eDefensePosition PlayLocation { get; set; }
-
-        /// <summary>
-        /// Gets or sets the best catcher position.
-        /// </summary>
-        /// <value>
-        /// The best catcher position.
-        /// </value>
-        public eDefensePosition BestCatcherPosition { get; set; }
-
-        /// <summary>
-        /// Gets or sets the best catcher.
-        /// </summary>
-        /// <value>
-        /// The best catcher.
-        /// </value>
-        public Fielder BestCatcher { get; set; }
-
-        /// <summary>
-        /// Gets the current batter.
-        /// </summary>
-        /// <value>
-        /// The current batter.
-        /// </value>
-        public Runner CurrentBatter { get { return _currentBatter; } }
-
-        private GlobalData GlobalData { get { return ManagerSingleton<GlobalData>.Instance; } }
-
-        /// <summary>
-        /// Gets a value indicating whether this instance is multiplayer.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance is multiplayer; otherwise, <c>false</c>.
-        /// </value>
-        private bool IsMultiplayer { get { return MultiplayerManager.IsOnlineGame; } }
-
-        /// <summary>
-        /// The executor
-        /// </summary>
-        private IExecute _executor;
-
-
-        private bool _usingScreenWipeForIntro;
-
-        /// <summary>
-        /// The _throw target location
-        /// </summary>
-        private eThrowLocation _throwTargetLocation;
-
-        /// <summary>
-        /// The has ball touched ground
-        /// </summary>
-        public bool HasBallTouchedGround;
-
-        /// <summary>
-        /// The _on ball pitched
-        /// </summary>
-        private OnBallPitched _onBallPitched;
-
-        /// <summary>
-        /// The _on ball thrown
-        /// </summary>
-        private OnBallThrown _onBallThrown;
-
-        /// <summary>
-        /// The _official scorer
-        /// </summary>
-        private OfficialScorer _officialScorer;
-
-        /// <summary>
-        /// The _game in progress
-        /// </summary>
-        private GameInProgress _gameInProgress;
-
-        /// <summary>
-        /// The _simulation objects
-        /// </summary>
-        List<ISimulationObject> _simulationObjects;
-
-        #endregion
-
         #region Object Creation
 
         /// <summary>
@@ -860,7 +634,7 @@ namespace Game
             // over; the simulation is still unpaused in each case.
             if (!IsMultiplayerAborted &&
                 !InUnsetup &&
-                GameOverType == eGameOverType.eNone)
+                GameOverType == eGameOverType.GameIsNotOver)
             {
                 OnPlayReset(SetupNewHalfInning, SetupNewBatter);
             }
@@ -871,7 +645,7 @@ namespace Game
             ManagerSingleton<SimulationManager>.Instance.SetPause(false);
             if (!IsMultiplayerAborted &&
                 !InUnsetup &&
-                GameOverType == eGameOverType.eNone)
+                GameOverType == eGameOverType.GameIsNotOver)
             {
                 OnRestoreInProgressGame();
             }
@@ -991,7 +765,7 @@ namespace Game
         /// </summary>
         public void RecordFoulBall()
         {
-            CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.StrikeBunt : PlayResult.StrikeSwing);
+            CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.Strike : PlayResult.Foul);
             if (CurrentAtBat.Result == AtBat.AtBatResult.StrikeOut)
             {
                 RecordOut(CurrentBatter, eOutType.StrikeOut);
@@ -1008,7 +782,7 @@ namespace Game
             bool isFinalFoulStrike = CurrentAtBat.Strikes + 1 == 3;
             // A bunted foul always shows as a strike; any other foul shows as a strike unless it
             // would be the third strike, where it shows as a foul.
-            eStrikeCountChange strikeCountChange = (WasBallBunted || !isFinalFoulStrike) ? eStrikeCountChange.Strike : eStrikeCountChange.Foul;
+            eStrikeCountChange strikeCountChange = (WasBallBunted || !isFinalFoulStrike) ? eStrikeCountChange.Strike : eStrikeCountChange.None;
             DispatchStrikeCountChanged(strikeCountChange, true, Baseball.PitchData);
         }
 
@@ -1223,7 +997,7 @@ namespace Game
             }
 
             // Only a ball with no foul trigger counts as in play at contact.
-            if (Baseball.FoulTrigger == eFoulTrigger.ke_None)
+            if (Baseball.FoulTrigger == eFoulTrigger.None)
             {
                 CurrentAtBat.ApplyPlayResult(PlayResult.BallInPlay);
             }
@@ -1273,7 +1047,7 @@ namespace Game
                 // right axis, which is recorded as the left side.
                 float dotValue = Vector2.Dot(toRightOfThePlate, trajectoryPosition);
 
-                FieldSide fieldSide = dotValue > 0 ? FieldSide.ke_Left : FieldSide.ke_Right;
+                FieldSide fieldSide = dotValue > 0 ? FieldSide.Left : FieldSide.Right;
                 Baseball.LandingSide = fieldSide;
 
                 OnBallHit(hitType, BestCatcher.DefensivePosition);

@@ -115,7 +115,7 @@ namespace Game
             // AutomaticPitchLimit. If the limit is 3, the fourth automatic pitch triggers it.
             if (gameSetup.GetUserAutomaticPitchNumber(offensePlayingUser) > RankConstants.AutomaticPitchLimit)
             {
-                TriggerForfeit((int)this.GetDefenseSide(), (int)eForfeitType.AutomatedCurving);
+                TriggerForfeit((int)this.GetDefenseSide(), (int)eForfeitType.ExceedAutomaticPitchLimit);
             }
         }
 
@@ -1031,7 +1031,7 @@ namespace Game
                 // during the bottom half (a walk-off). Home leads when the top half closes with
                 // three outs in Middle. Away leads when the bottom half closes with three outs.
                 bool condX = InningSide == InningSide.Bottom && homeRuns > awayRuns;
-                bool condY = InningSide == InningSide.Middle && IsHalfInningOver() && homeRuns > awayRuns;
+                bool condY = InningSide == InningSide.Top && IsHalfInningOver() && homeRuns > awayRuns;
                 bool condZ = InningSide == InningSide.Bottom && IsHalfInningOver() && homeRuns < awayRuns;
 
                 if (condX || condY || condZ)
@@ -1069,7 +1069,7 @@ namespace Game
 
         public void FinishedInitializing()
         {
-            if (State != eBallGameState.Setup && State != eBallGameState.Destruction)
+            if (State != eBallGameState.Instantiation && State != eBallGameState.Destruction)
             {
                 // Setup and Destruction are left alone. The Outro state also keeps fielding mode
                 // on.

@@ -181,7 +181,7 @@ namespace Game {
             if (Baseball.IsHomeRun || Baseball.IsFoulPoleHomeRun) {
                 // A home run that does not end the game plays the fireworks sequence; the sequence
                 // is expected to end the play later, so the callback stays stored until then.
-                if (gameOverType == eGameOverType.None) {
+                if (gameOverType == eGameOverType.GameIsNotOver) {
                     // A null sequence means none is running; this keeps the OnLogic handler from
                     // being subscribed twice for one home run.
                     if (_homeRunSequenceTasks == null) {
@@ -219,7 +219,7 @@ namespace Game {
 
         public void FinallyEndGame() {
             eGameOverType gameOverType = GetGameOverType();
-            if (gameOverType != eGameOverType.None) {
+            if (gameOverType != eGameOverType.GameIsNotOver) {
                 EndGame(gameOverType);
             }
         }
@@ -269,7 +269,7 @@ namespace Game {
             }
 
             eGameOverType gameOverType = GetGameOverType();
-            if (gameOverType != eGameOverType.None) {
+            if (gameOverType != eGameOverType.GameIsNotOver) {
 				// A game-over result skips the batter advance and the half-inning change
 				// altogether.
 				EndGame ();

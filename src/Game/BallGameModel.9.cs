@@ -24,8 +24,8 @@ namespace Game
 
 			// Only a user whose device is Ai counts as computer controlled. Every other device
 			// maps to Human, and the tuning data is chosen per control kind.
-			eTeamControl defenseControl = defenseUser.Device == Device.Ai ? eTeamControl.Ai : eTeamControl.Human;
-			eTeamControl offenseControl = offenseUser.Device == Device.Ai ? eTeamControl.Ai : eTeamControl.Human;
+			eTeamControl defenseControl = defenseUser.Device == Device.Ai ? eTeamControl.AI : eTeamControl.User;
+			eTeamControl offenseControl = offenseUser.Device == Device.Ai ? eTeamControl.AI : eTeamControl.User;
 
 			// Without a main user there is no difficulty option to read, so the method skips to
 			// the fallback value.

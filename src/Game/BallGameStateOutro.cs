@@ -62,7 +62,7 @@ namespace Game
                 // An observer whose opponent disconnected shows the scoreboard with no delay.
                 _scoreboardCameraTransitionCallback = new DelayedCallbackMockup(0, OnScoreboardCameraTransition);
 		    }
-		    else if ((forfeitType == BallGameModel.eForfeitType.None) ||
+		    else if ((forfeitType == BallGameModel.eForfeitType.NotForfeit) ||
                (forfeitType == BallGameModel.eForfeitType.ExceedPauseTimerLimit))
 		    {
 		      // Normal endings and pause-limit forfeits both wait the forfeit message time.

@@ -189,7 +189,7 @@ namespace Game
                             moveToRight = !moveToRight;
                         }
 
-                        Runner.eAvoidPitchType moveDir = moveToRight ? Runner.eAvoidPitchType.Right : Runner.eAvoidPitchType.Left;
+                        Runner.eAvoidPitchType moveDir = moveToRight ? Runner.eAvoidPitchType.Behind : Runner.eAvoidPitchType.Front;
 
                         _batter.AvoidPitch(pitchingTimeDistance, moveDir);
                     }

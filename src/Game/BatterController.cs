@@ -57,7 +57,7 @@ namespace Game
 
         private void OnBallDead(eDeadBallType deadBallType)
         {
-            if (deadBallType == eDeadBallType.ke_FoulBall)
+            if (deadBallType == eDeadBallType.Foul)
             {
                 IsFoulBall = true;
             }

@@ -244,7 +244,7 @@ namespace Game
             //defined only by the player spin attribute (average of pitcher spin attribute and batter spin attribute)
             if (hitType == eHitType.FastGroundBall ||
                 hitType == eHitType.FlyBall ||
-                hitType == eHitType.GroundBall ||
+                hitType == eHitType.SlowGroundBall ||
                 hitType == eHitType.PopUp)
             {
                 // Steep launches always get backspin and low launches always get topspin. Only the
@@ -276,7 +276,7 @@ namespace Game
                     // On a failed roll backSpinVelocity stays 0, which gives no vertical spin.
                     if (randomProb < combinedStatProbPercent)
                     {
-                        if (hitType == eHitType.FastGroundBall || hitType == eHitType.GroundBall)
+                        if (hitType == eHitType.FastGroundBall || hitType == eHitType.SlowGroundBall)
                         {
                             //topspin ground ball
                             backSpinVelocity = -ManagerSingleton<BallGameModel>.Instance.BallPhysicsContext.FrontSpinVelocity;

@@ -143,7 +143,7 @@ namespace Game
                                     // A runner not yet sliding counts as able to slide when
                                     // running straight toward a base other than home and within
                                     // the slide distance of it.
-                                    runnerCanSlide = !closestRunner.IsVeering && closestRunner.NextBase.BaseType != eBaseType.ke_Home && posToBase < defenderArmLength * defenderArmLength;
+                                    runnerCanSlide = !closestRunner.IsVeering && closestRunner.NextBase.BaseType != eBaseType.ke_HomePlate && posToBase < defenderArmLength * defenderArmLength;
                                 }
                                 var canRunAtRunner = _fielder.MoveSpeedToAnimRunSpeed().AnimValue() >= eCatchRunSpeed.Jog.AnimValue();
                                 var isMovingForward = closestRunner.IsMoving && closestRunner.IsSliding == false;

@@ -30,7 +30,7 @@ namespace Game
         public override TaskStatus OnUpdate()
         {
             // Return success when Can Pitch.
-            if(ManagerSingleton<BladeScreenWipe>.Instance.CurrentState == BladeScreenWipe.WipeState.eNotWipe && ready.GetValue() != null && (bool)ready.GetValue())
+            if(ManagerSingleton<BladeScreenWipe>.Instance.CurrentState == BladeScreenWipe.eWipeState.None && ready.GetValue() != null && (bool)ready.GetValue())
             { return TaskStatus.Success; }
 
             return TaskStatus.Failure;

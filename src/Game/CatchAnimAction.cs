@@ -356,8 +356,8 @@ namespace Game
 			if (!_catchData.IsLeadingThrow)
 			{
 				// Default catch forward direction is the forward direction
-				if (runSpeed > eCatchRunSpeed.Standing || _catchData.Type == eCatchType.Diving ||
-					(_catchData.Type == eCatchType.Reaching && _catchData.Side == eCatchSide.Middle && _catchData.Height < eCatchHeight.General))
+				if (runSpeed > eCatchRunSpeed.Stand || _catchData.Type == eCatchType.Diving ||
+					(_catchData.Type == eCatchType.Reaching && _catchData.Side == eCatchSide.Middle && _catchData.Height < eCatchHeight.Reaching))
 				{
 					// Force to middle so the animation only turns towards the ball at the end (and not the whole distance)
 					catchSide = eCatchSide.Middle;
@@ -455,7 +455,7 @@ namespace Game
 			{
 				// Apply the movement
 				if (	(_catchData.RunningSpeed > eCatchRunSpeed.None ||
-						(_catchData.RunningSpeed == eCatchRunSpeed.None && _catchData.Type == eCatchType.Reaching && _catchData.Height < eCatchHeight.General)
+						(_catchData.RunningSpeed == eCatchRunSpeed.None && _catchData.Type == eCatchType.Reaching && _catchData.Height < eCatchHeight.Reaching)
 						) && !_catchData.Stationnary ||
 					(_catchData.Type == eCatchType.Diving))
 				{

@@ -579,7 +579,7 @@ namespace Game{
 			float maxHeightDiveCatch_Ground=0;
 			eCatchHeight prev=eCatchHeight.Ground;
 			FielderConstants fc=ManagerSingleton<BallGameModel>.Instance.FielderConstants;
-			for(eCatchHeight  cur=eCatchHeight.Ground; cur < eCatchHeight.MaxCatchHeight; cur=cur+1){
+			for(eCatchHeight  cur=eCatchHeight.Ground; cur < eCatchHeight.Count; cur=cur+1){
 				float heightMax=fc.GetMaxCatchHeight(cur,false,false);
 				float midHeight=(Mathf.Abs(heightMax-maxHeightDiveCatch_Ground)*0.5f);
 				float closestHeight = maxHeightDiveCatch_Ground+midHeight;
@@ -1118,7 +1118,7 @@ namespace Game{
 
 			List<CatchTypeRange> foundCatches=new List<CatchTypeRange>();
 			// is horizontal, thus no catch
-			if (ballTrajectory.trajectory.GetTrajectoryType != eTrajectoryType.Horizontal) {
+			if (ballTrajectory.trajectory.GetTrajectoryType != eTrajectoryType.Point) {
 				for (int i = 0; i < rangeParams.Count; i++) {
 					// A comebacker is tried only for a fast, low ball.
 					if (rangeParams[i].CatchType == eCatchType.Comebacker) {

@@ -18,7 +18,7 @@ namespace Game
         public override void OnStart()
         {
             // Set Move Destination when Fielder's area is Infield.
-            if(_fielder.FielderBT.MovementType == eFielderMovementType.Infield)
+            if(_fielder.IsInfielder())
             {
                 var destination = (SharedVector3)Owner.GetVariable(FielderBT.eVariableNameIndex.AimForShuffleStepDestination.ToString());
                 if(destination != null && !destination.Value.IsZero())

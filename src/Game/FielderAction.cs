@@ -37,7 +37,7 @@ namespace Game
 
 			// Only first through third base get a target; other throw locations leave the
 			// fielder's movement unchanged.
-			if (baseToMove <= eThrowLocation.THIRD_BASE)
+			if (baseToMove <= eThrowLocation.ke_ThirdBase)
 			{
 				// A fielder already holding the ball runs to tag the base; Stop clears this flag.
 				if (fielder.HasBall) { fielder.IsRunToTagBase = true; }

@@ -10,7 +10,7 @@ namespace Game
         {
             // Both a throw location and a throw type must be set before a throw target counts as
             // present.
-            return _fielder.ThrowLocation == eThrowLocation.ke_None || _fielder.ThrowType == eThrowType.ke_None ? TaskStatus.Failure : TaskStatus.Success;
+            return _fielder.ThrowLocation == eThrowLocation.ke_None || _fielder.ThrowType == eThrowType.None ? TaskStatus.Failure : TaskStatus.Success;
         }
     }
 }

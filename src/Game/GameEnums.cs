@@ -34,6 +34,7 @@ namespace Game
         Support,
         BaseBackup,
         MoveToBase,
+        ChaseBall,
     }
 
     public enum eApproachType

@@ -86,7 +86,7 @@ namespace Game
         /// </summary>
         public bool IsOutOfPosition(eDefensePosition defPos)
         {
-            if(defPos != eDefensePosition.ke_None && defPos != eDefensePosition.ke_Total)
+            if(defPos != eDefensePosition.ke_None && defPos != eDefensePosition.ke_Count)
             {
                 return this.GetPositionHistory(defPos) == eDefensePositionHistory.None;
             }
@@ -99,7 +99,7 @@ namespace Game
         /// </summary>
         public bool IsSecondaryPosition(eDefensePosition defPos)
         {
-            if (defPos != eDefensePosition.ke_None && defPos != eDefensePosition.ke_Total)
+            if (defPos != eDefensePosition.ke_None && defPos != eDefensePosition.ke_Count)
             {
                 return this.GetPositionHistory(defPos) == eDefensePositionHistory.Secondary;
             }

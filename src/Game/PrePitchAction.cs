@@ -62,7 +62,7 @@ namespace Game
 
             // A roll above the opposite-side percentage keeps the normal side, so a value of 0.2
             // sends roughly one pitch in five to the opposite side.
-            ePitchSide pitchSide = sm.RandomGenerator.NextGlobalFloat() > model.GetAiDifficultyValue(eDifficultyConstantType.ePitchToOppositeSidePourcentage) ? ePitchSide.Normal : ePitchSide.Opposite;
+            ePitchSide pitchSide = sm.RandomGenerator.NextGlobalFloat() > model.GetAiDifficultyValue(eDifficultyConstantType.ePitchToOppositeSidePourcentage) ? ePitchSide.PitcherSide : ePitchSide.Opposite;
 
             eZoneDifficulty zoneDifficulty;
 

@@ -55,7 +55,7 @@ namespace Game
             else if (_urgency == eApproachUrgency.High)
             {
                 // no slide or dive to home
-                if (_returnToBase || touchLocation != eThrowLocation.Home)
+                if (_returnToBase || touchLocation != eThrowLocation.ke_HomePlate)
                 {
                     float slideSlideChance = Random.value;
                     // When the forced base type is the next base, the chance is forced to 0 so the

@@ -100,7 +100,7 @@ namespace Game {
                 _runner.MovingSpeed = _runner.WalkSpeed;
                 _runner.SetRunningAnimationSpeed( _runner.MovingSpeed );
                 
-            } else if( _runner.ReturnToDugoutReason == Runner.eCasualWalkReason.RunnerOutNow ) {
+            } else if( _runner.ReturnToDugoutReason == Character.eReturnToDugoutReason.Out ) {
                                 
                 _runner.PlayAnim( OffAnimHelper.AnimType.RunnerOut );
                 

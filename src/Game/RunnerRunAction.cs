@@ -158,7 +158,7 @@ namespace Game {
                 // Overrun continue
                 _overrunContinue = true;
 				// The continue clip follows the side the runner overran to.
-				if ( _runner.OverrunContinueState == Runner.OverrunContinueLeftAnimState.Left) {
+				if ( _runner.OverrunContinueState == Runner.eOverrunContinueState.Left) {
                     _runner.PlayAnim( OffAnimHelper.AnimType.OverrunContinueL );
                 } else {
                     _runner.PlayAnim( OffAnimHelper.AnimType.OverrunContinueR );
@@ -310,7 +310,7 @@ namespace Game {
                         _runner.FaceDirection_XZ( _runner.MoveDirection );
                         
                         if( ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag() ) {
-                            if( _runner.TargetBaseLocation == Runner.TargetBaseLocationEnum.Home ) {
+                            if( _runner.TargetBaseLocation == eThrowLocation.ke_HomePlate ) {
                                 DebugTools.DrawDebugMarkerAtPosition( ( _runner.ActionTarget3().ToVector2XZ() - new Vector2( ManagerSingleton<BallGameModel>.Instance.AnimationConstants.ApproachBaseMedDistance , 0f ) ) , Color.blue );
                             }
                         }

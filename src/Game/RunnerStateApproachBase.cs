@@ -45,7 +45,7 @@ namespace Game {
 			else if ( _urgency == eApproachUrgency.High )
 			{
 				// the machines slide/dive one-direction animations must be explicitly set
-				if ( _returnToBase || location != eThrowLocation.ke_Home )
+				if ( _returnToBase || location != eThrowLocation.ke_HomePlate )
 				{
 					var slideChance = UnityEngine.Random.value;
 				

@@ -67,7 +67,7 @@ namespace Game
                 Runner.MovingSpeed = Runner.WalkSpeed;
                 Runner.SetRunningAnimationSpeed(Runner.MovingSpeed);
             }
-            else if (Runner.ReturnToDugoutReason == RunnerReturnReason.Out)
+            else if (Runner.ReturnToDugoutReason == Character.eReturnToDugoutReason.Out)
             {
                 Runner.PlayAnim(OffAnimHelper.AnimType.RunnerOut);
                 // A runner already standing still keeps the out animation at zero speed instead of

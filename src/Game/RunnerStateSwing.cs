@@ -94,7 +94,7 @@ namespace Game
                 }
                 return;
             }
-            if (Runner.BattingState == Game.Runner.eBattingState.ke_WaitForBunt)
+            if (Runner.BattingState == BattingState.Bunting)
             {
                 Runner.CurrentAction = new UpToBat(Runner, eDefensePosition.ke_None, Runner.RunnerController);
                 return;

@@ -222,7 +222,7 @@ namespace Game
             else
             {
                 _fielder.FielderBT.SetIsThrowTransitionReady(true);
-                if(_fielder.attachedHand == eHand.ke_Right)
+                if(_fielder.attachedHand == Fielder.eAttachedHand.Glove)
                 {
                     ManagerSingleton<BallGameModel>.Instance.Baseball.SwitchHands();
                 }

@@ -41,7 +41,7 @@ namespace Game
 
 			// A sliding runner gets a low tag, any other a high one, and this feeds the pre-tag
 			// animation time.
-			Height = (target.IsSliding) ? eTagHeight.Low : eTagHeight. High;
+			Height = (target.IsSliding) ? eTagHeight.Low : eTagHeight.Medium;
 		}
 		
 		private void Reset () {

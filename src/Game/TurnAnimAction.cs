@@ -51,7 +51,7 @@ namespace Game
 
             // A turn is triggered only when the ball is live, held by someone else, and outside
             // the look-at angle. Otherwise the task fails immediately.
-            if(ManagerSingleton<BallGameModel>.Instance.Baseball.CurrentState != eBallState.Resetting && 
+            if(ManagerSingleton<BallGameModel>.Instance.Baseball.CurrentState != Baseball.BallState.None && 
                 ManagerSingleton<BallGameModel>.Instance.Baseball.Owner != _fielder && 
                 !_fielder.HasCatches)
             {

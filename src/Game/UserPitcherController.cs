@@ -44,7 +44,7 @@ namespace Game
 			_pickoffControlScheme.Clear();
 
 			// Cache the controls for pickoffs
-			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.Network )
+			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.NetworkDevice )
 			{
 				_controlScheme = ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme; 
 			}
@@ -53,7 +53,7 @@ namespace Game
 				_controlScheme = ManagerSingleton<GlobalData>.Instance.Session.FindUser( ( Device )_deviceNumber ).Options.FieldingControlScheme; 
 			}
 
-			if( _controlScheme == eFielderControlScheme.QuadrantControls )
+			if( _controlScheme == eFielderControlScheme.Modern )
 			{
 				// Quadrant controls use a single pickoff button with no fixed base; the target is
 				// read from the stick when the button is pressed.
@@ -74,7 +74,7 @@ namespace Game
 			base.Execute( deltaTime );
 			
 			// If the network input's control scheme changed, update the control schemes
-			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.Network && _controlScheme != ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme )
+			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.NetworkDevice && _controlScheme != ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme )
 			{
 				ResetControlScheme ();
 			}
@@ -217,7 +217,7 @@ namespace Game
 			// With no button pressed the result stays ke_None, which RunnerOnSelectedBase rejects.
 			if( buttonDown != null )
 			{
-				if( _controlScheme == eFielderControlScheme.QuadrantControls )
+				if( _controlScheme == eFielderControlScheme.Modern )
 				{
 					returnValue = InputUtils.GetTargetBaseFromQuandrant( _deviceNumber, false, false );
 				}

@@ -51,7 +51,7 @@ namespace Game
 			}
 
 			// else...
-			return (isSlide ? eApproachType.Retouch_Slide : eApproachType.Retouch_Step);
+			return (isSlide ? eApproachType.Slide : eApproachType.StretchStep);
 		}
 	}
 }
