@@ -268,7 +268,7 @@ namespace Game
         /// used. Otherwise the start of the sub-trajectory in flight at the current play time is
         /// used.
         /// </summary>
-        public static List<Fielder> GetFielderFromWedges(BaseballTrajectory trajectory, bool onHit, bool wasError)
+        public static List<Fielder> GetFielderFromWedges(BaseballTrajectory trajectory, bool onHit = true, bool wasError = false)
         {
             if (onHit)
             {

@@ -320,7 +320,7 @@ namespace Game {
             }
         }
 
-		public static AnimationData.Data GetCatchAnimData(Fielder fielder, eCatchHeight catchHeight, eCatchRunSpeed runSpeed, bool isBareHanded) {
+		public static AnimationData.Data GetCatchAnimData(Fielder fielder, eCatchHeight catchHeight, eCatchRunSpeed runSpeed, bool isBareHanded = false) {
 			string controllerType = fielder.Mecanim.Animator.runtimeAnimatorController.ToString();
 			AnimationData data = ManagerSingleton<AIManager>.Instance.GetDataForController(controllerType);
 			List<AnimationData.ConditionsInfo> conditions = AnimationData.GetTransitionConditionsValues(runSpeed, catchHeight, eCatchSide.Middle, eCatchType.General, isBareHanded);

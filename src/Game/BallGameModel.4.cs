@@ -424,7 +424,7 @@ namespace Game
         /// a new game and always with the observer flag set to true. With nothing to spawn,
         /// creation is marked done at once.
         /// </summary>
-        private void HandleObjectsCreation(bool newGame, bool newHalfInning, bool newBatter)
+        private void HandleObjectsCreation(bool newGame, bool newHalfInning = false, bool newBatter = true)
         {
             Dictionary<Type, CreationInfo> creationData = new Dictionary<Type, CreationInfo>();
 

@@ -469,7 +469,7 @@ namespace Game
         /// <summary>
         /// Handles the destruction of all objects.
         /// </summary>
-        private void HandleObjectsDestruction(bool gameEnd, bool newHalfInning)
+        private void HandleObjectsDestruction(bool gameEnd, bool newHalfInning = false)
         {
             // Inactive runners are taken out of the collections on every call, but they are only
             // handed to the factory when the game or half inning ends; otherwise they stay queued

@@ -501,7 +501,7 @@ namespace Game
             OnSetAutomaticFielding(automaticFielding);
         }
 
-        private void FindBestCatcher(List<Fielder> fielderList, int numberOfTrajToCheckForUser, int startTrajectoryIndex, bool onHit)
+        private void FindBestCatcher(List<Fielder> fielderList, int numberOfTrajToCheckForUser = -1, int startTrajectoryIndex = 0, bool onHit = true)
         {
             CatchSolver.AssignCatches(fielderList, Baseball.Trajectory, onHit);
             BestCatcher = CatchSolver.FindBestCatcherFromPosition(fielderList);
@@ -874,7 +874,7 @@ namespace Game
             DispatchRunToNextBase(runner, inputDriven, true, false);
         }
 
-        public void EnableFieldingMode(bool enable, bool stealing)
+        public void EnableFieldingMode(bool enable, bool stealing = false)
         {
             // Nothing happens if the mode is unchanged, which also stops the RPC from echoing back
             // and forth between peers. The stealing flag is never sent, so the peer always gets

@@ -21,8 +21,8 @@ namespace Game
             Vector2? travelLimit,
             float maxBounceHeight,
             bool constrainedToField,
-            Vector3 offsetVelocity,
-            bool useThrowBallPhysic)
+            Vector3 offsetVelocity = default(Vector3),
+            bool useThrowBallPhysic = true)
         {
             limit = travelLimit;
             // This assigns the parameter, not the field. The field is set from the parameter just

@@ -192,7 +192,7 @@ namespace Game
 			return this._cameraList[index];
 		}
 
-		public void ChangeMode(CameraMode mode, Single forceDelay)
+		public void ChangeMode(CameraMode mode, Single forceDelay = -1f)
 		{
 			if (this.IsNetworkObserver && MultiplayerManager.IsConnected)
 				return;

@@ -14,7 +14,7 @@ namespace Game
 		/// Jumping catches use a per-subdivision diving distance. Every other type ignores the
 		/// index and returns its base catch radius.
 		/// </summary>
-		public static float GetSubdivisionRadius(this eCatchType catchType, int subdivisionIndex)
+		public static float GetSubdivisionRadius(this eCatchType catchType, int subdivisionIndex = 0)
 		{
 			if (catchType == eCatchType.Jumping)
 			{

@@ -719,7 +719,7 @@ namespace Game
         /// Sends the change to other peers before applying it locally and raising the event. The
         /// team side is sent so the receiver can pick the right card.
         /// </summary>
-        public void IncreaseBattingStat(BatterEntry entry, BattingResults.CumulativeStats stat, int qty)
+        public void IncreaseBattingStat(BatterEntry entry, BattingResults.CumulativeStats stat, int qty = 1)
         {
             ManagerSingleton<BallGameModel>.Instance.SendServerToClientRPC("RPC_LineupCard_IncreaseBattingStat", RPCMode.Others, new object[] { entry.GameData.PlayerData.Id, (int)stat, qty, (int)_teamSide });
 
@@ -727,7 +727,7 @@ namespace Game
             OnBattingStatUpdate(entry, stat, qty);
         }
 
-        public void IncreasePitchingStat(PitcherEntry entry, PitchingResults.CumulativeStats stat, int qty)
+        public void IncreasePitchingStat(PitcherEntry entry, PitchingResults.CumulativeStats stat, int qty = 1)
         {
             ManagerSingleton<BallGameModel>.Instance.SendServerToClientRPC("RPC_LineupCard_IncreasePitchingStat", RPCMode.Others, new object[] { entry.GameData.PlayerData.Id, (int)stat, qty, (int)_teamSide });
 
@@ -735,7 +735,7 @@ namespace Game
             OnPitchingStatUpdate(entry, stat, qty);
         }
 
-        public void IncreaseFieldingStat(PlayerEntry entry, FieldingResults.CumulativeStats stat, int qty)
+        public void IncreaseFieldingStat(PlayerEntry entry, FieldingResults.CumulativeStats stat, int qty = 1)
         {
             ManagerSingleton<BallGameModel>.Instance.SendServerToClientRPC("RPC_LineupCard_IncreaseFieldingStat", RPCMode.Others, new object[] { entry.GameData.PlayerData.Id, (int)stat, qty, (int)_teamSide });
 

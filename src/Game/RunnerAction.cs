@@ -10,7 +10,7 @@ namespace Game
 		/// <summary>
 		/// Passes no start callback to the base, so only the finished callback is wired.
 		/// </summary>
-		public RunnerAction(Runner runner, eDefensePosition playLocation, RunnerController runnerController, System.Action onFinishedCallback) : base(runner, onFinishedCallback, playLocation)
+		public RunnerAction(Runner runner, eDefensePosition playLocation, RunnerController runnerController, System.Action onFinishedCallback = null) : base(runner, onFinishedCallback, playLocation)
 		{
 			this.RunnerController = runnerController;
 		}
