@@ -18,7 +18,7 @@ namespace Game
         /// <returns></returns>
         private IEnumerator OnObjectsCreatedBarrierCoro(Dictionary<System.Type, CreationInfo> creationData)
         {
-            debug.Log.Network("OnObjectsCreatedBarrierCoro - State = " + State);
+            GameFramework.debug.Log.Network("OnObjectsCreatedBarrierCoro - State = " + State);
 
             // Collections are built only on the first creation; on a reset or restore the existing
             // collections are kept and only refilled.
@@ -31,7 +31,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Runner)))
             {
-                debug.Log.Network("Creating Runners");
+                GameFramework.debug.Log.Network("Creating Runners");
 
                 CreationInfo runnerCreationInfo = creationData[typeof(Runner)];
 
@@ -110,7 +110,7 @@ namespace Game
             }
             if (creationData.ContainsKey(typeof(Baseball)))
             {
-                debug.Log.Network("Creating Baseball");
+                GameFramework.debug.Log.Network("Creating Baseball");
 
                 CreationInfo baseballCreationInfo = creationData[typeof(Baseball)];
 
@@ -126,7 +126,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Fielder)))
             {
-                debug.Log.Network("Creating Fielders");
+                GameFramework.debug.Log.Network("Creating Fielders");
 
                 CreationInfo fielderCreationInfo = creationData[typeof(Fielder)];
 
@@ -155,7 +155,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(BaseballBatDrop)))
             {
-                debug.Log.Network("Creating Bat Drop");
+                GameFramework.debug.Log.Network("Creating Bat Drop");
 
                 CreationInfo batDropCreationInfo = creationData[typeof(BaseballBatDrop)];
 
@@ -169,7 +169,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Umpire)))
             {
-                debug.Log.Network("Creating Umpire");
+                GameFramework.debug.Log.Network("Creating Umpire");
                 CreationInfo umpireCreationInfo = creationData[typeof(Umpire)];
                 IsMultiplayerAborted |= umpireCreationInfo.IsMultiplayerAborted;
                 List<Umpire> umpires = umpireCreationInfo.GetCreatedObjects<Umpire>();
@@ -222,7 +222,7 @@ namespace Game
         /// </summary>
         private void OnObjectsCreated(object data)
         {
-            debug.Log.Network("OnObjectsCreated");
+            GameFramework.debug.Log.Network("OnObjectsCreated");
 
             Dictionary<System.Type, CreationInfo> creationData = (Dictionary<System.Type, CreationInfo>)data;
 

@@ -318,7 +318,7 @@ namespace Game
 
     public static void OnConstrainedPause()
     {
-      debug.Log.MB("On Constrain Pause");
+      GameFramework.debug.Log.MB("On Constrain Pause");
       if(_instance != null)
         _instance.OnLocalForcePauseAttempt(ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
     }
@@ -385,7 +385,7 @@ namespace Game
     /// </summary>
     public void OnForcePause(Device device, bool isLocalPause)
     {
-      debug.Log.MB("On Force Pause: " + device + " is local?: " + isLocalPause);
+      GameFramework.debug.Log.MB("On Force Pause: " + device + " is local?: " + isLocalPause);
       if (Context.FocusStatus == GFContextFocusStatus.eUnfocused ||
           Context.FocusStatus == GFContextFocusStatus.eUnfocusing)
       {
@@ -394,13 +394,13 @@ namespace Game
 
       if (ManagerSingleton<BallGameModel>.Instance.IsPauseButtonPressAllowed && ManagerSingleton<BallGameModel>.Instance.IsValidPauseTiming)
       {
-        debug.Log.MB("On Force Pause: Valid pause.");
+        GameFramework.debug.Log.MB("On Force Pause: Valid pause.");
         ManagerSingleton<BallGameModel>.Instance.IsPauseButtonPressAllowed = false;
         OpenPauseMenu(device, isLocalPause);
       }
       else
       {
-        debug.Log.MB("On Force Pause: Unpauseable, will pause on next play reset.");
+        GameFramework.debug.Log.MB("On Force Pause: Unpauseable, will pause on next play reset.");
         WasConstrainedWhenUnpauseable = true;
       }
     }
@@ -519,7 +519,7 @@ namespace Game
 
     private void OpenPauseMenu(Device device, bool isLocalPause, bool fireRPC = true)
     {
-      debug.Log.Network("OpenPauseMenu");
+      GameFramework.debug.Log.Network("OpenPauseMenu");
 
       UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.ePause, false);
       PauseMenuView.IsPauser = isLocalPause;
