@@ -453,7 +453,7 @@ namespace Game
             base.OnBallCaught(ballCatcher, isFlyBall);
 
             // Once the ball is caught, the infield-fly status no longer applies.
-            Runner.StatusFlags.ClearFlag(Runner.eStatusFlag.IsInfieldFlyout);
+            Runner.StatusFlags.ClearFlag(FrameworkStatusFlags.FrameworkStatus.IsInfieldFlyout);
         }
 
         /// <summary>
@@ -579,7 +579,7 @@ namespace Game
 
         public override void OnBallTouchedGround()
         {
-            Runner.StatusFlags.ClearFlag(Runner.eStatusFlag.IsInfieldFlyout); // air catch is now a ground ball
+            Runner.StatusFlags.ClearFlag(FrameworkStatusFlags.FrameworkStatus.IsInfieldFlyout); // air catch is now a ground ball
         }
 
         public override void OnPickOff()
@@ -755,7 +755,7 @@ namespace Game
 
                 ReturnToPreviousBase(Runner.CurrentBase.Type);
                 
-                Runner.StatusFlags.SetFlag(Runner.eStatusFlag.IsInfieldFlyout);
+                Runner.StatusFlags.SetFlag(FrameworkStatusFlags.FrameworkStatus.IsInfieldFlyout);
             }
         }
 

@@ -472,7 +472,7 @@ namespace Game
                     }
 
                     // Left-throwing fielders mirror the side, so the sign flips.
-                    if (_fielder.PlayerData.ThrowSide == ThrowSide.Left)
+                    if (_fielder.PlayerData.ThrowSide == eHandedness.Left)
                     {
                         catchTypeRange.WallCatchSide *= -1;
                     }
