@@ -138,7 +138,7 @@ namespace Game
         public void ExecutePitch()
         {
             // Calculate a factor to spin proportionally to the number of turns per second
-            float factor = (Baseball.PitchData.Type == Pitch.eType.ke_SlowBallType) ? Baseball.Constants.SlowSpinFactor * Time.deltaTime : Baseball.Constants.NormalSpinFactor * Time.deltaTime;
+            float factor = (Baseball.PitchData.Type == PitchSpeedType.Slow) ? Baseball.Constants.SlowSpinFactor * Time.deltaTime : Baseball.Constants.NormalSpinFactor * Time.deltaTime;
 
             // if spin axis has never been set, roll from left (as viewed from the mound)
             if (!SpinAxis.HasValue)

@@ -125,7 +125,7 @@ namespace Game
                         {
                             SwingDecision = eSwingDecision.LetPass;
                         }
-                        else if (ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPractice && ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState != SwingType.None)
+                        else if (ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPractice && ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState != eBattingPracticeAISwingDecision.AiDecision)
                         {
                             SwingDecision = (BatterStrategy.eSwingDecision)ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeAISwingState;
                         }

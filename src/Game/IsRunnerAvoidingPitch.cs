@@ -10,7 +10,7 @@ namespace Game
         {
             // The avoid reaction starts only when a type is set and play time reaches its start
             // time.
-            return _runner.AvoidPitchType != eAvoidPitchType.None && ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime >= _runner.AvoidPitchStartTime
+            return _runner.AvoidPitchType != Runner.eAvoidPitchType.None && ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime >= _runner.AvoidPitchStartTime
                 ? TaskStatus.Success
                 : TaskStatus.Failure;
         }

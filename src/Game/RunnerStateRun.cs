@@ -58,7 +58,7 @@ namespace Game
             Runner.SetRunningAnimationSpeed(Runner.MaxMovingSpeed);
             // The batter-from-home-plate branch applies only while a dead ball is set, for example
             // after a walk or hit by pitch.
-            if (Runner.IsBatter && !_hasCompletedBattingToRunningTransition && Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && ManagerSingleton<BallGameModel>.Instance.DeadBallType != DeadBallType.None)
+            if (Runner.IsBatter && !_hasCompletedBattingToRunningTransition && Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && ManagerSingleton<BallGameModel>.Instance.DeadBallType != eDeadBallType.None)
             {
                 if (ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.Result == AtBat.AtBatResult.HitByPitch)
                 {
@@ -124,7 +124,7 @@ namespace Game
             {
                 Runner.Mecanim.applyRootMotion = true;
                 _overrunContinue = true;
-                if (Runner.OverrunContinueState == OverrunOption.LeftField)
+                if (Runner.OverrunContinueState == Runner.eOverrunContinueState.Left)
                 {
                     Runner.PlayAnim(OffAnimHelper.AnimType.OverrunContinueL);
                 }
@@ -147,7 +147,7 @@ namespace Game
                 Runner.SetRunningAnimationSpeedDirect(randomCasualWalkSpeed);
                 Runner.PlayAnim(OffAnimHelper.AnimType.CasualLocomotionState);
             }
-            else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == DeadBallType.None)
+            else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
             {
                 if (!Runner.IsSwingToRun)
                 {
@@ -262,7 +262,7 @@ namespace Game
                         Runner.MoveToward(Runner.GetPosition() + moveDirection, moveDirection.magnitude);
                         Runner.SetRunningAnimationSpeed(Runner.MovingSpeed);
                         Runner.FaceDirection_XZ(Runner.MoveDirection);
-                        if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag() && Runner.TargetBaseLocation == BaseLoc.ke_HomeBase)
+                        if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag() && Runner.TargetBaseLocation == eThrowLocation.ke_HomePlate)
                         {
                             DebugTools.DrawDebugMarkerAtPosition(Runner.ActionTarget3().ToVector2XZ() - new Vector2(ManagerSingleton<BallGameModel>.Instance.AnimationConstants.ApproachBaseMedDistance, 0f), Color.blue);
                         }
@@ -315,7 +315,7 @@ namespace Game
             if (!_casualLocomotionSpeedSet && Runner.IsAnimStatePlaying(OffAnimHelper.CasualLocoStateHash))
             {
                 _casualLocomotionSpeedSet = true;
-                if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == DeadBallType.None)
+                if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
                 {
                     float walkSpeed = Runner.GetRandomCasualWalkSpeed(0.1f, 0.2f);
                     Runner.SetRunningAnimationSpeedDirect(walkSpeed);
@@ -361,7 +361,7 @@ namespace Game
             if (Runner.IsAnimPlaying(OffAnimHelper.RunningStateTagHash))
             {
                 StopRootMotionControlled();
-                if (Runner.IsWalking || _noDoubterHRAnim || ManagerSingleton<BallGameModel>.Instance.DeadBallType == DeadBallType.None)
+                if (Runner.IsWalking || _noDoubterHRAnim || ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
                 {
                     _casualLocomotion = true;
                     Runner.Mecanim.applyRootMotion = true;
