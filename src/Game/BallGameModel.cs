@@ -4,7 +4,6 @@ using UnityEngine;
 using GameFramework;
 using GameFramework.debug;
 
-using Executor = GameFramework.Executor;
 
 namespace Game
 {

@@ -28,7 +28,10 @@ namespace Game
 		/// </summary>
 		protected PlayerCommon _playerCommon;
 
-		private IExecute _executer;
+		/// <summary>
+		/// Frame driver given to Init; Execute is registered on its logic phase.
+		/// </summary>
+		protected IExecute _executer;
 		private AnimData _currentAnim;
 
 		#region Properties
@@ -71,6 +74,11 @@ namespace Game
 		/// What the character keeps its head turned to (a runner or a base), or null.
 		/// </summary>
 		public Sellaria_GameObject LookAtTarget { get; set; }
+
+		public AnimationConstants AnimationConstants
+		{
+			get { return ManagerSingleton<BallGameModel>.Instance.AnimationConstants; }
+		}
 
 		public bool IsNetworkObserver
 		{

@@ -2353,7 +2353,7 @@ namespace Game
             {
                 foreach (OutOpportunity opportunity in outOpportunities)
                 {
-                    if (opportunity.OutType != eOutType.None && opportunity.TargetBase.BaseType == eBaseType.ke_FirstBase)
+                    if (opportunity.OutType != OutOpportunity.eOutType.None && opportunity.TargetBase.BaseType == eBaseType.ke_FirstBase)
                     {
                         BallGameModel.Instance.WasFieldersChoice = true;
                         break;

@@ -210,7 +210,7 @@ namespace Game
                 var playReplay = new KeyValuePair<string, object>(PlayReplay.ThrowLocationKey, toPos);
                 var playReplay2 = new KeyValuePair<string, object>(PlayReplay.ThrowVelocityKey, velocity);
                 ManagerSingleton<ReplayManager>.Instance.AddFielderRecord(_fielder, new EmptyAction(_fielder), 
-                    ReplayManager.PlayerActionType.ThrowingInfo, args: new []{playReplay, playReplay2});
+                    ReplayManager.PlayerActionType.ThrowingInfo, extraInfo: new []{playReplay, playReplay2});
             }
 
             ManagerSingleton<BallGameModel>.Instance.Baseball.Throw(fromPos, velocity, toPos, 

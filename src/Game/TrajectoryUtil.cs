@@ -533,7 +533,7 @@ namespace Game
             return timeranges;
         }
 
-        public static List<TimeRange> Get2DCollisionAcceleratedBaseballAcceleratedFielder( float startCatchTime, float lowerLimit, float max, Vector2 ballAcc, Vector2 ballVel, Vector2 ballPos, float fielderAcc, float fielderVel, Vector2 fielderPos, float fielderDelay, float catchRange, out bool runningCatch, out bool foundSolutionsBelowLimit, bool debug)
+        public static List<TimeRange> Get2DCollisionAcceleratedBaseballAcceleratedFielder( float startCatchTime, float lowerLimit, float max, Vector2 ballAcc, Vector2 ballVel, Vector2 ballPos, float fielderAcc, float fielderVel, Vector2 fielderPos, float fielderDelay, float catchRange, out bool runningCatch, out bool foundSolutionsBelowLimit, bool debug = false)
         {
             //Get time needed to cover ballRadius with the fielder.
             float timeToCoverRadius = fielderVel > 0.0f ? catchRange / fielderVel : 0.0f;

@@ -506,7 +506,7 @@ namespace Game
         {
             // A hit already flagged as foul closes the fair decision, so a foul ball never also
             // gets a fair call.
-            if (Baseball.FoulTrigger != eDeadBallType.None)
+            if (Baseball.FoulTrigger != eFoulTrigger.None)
             {
                 _fairCallDecided = true;
             }
