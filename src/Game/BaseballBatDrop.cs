@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// The bat a batter lets go of when he starts running: one object per game, shown where the
+    /// batter's bat was when it is dropped and hidden again when the play is reset.
+    /// </summary>
+    public class BaseballBatDrop : MonoBehaviour
+    {
+        /// <summary>
+        /// Which drop the batter's animation made (its animation event's number).
+        /// </summary>
+        public int DropId { get; private set; }
+
+        public bool IsDropped { get; private set; }
+
+        private void Awake()
+        {
+            Reset();
+        }
+
+        /// <summary>
+        /// Takes the place and orientation of the batter's bat and shows the dropped bat there.
+        /// </summary>
+        public void Drop(Transform batTransform, int dropId)
+        {
+            transform.position = batTransform.position;
+            transform.rotation = batTransform.rotation;
+            DropId = dropId;
+            IsDropped = true;
+            Utilities.EnableRender(transform, true);
+        }
+
+        /// <summary>
+        /// Hides the dropped bat.
+        /// </summary>
+        public void Reset()
+        {
+            IsDropped = false;
+            Utilities.EnableRender(transform, false);
+        }
+    }
+}

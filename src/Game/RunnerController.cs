@@ -1,0 +1,168 @@
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Base-running control of one runner. An AI controller reacts to the play for every runner.
+    /// A runner whose offense is played by a person is user controllable: once it is given a run
+    /// order (by the user, or the first one the AI gives for it) the AI is overridden and leaves
+    /// the runner to the user's commands until the next play.
+    /// </summary>
+    public class RunnerController : Controller
+    {
+        private readonly Runner _runner;
+        private readonly AiRunnerController _aiController;
+        private bool _aiOverridden;
+
+        public RunnerController(Runner runner, bool isUserControllable)
+        {
+            _runner = runner;
+            IsUserControllable = isUserControllable;
+            _aiController = new AiRunnerController(runner);
+        }
+
+        public bool IsUserControllable { get; private set; }
+
+        /// <summary>
+        /// True while the AI still takes this runner's decisions, so play events are passed to it.
+        /// </summary>
+        public bool IsDispatchable { get { return !_aiOverridden; } }
+
+        /// <summary>
+        /// True once the user has ordered this runner to advance during the play.
+        /// </summary>
+        public bool HasAdvanceBaseCommand { get; private set; }
+
+        public override void Reset()
+        {
+            base.Reset();
+            _aiOverridden = false;
+            HasAdvanceBaseCommand = false;
+            _aiController.Reset();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            _aiController.Dispose();
+        }
+
+        public void Execute(float deltaTime)
+        {
+            if (IsDispatchable)
+            {
+                _aiController.Update(deltaTime);
+            }
+        }
+
+        /// <summary>
+        /// Hands a user controllable runner over to the user for the rest of the play; an AI
+        /// runner stays with the AI.
+        /// </summary>
+        public void OverrideAi()
+        {
+            if (IsUserControllable)
+            {
+                _aiOverridden = true;
+            }
+        }
+
+        #region User commands
+        public void UserAdvanceToBase()
+        {
+            HasAdvanceBaseCommand = true;
+            ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
+            ManagerSingleton<BallGameModel>.Instance.DispatchRunToNextBase(_runner, true, false, false);
+        }
+
+        /// <summary>
+        /// Sends the runner back to the base it last touched.
+        /// </summary>
+        public void UserReturnToBase()
+        {
+            HasAdvanceBaseCommand = false;
+            ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
+            ManagerSingleton<BallGameModel>.Instance.DispatchReturnToPreviousBase(_runner, _runner.CurrentBase.Type, true);
+        }
+
+        public void UserStealBase()
+        {
+            HasAdvanceBaseCommand = true;
+            ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
+            ManagerSingleton<BallGameModel>.Instance.DispatchStealAttempt(_runner.NextBase.BaseType, _runner, true);
+        }
+        #endregion
+
+        #region AI decisions
+        /// <summary>
+        /// The AI steals only for runners nobody controls; a user steals with the controls.
+        /// </summary>
+        public bool ShouldSteal()
+        {
+            return !IsUserControllable && _aiController.ShouldSteal();
+        }
+
+        public void OnBallHit(eHitType hitType)
+        {
+            if (IsDispatchable)
+            {
+                _aiController.OnBallHit(hitType);
+            }
+        }
+
+        public void OnBallCaught(Fielder ballCatcher, bool isFlyBall)
+        {
+            if (IsDispatchable)
+            {
+                _aiController.OnBallCaught(ballCatcher, isFlyBall);
+            }
+        }
+
+        public void OnBallTouchedGround()
+        {
+            _aiController.OnBallTouchedGround();
+        }
+
+        public void OnBallThrown(eThrowLocation throwLocation, eThrowType throwType)
+        {
+            _aiController.OnBallThrown(throwLocation, throwType);
+        }
+
+        public void OnCatchFailed(bool isError, Fielder failedCatcher)
+        {
+            _aiController.OnCatchFailed(isError, failedCatcher);
+        }
+
+        public void OnOverthrow(eThrowLocation throwLocation, Vector3 ballVelocity)
+        {
+            _aiController.OnOverthrow(throwLocation, ballVelocity);
+        }
+
+        public void OnInfieldFly()
+        {
+            _aiController.OnInfieldFly();
+        }
+
+        public void OnPickOff()
+        {
+            if (IsDispatchable)
+            {
+                _aiController.OnPickOff();
+            }
+        }
+
+        public void OnApproachBase()
+        {
+            _aiController.OnApproachBase();
+        }
+
+        public void OnRunnerReachedHalfwayToBase()
+        {
+            if (IsDispatchable)
+            {
+                _aiController.OnRunnerReachedHalfWayToTarget();
+            }
+        }
+        #endregion
+    }
+}
