@@ -1,6 +1,5 @@
 using System;
 using GameFramework;
-using SimpleClassFactory;
 using UnityEngine;
 
 namespace Game

@@ -207,7 +207,7 @@ namespace Game
 
             string throwerControllerName = thrower.Mecanim.Animator.runtimeAnimatorController.ToString();
             AnimationData GenericThrowData = ManagerSingleton<AIManager>.Instance.GetDataForController(throwerControllerName);
-            List<AnimationData.ConditionsInfo> dataConditions = AnimationData.GetTransitionConditionsValues(0, (int)throwDistance, (int)eCatchType.Routine);
+            List<AnimationData.ConditionsInfo> dataConditions = AnimationData.GetTransitionConditionsValues(0, (int)throwDistance, (int)eCatchType.General);
 
             AnimationData.Data throwAnimationData = AnimationData.GetAnimationData(GenericThrowData.ControllerType, GenericThrowData.DataList, dataConditions, AnimationData.eAnimationGroups.Throw);
             return throwAnimationData;

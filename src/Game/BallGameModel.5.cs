@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GameFramework;
 using GameFramework.debug;
 using Game;
 using Game.debug;

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using UnityEngine;
+using GameFramework;
 
 namespace Game
 {

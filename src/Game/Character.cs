@@ -322,6 +322,14 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The running-speed band last given to the animator (its iRunningSpeed value).
+		/// </summary>
+		public int GetiRunningSpeed()
+		{
+			return Mecanim.GetInt(CommonAnimHelper.iRunningSpeedHash);
+		}
+
+		/// <summary>
 		/// The running-speed band of the current moving speed.
 		/// </summary>
 		public eCatchRunSpeed MoveSpeedToAnimRunSpeed()

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
+using GameFramework;
 
 namespace Game
 {

@@ -15,6 +15,7 @@ namespace Game
 			public const uint ApproachingBase = IsSwingToRun + 1;
 			public const uint IsRunwayViolation = ApproachingBase + 1;
 			public const uint IsInfieldFlyout = IsRunwayViolation + 1;
+			public const uint HalfwayRun = IsInfieldFlyout + 1;
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace Game
 			this.Runner.SetRunningAnimationSpeed(this.Runner.MaxMovingSpeed);
             this._isTargetReached = false;
 
-			this.Runner.StatusFlags.SetFlag(Runner.StatusFlag.HalfwayRun);
+			this.Runner.StatusFlags.SetFlag(FrameworkStatusFlags.FrameworkStatus.HalfwayRun);
 			this.Runner.IsLeadoffComplete = false;
 			this.Runner.TargetBase = this.Runner.NextBase;
 

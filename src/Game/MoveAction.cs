@@ -1,5 +1,6 @@
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
+using GameFramework;
 using BehaviorDesigner.Runtime;
 
 namespace Game

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 
 namespace Game
 {

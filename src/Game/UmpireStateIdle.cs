@@ -1,3 +1,5 @@
+using GameFramework;
+
 namespace Game
 {
     public class UmpireStateIdle : UmpireState

@@ -8,7 +8,7 @@ namespace Game
 		/// Only exactly 0 maps to Stand; the upper bounds are inclusive, e.g. a speed equal to
 		/// RunSpeedWalkMax is Walk.
 		/// </summary>
-		public static eCatchRunSpeed MoveSpeedToEnumSpeed(float moveSpeed)
+		public static eCatchRunSpeed MoveSpeedToEnumSpeed(this float moveSpeed)
 		{
 			if(moveSpeed == 0)
 				return eCatchRunSpeed.Stand;
