@@ -16,8 +16,6 @@ public class TouchscreenTouch : TouchInfo
 		ReadTouch();
 	}
 
-	public int FingerId { get { return mi_FingerId; } }
-
 	public override void Update()
 	{
 		if (mb_Released)

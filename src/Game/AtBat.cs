@@ -20,8 +20,8 @@ namespace Game
 			HitByPitch
 		}
 
-		public const uint kBallsForWalk = 4;
-		public const uint kStrikesForStrikeOut = 3;
+		private const uint kBallsForWalk = 4;
+		private const uint kStrikesForStrikeOut = 3;
 
 		private AtBatCount _count;
 

@@ -11,9 +11,7 @@ namespace Game
         /// <summary>
         /// Which drop the batter's animation made (its animation event's number).
         /// </summary>
-        public int DropId { get; private set; }
-
-        public bool IsDropped { get; private set; }
+        private int _dropId;
 
         private void Awake()
         {
@@ -27,8 +25,7 @@ namespace Game
         {
             transform.position = batTransform.position;
             transform.rotation = batTransform.rotation;
-            DropId = dropId;
-            IsDropped = true;
+            _dropId = dropId;
             Utilities.EnableRender(transform, true);
         }
 
@@ -37,7 +34,6 @@ namespace Game
         /// </summary>
         public void Reset()
         {
-            IsDropped = false;
             Utilities.EnableRender(transform, false);
         }
     }

@@ -44,9 +44,9 @@ namespace Game
         public UserRunnerDispatcherController(GameFramework.Device device)
             : base()
         {
-            Device = device;
+            _device = device;
         }
 
-        public GameFramework.Device Device { get; private set; }
+        private readonly GameFramework.Device _device;
     }
 }
