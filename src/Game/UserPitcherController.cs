@@ -310,7 +310,7 @@ namespace Game
 		{
 			if ( throwLocation != eThrowLocation.ke_None )
 			{
-				Filter<Runner> runners = ManagerSingleton<BallGameModel>.Instance.RunnerCollection.ActiveRunners;
+				ListExtension.Filter<Runner> runners = ManagerSingleton<BallGameModel>.Instance.RunnerCollection.ActiveRunners;
 				bool runnerOnFirst = runners.Exists( r => r.IsAtLocation( eBaseType.ke_FirstBase ) );
 				bool runnerOnSecond = runners.Exists( r => r.IsAtLocation( eBaseType.ke_SecondBase ) );
 				bool runnerOnThird = runners.Exists( r => r.IsAtLocation( eBaseType.ke_ThirdBase ) );
