@@ -2,7 +2,7 @@
 // The start program and tests call Step once per frame; the other stand-in files use the hooks below.
 //
 // Frame order in Step: time advances; operations tick; Start for behaviours not started yet;
-// FixedUpdate for each fixed step due; Update; delayed invokes; coroutines resumed (null, WaitForSeconds,
+// FixedUpdate for each fixed step due; Update; coroutines resumed (null, WaitForSeconds,
 // finished AsyncOperation); LateUpdate; WaitForEndOfFrame coroutines; pending Destroy calls.
 // Awake and OnEnable are sent when a behaviour is added to an active object or its object becomes
 // active (inside a BeginDeferredAwake/EndDeferredAwake scope they wait for the scope's end).
@@ -15,13 +15,6 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal sealed class InvokeEntry
-        {
-            public string MethodName;
-            public float Due;
-            public float Repeat;
-        }
-
         private struct PendingDestroy
         {
             public Object Target;
@@ -87,7 +80,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Updatable(mb)) SendLifecycle(mb, "Update");
 
-            RunInvokes();
             ResumeCoroutines(false);
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
@@ -134,27 +126,6 @@ namespace UnityEngine
             s_Operations.RemoveAll(o => o.isDone);
         }
 
-        private static void RunInvokes()
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (mb.m_Invokes.Count == 0 || mb.m_Destroyed) continue;
-                foreach (InvokeEntry entry in mb.m_Invokes.ToArray())
-                {
-                    if (mb.m_Destroyed || !mb.m_Invokes.Contains(entry) || Time.time < entry.Due) continue;
-                    if (entry.Repeat > 0f) entry.Due += entry.Repeat;
-                    else mb.m_Invokes.Remove(entry);
-                    MethodInfo m = EngineMessages.Find(mb.GetType(), entry.MethodName);
-                    if (m == null)
-                    {
-                        Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + entry.MethodName + " couldn't be called.");
-                        continue;
-                    }
-                    EngineMessages.Call(mb, m, null, false);
-                }
-            }
-        }
-
         private static void RunPendingDestroys()
         {
             if (s_PendingDestroys.Count == 0) return;
@@ -198,6 +169,18 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in LiveBehaviours()) EngineMessages.Send(mb, "OnApplicationFocus", focused);
         }
+
+        /// <summary>Calls the named message (with value when the method takes one) on every script of the
+        /// active objects, as the engine does for its own messages (OnLevelWasLoaded, OnGUI, network events...);
+        /// enabledOnly skips disabled scripts (as for OnGUI and the render messages).</summary>
+        public static void SendToAll(string methodName, object value = null, bool enabledOnly = false)
+        {
+            foreach (MonoBehaviour mb in LiveBehaviours())
+                if (!mb.m_Destroyed && mb.m_GameObject.IsLive && (!enabledOnly || mb.m_Enabled)) EngineMessages.Send(mb, methodName, value);
+        }
+
+        /// <summary>Calls the named message on the scripts of one active object; true if one had it.</summary>
+        public static bool SendTo(GameObject go, string methodName, object value = null) => SendMessageTo(go, methodName, value);
 
         private static List<MonoBehaviour> LiveBehaviours()
         {
@@ -295,7 +278,7 @@ namespace UnityEngine
         internal static void RegisterOperation(AsyncOperation op) => s_Operations.Add(op);
 
         /// <summary>Game objects of the scene (not destroyed, not assets), active or not, in creation order.</summary>
-        internal static IEnumerable<GameObject> LiveGameObjects()
+        internal static IEnumerable<GameObject> SceneGameObjects()
         {
             for (int i = 0; i < s_GameObjects.Count; i++)
             {
@@ -303,8 +286,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.IsInScene) yield return go;
             }
         }
-
-        internal static int RootSiblingIndex(Transform t) => GetRootObjects(false).IndexOf(t.m_GameObject);
 
         /// <summary>Loaded objects of a type, as FindObjectsOfType sees them.</summary>
         internal static IEnumerable<Object> EnumerateLoadedObjects(Type type, bool includeInactive)
@@ -314,7 +295,7 @@ namespace UnityEngine
             bool wantsComponents = typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component));
             if (wantsGameObjects || wantsComponents)
             {
-                foreach (GameObject go in new List<GameObject>(LiveGameObjects()))
+                foreach (GameObject go in new List<GameObject>(SceneGameObjects()))
                 {
                     if (!includeInactive && !go.activeInHierarchy) continue;
                     if (wantsGameObjects) yield return go;
@@ -527,7 +508,6 @@ namespace UnityEngine
                 if (sendMessages) Deactivate(mb);
                 if (sendMessages && mb.m_Awoken && mb.m_GameObject.IsInScene) EngineMessages.Send(mb, "OnDestroy");
                 foreach (Coroutine co in mb.m_Coroutines.ToArray()) StopCoroutine(co);
-                mb.m_Invokes.Clear();
             }
             try
             {
@@ -582,7 +562,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, owner);
+                Debug.LogException(e.InnerException ?? e);
                 return null;
             }
         }
@@ -631,7 +611,7 @@ namespace UnityEngine
                     }
                     catch (Exception e)
                     {
-                        Debug.LogException(e, co.m_Owner);
+                        Debug.LogException(e);
                         Finish(co);
                         return;
                     }
@@ -717,12 +697,7 @@ namespace UnityEngine
             }
         }
 
-        // ================= invokes and messages =================
-
-        internal static void AddInvoke(MonoBehaviour mb, string methodName, float time, float repeatRate)
-        {
-            mb.m_Invokes.Add(new InvokeEntry { MethodName = methodName, Due = Time.time + Math.Max(0f, time), Repeat = repeatRate });
-        }
+        // ================= messages =================
 
         /// <summary>Calls the named method on every script of a live object; true if one had it.</summary>
         internal static bool SendMessageTo(GameObject go, string methodName, object value)
