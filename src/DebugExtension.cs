@@ -21,7 +21,7 @@ public static class DebugExtension
 
 		Vector3 axis = av3_Direction / length;
 		Vector3 side = Vector3.Cross(axis, Mathf.Abs(axis.y) < 0.99f ? Vector3.up : Vector3.right).normalized;
-		float radius = length * Mathf.Tan(af_Angle * Mathf.Deg2Rad);
+		float radius = length * (float)System.Math.Tan(af_Angle * Mathf.Deg2Rad);
 		Vector3 center = av3_Position + av3_Direction;
 
 		Vector3 previous = center + side * radius;

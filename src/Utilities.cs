@@ -77,7 +77,7 @@ public static class Utilities
 	}
 
 	/// <summary>
-	/// The box holding the bounds of every renderer under the root; an empty box at the root's
+	/// The box holding the positions of every renderer under the root; an empty box at the root's
 	/// position when there is none.
 	/// </summary>
 	public static Bounds GetRenderBounds(Transform ao_Root)
@@ -88,12 +88,15 @@ public static class Utilities
 			return new Bounds(ao_Root.position, Vector3.zero);
 		}
 
-		Bounds bounds = renderers[0].bounds;
+		Vector3 min = renderers[0].transform.position;
+		Vector3 max = min;
 		for (int i = 1; i < renderers.Length; ++i)
 		{
-			bounds.Encapsulate(renderers[i].bounds);
+			Vector3 position = renderers[i].transform.position;
+			min = new Vector3(Mathf.Min(min.x, position.x), Mathf.Min(min.y, position.y), Mathf.Min(min.z, position.z));
+			max = new Vector3(Mathf.Max(max.x, position.x), Mathf.Max(max.y, position.y), Mathf.Max(max.z, position.z));
 		}
-		return bounds;
+		return new Bounds((min + max) * 0.5f, max - min);
 	}
 
 	public static void Swap<T>(ref T a, ref T b)

@@ -451,7 +451,7 @@ namespace Game
 
 		/// <summary>
 		/// A character whose sync stops while invisible is not synced while none of its renderers
-		/// is seen.
+		/// is shown (enabled on an active object).
 		/// </summary>
 		public virtual bool StateSyncRequired
 		{
@@ -493,7 +493,7 @@ namespace Game
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			for (int i = 0; i < renderers.Length; ++i)
 			{
-				if (renderers[i].isVisible)
+				if (renderers[i].enabled && renderers[i].gameObject.activeInHierarchy)
 				{
 					return true;
 				}

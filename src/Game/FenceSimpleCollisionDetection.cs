@@ -4,10 +4,11 @@ using UnityEngine;
 namespace Game
 {
     /// <summary>
-    /// Finds where a ball's path crosses the outfield wall, seen from above. Init reads the wall
-    /// collider's mesh and keeps its outline on the ground: every mesh edge that is not vertical,
-    /// as a ground segment carrying the wall height at each end (edges that fall on the same
-    /// ground segment are merged, keeping the greater heights).
+    /// Finds where a ball's path crosses the outfield wall, seen from above. The wall runs around
+    /// home plate (the origin), so Init takes the ground points of the wall collider's mesh,
+    /// merges the points that fall on the same ground spot (keeping the greatest height, the top
+    /// of the wall), orders them by their direction from home plate and joins each to the next:
+    /// the wall's outline as ground segments carrying the wall height at each end.
     /// </summary>
     public class FenceSimpleCollisionDetection : MonoBehaviour
     {
@@ -42,55 +43,24 @@ namespace Game
                 return;
             }
 
-            Vector3[] vertices = mesh.vertices;
-            Vector3[] worldVertices = new Vector3[vertices.Length];
-            for (int i = 0; i < vertices.Length; ++i)
+            // Ground spot -> greatest height seen there.
+            Dictionary<(float, float), float> heights = new Dictionary<(float, float), float>();
+            foreach (Vector3 vertex in mesh.vertices)
             {
-                worldVertices[i] = transform.TransformPoint(vertices[i]);
+                Vector3 world = transform.TransformPoint(vertex);
+                Vector2 ground = Weld(new Vector2(world.x, world.z));
+                var key = (ground.x, ground.y);
+                float known;
+                heights[key] = heights.TryGetValue(key, out known) ? Mathf.Max(known, world.y) : world.y;
             }
 
-            // Ground segment (its two welded end points) -> greatest height seen at each end.
-            Dictionary<(float, float, float, float), Vector2[]> ends = new Dictionary<(float, float, float, float), Vector2[]>();
-            Dictionary<(float, float, float, float), float[]> heights = new Dictionary<(float, float, float, float), float[]>();
-            int[] triangles = mesh.triangles;
-            for (int t = 0; t + 2 < triangles.Length; t += 3)
+            List<(float, float)> points = new List<(float, float)>(heights.Keys);
+            points.Sort((a, b) => Mathf.Atan2(a.Item2, a.Item1).CompareTo(Mathf.Atan2(b.Item2, b.Item1)));
+            for (int i = 0; i + 1 < points.Count; ++i)
             {
-                for (int e = 0; e < 3; ++e)
-                {
-                    Vector3 a = worldVertices[triangles[t + e]];
-                    Vector3 b = worldVertices[triangles[t + (e + 1) % 3]];
-                    Vector2 a2 = Weld(new Vector2(a.x, a.z));
-                    Vector2 b2 = Weld(new Vector2(b.x, b.z));
-                    if ((a2 - b2).sqrMagnitude < kWeldDistance * kWeldDistance)
-                    {
-                        continue;
-                    }
-
-                    // Each ground segment is kept once, from its smaller end point.
-                    bool swap = a2.x > b2.x || (a2.x == b2.x && a2.y > b2.y);
-                    Vector2 first = swap ? b2 : a2;
-                    Vector2 second = swap ? a2 : b2;
-                    float firstHeight = swap ? b.y : a.y;
-                    float secondHeight = swap ? a.y : b.y;
-
-                    var key = (first.x, first.y, second.x, second.y);
-                    float[] known;
-                    if (heights.TryGetValue(key, out known))
-                    {
-                        known[0] = Mathf.Max(known[0], firstHeight);
-                        known[1] = Mathf.Max(known[1], secondHeight);
-                    }
-                    else
-                    {
-                        ends.Add(key, new Vector2[] { first, second });
-                        heights.Add(key, new float[] { firstHeight, secondHeight });
-                    }
-                }
-            }
-
-            foreach (KeyValuePair<(float, float, float, float), Vector2[]> entry in ends)
-            {
-                _segments.Add(new LineSegment(entry.Value[0], entry.Value[1], heights[entry.Key]));
+                Vector2 start = new Vector2(points[i].Item1, points[i].Item2);
+                Vector2 end = new Vector2(points[i + 1].Item1, points[i + 1].Item2);
+                _segments.Add(new LineSegment(start, end, new float[] { heights[points[i]], heights[points[i + 1]] }));
             }
         }
 
