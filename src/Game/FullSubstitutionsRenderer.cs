@@ -188,7 +188,7 @@ namespace Game
 
             // This flag only picks the position text; which stat set is shown is driven separately
             // by DisplayPitcherStats below.
-            bool IsPitcher = Data.Position == eRBITeamPosition.Pitcher || Data.Position == eRBITeamPosition.ReliefPitcher;
+            bool IsPitcher = Data.Position == eRBITeamPosition.StartingPitcher || Data.Position == eRBITeamPosition.ReliefPitcher;
             // A lineup number of zero or less means no batting slot, so the label is blanked.
             if (Data.DisplayLineupNumber && Data.LineupNumber > 0)
             {

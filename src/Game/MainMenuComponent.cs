@@ -219,7 +219,7 @@ namespace Game
 				case PopupTransitionMap.ePopupTransition.AskRosterUpdateInvalid:
 					// Button types other than Ok and NegativeAnswer leave the stored callback
 					// uncalled.
-					if (popupData.Type == PopupButtonData.eButtonType.Ok)
+					if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 					{
 						if (this.rosterUpdateResponseCallback != null) rosterUpdateResponseCallback(true);
 					}
@@ -232,7 +232,7 @@ namespace Game
 				case PopupTransitionMap.ePopupTransition.NewPostseasonOverwriteWarning:
 					// Ok chains into the roster-size popup. Any other answer restores the UI
 					// handler and focus that were dropped before the warning was shown.
-					if (popupData.Type == PopupButtonData.eButtonType.Ok)
+					if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 					{
 						PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonChooseRosterSize;
 						GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(

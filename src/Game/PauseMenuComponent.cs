@@ -266,7 +266,7 @@ namespace Game {
 			{
 				// The menu is closed and the simulation paused before save data changes, so play
 				// cannot go on while progress is being reset.
-				if (popupData.Type == PopupButtonData.eFeedback.ePositive) 
+				if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer) 
 				{
 					ClosePauseMenu ();
 					ManagerSingleton<SimulationManager>.Instance.SetPause (true);
@@ -333,7 +333,7 @@ namespace Game {
 			} 
 			else if( transitionId == PopupTransitionMap.ePopupTransition.SaveAndQuitGame ) 
 			{
-				if (popupData.Type == PopupButtonData.eFeedback.ePositive)
+				if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 				{
 					ClosePauseMenu ();
 					Utils.HasEnteredMainMenuLoadingFlow = true;

@@ -68,11 +68,11 @@ namespace Game
 
         protected void OnPopupFeedback(PopupTransitionMap.ePopupTransition transitionId, PopupButtonData popupData, GameFramework.Device device)
         {
-            if (transitionId == PopupTransitionMap.ePopupTransition.FullSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Ok)
+            if (transitionId == PopupTransitionMap.ePopupTransition.FullSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
             {
                 ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ChampionshipSeriesVictoryScreen, 0, device);
             }
-            else if (transitionId == PopupTransitionMap.ePopupTransition.PostSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.Ok)
+            else if (transitionId == PopupTransitionMap.ePopupTransition.PostSeasonFinalState && popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
             {
                 ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.EndOfSeason, 0, device);
             }
@@ -81,7 +81,7 @@ namespace Game
                 // The UI callback was removed while the sim popup was open; it is restored here
                 // whatever button was chosen.
                 UIScreenFactory.PostSeasonViewInstance.OnUIScreenViewEvent += OnUICallback;
-                if (popupData.Type == PopupButtonData.eButtonType.Ok)
+                if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                     ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(SimCurrentPostSeasonGame());
             }
             else

@@ -460,7 +460,7 @@ namespace Game
                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveGameInProgress.IsDataValid = false;
                     ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(RunResetGameInProgressTask(_latestGameInProgress, device));
                 }
-                else if (popupData.Type == PopupButtonData.eButtonType.Affirmative)
+                else if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                 {
                     // Let's continue!
                     ManagerSingleton<GlobalData>.Instance.GameSetup.DoStartupDownloadRosterCheck = false;

@@ -397,7 +397,7 @@ namespace Game
                 if (_pitcherStamina != null)
                 {
                     // Stamina is shown only for bench pitchers; used pitchers hide the bar.
-                    if (Data.State == ePlayerSubstitutionState.OnBench)
+                    if (Data.State == PlayerSubstitutionData.ePlayerState.Available)
                     {
                         _pitcherStamina.gameObject.SetActive( true );
 
@@ -467,7 +467,7 @@ namespace Game
         {
             // Anyone not on the bench is marked used and their stats are hidden behind the status
             // panel.
-            if (Data.State != ePlayerSubstitutionState.OnBench)
+            if (Data.State != PlayerSubstitutionData.ePlayerState.Available)
             {
                 _batterStatsLabel.gameObject.SetActive( false );
                 _playerStatusPanel.SetActive( true );

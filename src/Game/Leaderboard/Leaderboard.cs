@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LeaderboardData;
+using static Game.LeaderboardData;
 using GameFramework;
 
 

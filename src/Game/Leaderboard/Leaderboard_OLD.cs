@@ -42,7 +42,7 @@ namespace Game.Leaderboard
 		protected override GameFramework.Task.Status DoExecute (float deltaTime)
 		{
 			// It returns fixed placeholder stats instead of querying a board.
-			Stats = new Game.Leaderboard.LeaderboardData
+			Stats = new Game.LeaderboardData
 			{
 				Rank = 1,
 				FavTeam = 0,
@@ -94,7 +94,7 @@ namespace Game.Leaderboard
 			
 			for( uint i = 0; i < kStatsArrayMaxSize; ++i )
 			{		
-				Stats[i] = new Game.Leaderboard.LeaderboardData
+				Stats[i] = new Game.LeaderboardData
 				{
 					Rank = i,
 					FavTeam = 0,
@@ -140,7 +140,7 @@ namespace Game.Leaderboard
 			
 			for( uint i = 0; i < kStatsArrayMaxSize; ++i )
 			{		
-				Stats[i] = new Game.Leaderboard.LeaderboardData
+				Stats[i] = new Game.LeaderboardData
 				{
 					Rank = i,
 					FavTeam = 0,
