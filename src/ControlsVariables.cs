@@ -67,11 +67,11 @@ public class ControlsVariables : MonoBehaviour
     {
         _drivingDevice = drvingDevice;
 
-        GameUserData user = ManagerSingleton<GlobalData>.Instance.Session.FindUser(_drivingDevice);
+        User user = ManagerSingleton<GlobalData>.Instance.Session.FindUser(_drivingDevice);
         eFielderControlScheme controlScheme = user.Options.FieldingControlScheme;
 
         //maybe this isnt worth it in here but it will keep the code clean.
-        if (controlScheme == eFielderControlScheme.Ball)
+        if (controlScheme == eFielderControlScheme.Classic)
         {
             _screenTitle.text = UILocalization.kControls;
         }

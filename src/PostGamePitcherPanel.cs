@@ -60,7 +60,7 @@ public class PostGamePitcherPanel : MonoBehaviour
 
 		// Road-side win/loss panels are mirrored so they face the home panel; save panels are
 		// never flipped.
-		if (_teamSide == Game.TeamSide.ROAD && _isSavePitcher == false)
+		if (_teamSide == Game.TeamSide.Away && _isSavePitcher == false)
 			FlipPanelHorizontally();
 
 		int pitcherId;

@@ -16,7 +16,7 @@ public class UIFocusController : MonoBehaviour
 	public const string OnClickMethod = "OnClick";
 	public const string OnDirectionalInputMethod = "OnDirectionalInput";
 
-	private const UISound.SoundEvent kDefaultHighlightSound = UISound.SoundEvent.kNone;
+	private const UISound.SoundEvent kDefaultHighlightSound = UISound.SoundEvent.eNone;
 	private const GameFramework.Device DefaultDevice = GameFramework.Device.UnityInputDevice1;
 	private const float _kTriggerThreshold = 0.3f;
 
@@ -114,7 +114,7 @@ public class UIFocusController : MonoBehaviour
 	private Dictionary<GameFramework.Device, GameFramework.Device> _deviceMapping = null;
 	private Dictionary<GameFramework.Device, Game.UINavigation> _navGroup = null;
 	private Dictionary<GameFramework.Device, FocusData> _requestedFocusData = null;
-	private Game.UISound.SoundEvent _highlightSound = Game.UISound.SoundEvent.kNone;
+	private Game.UISound.SoundEvent _highlightSound = Game.UISound.SoundEvent.eNone;
 	private bool _musicWillMuteOnNextUpdate = false;
 	private bool _musicWillResumeOnNextUpdate = false;
 
@@ -461,7 +461,7 @@ public class UIFocusController : MonoBehaviour
 
 	#endregion
 	#region Focus
-	public void SetFocusGroup(List<List<GameObject>> mapNav, GameFramework.Device device, Game.UINavigation.eLoopType loopType = Game.UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.kNone, bool syncSound = true, bool isPopupFocusGroup = false)
+	public void SetFocusGroup(List<List<GameObject>> mapNav, GameFramework.Device device, Game.UINavigation.eLoopType loopType = Game.UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.eNone, bool syncSound = true, bool isPopupFocusGroup = false)
 	{
 		if (mapNav != null)
 		{
@@ -489,7 +489,7 @@ public class UIFocusController : MonoBehaviour
 		}
 	}
 
-	public void SetFocusGroup(List<List<GameObject>> mapNav, Game.UINavigation.eLoopType loopType = Game.UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.kNone)
+	public void SetFocusGroup(List<List<GameObject>> mapNav, Game.UINavigation.eLoopType loopType = Game.UINavigation.eLoopType.None, Game.UISound.SoundEvent soundNav = Game.UISound.SoundEvent.eNone)
 	{
 		SetFocusGroup(mapNav, GameFramework.Device.UnityInputDevice1, loopType, soundNav);
 	}

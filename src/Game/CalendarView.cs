@@ -368,7 +368,7 @@ namespace Game
                             _gameObjectToGameScheduleMapping.Add(go, gs);
                             // When the user is away, the logo comes from the AwayTeam entry.
                             // Otherwise it comes from HomeTeam.
-                            MLBTeamInfo oppoTeamInfo = side == TeamSide.AWAY ? SimulationDataManager.Instance.GetMLBTeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetMLBTeamInfo(gs.HomeTeam);
+                            MLBTeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetMLBTeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetMLBTeamInfo(gs.HomeTeam);
                             gdv.TeamIcon.gameObject.SetActive(true);
                             gdv.TeamIcon.mainTexture = UITextureManager.Instance.TeamLogoTextures[(int)oppoTeamInfo.Id];
 

@@ -3,7 +3,6 @@ namespace Game
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameData;
 using GameFramework;
 
 /// <summary>
@@ -254,7 +253,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
         yield return 0;
         // The role is captured when the quit is confirmed, not after the wait, so the recorded
         // status matches the side that quit.
-        var disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostCanceled : GlobalData.eDisconnectionStatus.GuestCanceled;
+        var disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
         StopFriendlyConnection(disconnectionStatus);
         ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.eGameFlowTransitions.eExitToFrontEnd, 0u, device, true);
     }
@@ -301,7 +300,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     break;
                 case UIEventID.eOnlineWarningPopup:
                     var transitionId = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionTeamSelect : PopupTransitionMap.ePopupTransition.RankedDisconnectionInFrontEnd;
-                    GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)transitionId);
+                    GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId);
                     ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     break;
             }
@@ -321,7 +320,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     if(MultiplayerManager.IsOnlineGame)
                     {
                         var popupTransitionId = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext ? PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
-                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)popupTransitionId, Context.UserData);
+                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupTransitionId, Context.UserData);
                         ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupTransitionId);
                     }
                     else
@@ -356,7 +355,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     else
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.AdvanceFromChoosePitcher;
-                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eGameFlowTransitions.eOpen, (uint)transitionId);
+                        GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId);
                         ((ChoosePitcherContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     }
                     break;

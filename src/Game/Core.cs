@@ -14,6 +14,14 @@ namespace Game
 			ErrorOnStart
 		}
 		
+		/// <summary>
+		/// Privileges checked against the platform's parental controls.
+		/// </summary>
+		public enum ePrivileges
+		{
+			ENABLE,
+		}
+
 		public static Action OnInviteAccepted = () => { };
 		
 		public static Action OnTitleLicenseChanged = () => { };

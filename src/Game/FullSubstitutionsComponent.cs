@@ -425,7 +425,7 @@ namespace Game
                     if(UIScreenFactory.FullSubstitutionsViewInstance.ValidateCurrTeamRoster())
                     {
                         PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.ManageRosterEmptyEntryError;
-                        GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                        GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                         (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                     }
@@ -447,7 +447,7 @@ namespace Game
                             // Only the local side in an online match tells the peer to close its
                             // pause menu; a Connected device event comes from the peer and is not
                             // echoed back.
-                            if(MultiplayerManager.IsConnected && (GameFramework.Device)Context.UserData != GameFramework.Device.Connected)
+                            if(MultiplayerManager.IsConnected && (GameFramework.Device)Context.UserData != GameFramework.Device.NetworkDevice)
                             {
                                 PauseComponent.SkipPauseEntryBarrier = false;
                                 ManagerSingleton<MultiplayerManager>.Instance.SendRPC("RPC_PauseMenuComponent_ClosePauseMenu", RPCMode.Others);
@@ -503,7 +503,7 @@ namespace Game
                 case UIEventID.eFullSubstitutionsMinFieldersReached:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.ManageRosterMinFieldersError;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -511,7 +511,7 @@ namespace Game
                 case UIEventID.eFullSubstitutionsShowDoubleSwitch:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsDoubleSwitch;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -519,7 +519,7 @@ namespace Game
                 case UIEventID.eFullSubstitutionsShowDesignatedHitterSwitch:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsDesignatedHitterSwitch;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -527,7 +527,7 @@ namespace Game
                 case UIEventID.eInvalidPitcherSubEmptyBullpen:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsInvalidSwapBullpenEmpty;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -535,7 +535,7 @@ namespace Game
                 case UIEventID.eInvalidPitcherSubEmptyBench:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsInvalidSwapBenchEmpty;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -543,7 +543,7 @@ namespace Game
                 case UIEventID.eInvalidPitcherSubEmptyMound:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsInvalidSwapMoundEmpty;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -551,7 +551,7 @@ namespace Game
                 case UIEventID.eInvalidPitcherSubMustFaceBatter:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsMustFaceBatter;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;
@@ -559,7 +559,7 @@ namespace Game
                 case UIEventID.eFullSubstitutionsMustChoosePitcher:
                 {
                     PopupTransitionMap.ePopupTransition transitionId = PopupTransitionMap.ePopupTransition.FullSubstitutionsMustChoosePitcher;
-                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupBaseContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
+                    GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (GameFramework.Device)Context.UserData);
                     (Context as FullSubstitutionsContext).PopupUserFeedbackComponent.RunTransition(contextTransition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     break;

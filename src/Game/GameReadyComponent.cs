@@ -100,7 +100,7 @@ namespace Game
 
 		private void HandleQuitClick(GameFramework.Device fromDevice)
 		{
-			PopupTransitionMap.ePopupTransition popupType = (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked) ? PopupTransitionMap.ePopupTransition.QuitGame : PopupTransitionMap.ePopupTransition.QuitRankedGame;
+			PopupTransitionMap.ePopupTransition popupType = (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Ranked) ? PopupTransitionMap.ePopupTransition.QuitGame : PopupTransitionMap.ePopupTransition.QuitRankedSession;
 			this.DisplayPopup(popupType);
 		}
 
@@ -120,7 +120,7 @@ namespace Game
 				case UIEventID.eNavContinue:
 					// Continue skips the wait only while preparation is still running and the mode
 					// is not Solo.
-					if (this._prepareGameTask != null && !this._prepareGameTask.IsDone && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Solo)
+					if (this._prepareGameTask != null && !this._prepareGameTask.IsDone && ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Demo)
 					{
 						UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eGeneric, true);
 						_prepareGameTask.TerminateTask(true);
@@ -155,7 +155,7 @@ namespace Game
 				// _sessionEnded flag.
 				this._prepareGameTask.TerminateTask(true);
 			}
-			else if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Solo && !ManagerSingleton<GlobalData>.Instance.GameSetup.IsContinuingGameInProgress)
+			else if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode != eGameMode.Demo && !ManagerSingleton<GlobalData>.Instance.GameSetup.IsContinuingGameInProgress)
 			{
 				// Pitcher indices are set earlier in GameSetup and must lie within each lineup's
 				// AllPitchers; a resumed game keeps its current pitchers.

@@ -132,7 +132,7 @@ namespace Game
 			: base(new GFContextLib.GFContextComponent.ActionTaskCount(0u, 0u, 1u, 1u, 1u, 1u), GFContextLib.GFContextRunScope.eRunWhenEntered)
 		{
 			// One slot per game event line, so each line has its own independent hide timer.
-			_gameEventTasks = new GameFramework.Task[(int) GameEventLine.eEventLineCount];
+			_gameEventTasks = new GameFramework.Task[(int) GameEventLine.Count];
 		}
 		#region Initialization and Cleaning
 
@@ -249,7 +249,7 @@ namespace Game
 			}
 			// Every line gets a fresh hide timer on focus. Messages shown before the unfocus
 			// disappear kGameEventDelay after returning.
-			for (var i = GameEventLine.eEventLine0; i < GameEventLine.eEventLineCount; ++i)
+			for (var i = GameEventLine.eEventLine0; i < GameEventLine.Count; ++i)
 			{
 				// Copies the loop variable so each closure keeps its own line, not the value the
 				// loop ends on.
@@ -424,26 +424,26 @@ namespace Game
 								// A game that already ended normally, but not by forfeit, is
 								// marked as disconnected between game over and the newspaper
 								// screen. The in-game disconnect popup is then skipped.
-								if (ManagerSingleton<BallGameModel>.Instance.GameOverType != BallGameModel.eGameOverType.NotGameOver &&
+								if (ManagerSingleton<BallGameModel>.Instance.GameOverType != BallGameModel.eGameOverType.GameIsNotOver &&
 									ManagerSingleton<BallGameModel>.Instance.GameOverType != BallGameModel.eGameOverType.ForfeitEnding)
 								{
 									GlobalData.DisconnectionStatus = Game.GlobalData.eDisconnectionStatus.BetweenGameOverAndNewsPaper;
 								}
 
 								// First we need to check if we were in a "PostGame Context" to avoid "Disconnected" popup
-								if (GlobalData.DisconnectionStatus == Game.GlobalData.eDisconnectionStatus.NoGameOver)
+								if (GlobalData.DisconnectionStatus == Game.GlobalData.eDisconnectionStatus.None)
 								{
 									DisplayPopUp(PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionInGame);
 								}
 							}
 							else if (GlobalData.GameSetup.GameMode == eGameMode.Ranked)
 							{
-								if (GlobalData.DisconnectionStatus == Game.GlobalData.eDisconnectionStatus.NoGameOver)
+								if (GlobalData.DisconnectionStatus == Game.GlobalData.eDisconnectionStatus.None)
 								{
 									if (!ManagerSingleton<BallGameModel>.Instance.IsGameOver)
 									{
 										bool isOnline = Core.IsUserSignedIn((uint)ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
-										PopupTransitionMap.ePopupTransition popupToDisplay = isOnline ? PopupTransitionMap.ePopupTransition.NetworkDownInGame : PopupTransitionMap.ePopupTransition.NetworkSessionNotAvailableInGame;
+										PopupTransitionMap.ePopupTransition popupToDisplay = isOnline ? PopupTransitionMap.ePopupTransition.RankedSessionDisconnected : PopupTransitionMap.ePopupTransition.NeedAccesToOnlineService;
 										DisplayPopUp(popupToDisplay);
 									}				
 								}
@@ -656,7 +656,7 @@ namespace Game
 		/// </summary>
 		protected void HandleForfeit(bool forceForfeit)
 		{
-			if (ManagerSingleton<BallGameModel>.Instance.GameOverType == BallGameModel.eGameOverType.NotGameOver)
+			if (ManagerSingleton<BallGameModel>.Instance.GameOverType == BallGameModel.eGameOverType.GameIsNotOver)
 			{
 				ManagerSingleton<BallGameModel>.Instance.ForceForfeit(BallGameModel.eForfeitType.Disconnected, forceForfeit);
 			}
@@ -681,7 +681,7 @@ namespace Game
 			}
 			xboxnetworkcheck &= Core.IsUserSignedIn((uint)ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 			
-			PopupTransitionMap.ePopupTransition popupToDisplay = xboxnetworkcheck ? PopupTransitionMap.ePopupTransition.NetworkDownInGame : PopupTransitionMap.ePopupTransition.NetworkSessionNotAvailableInGame;
+			PopupTransitionMap.ePopupTransition popupToDisplay = xboxnetworkcheck ? PopupTransitionMap.ePopupTransition.RankedSessionDisconnected : PopupTransitionMap.ePopupTransition.NeedAccesToOnlineService;
 			DisplayPopUp(popupToDisplay);
 
 			yield break;
@@ -878,7 +878,7 @@ namespace Game
 			Camera cam = ManagerSingleton<CameraManager>.Instance.GetCamera(CameraManager.CameraInstance.Main);
 
 			Vector3 position;
-			for (int i = 0; i < (int)eBaseType.ke_BaseCount; ++i)
+			for (int i = 0; i < (int)eBaseType.ke_Count; ++i)
 			{
 				position = cam.WorldToScreenPoint(ManagerSingleton<BallGameModel>.Instance.Bases[i].transform.position);
 
@@ -1487,18 +1487,18 @@ namespace Game
 				
 				TeamSide positiontoScoreUpdater = (winningSide == TeamSide.Away) ? TeamSide.Away : TeamSide.Home;
 				 
-				if (forfeitType == BallGameModel.eForfeitType.ExceedInningTimerLimit)
+				if (forfeitType == BallGameModel.eForfeitType.ExceedAutomaticPitchLimit)
 				{
 					// The player message depends on whether the winner is the offense side. The
 					// opponent message depends on the defense side.
-					messagePlayer = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetOffenseSide()) ? UILocalization.LocalizedMessage.RankedWinByForfeit :UILocalization.LocalizedMessage.RankedLoseByForfeit;
-					messageOpponent = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetDefenseSide()) ? UILocalization.LocalizedMessage.RankedWinByForfeit : UILocalization.LocalizedMessage.RankedLoseByForfeit;
+					messagePlayer = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetOffenseSide()) ? UILocalization.LocalizedMessage.AutoPitchForfeit_Winner :UILocalization.LocalizedMessage.AutoPitchForfeit_Loser;
+					messageOpponent = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetDefenseSide()) ? UILocalization.LocalizedMessage.AutoPitchForfeit_Winner : UILocalization.LocalizedMessage.AutoPitchForfeit_Loser;
 				}
 				
 				if (forfeitType == BallGameModel.eForfeitType.ExceedPauseTimerLimit)
 				{
-					messagePlayer = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetOffenseSide()) ? UILocalization.LocalizedMessage.RankedWinByPauseDisconnection :UILocalization.LocalizedMessage.RankedLoseByPauseDisconnection;
-					messageOpponent = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetDefenseSide()) ? UILocalization.LocalizedMessage.RankedWinByPauseDisconnection: UILocalization.LocalizedMessage.RankedLoseByPauseDisconnection;
+					messagePlayer = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetOffenseSide()) ? UILocalization.LocalizedMessage.PauseTimeForfeit_Winner :UILocalization.LocalizedMessage.PauseTimeForfeit_Loser;
+					messageOpponent = (winningSide == ManagerSingleton<BallGameModel>.Instance.GetDefenseSide()) ? UILocalization.LocalizedMessage.PauseTimeForfeit_Winner: UILocalization.LocalizedMessage.PauseTimeForfeit_Loser;
 				}
 				
 				
@@ -1662,7 +1662,7 @@ namespace Game
 		{
 			// The pitcher panel is not hidden while inputs are disabled, for example under a
 			// popup.
-			if (FocusStatus == UIScreenView.eScreenFocus.eScreenFocus_Inputs_Enabled)
+			if (Context.FocusStatus == GFContextLib.GFContextFocusStatus.eFocused)
 			{
 				UIScreenFactory.HUDMenuViewInstance.SetCurrentPitcherInformationsVisibility(false);
 			}
@@ -1670,7 +1670,7 @@ namespace Game
 
 		private void OnPitcherCalloutTimerFinished()
 		{
-			if (FocusStatus == UIScreenView.eScreenFocus.eScreenFocus_Inputs_Enabled)
+			if (Context.FocusStatus == GFContextLib.GFContextFocusStatus.eFocused)
 			{
 				UIScreenFactory.HUDMenuViewInstance.SetCurrentPitcherCalloutVisibility(false);
 				UIScreenFactory.HUDMenuViewInstance.SetFirstBaseRunnerCalloutVisibility(false);

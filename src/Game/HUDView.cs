@@ -174,7 +174,7 @@ namespace Game
 
             // One warning flag per team side, recreated on every Show, so stamina warnings can
             // play again after the screen is shown again.
-            _playedStaminaWarning = new bool[(int)TeamSide.TeamCount];
+            _playedStaminaWarning = new bool[(int)TeamSide.Count];
 
             SetScorePanelState(HUDVariables.eScorePanelState.Default);
             OnEntered();
@@ -453,7 +453,7 @@ namespace Game
 
                 if (ManagerSingleton<GlobalData>.Instance.LastGameStatistics.ShowWinLossRecords())
                 {
-                    for (int i = 0; i < (int)TeamSide.TeamCount; ++i)
+                    for (int i = 0; i < (int)TeamSide.Count; ++i)
                     {
                         _menuVariables.TeamRecordBackings[i].gameObject.SetActive(true);
                         _menuVariables.TeamRecordLabels[i].gameObject.SetActive(true);
@@ -1556,7 +1556,7 @@ namespace Game
                 {
                     SetBattingOrPitchingMobileInputVisibility(true);
                 }
-                else if (ManagerSingleton<CameraManager>.Instance.CurrentMode == CameraMode.Minimap)
+                else if (ManagerSingleton<CameraManager>.Instance.CurrentMode == CameraMode.Fielding)
                 {
                     SetMinimapMobileInputVisibility(true, _ballHasBeenCaught);
                 }
@@ -1566,7 +1566,7 @@ namespace Game
 
         public void SetBuntState(BattingState state)
         {
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.MobileControlType == eMobileControlType.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.MobileControlType == eMobileControlType.Hardcore)
             {
                 _menuVariables.MobileClassicBuntButton[(int)GetCurrentResolution()].gameObject.SetActive(state == BattingState.Bunting);
             }

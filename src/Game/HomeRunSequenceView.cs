@@ -6,9 +6,9 @@ namespace Game
     {
         protected HomeRunSequenceVariables _menuVariables = null;
 
-        private eTeam _homeRunTeam = eTeam.eMinValue;
-        private eTeam _awayTeam = eTeam.eMinValue;
-        private eTeam _homeTeam = eTeam.eMinValue;
+        private eTeam _homeRunTeam = eTeam.None;
+        private eTeam _awayTeam = eTeam.None;
+        private eTeam _homeTeam = eTeam.None;
 
         private HomeRunSequenceVariables.eHRSSide _sideScored = HomeRunSequenceVariables.eHRSSide.Away;
         private InningSide _inningSide = InningSide.Top;

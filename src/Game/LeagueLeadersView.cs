@@ -796,7 +796,7 @@ namespace Game
 
             // Count (all positions) follows Designate, so forward steps from Designate land on
             // Count and the next step wraps.
-            if (_currPosition > eRBITeamPosition.Designate)
+            if (_currPosition > eRBITeamPosition.DesignatedHitter)
             {
                 _currPosition = eRBITeamPosition.StartingPitcher;
             }

@@ -296,7 +296,7 @@ namespace Game
 		{
 			PopupTransitionMap.ePopupTransition transition =
 				(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked)
-				? PopupTransitionMap.ePopupTransition.QuitRankedMatch
+				? PopupTransitionMap.ePopupTransition.QuitRankedSession
 				: PopupTransitionMap.ePopupTransition.QuitGame;
 			DisplayPopup(transition);
 		}

@@ -432,7 +432,7 @@ namespace Game
                 // With no entries, the previous focus group is left as it was.
                 UIScreenViewMgr.Instance.FocusController.SetFocusGroup( _mainMenuNav, PrimaryDevice, UINavigation.eLoopType.Vertical, UISound.SoundEvent.eGeneric, true, false );
             }
-            if ( ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState( FrontEndSceneManager.eAnimationControllerType.Stadium ) == FrontEndSceneManager.eAnimationList.Entry ||
+            if ( ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState( FrontEndSceneManager.eAnimationControllerType.Stadium ) == FrontEndSceneManager.eAnimationList.InitState ||
                  ManagerSingleton<FrontEndSceneManager>.Instance.GetCurrentAnimatorState( FrontEndSceneManager.eAnimationControllerType.Stadium ) == FrontEndSceneManager.eAnimationList.DoorsOpen )
             {
                 PlayScreenAnimation( MainMenuVariables.eAnimationControllerType.Menu2D, MainMenuVariables.eAnimationList.Intro );

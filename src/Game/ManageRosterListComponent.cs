@@ -143,7 +143,7 @@ namespace Game
                 case UIEventID.eManageRosterListDeleteRoster:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterDeleteWarning;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRosterListContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                     // While the delete warning is open, the X prompt is turned off. This is the
@@ -153,7 +153,7 @@ namespace Game
                 case UIEventID.eManageRosterListDeleteDefaultRoster:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterUnableToDeletePrompt;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRosterListContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                 }
@@ -161,21 +161,21 @@ namespace Game
                 case UIEventID.eManageRosterListCreateNew:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterCreateNew;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRosterListContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                 }break;
                 case UIEventID.eManageRosterListOverwriteRoster:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterOverwriteWarning;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRosterListContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                 }break;
                 case UIEventID.eManageRosterWarnAbortingSave:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterLoadWarning;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRosterListContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                 }break;

@@ -227,7 +227,7 @@ namespace Game
                     if (UIScreenFactory.ManageRostersViewInstance.ValidateCurrTeamRoster())
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterEmptyEntryError;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                         ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                         break;
@@ -236,7 +236,7 @@ namespace Game
                     if (UIScreenFactory.ManageRostersViewInstance.LineupDirty)
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterSave;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                         ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                     }
@@ -250,7 +250,7 @@ namespace Game
                     if (UIScreenFactory.ManageRostersViewInstance.ValidateCurrTeamRoster())
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterEmptyEntryError;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                         ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                     }
@@ -269,7 +269,7 @@ namespace Game
                     if (UIScreenFactory.ManageRostersViewInstance.ValidateCurrTeamRoster())
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterEmptyEntryError;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                         ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                     }
@@ -284,7 +284,7 @@ namespace Game
                 case UIEventID.eManageRostersMinFieldersReached:
                 {
                     var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterMinFieldersError;
-                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                    var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                     ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                     UIScreenViewMgr.Instance.FocusController.Activate();
                 }break;
@@ -295,7 +295,7 @@ namespace Game
                     if (UIScreenFactory.ManageRostersViewInstance.LineupDirty)
                     {
                         var transitionId = PopupTransitionMap.ePopupTransition.ManageRosterLoadWarning;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopup, (uint)transitionId, (Device)Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId, (Device)Context.UserData, true);
                         ((ManageRostersContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);
                         UIScreenViewMgr.Instance.FocusController.Activate();
                     }

@@ -327,7 +327,7 @@ namespace Game
             // Get current roster size
             //  - Main menu and Exhibition mode always use the standard 25 roster size
             //  - Other modes use the roster size of the active season
-            if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.MainMenu || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition)
+            if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.None || ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Exhibition)
             {
                 _rosterSize = 25;
             }
@@ -2624,7 +2624,7 @@ namespace Game
                 }
                 // The save slot points at the whole in-memory team list for the active roster
                 // type. UpdateRosterData above must already have pushed the edits there.
-                if (rosterType == eRosterType.Normal)
+                if (rosterType == eRosterType.Original)
                 {
                     roster.TeamList = ManagerSingleton<SimulationDataManager>.Instance.RBITeamList.RBITeams;
                 }

@@ -160,7 +160,7 @@ namespace Game
 
             // Records who left, so the disconnection seen later is treated as expected rather than
             // as a lost connection.
-            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostDisconnected : GlobalData.eDisconnectionStatus.GuestDisconnected;
+            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
             StopFriendlyConnection(disconnectionStatus);
 
             ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
@@ -203,7 +203,7 @@ namespace Game
                         // Print confirmation Pop up.
                         PopupTransitionMap.ePopupTransition popupTransition = _prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext
                                                 ? PopupTransitionMap.ePopupTransition.GuestQuitFriendlySession : PopupTransitionMap.ePopupTransition.QuitRankedSession;
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupFromSystemContext, (uint)popupTransition, Context.UserData, true);
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupTransition, Context.UserData, true);
                         ((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupTransition);
                     }
                     else
@@ -264,10 +264,10 @@ namespace Game
                 case UIEventID.eOnlineWarningPopup:
                     {
                         PopupTransitionMap.ePopupTransition transitionId = (_prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext)
-                            ? PopupTransitionMap.ePopupTransition.OnlineWarningFriendly
-                            : PopupTransitionMap.ePopupTransition.OnlineWarningRankedNotice;
+                            ? PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionTeamSelect
+                            : PopupTransitionMap.ePopupTransition.RankedDisconnectionInFrontEnd;
 
-                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePopupFromSystemContext, (uint)transitionId,
+                        var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId,
                             null, true);
 
                         ((ModifyLineupContext)Context).PopupUserFeedbackComponent.RunTransition(transition, transitionId);

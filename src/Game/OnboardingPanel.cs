@@ -148,7 +148,7 @@ namespace Game
                     Title.text = Localization.Get(_currentOnboarding.Title);
                     SetDescriptionText();
 
-                    if (_currentOnboarding.Duration != OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                    if (_currentOnboarding.Duration != OnboardingData.eDuration.UntilPerformed)
                     {
                         // A timed Duration's enum value is its length in seconds.
                         _timeRemaining = (int)_currentOnboarding.Duration;
@@ -187,7 +187,7 @@ namespace Game
                 }
 
                 // If the animation trigger was told to stay until performed
-                if (_currentOnboarding.Duration == OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                if (_currentOnboarding.Duration == OnboardingData.eDuration.UntilPerformed)
                 {
                     // Check for input
                     if (!_isPerformed)
@@ -339,10 +339,10 @@ namespace Game
 
                 // Infinite items are never written to progress, so they can show again every time.
                 if (_currentOnboarding != null &&
-                    _currentOnboarding.Repeat != OnboardingData.OnboardingItem.eRepeat.Infinite)
+                    _currentOnboarding.Repeat != OnboardingData.eRepeat.Always)
                 {
                     // Complete the onboarding immediately if it must not be performed
-                    if (_currentOnboarding.Duration != OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                    if (_currentOnboarding.Duration != OnboardingData.eDuration.UntilPerformed)
                     {
                         CompleteOnboarding();
                     }
@@ -405,7 +405,7 @@ namespace Game
                 OnboardingData.OnboardingItem onboarding = OnboardingDataObj.OnboardingItems[itemIndexes[itemIndex]];
 
                 // If it's not repetitive, or the counter hasn't exceeded the trigger repeat number:
-                if (onboarding.Repeat == OnboardingData.OnboardingItem.eRepeat.Infinite ||
+                if (onboarding.Repeat == OnboardingData.eRepeat.Always ||
                     ((currentCompletion & (3L << bitCounter)) >> bitCounter) < (int)onboarding.Repeat)
                 {
                     requestedOnboarding = OnboardingDataObj.OnboardingItems[itemIndexes[itemIndex]];
@@ -453,7 +453,7 @@ namespace Game
         {
             // Check if the onboarding was performed to its maximum
             if (_currentOnboarding != null &&
-                _currentOnboarding.Repeat != OnboardingData.OnboardingItem.eRepeat.Infinite)
+                _currentOnboarding.Repeat != OnboardingData.eRepeat.Always)
             {
                 long currentCompletion;
                 if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)

@@ -66,7 +66,7 @@ namespace Game
 		{
 			new CommonButtonData() { Uid = (int)eFielderControlType.Manual, Label = UILocalization.kFieldingControlTypeManual },
 			new CommonButtonData() { Uid = (int)eFielderControlType.Assisted, Label = UILocalization.kFieldingControlTypeAssisted },
-			new CommonButtonData() { Uid = (int)eFielderControlType.Auto, Label = UILocalization.kFieldingControlTypeAutomatic }
+			new CommonButtonData() { Uid = (int)eFielderControlType.Automatic, Label = UILocalization.kFieldingControlTypeAutomatic }
 		};
 
 		private readonly CommonButtonData[] _fieldingSchemeStepperData = new CommonButtonData[]
@@ -77,8 +77,8 @@ namespace Game
 
 		private readonly CommonButtonData[] _flyBallIndicatorStepperData = new CommonButtonData[]
 		{
-			new CommonButtonData() { Uid = (int)eBallHeightIndicator.None, Label = UILocalization.kIndicatorOff },
-			new CommonButtonData() { Uid = (int)eBallHeightIndicator.ClassicHuman, Label = UILocalization.kIndicatorClassic },
+			new CommonButtonData() { Uid = (int)eBallHeightIndicator.Off, Label = UILocalization.kIndicatorOff },
+			new CommonButtonData() { Uid = (int)eBallHeightIndicator.Classic, Label = UILocalization.kIndicatorClassic },
 			new CommonButtonData() { Uid = (int)eBallHeightIndicator.Static, Label = UILocalization.kIndicatorStatic }
 		};
 
@@ -592,7 +592,7 @@ namespace Game
 						if ((_optionsType != OptionsType.MainMenuOptions) && isNotFriendlyOrRannkedGame)
 						{
 							// for Friendly o Ranked games set to classic
-							flyBallIndicator = (int)eBallHeightIndicator.ClassicHuman;
+							flyBallIndicator = (int)eBallHeightIndicator.Classic;
 						}
 
 						description = UILocalization.kFlyBallIndicator;

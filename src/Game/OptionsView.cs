@@ -589,7 +589,7 @@ namespace Game
         {
             // Ids at or above _COUNT are ignored here, while the Unregister methods have no such
             // guard.
-            if (sliderId < OptionsComponent.eOptionSlider._COUNT)
+            if (sliderId < OptionsComponent.eOptionSlider.CountEnd)
             {
                 GetSlider(sliderId).OnValueChanged += onValueChanged;
                 GetSlider(sliderId).OnValueChangeFinish += onValueChangeFinish;
@@ -598,7 +598,7 @@ namespace Game
         
         public void RegisterOnSliderValueChangedMobile(OptionsComponent.eOptionSlider sliderId, UISettingSlider.ValueChanged onValueChanged, UIProgressBar.OnDragFinished onValueChangeFinish)
         {
-            if (sliderId < OptionsComponent.eOptionSlider._COUNT)
+            if (sliderId < OptionsComponent.eOptionSlider.CountEnd)
             {
                 GetSlider(sliderId).OnValueChanged += onValueChanged;
                 GetSlider(sliderId).Slider.onDragFinished += onValueChangeFinish;
@@ -607,7 +607,7 @@ namespace Game
 
         public void RegisterOnStepperValueChanged(OptionsComponent.eOptionStepper stepperId, UIStepper.ValueChanged onValueChanged)
         {
-            if (stepperId < OptionsComponent.eOptionStepper._COUNT)
+            if (stepperId < OptionsComponent.eOptionStepper.CountEnd)
             {
                 GetStepper(stepperId).OnValueChanged += onValueChanged;
             }

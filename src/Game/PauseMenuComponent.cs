@@ -178,12 +178,12 @@ namespace Game {
 			// only reached after the popup has actually shown and gone.
 			switch( _optionsPopupState ) {
 			case eOptionsPopupState.Triggered:
-				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)PopupFlowContextMgr.ContextUid.eNone) {
+				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != 0u) {
 					_optionsPopupState = eOptionsPopupState.Open;
 				}
 				break;
 			case eOptionsPopupState.Open:
-				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)PopupFlowContextMgr.ContextUid.eNone) {
+				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == 0u) {
 					_optionsPopupState = eOptionsPopupState.Closed;
 				}
 				break;
@@ -192,7 +192,7 @@ namespace Game {
 				// restores its own prompts, which HandleOptionClick cleared.
 				if (UIScreenFactory.PauseMenuViewInstance.TransitionToControllerScreen) {
 					object userData = Context.UserData;
-					ContextMgr.RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eControllerCtx, 
+					ContextMgr.RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eControlsInGameContext, 
 						(uint)GFContextMgr.ContextTransitionId.eDefault, userData);
 				}
 				else {
@@ -248,7 +248,7 @@ namespace Game {
 		    // In multiplayer the popup belongs to the main user's device rather than the device
 		    // that paused.
 		    var device = (ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer) ? ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device : Context.UserData;
-			var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eMenu,
+			var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 				(uint)popupType, device);
 			
 			MenuContext context = Context as MenuContext;
@@ -512,7 +512,7 @@ namespace Game {
 
 		private void OpenPlayerSubstitutionMenu(Device device, bool pitcherSelection) {
 			PauseMenuFlowContextMgr.ContextUid contextUid = ( pitcherSelection) ?
-				PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitution : PauseMenuFlowContextMgr.ContextUid.eDefensivePlayerSubstitution;
+				PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext : PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext;
 
 			// The trailing true differs from HandleSubstitutionClick, which passes false. This
 			// path runs when the request came from the opponent.
@@ -588,7 +588,7 @@ namespace Game {
 			UIScreenFactory.PauseMenuViewInstance.OnUIScreenViewEvent -= OnUICallback; 
 			PopupTransitionMap.ePopupTransition saveAndQuitTransition = PopupTransitionMap.ePopupTransition.SaveAndQuitGame;
 
-			var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eMenu,
+			var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 				(uint)saveAndQuitTransition, device);
 			PauseMenuContext context = Context as PauseMenuContext;
 			context.PopupUserFeedbackComponent.RunTransition( transition, saveAndQuitTransition );
@@ -601,7 +601,7 @@ namespace Game {
 			// empties them in the meantime.
 			_optionsPopupState = eOptionsPopupState.Triggered;
 			ManagerSingleton<PromptsManager>.Instance.Clear();
-			ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eOptions,
+			ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.ePauseOptionsPopupContext,
 				(uint)GFContextMgr.ContextTransitionId.eDefault, fromDevice);
 		}
 
@@ -617,7 +617,7 @@ namespace Game {
 				// The defending player gets pitcher substitution and anyone else gets defensive
 				// substitution.
 				PauseMenuFlowContextMgr.ContextUid contextUid = ( fromDevice == GameSetup.GetUserDefense().Device) ?
-					PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitution : PauseMenuFlowContextMgr.ContextUid.eDefensivePlayerSubstitution;
+					PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext : PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext;
 
 				ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition( (uint)contextUid, (uint)GFContextMgr.ContextTransitionId.eDefault, 
 					new System.Object[] { fromDevice, null }, false);
@@ -710,8 +710,8 @@ namespace Game {
 				int focusId = 0;
 				switch( ContextMgr.PreviousContextUid ) 
 				{
-				case (uint)PauseMenuFlowContextMgr.ContextUid.eDefensivePlayerSubstitution:
-				case (uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitution:
+				case (uint)PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext:
+				case (uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext:
 					focusId = GetButtonId(options, eOptionsList.Substitution );
 					break;
 				default:

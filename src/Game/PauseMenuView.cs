@@ -184,7 +184,7 @@ namespace Game
                 {
                     OnBackSelected(device, true);
                 }
-                else if (_isForfeitAllowed && input == UIFocusController.GenericInputs.Action_A && isDown && !IsPauser)
+                else if (_isForfeitAllowed && input == UIFocusController.GenericInputs.Select && isDown && !IsPauser)
                 {
                     DispatchEvent(UIEventID.eForfeitRankedMatch, device);
                 }

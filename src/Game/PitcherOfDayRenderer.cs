@@ -59,8 +59,8 @@ namespace Game
 				string eraStat= playerData.PitchingStats.GetStat(eStats.ERA,true).ToString("F");
 				// Starting pitchers show strikeouts and every other pitcher shows saves, so the
 				// label and the value must use the same test.
-				string someLabel= playerData.NaturalPosition == eRBITeamPosition.ePos_StartingPitcher ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv;
-				string someStat= playerData.NaturalPosition == eRBITeamPosition.ePos_StartingPitcher ? playerData.PitchingStats.GetStat(eStats.SO,true).ToString() : playerData.PitchingStats.GetStat(eStats.SV,true).ToString();
+				string someLabel= playerData.NaturalPosition == eRBITeamPosition.StartingPitcher ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv;
+				string someStat= playerData.NaturalPosition == eRBITeamPosition.StartingPitcher ? playerData.PitchingStats.GetStat(eStats.SO,true).ToString() : playerData.PitchingStats.GetStat(eStats.SV,true).ToString();
 				_pitcherStatsLabel.text=eraLabel+": "+eraStat+"  |  "+someLabel+": "+someStat;
 			}
 		}

@@ -74,7 +74,7 @@ public class PlayerInfoPanelSidePanelVariables : MonoBehaviour
 		
 		// The stat type overrides the position. Fielding forces the pitcher view and Batting
 		// forces the player view; any other type keeps the natural position.
-		if(statType == eStatType.Fielding)
+		if(statType == eStatType.Pitching)
 			isPitcherView= true;
 		else if(statType == eStatType.Batting)
 			isPitcherView= false;

@@ -487,7 +487,7 @@ namespace Game
                 {
                     PlayerStatData statData = new PlayerStatData();
 
-                    PlayerList playerList = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(_rosterType);
+                    RBIPlayerList playerList = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(_rosterType);
                     PlayerData pd = playerList.GetPlayer(stats.Id);
                     statData.Position = pd.NaturalPosition;
                     statData.PlayerFirstName = pd.FirstName;
@@ -817,7 +817,7 @@ namespace Game
         private void DisplayPlayerDataInLeftPanel(int index)
         {
             PlayerStatData playerStatData = _statData[index];
-            PlayerList playerList = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(_rosterType);
+            RBIPlayerList playerList = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(_rosterType);
             PlayerData playerData = playerList.GetPlayer(playerStatData.StatsObj.Id);
 
             // horrendous last arg

@@ -6,7 +6,7 @@ using com.adobe.mobile;
 using GameFramework;
 using UnityEngine;
 using GFAsyncLib;
-using RBITeam;
+using static Game.RBITeam;
 using GFContextLib;
 using Game.EventData;
 using UnityEngine.SocialPlatforms;
@@ -302,7 +302,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                (uint)PopupFlowContextMgr.ContextUid.eAlertPopup, (uint)popupType, GlobalData.Instance.Session.MainUser.Device, true);
+                (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)popupType, GlobalData.Instance.Session.MainUser.Device, true);
             ((MenuContext)this.Context).PopupUserFeedbackComponent.RunTransition(contextTransition, popupType);
         }
 
@@ -985,7 +985,7 @@ namespace Game
             // Depending on the state of the game, we can me modified multiple fields of the gamesetup, thus we need to forceRefresh
             // Caching this value with the rest of the game setup only if there are modifications is compuselory...
             // Look at BallGameModel.OnGameStart / OnOpenLineups
-            RosterData rosterData = gameSetup.GetTeamRosterData(teamSide);
+            RBITeam.RosterData rosterData = gameSetup.GetTeamRosterData(teamSide);
 
             // Get pitching infos
             if (_substitutionType == PlayerSubtitutionType.Pitcher || _substitutionType == PlayerSubtitutionType.DoublePitcher)

@@ -5,6 +5,7 @@ namespace Game
 	/// </summary>
 	public enum PlayerSubtitutionType
 	{
+		NotSet = -1,
 		Pitcher,
 		Batter,
 		DoublePitcher

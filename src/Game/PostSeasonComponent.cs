@@ -137,7 +137,7 @@ namespace Game
 
                     PopupTransitionMap.ePopupTransition popupType = PopupTransitionMap.ePopupTransition.SimSingleGame;
                     GFContextLib.GFContextMgr.ContextTransition transition =
-                            ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                            ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                         (uint)popupType,
                                                                                                         dev);
 

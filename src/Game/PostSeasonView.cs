@@ -280,8 +280,8 @@ namespace Game
                     _menuVariables.WSTeamName1.text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(alTeam).Abbreviation.ToUpper();
                     _menuVariables.WSTeamName2.text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(nlTeam).Abbreviation.ToUpper();
 
-                    _menuVariables.WSTeamScore1.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.HomeTeam : ePostseasonSeriesSide.AwayTeam).ToString();
-                    _menuVariables.WSTeamScore2.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.AwayTeam : ePostseasonSeriesSide.HomeTeam).ToString();
+                    _menuVariables.WSTeamScore1.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam).ToString();
+                    _menuVariables.WSTeamScore2.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam).ToString();
                 }
                 else
                 {
@@ -350,7 +350,7 @@ namespace Game
             // drawn.
             if (team1 != eTeam.None)
             {
-                FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team1), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team1 ? ePostseasonSeriesSide.HomeTeam : ePostseasonSeriesSide.AwayTeam));
+                FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team1), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team1 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
             }
             else
             {
@@ -358,7 +358,7 @@ namespace Game
             }
             if (team2 != eTeam.None)
             {
-                FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team2), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team2 ? ePostseasonSeriesSide.HomeTeam : ePostseasonSeriesSide.AwayTeam));
+                FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team2), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team2 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
             }
             else
             {

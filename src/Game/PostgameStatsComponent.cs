@@ -82,7 +82,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextLib.GFContextMgr.ContextTransition transition =
-                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                 (uint)popupType,
                                                                                                 Context.UserData);
 
@@ -187,7 +187,7 @@ namespace Game
 
                                     if (!isExhibition)
                                     {
-                                        PlayerStatsTeamRecord record = teamPlayerStats.GetPlayerStatsRecord(playerId);
+                                        PlayerStats record = teamPlayerStats.GetPlayerStatsRecord(playerId);
                                         record.SavedStamina = stamina;
                                     }
                                     else
@@ -198,9 +198,9 @@ namespace Game
                                 }
                                 else if (!isExhibition)
                                 {
-                                    PlayerStatsTeamRecord savedRecord = teamPlayerStats.GetPlayerStatsRecord(playerId);
+                                    PlayerStats savedRecord = teamPlayerStats.GetPlayerStatsRecord(playerId);
 
-                                    PlayerStatsTeamRecord seasonRecord = seasonTeamPlayerStats.GetPlayerStatsRecord(playerId);
+                                    PlayerStats seasonRecord = seasonTeamPlayerStats.GetPlayerStatsRecord(playerId);
 
                                     savedRecord.SavedStamina = seasonRecord.SavedStamina;
                                 }
@@ -293,7 +293,7 @@ namespace Game
                     // Ranked returns to its own screen only when the user is still signed in;
                     // otherwise it falls back to the main menu.
                     GameFlowContextMgr.ContextUid nextContextUid = 
-                        GameFramework.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.RankedScreen : GameFlowContextMgr.ContextUid.MainMenu;
+                        Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.RankedScreen : GameFlowContextMgr.ContextUid.MainMenu;
 
                     ContextMgr.RequestContextTransition((uint)nextContextUid, 0, primaryDevice);
                     break;

@@ -31,7 +31,7 @@ namespace Game
 
                 // Under parental restriction on rosters no download is tried and the camera pulls
                 // back at once.
-                if (!GameFramework.Core.IsRestrictedByParentalControl((int)AdvisoryData.FilterCategory.Roster))
+                if (!Core.IsRestrictedByParentalControl((int)AdvisoryData.FilterCategory.Roster))
                 {
                     ManagerSingleton<GlobalData>.Instance.StartCoroutine(RunRosterUpdateTask(null));
                 }
@@ -151,7 +151,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             GFContextLib.GFContextMgr.ContextTransition transition =
-                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.PopupFeedback,
+                    ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                                                                                                     (uint)popupType,
                                                                                                     ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 

@@ -189,7 +189,7 @@ namespace Game
             }
 
             //Prepare the game if we're in season standings or post season
-            if (_screenState == SeasonHubView.eScreenState.PreSeason || _screenState == SeasonHubView.eScreenState.InPostSeason)
+            if (_screenState == SeasonHubView.eScreenState.InSeason || _screenState == SeasonHubView.eScreenState.InPostSeason)
             {
                 PrepareGame(false);
             }
@@ -232,7 +232,7 @@ namespace Game
 
                 case UIEventID.eSimSingleGame:
                     {
-                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
+                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
                         {
                             // Each popup path unsubscribes first so the hub ignores input while
                             // the popup is up. OnPopupFeedback subscribes again on the answers
@@ -250,7 +250,7 @@ namespace Game
 
                 case UIEventID.eSimSingleGameInProgress:
                     {
-                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
+                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
                         {
                             UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent -= OnUICallback;
 
@@ -541,7 +541,7 @@ namespace Game
             IndependantMenuView mv = GameObject.FindGameObjectWithTag("UIIndependantMenu").GetComponentInChildren<IndependantMenuView>();
             mv.RequestSavingIcon(true);
 
-            if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason)
+            if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason)
             {
                 Season season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
                 yield return ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(season.SimCurrentUserGame());

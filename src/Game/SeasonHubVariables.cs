@@ -92,7 +92,7 @@ namespace Game
         /// </summary>
         public void UpdateChildren(SeasonHubView.eScreenState screenState)
 		{
-            if (screenState == SeasonHubView.eScreenState.InRegularSeason || screenState == SeasonHubView.eScreenState.InPostSeason)
+            if (screenState == SeasonHubView.eScreenState.InSeason || screenState == SeasonHubView.eScreenState.InPostSeason)
 			{
                 _teamLogoGroup.SetActive(false);
                 

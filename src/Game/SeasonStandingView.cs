@@ -221,7 +221,7 @@ namespace Game
 
 			List<List<StandingsEntry>> standingsResult = season.GenerateStandings(currentLeague);
 
-			for (eDivision eIndexDivision = eDivision.East; eIndexDivision < eDivision.COUNT; eIndexDivision++)
+			for (eDivision eIndexDivision = eDivision.East; eIndexDivision < eDivision.NormalDivisionCount; eIndexDivision++)
 			{
 				// To check how many division clinch we have:
 				int divisionLeaders = 0;

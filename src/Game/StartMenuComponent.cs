@@ -268,7 +268,7 @@ namespace Game
                 // loaded save.
                 ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = autosaveObj.GameMode;
                 GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                    (uint) PopupFlowContextMgr.ContextUid.eStartMenuPopupContext,
+                    (uint) PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                     (uint)continuePoppup, mainDevice, true);
                 ((StartMenuContext)Context).PopupUserFeedbackComponent.RunTransition(contextTransition, continuePoppup);
             }
@@ -406,7 +406,7 @@ namespace Game
             _inPopup = true;
             PopupTransitionMap.ePopupTransition popupTransitionId = PopupTransitionMap.ePopupTransition.SaveIconExplained;
             GFContextMgr.ContextTransition contextTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-                (uint)PopupFlowContextMgr.ContextUid.eStartMenuPopupContext,
+                (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
                 (uint)(popupTransitionId), mainDevice, true);
             ((StartMenuContext)Context).PopupUserFeedbackComponent.RunTransition(contextTransition, popupTransitionId);
 

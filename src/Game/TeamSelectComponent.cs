@@ -234,8 +234,8 @@ namespace Game
 					// Marking the screen as disconnected stops the polling check below from
 					// showing a second disconnection popup.
 					_disconnected					= true;
-					DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, true) ? PopupTransitionMap.ePopupTransition.FriendlyInviteFromFriend :
-				                                                                                                          	PopupTransitionMap.ePopupTransition.InviteWhenOffline);
+					DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, true) ? PopupTransitionMap.ePopupTransition.HostConnectionFailed :
+				                                                                                                          	PopupTransitionMap.ePopupTransition.HostConnectionFailedNoInternet);
 				}
 
 				if( !_hasClientConnected && MultiplayerManager.IsConnected) {
@@ -498,7 +498,7 @@ namespace Game
 			yield return 0;
 			// The disconnection status is recorded before teardown. The Run loop then sees a
 			// status that is not None and clears it instead of showing another popup.
-			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.DisconnectionAsHost : GlobalData.eDisconnectionStatus.DisconnectionAsGuest;
+			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
 			StopFriendlyConnection(disconnectionStatus);
 
 			UIScreenFactory.TeamSelectionViewInstance.BothPlayersReady 				= true;
@@ -700,7 +700,7 @@ namespace Game
 						bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamSideTeamSelectData[(int)TeamSide.Home].TeamData.Team).UsesDH;
 						bool isAlumniOn = Singleton<GameContentAcessibilityManager>.Instance.IsContentUnlocked(eUnlockableContentType.AlumniDLC);
 
-						for( TeamSide teamSide = TeamSide.Home ; teamSide < TeamSide.Invalid; ++teamSide )                        
+						for( TeamSide teamSide = TeamSide.Home ; teamSide < TeamSide.Count; ++teamSide )                        
 						{
 		                      TeamSelectionData setup = teamSideTeamSelectData[(int)teamSide];
 		

@@ -1787,7 +1787,7 @@ namespace Game
                 {
                     _showFriendlySessionTerminatedPopup = false;
 
-                    PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.eDisconnectionPopupHostQuit : PopupTransitionMap.ePopupTransition.eDisconnectionPopupGuestQuit;
+                    PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.FriendlySessionClosedByHost : PopupTransitionMap.ePopupTransition.FriendlySessionQuittedByGuest;
                     DispatchEvent(UIEventID.eOnlineWarningPopup, transition);
 
                     _menuVariables.RightGlyphContext.SetMultiplayerGlyphsInactive();

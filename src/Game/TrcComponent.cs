@@ -1,21 +1,16 @@
-using Session.Session.States ;
 using UnityEngine;
 
 using System;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 
-using Session;
 
 
 using GFAsyncLib;
 using GFContextLib;
 
-using FB;
 
 
-using Core;
-using InputManager = Core.InputManager;
 
 
 
@@ -23,7 +18,6 @@ using InputManager = Core.InputManager;
 using Device = GameFramework.Device;
 using GameFramework.Bundle;
 using Bundle = GameFramework.Bundle.Bundle;
-using PopupData = Session.Popups.PopupData;
 
 namespace Game
 {
@@ -60,7 +54,7 @@ namespace Game
 		public static bool IsActive()
 		{
 			uint currentContext = ManagerSingleton<BootManager>.Instance.GameContextSystem.GetContextMgr<TrcFlowContextMgr>().CurrentContextUid;
-			return currentContext == (uint)TrcFlowContextMgr.eContext.Screen;
+			return currentContext == (uint)TrcFlowContextMgr.ContextUid.eTrcContext;
 		}
 
 		protected override GFAsyncTask Enter( uint aActionTask )

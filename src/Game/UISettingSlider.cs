@@ -154,9 +154,9 @@ namespace Game
 		{
 			// A non-horizontal slider uses the Down/Up quadrants.
 			InputUtils.eInputQuadrant prevQuad = (_isHorizontal)? 
-				InputUtils.eInputQuadrant.HorizontalDirectionLeft : InputUtils.eInputQuadrant.HorizontalDirectionDown;
+				InputUtils.eInputQuadrant.Left : InputUtils.eInputQuadrant.Down;
 			InputUtils.eInputQuadrant nextQuad = (_isHorizontal)? 
-				InputUtils.eInputQuadrant.HorizontalDirectionRight : InputUtils.eInputQuadrant.HorizontalDirectionUp;
+				InputUtils.eInputQuadrant.Right : InputUtils.eInputQuadrant.Up;
 
 			float oldValue = Value;
 			

@@ -162,9 +162,9 @@ namespace Game
 		private void OnDirectionalInput(InputUtils.eInputQuadrant direction)
 		{
 			InputUtils.eInputQuadrant prevQuad = (IsHorizontal)? 
-				 InputUtils.eInputQuadrant.HorizontalDirectionLeft : InputUtils.eInputQuadrant.HorizontalDirectionDown;
+				 InputUtils.eInputQuadrant.Left : InputUtils.eInputQuadrant.Down;
 			InputUtils.eInputQuadrant nextQuad = (IsHorizontal)? 
-				 InputUtils.eInputQuadrant.HorizontalDirectionRight : InputUtils.eInputQuadrant.HorizontalDirectionUp;
+				 InputUtils.eInputQuadrant.Right : InputUtils.eInputQuadrant.Up;
 			
 			if(direction == prevQuad)
 			{

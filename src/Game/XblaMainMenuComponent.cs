@@ -1,4 +1,3 @@
-using Session.Session.States ;
 using System;
 using Game;
 using UnityEngine;
@@ -8,10 +7,8 @@ using GFAsyncLib;
 using GFContextLib;
 
 
-using Core;
 
 
-using Foundation = SelbeLix.Foundation;
 using GameFramework;
 using Device = GameFramework.Device;
 
@@ -167,7 +164,7 @@ namespace Game
         protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
         {
             // Uses the main user's device. If there is no main user, this throws.
-            GFContextMgr.ContextTransition contextTransition =  ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.eContext.PopupScreen,
+            GFContextMgr.ContextTransition contextTransition =  ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
 				(uint)popupType, 
 				ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device,
 				true );
@@ -186,7 +183,7 @@ namespace Game
 			{
 				// Waits until the options flow actually opens, then until it returns to None. This
 				// stops Closed from firing before the popup has appeared.
-				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid != (uint)OptionsFlowContextMgr.eContext.None)
+				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid != 0u)
 				{
 					_optionsPopupState = eOptionsPopupState.Open;
 				}
@@ -194,7 +191,7 @@ namespace Game
 			break;
 			case eOptionsPopupState.Open:
 			{
-				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid == (uint)OptionsFlowContextMgr.eContext.None)
+				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid == 0u)
 				{
                     _optionsPopupState = eOptionsPopupState.Closed;
 				}
@@ -209,11 +206,11 @@ namespace Game
                 if (UIScreenFactory.XblaMainMenuViewInstance.TransitionToControllerScreen == true)
                 {
                     //popup closed, run our update logic
-                    ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.Controller, 0, GetDevice(), true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eControlsContext, 0, GetDevice(), true);
                 }
                 else if (UIScreenFactory.XblaMainMenuViewInstance.TransitionToResizeScreen == true)
                 {
-					ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.ScreenSize, 0, GetDevice(), true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eOptionsScreenSizeContext, 0, GetDevice(), true);
                 }
 				else
 				{
@@ -258,7 +255,7 @@ namespace Game
 	                        {
 								_leavingScreen = true;
 
-								ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.ModeSelect, 0, (object)device, true );
+								ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, (object)device, true );
 	                        }
 	                            break;
 
@@ -267,7 +264,7 @@ namespace Game
 	                            ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = eGameMode.None;
 								_leavingScreen = true;
 
-	                            ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.Roster, 0, (object)device, true );
+	                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageGlobalRostersContext, 0, (object)device, true );
 							}
 	                            break;
 
@@ -283,7 +280,7 @@ namespace Game
 
 								ManagerSingleton<PromptsManager>.Instance.Clear();
 
-								ContextSystem.GetContextMgr<OptionsFlowContextMgr>().RequestContextTransition((uint)OptionsFlowContextMgr.eContext.Screen,  0, (object)device, true );
+								ContextSystem.GetContextMgr<OptionsFlowContextMgr>().RequestContextTransition((uint)OptionsFlowContextMgr.ContextUid.eGeneralOptionsPopupContext,  0, (object)device, true );
 
 								UISound.Play( UISound.SoundType.eSelect, UISound.SoundEvent.eOpen, true );
 								
@@ -293,7 +290,7 @@ namespace Game
 	                        case eSection.Extras:
 	                        {
 								_leavingScreen = true;
-	                            ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.Extras, 0, (object)device, true );
+	                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextExtras, 0, (object)device, true );
 	                        }
 	                            break;
 
@@ -310,7 +307,7 @@ namespace Game
 				case UIEventID.eOpenScreenSizeOptions:
 				{
 					_leavingScreen = true;
-					ContextMgr.RequestContextTransition((uint)LoadingFlowContextMgr.eContext.ScreenSize, 0, (Device)obj, true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eOptionsScreenSizeContext, 0, (Device)obj, true);
 				}
 					break;
 
