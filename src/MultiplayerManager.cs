@@ -191,7 +191,7 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
     /// Creates or replaces this side's barrier for id. Only one barrier per id exists at a time,
     /// and a second call for the same id replaces the first along with its callback.
     /// </summary>
-    public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData)
+    public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData = null)
     {
         Dictionary<BarrierId, Barrier> barriers = ManagerSingleton<MultiplayerManager>.Instance._barriers;
 

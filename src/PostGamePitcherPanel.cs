@@ -50,7 +50,7 @@ public class PostGamePitcherPanel : MonoBehaviour
 		_teamColorSprite.color = teamColor.Tint3Color;
 		
 
-		_position.text = Game.eRBITeamPosition.StartingPitcher.GetPositionShortName();
+		_position.text = Game.RBITeamPositionExt.GetPositionShortName(Game.eRBITeamPosition.StartingPitcher);
 
 		// Pitcher name
 		string winRecord;

@@ -354,7 +354,7 @@ public class TeamPanel : MonoBehaviour
 		List<UniformSelectionData> uniformList = new List<UniformSelectionData>();
 		for (int i = 0; i < data.UniformsData.Count; i++)
 		{
-			if ((!isHome || i != (int)uniformID.Alternate) && (isHome || i != (int)uniformID.Home))
+			if ((!isHome || i != (int)eUniformType.Away) && (isHome || i != (int)eUniformType.Home))
 			{
 				uniformList.Add(data.UniformsData[i]);
 			}

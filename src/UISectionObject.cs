@@ -16,7 +16,7 @@ public abstract class UISectionObject<T> : MonoBehaviour
 
     public float Width
     {
-        get { return boundsWidget.Width; }
+        get { return boundsWidget.width; }
     }
 
     public float Height

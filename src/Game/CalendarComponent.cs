@@ -133,7 +133,7 @@ namespace Game
 			if((int)transitionId == (int)PopupTransitionMap.ePopupTransition.CalendarSim)
 			{
 				UIScreenFactory.CalendarViewInstance.OnUIScreenViewEvent += OnUICallback;
-				if(popupData.Type == PopupButton.ePopupButtonType.eAccept)
+				if(popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 				{
 					UIScreenFactory.CalendarViewInstance.DisableInput();
 					// SimGameDay is one-based; Season.SimToSeasonDay is given the zero-based day.

@@ -248,7 +248,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
 
     private System.Collections.IEnumerator DelayDisconnection(Device device, bool isHost)
     {
-        debug.Log.Network("ChoosePitcherComponent.DelayDisconnection");
+        GameFramework.debug.Log.Network("ChoosePitcherComponent.DelayDisconnection");
         // Waits one frame before disconnecting.
         yield return 0;
         // The role is captured when the quit is confirmed, not after the wait, so the recorded
@@ -260,7 +260,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
 
     private void StopFriendlyConnection(GlobalData.eDisconnectionStatus status)
     {
-        debug.Log.Network("StopFriendlyConnection");
+        GameFramework.debug.Log.Network("StopFriendlyConnection");
         if(MultiplayerManager.IsConnected)
         {
             // The status is set before teardown starts, so Run sees a status other than None and
@@ -272,7 +272,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
 
     void OnNetworkUICallback(UIEventID eventId, object obj)
     {
-        debug.Log.Network("OnNetworkUICallback(" + eventId + ")");
+        GameFramework.debug.Log.Network("OnNetworkUICallback(" + eventId + ")");
         var obj1 = obj as UIScreenView;
         // Events whose sender is not a UIScreenView are ignored, because the device is needed for
         // transitions.
@@ -309,7 +309,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
 
     void OnUICallback(UIEventID eventId, object obj)
     {
-        debug.Log.Network("OnUICallback(" + eventId + ")");
+        GameFramework.debug.Log.Network("OnUICallback(" + eventId + ")");
         var obj1 = obj as UIScreenView;
         if(obj1 != null)
         {

@@ -33,7 +33,7 @@ namespace Game
 			return Application.systemLanguage;
 		}
 
-		public static bool IsUserSignedIn(uint user, bool online)
+		public static bool IsUserSignedIn(uint user, bool online = true)
 		{
 			// Both arguments are ignored. Any platform login counts as signed in.
 			return GamePlatformServicesManager.Instance.IsLogged || GamePlatformServicesManager.Instance.IsPlayerAuthenticated;

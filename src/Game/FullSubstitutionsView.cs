@@ -2271,7 +2271,7 @@ namespace Game
 										{
 											PlayAnim(FullSubstitutionsVariables.eAnimationList.HideRightPlayer);
 										}
-										OnItemSelected(currentListDatum, device, canDispatchEvent: false, otherItemSelectsDisplayDefaultPosition: false, canSwitchPositions: !enablePositionSwap);
+										PlaySoundEvent(UISound.SoundType.eSelect);
 									}
 								}
 							}

@@ -5,7 +5,6 @@ namespace Game
 {
 	using GameFramework;
 	using GameFramework.debug.control;
-	using debug = GameFramework.debug;
 
 	/// <summary>
 	/// HUD controller for a game in progress. It subscribes to game, camera and pause events on
@@ -202,7 +201,7 @@ namespace Game
 			if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag())
 			{
 				page = new ObjectPage("Hud", this);
-				ManagerSingleton<debug.DebugMenu>.Instance.Add(page);
+				ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Add(page);
 			}
 
 			// Batting input is shown right away only if the game is entered on the batting camera.
@@ -309,7 +308,7 @@ namespace Game
 
 			if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag())
 			{
-				ManagerSingleton<debug.DebugMenu>.Instance.Remove(page);
+				ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Remove(page);
 			}
 			
 	
@@ -2580,7 +2579,7 @@ namespace Game
 
 		#region debug
 
-		[debug.DebugMenuInvoke("ToggleFirstBaseCamera")]
+		[GameFramework.debug.DebugMenuInvoke("ToggleFirstBaseCamera")]
 		private void ToggleFirstBaseCamera()
 		{
 			firstBaseCameraAlwaysVisible = !firstBaseCameraAlwaysVisible;
@@ -2589,20 +2588,20 @@ namespace Game
 			UpdateFieldingMode(ManagerSingleton<BallGameModel>.Instance.FieldingMode);
 		}
 
-		[debug.DebugMenuInvoke("ToggleThirdBaseCamera")]
+		[GameFramework.debug.DebugMenuInvoke("ToggleThirdBaseCamera")]
 		private void ToggleThirdBaseCamera()
 		{
 			thirdBaseCameraAlwaysVisible = !thirdBaseCameraAlwaysVisible;
 			UpdateFieldingMode(ManagerSingleton<BallGameModel>.Instance.FieldingMode);
 		}
 		
-		[debug.DebugMenuInvoke("HideHUD")]
+		[GameFramework.debug.DebugMenuInvoke("HideHUD")]
 		private void HideHUD()
 		{
 			UIScreenFactory.HUDMenuViewInstance.SetHudVisibility(false);
 		}
 		
-		[debug.DebugMenuInvoke("ShowHUD")]
+		[GameFramework.debug.DebugMenuInvoke("ShowHUD")]
 		private void ShowHUD()
 		{
 			UIScreenFactory.HUDMenuViewInstance.SetHudVisibility(true);

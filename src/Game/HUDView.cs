@@ -394,7 +394,7 @@ namespace Game
             // On a completed game the inning counter has already moved on: after a bottom half it
             // is two behind the 1-based inning to display, after a top half one behind. Otherwise
             // Inning is 0-based, so adding 1 gives the displayed number.
-            if (ManagerSingleton<BallGameModel>.Instance.GameOverType == eGameOverType.Complete)
+            if (ManagerSingleton<BallGameModel>.Instance.GameOverType == BallGameModel.eGameOverType.NormalEnding)
             {
                 currentInning = _model.InningSide != InningSide.Top ? _model.Inning + 2 : _model.Inning + 1;
             }
@@ -1325,7 +1325,7 @@ namespace Game
             }
         }
 
-        public void SetMinimapMobileInputVisibility(bool isVisible, bool ballIsCatched)
+        public void SetMinimapMobileInputVisibility(bool isVisible, bool ballIsCatched = false)
         {
             // Switching to the minimap ends the batting or pitching input state, so Focus does not
             // restore those controls later.

@@ -82,7 +82,7 @@ namespace Game
                         bouncePosition = ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory.GetEndPosition();
                     }
 
-                    float distance = Vector3.Distance(bouncePosition, ManagerSingleton<BallGameModel>.Instance.Bases[(int)eKind.HomePlate].GetPosition());
+                    float distance = Vector3.Distance(bouncePosition, ManagerSingleton<BallGameModel>.Instance.Bases[(int)eBaseType.ke_HomePlate].GetPosition());
 
                     // Convert Distance To Feet
                     distance *= 3.28084f;

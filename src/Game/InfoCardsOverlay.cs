@@ -94,7 +94,7 @@ namespace Game
 		/// Does nothing while already subscribed, so a second call cannot add handlers twice.
 		/// UnsubscribeSwipes must run before the chosen sides can change.
 		/// </summary>
-		public void SubscribeSwipes(bool subscribeLeft, bool subscribeRight)
+		public void SubscribeSwipes(bool subscribeLeft = true, bool subscribeRight = true)
 		{
 			if(!_swipesSubscribed)
 			{

@@ -107,7 +107,7 @@ namespace Game
             base.Run(deltaTime);
 
             // The adapted task is driven by hand each frame until it leaves the Working state.
-            if (_runnableTask != null && _runnableTask.TaskStatus == GameFramework.Task.Status.Running)
+            if (_runnableTask != null && _runnableTask.TaskStatus == GFAsyncLib.GFAsyncTask.Status.eRunning)
             {
                 _runnableTask.Execute(deltaTime);
             }

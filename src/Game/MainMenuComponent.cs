@@ -1,5 +1,5 @@
 using GameFramework;
-using GameFramework.Task;
+using static GameFramework.Task;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -63,7 +63,7 @@ namespace Game
 
 			// validate our out of game model
 			ManagerSingleton<BallGameModel>.Instance.ValidateOutOfGame();
-			ManagerSingleton<SimulationManager>.Instance.ValidateRegistration(eMode.MainMenu);
+			ManagerSingleton<SimulationManager>.Instance.ValidateRegistration(1);
 
 			// Reset the online game flag on the Multiplayer Manager
 			ManagerSingleton<MultiplayerManager>.Instance.ResetOnlineGameFlag();

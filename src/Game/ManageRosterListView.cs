@@ -380,7 +380,7 @@ namespace Game
 			if (device == this.PrimaryDevice)
 			{
 				eScrollListEvents eScrollListEvents = scrollListEvent;
-				if (eScrollListEvents != eScrollListEvents.Focus)
+				if (eScrollListEvents != eScrollListEvents.ItemFocused)
 				{
 					return;
 				}

@@ -119,6 +119,22 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// Coroutine for screens that wait on data: runs load, then yields a frame at a time until
+        /// isLoaded returns true, then runs onLoaded. Started by the caller with StartCoroutine.
+        /// </summary>
+        protected System.Collections.IEnumerator LoadData(System.Action load, System.Func<bool> isLoaded, System.Action onLoaded)
+        {
+            load();
+
+            while (!isLoaded())
+            {
+                yield return null;
+            }
+
+            onLoaded();
+        }
+
     }
 
 }

@@ -214,7 +214,7 @@ namespace Game
             GameFramework.Device device = (GameFramework.Device)ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device;
 
             UIButtonPrompts.PromptType buttons;
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 buttons = _currentOnboarding.HighlightedButtons;
             }
@@ -378,7 +378,7 @@ namespace Game
             OnboardingData.OnboardingItem requestedOnboarding = null;
 
             long currentCompletion;
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 currentCompletion = (long)ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion;
             }
@@ -433,7 +433,7 @@ namespace Game
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion += 1L << _currentOnboardingMaskOffset;
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingModernCompletion += 1L << _currentOnboardingMaskOffset;
             }
-            else if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            else if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 // Add to OnboardingCompletion
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion += 1L << _currentOnboardingMaskOffset;
@@ -456,7 +456,7 @@ namespace Game
                 _currentOnboarding.Repeat != OnboardingData.eRepeat.Always)
             {
                 long currentCompletion;
-                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
                 {
                     currentCompletion = (long)ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion;
                 }
@@ -482,7 +482,7 @@ namespace Game
             {
                 int eValueCount = System.Enum.GetValues(typeof(UIButtonPrompts.PromptType)).Length;
 
-                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
                 {
                     Description.text = Localization.Get(_currentOnboarding.Description);
 

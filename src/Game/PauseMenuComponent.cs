@@ -57,31 +57,31 @@ namespace Game {
 		}
 		private CommonButtonData _resumeButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Resume,
+			Uid = (int)eOptionsList.Resume,
 			Label = UILocalization.kPauseMenuResumeLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _substitutionButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Substitution,
+			Uid = (int)eOptionsList.Substitution,
 			Label = UILocalization.kPauseMenuSubstitutionLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _optionsButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Options,
+			Uid = (int)eOptionsList.Options,
 			Label = UILocalization.kPauseMenuOptionsLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _saveAndQuitData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.SaveAndQuit,
+			Uid = (int)eOptionsList.SaveAndQuit,
 			Label = UILocalization.kPauseMenuSaveAndQuitLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _quitButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.QuitGame,
+			Uid = (int)eOptionsList.QuitGame,
 			Label = UILocalization.kPauseMenuQuitGameLabel,
 			IsLocked = false,
 		};

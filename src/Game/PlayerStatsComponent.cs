@@ -65,7 +65,7 @@ namespace Game
 
 				switch(quadrant)
 				{
-				case InputIcon.eInputIcon.Quadrant0:
+				case InputUtils.eInputQuadrant.None:
 					_directionalInputPressed = false;
 					break;
 				default:

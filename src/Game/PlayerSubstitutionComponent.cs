@@ -315,7 +315,7 @@ namespace Game
                     switch (popupData.Type)
                     {
                         // Yes
-                        case ePopupButtonName.ePopupButtonNameYes:
+                        case PopupButtonData.eButtonType.PositiveAnswer:
                             // Back to main menu
                             Utils.HasEnteredMainMenuLoadingFlow = true;
 
@@ -1022,7 +1022,7 @@ namespace Game
                 if (state != PlayerSubstitutionData.ePlayerState.Current)
                 {
                     // if is pitcher, get rotation and IP;
-                    if (allPlayers[i].NaturalPosition == ePosition.eStartingPitcher)
+                    if (allPlayers[i].NaturalPosition == eRBITeamPosition.StartingPitcher)
                     {
                         for (int pitcherItr = 0; pitcherItr < rosterData.Pitchers.Count; ++pitcherItr)
                         {
@@ -1038,7 +1038,7 @@ namespace Game
                     var newPlayerSubData = CreatePlayerData(i, allPlayers[i], currentTeam, pitcherRotation, ipCurrentSeason, state, rosterType);
 
                     // Make decision where to add the player
-                    if (newPlayerSubData.Data.NaturalPosition == ePosition.eStartingPitcher &&
+                    if (newPlayerSubData.Data.NaturalPosition == eRBITeamPosition.StartingPitcher &&
                         newPlayerSubData.State == PlayerSubstitutionData.ePlayerState.Available)
                     {
                         // Rotation slots 1 to kPitchersInRotation are kept in roster order. The
@@ -1058,7 +1058,7 @@ namespace Game
                             arrangedList.Add(newPlayerSubData);
                         }
                     }
-                    else if (newPlayerSubData.Data.NaturalPosition == ePosition.eStartingPitcher &&
+                    else if (newPlayerSubData.Data.NaturalPosition == eRBITeamPosition.StartingPitcher &&
                              newPlayerSubData.State == PlayerSubstitutionData.ePlayerState.Used)
                     {
                         usedPitchers.Add(newPlayerSubData);
@@ -1184,7 +1184,7 @@ namespace Game
 
             for (int i = 0; i < pitchers.Count; i++)
             {
-                if (pitchers[i].NaturalPosition == ePosition.eStartingPitcher)
+                if (pitchers[i].NaturalPosition == eRBITeamPosition.StartingPitcher)
                 {
                     startingPitchers.Add(pitchers[i]);
                 }

@@ -110,7 +110,7 @@ namespace Game
             {
                 case eRosterUpdateResult.RosterUpdated:
                     ManagerSingleton<MultiplayerManager>.Instance.hasUpdatedRoster = true;
-                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdated, finishedDownload: true, isOk: true);
+                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdated, initialRosterCheck: true, forceRosterSelection: true);
                     break;
 
                 case eRosterUpdateResult.UserRefusedUpdate:
@@ -121,21 +121,21 @@ namespace Game
                     goto case eRosterUpdateResult.None;
 
                 case eRosterUpdateResult.IncompatibleRoster:
-                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, finishedDownload: true, isOk: false);
+                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, initialRosterCheck: true, forceRosterSelection: false);
                     goto case eRosterUpdateResult.None;
 
                 case eRosterUpdateResult.DownloadCancelled:
-                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.CancelRosterDownload, finishedDownload: true, isOk: false);
+                    ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.CancelRosterDownload, initialRosterCheck: true, forceRosterSelection: false);
                     goto case eRosterUpdateResult.None;
 
                 case eRosterUpdateResult.Error:
                     if (error == eRosterUpdateError.RosterServerOffline)
                     {
-                        ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterServerOffline, finishedDownload: true, isOk: false);
+                        ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterServerOffline, initialRosterCheck: true, forceRosterSelection: false);
                     }
                     else if (error != eRosterUpdateError.NoInternetConnection)
                     {
-                        ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, finishedDownload: true, isOk: false);
+                        ManagerSingleton<MultiplayerManager>.Instance.DisplayPopUp(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, initialRosterCheck: true, forceRosterSelection: false);
                     }
 
                     goto case eRosterUpdateResult.None;

@@ -29,7 +29,7 @@ namespace Game
         /// Called after a sim finishes. It recomputes the screen state and redraws, and replays the
         /// intro only when the state changed, for example PreSeason becoming SeasonFinished.
         /// </summary>
-        private SimulationUtilities _simUtilities = new(() =>
+        private SimulationUtilities _simUtilities = new SimulationUtilities(() =>
         {
             SeasonHubView.eScreenState curScreenState = UIScreenFactory.SeasonHubViewInstance.ScreenState;
             UIScreenFactory.SeasonHubViewInstance.DetermineScreenState();
@@ -88,7 +88,7 @@ namespace Game
                 if (_screenState != SeasonHubView.eScreenState.PostSeasonFinished && _screenState != SeasonHubView.eScreenState.SeasonFinished)
                 {
                     ISeason season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
-                    rosterBundleLoadingTask = new(BundleUtils.GetTeamRosterAssetBundle(season.HomeTeam), null);
+                    rosterBundleLoadingTask = new RosterBundleLoadTask(BundleUtils.GetTeamRosterAssetBundle(season.HomeTeam), null);
                     rosterBundleLoadingTask.AddBundle(BundleUtils.GetTeamRosterAssetBundle(season.AwayTeam));
                 }
                 else
@@ -208,7 +208,7 @@ namespace Game
             switch (eventId)
             {
                     case UIEventID.eIntroAnimationComplete:
-                    RateMyAppPopup popup = new(Context, ((SeasonHubContext)Context).PopupUserFeedbackComponent);
+                    RateMyAppPopup popup = new RateMyAppPopup(Context, ((SeasonHubContext)Context).PopupUserFeedbackComponent);
                     popup.ShowIfNeeded();
                     break;
 

@@ -12,7 +12,7 @@ namespace Game
 		/// <summary>
 		/// Position of the team in the source list the entry was built from.
 		/// </summary>
-		public int Index { get; private set; }
+		public int Id { get; private set; }
 		public eTeam Team { get; private set; }
 		public string TeamName { get; private set; }
 		public string TeamCity { get; private set; }
@@ -38,7 +38,7 @@ namespace Game
 
 		public TeamData(int index, eTeam team, MLBTeamInfo teamInfo, string teamLogo, List<UniformSelectionData> uniformsData, bool isLocked)
 		{
-			Index = index;
+			Id = index;
 			Team = team;
 			TeamName = teamInfo.Name;
 			TeamCity = teamInfo.City;

@@ -16,5 +16,17 @@ namespace Game
 			PlayingUser = playingUser;
 			Device = GameFramework.Device.Invalid;
 		}
+
+		/// <summary>
+		/// Called after TeamData changed: the chosen uniform is kept while the new team has that
+		/// slot (an all-star team has only one), otherwise the first uniform is chosen.
+		/// </summary>
+		public void HandleTeamDataChanged()
+		{
+			if (TeamData != null && UniformSelectedIndex >= eUniformExtension.GetLength(TeamData.IsAllStar))
+			{
+				UniformSelectedIndex = 0;
+			}
+		}
 	}
 }

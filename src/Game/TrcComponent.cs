@@ -17,7 +17,6 @@ using GFContextLib;
 
 using Device = GameFramework.Device;
 using GameFramework.Bundle;
-using Bundle = GameFramework.Bundle.Bundle;
 
 namespace Game
 {

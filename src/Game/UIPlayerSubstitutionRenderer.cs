@@ -391,7 +391,7 @@ namespace Game
                 if (_pitcherStatsLabel != null)
                 {
                     // Starters show strikeouts, everyone else saves, in the second stat slot.
-                    _pitcherStatsLabel.text = string.Format( UILocalization.kPitcherStatsFormat, era, Data.Data.NaturalPosition == ePosition.SP ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv, Data.Data.NaturalPosition == ePosition.SP ? so_value.ToString() : stat_value ).ToUpperAndBold();
+                    _pitcherStatsLabel.text = string.Format( UILocalization.kPitcherStatsFormat, era, Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv, Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? so_value.ToString() : stat_value ).ToUpperAndBold();
                 }
 
                 if (_pitcherStamina != null)

@@ -107,7 +107,7 @@ namespace Game
 
         //// Events
 
-        public void DispatchEvent(UIEventID eventId, object obj)
+        public void DispatchEvent(UIEventID eventId, object obj = null)
         {
             OnUIScreenViewEvent(eventId, obj);
         }

@@ -9,7 +9,7 @@ namespace Game
 {
 	public class XblaMainMenuView : UIScreenView
 	{
-		public XblaMainMenuView(UIScreenID uiScreenId, Object prefab, GameObject destObj) : base(uiScreenId, prefab, destObj) { }
+		public XblaMainMenuView(UIScreenID uiScreenId, UnityEngine.Object prefab, GameObject destObj) : base(uiScreenId, prefab, destObj) { }
 
 		protected const float kLockedAlpha = 0.3f;
 		private const int kMaxInputDevices = 4;

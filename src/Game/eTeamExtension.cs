@@ -108,7 +108,7 @@ namespace Game
             }
         }
 
-        public static int GetSortIndexFromTeam(eTeam team)
+        public static int GetSortIndexFromTeam(this eTeam team)
         {
             eTeamExtension.InitDictionaries();
             // The range check uses the enum value and not the sort position. Teams 0 to 29 map,
