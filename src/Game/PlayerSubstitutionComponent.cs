@@ -9,7 +9,6 @@ using GFAsyncLib;
 using static Game.RBITeam;
 using GFContextLib;
 using Game.EventData;
-using UnityEngine.SocialPlatforms;
 
 namespace Game
 {
