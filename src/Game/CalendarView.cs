@@ -140,7 +140,7 @@ namespace Game
         {
             _menuVariables = uiObject.GetComponent<CalendarVariables>();
 
-            MLBTeamInfo playerTeamInfo = SimulationDataManager.Instance.GetMLBTeamInfo(
+            CYVERATeamInfo playerTeamInfo = SimulationDataManager.Instance.GetCYVERATeamInfo(
                 GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.CurrentUserTeam);
             _menuVariables.TeamBackground.mainTexture = UITextureManager.Instance.TeamLogoTextures[(int)playerTeamInfo.Id];
             _menuVariables.ScreenTitle.text = UILocalization.kCalendarTitle;
@@ -368,7 +368,7 @@ namespace Game
                             _gameObjectToGameScheduleMapping.Add(go, gs);
                             // When the user is away, the logo comes from the AwayTeam entry.
                             // Otherwise it comes from HomeTeam.
-                            MLBTeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetMLBTeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetMLBTeamInfo(gs.HomeTeam);
+                            CYVERATeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetCYVERATeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetCYVERATeamInfo(gs.HomeTeam);
                             gdv.TeamIcon.gameObject.SetActive(true);
                             gdv.TeamIcon.mainTexture = UITextureManager.Instance.TeamLogoTextures[(int)oppoTeamInfo.Id];
 

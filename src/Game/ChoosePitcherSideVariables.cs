@@ -252,7 +252,7 @@ namespace Game
                 UIScreenFactory.ChoosePitcherViewInstance.SetFocusedPlayer(renderer, _side);
                 UpdatePlayerPanel(renderer.Data);
             }
-            MLBTeamInfo info = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(Team);
+            CYVERATeamInfo info = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(Team);
             _coloredPanel.ColorSquare.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)info.Id].Tint3Color;
             
             // if the roster size is classic, there will be no bullpen container displayed

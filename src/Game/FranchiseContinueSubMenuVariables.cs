@@ -30,7 +30,7 @@ namespace Game
         [SerializeField]
         private UILabel seasonGP = null;
 
-        public void Setup(MLBTeamInfo teamInfo, Franchise franchise)
+        public void Setup(CYVERATeamInfo teamInfo, Franchise franchise)
         {
             // Sprite name is built as prefix + team abbreviation + small-logo suffix and must
             // match a sprite in the atlas.

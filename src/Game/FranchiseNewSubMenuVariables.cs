@@ -35,7 +35,7 @@ namespace Game
             // needs no valid team.
             if (franchise.Initialized)
             {
-                MLBTeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team);
+                CYVERATeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team);
                 teamRoot.SetActive(true);
                 statsRoot.SetActive(true);
                 // Same name pattern as the continue panel: prefix + abbreviation + small-logo

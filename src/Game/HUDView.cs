@@ -598,7 +598,7 @@ namespace Game
 
             if (teamLogo != null)
             {
-                teamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).Id];
+                teamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).Id];
             }
 
             if (teamNameUI != null)
@@ -946,7 +946,7 @@ namespace Game
             }
         }
 
-        public void SetCurrentBatterInformations(String name, String position, Texture2D icon, String avg, int hr, int sb, Color color, int batterIndex, bool useTodaysStats, String todaysStats, string seasonTag, bool firstCall)
+        public void SetCurrentBatterInformations(String name, String position, Texture2D icon, String avg, int hr, int sb, Color color, int batterIndex, bool useTodaysStats, String todaysStats, string seasonTag, bool firstCall = false)
         {
             // On every call except the first, the current panel is sent out first; its
             // BatterPanelOut completion then plays BatterPanelIn with the information assigned

@@ -614,7 +614,7 @@ namespace Game
 			PlayerData playerDataForPitcher = GetPlayerDataFromId(pitcherId);
             _playerPanel.UpdateAndRedraw(playerDataForPitcher, rosterType, _side, eStatType.Pitching, Team, eRBITeamPosition.StartingPitcher);
 
-            MLBTeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(Team);
+            CYVERATeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(Team);
             _coloredPanel.ColorSquare.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)teamInfo.Id].Tint3Color;
 		}
 

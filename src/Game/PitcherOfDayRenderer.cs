@@ -70,7 +70,7 @@ namespace Game
 		{
 			if( _pitcherTeamColor != null)
 			{
-				_pitcherTeamColor.color= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).Color;
+				_pitcherTeamColor.color= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).Color;
 			}
 
 			if(_pitcherTeamTexture != null)

@@ -48,7 +48,7 @@ public class PlayerInfoPanelSidePanelVariables : MonoBehaviour
 		{
 			teamOverrideTemp = playerData.Team;
 		}
-		MLBTeamInfo teamInfo= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamOverrideTemp);
+		CYVERATeamInfo teamInfo= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamOverrideTemp);
 
 		// The logo is loaded from Resources by the upper-case team abbreviation. A missing asset
 		// gives a null texture.

@@ -694,8 +694,8 @@ namespace Game
 			_menuVariables.PlayerSubstitutionPanel[panelId].Panel.SetActive(true);
 			SetPlayerTag(panelId, device);
 			
-			_menuVariables.PlayerSubstitutionPanel[panelId].TeamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).Id];
-			_menuVariables.PlayerSubstitutionPanel[panelId].TeamColor.color = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team).Color;
+			_menuVariables.PlayerSubstitutionPanel[panelId].TeamLogo.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).Id];
+			_menuVariables.PlayerSubstitutionPanel[panelId].TeamColor.color = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).Color;
 		}
 
 		public void DisableMenuNavigation(Device device)

@@ -45,9 +45,9 @@ namespace Game
 			_headers[10].text = UILocalization.kNewsPaperH;
 			_headers[11].text = UILocalization.kNewsPaperE;
 			
-			_scoreStringLabel.text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(gameStats.GetWinningTeam()).Name + " " +
+			_scoreStringLabel.text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(gameStats.GetWinningTeam()).Name + " " +
 							gameStats.Score.GetTotalTeamRuns(winningTeamSide) + ", " +
-								ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(gameStats.GetLosingTeam()).Name + " " + 
+								ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(gameStats.GetLosingTeam()).Name + " " + 
 									gameStats.Score.GetTotalTeamRuns(losingTeamSide);
 		
 			string winRecord = string.Empty;
@@ -86,7 +86,7 @@ namespace Game
 				// Index 0 and 1 map to the TeamSide values. The field arrays are chosen by
 				// comparing with TeamSide.Home.
 				eTeam team = gameStats.GetTeam((TeamSide)i);
-				MLBTeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team);
+				CYVERATeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team);
 				_teamNames[i].text = teamInfo.Abbreviation;	
 				_teamColourBackings[i].color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)team].Tint1Color;
 				

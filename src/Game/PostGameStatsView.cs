@@ -61,7 +61,7 @@ namespace Game
 				_menuVariables.PitchingStatsLists[1].PositionList(battingListHeight2);
 			}
 					
-			_menuVariables.VenueLabel = UILocalization.kVenue + ": " + ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_lastGameResults.GetTeam(TeamSide.Home)).StadiumName;
+			_menuVariables.VenueLabel = UILocalization.kVenue + ": " + ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_lastGameResults.GetTeam(TeamSide.Home)).StadiumName;
 			// Minutes are not zero-padded, so 2 hours 5 minutes shows "2:5".
 			_menuVariables.DurationLabel = UILocalization.kDuration + ": " + string.Format("{0}:{1}", ManagerSingleton<BallGameModel>.Instance.GetElapsedHour(), ManagerSingleton<BallGameModel>.Instance.GetElapsedMinutes());
 			

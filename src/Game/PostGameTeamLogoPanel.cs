@@ -23,7 +23,7 @@ namespace Game
 		{
 			GameStatistic stats = ManagerSingleton<GlobalData>.Instance.LastGameStatistics;
 			eTeam team = stats.GetTeam(_teamSide);
-			MLBTeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team);
+			CYVERATeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team);
 			// Logos are loaded from Resources by the upper-cased team abbreviation.
 			_teamLogo.mainTexture = Resources.Load<Texture2D>("HighResTeamLogos/" + teamInfo.Abbreviation.ToUpper());
 			_teamColourBacking.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)team].Tint1Color;

@@ -243,7 +243,7 @@ namespace Game
                 _menuVariables.VS.gameObject.SetActive(true);
 
                 alTeam = worldSeries.ChildSeries1.Winner;
-                MLBTeamInfo alTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(alTeam);
+                CYVERATeamInfo alTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(alTeam);
                 _menuVariables.ALTeamIcon.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)alTeamInfo.Id];
                 _menuVariables.ALTeamColor.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)alTeamInfo.Id].PrimaryColor;
                 _menuVariables.ALTeamCity.text = alTeamInfo.City.ToUpper();
@@ -259,7 +259,7 @@ namespace Game
                 _menuVariables.VS.gameObject.SetActive(true);
 
                 nlTeam = worldSeries.ChildSeries2.Winner;
-                MLBTeamInfo nlTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(nlTeam);
+                CYVERATeamInfo nlTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(nlTeam);
                 _menuVariables.NLTeamIcon.mainTexture = ManagerSingleton<UITextureManager>.Instance.TeamLogoTextures[(int)nlTeamInfo.Id];
                 _menuVariables.NLTeamColor.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)nlTeamInfo.Id].PrimaryColor;
                 _menuVariables.NLTeamCity.text = nlTeamInfo.City.ToUpper();
@@ -277,8 +277,8 @@ namespace Game
                 // With no games played the panel shows blank names and scores instead of 0-0.
                 if (worldSeries.GamesPlayed != 0)
                 {
-                    _menuVariables.WSTeamName1.text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(alTeam).Abbreviation.ToUpper();
-                    _menuVariables.WSTeamName2.text = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(nlTeam).Abbreviation.ToUpper();
+                    _menuVariables.WSTeamName1.text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(alTeam).Abbreviation.ToUpper();
+                    _menuVariables.WSTeamName2.text = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(nlTeam).Abbreviation.ToUpper();
 
                     _menuVariables.WSTeamScore1.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam).ToString();
                     _menuVariables.WSTeamScore2.text = worldSeries.GetWins(hasHFA ? ePostseasonSeriesSide.OtherTeam : ePostseasonSeriesSide.HomeFieldAdvantageTeam).ToString();
@@ -350,7 +350,7 @@ namespace Game
             // drawn.
             if (team1 != eTeam.None)
             {
-                FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team1), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team1 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
+                FillGOWithTeamData(team1GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team1), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team1 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
             }
             else
             {
@@ -358,7 +358,7 @@ namespace Game
             }
             if (team2 != eTeam.None)
             {
-                FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(team2), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team2 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
+                FillGOWithTeamData(team2GO, matchUpData.GamesPlayed != 0, ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team2), matchUpData.GetWins(matchUpData.HomeFieldAdvantageTeam == team2 ? ePostseasonSeriesSide.HomeFieldAdvantageTeam : ePostseasonSeriesSide.OtherTeam));
             }
             else
             {
@@ -370,7 +370,7 @@ namespace Game
         /// Child names must match the prefab; each widget is optional and skipped if the child has
         /// no such component.
         /// </summary>
-        void                    FillGOWithTeamData(GameObject teamGO, bool gameIsPlayed, MLBTeamInfo teamInfo, int score)
+        void                    FillGOWithTeamData(GameObject teamGO, bool gameIsPlayed, CYVERATeamInfo teamInfo, int score)
         {
             UISprite spriteBG                       = teamGO.transform.FindChild("BGIcon").GetComponent<UISprite>();
             UISprite spriteNoTeamIcon               = teamGO.transform.FindChild("NoTeamIcon").GetComponent<UISprite>();

@@ -100,7 +100,7 @@ namespace Game
             return _navTargets[buttonIndex]._navTarget;
         }
 
-        private string BuildNextGameString(MLBTeamInfo teamInfo)
+        private string BuildNextGameString(CYVERATeamInfo teamInfo)
         {
             ISeason season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
             StringBuilder builder = new StringBuilder();
@@ -302,7 +302,7 @@ namespace Game
                     uiTex.color = ManagerSingleton<SimulationDataManager>.Instance.TeamColors.TeamColors[(int)currentSeason.CompTeam].Tint1Color;
                 }
 
-                MLBTeamInfo homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.HomeTeam);
+                CYVERATeamInfo homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.HomeTeam);
                 if (currentSeason.IsDayGame)
                 {
                     // The stadium photo is chosen by the home team's upper-cased abbreviation. A
@@ -314,9 +314,9 @@ namespace Game
                     _menuVariables.StadiumPreviewPhoto = Resources.Load("StadiumPreviewPhotos/Night/" + homeTeamInfo.Abbreviation.ToUpper()) as Texture2D;
                 }
 
-                MLBTeamInfo userTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.CurrentUserTeam);
+                CYVERATeamInfo userTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.CurrentUserTeam);
                 _menuVariables.LeftSideTeamLogo = Resources.Load("HighResTeamLogos/" + userTeamInfo.Abbreviation.ToUpper()) as Texture2D;
-                MLBTeamInfo compTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.CompTeam);
+                CYVERATeamInfo compTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.CompTeam);
                 _menuVariables.RightSideTeamLogo = Resources.Load("HighResTeamLogos/" + compTeamInfo.Abbreviation.ToUpper()) as Texture2D;
 
                 bool isAllStarGame = eTeamExtension.IsAllStar(currentSeason.CurrentUserTeam);
@@ -344,7 +344,7 @@ namespace Game
             else if (_screenState == eScreenState.SeasonFinished)
             {
                 //Show the team they won and the record
-                MLBTeamInfo userTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.CurrentUserTeam);
+                CYVERATeamInfo userTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.CurrentUserTeam);
                 _menuVariables.LabelsToLocalize[kScreenTitleIndex].text = UILocalization.kSeasonHubSeasonFinishedTitle;
                 _menuVariables.LabelsToLocalize[kNextGameTitleIndex].text = userTeamInfo.Name.ToUpper() +
                         " (" + BuildWinLossRecordString(currentSeason.CurrentUserTeam) + ")";
@@ -366,7 +366,7 @@ namespace Game
                 // The World Series is looked up with no league, since it spans both leagues, and
                 // with series index 0.
                 PostseasonSeries worldSeries = postseason.GetSeries(eLeague.None, ePostseasonLevel.WorldSeries, 0);
-                MLBTeamInfo winningTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(worldSeries.Winner);
+                CYVERATeamInfo winningTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(worldSeries.Winner);
                 _menuVariables.WorldSeriesWinnerTeamLogo = Resources.Load("HighResTeamLogos/" + winningTeamInfo.Abbreviation.ToUpper()) as Texture2D;
                 _menuVariables.StadiumPreviewPhoto = Resources.Load("StadiumPreviewPhotos/Day/" + winningTeamInfo.Abbreviation.ToUpper()) as Texture2D;
 

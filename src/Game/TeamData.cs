@@ -36,7 +36,7 @@ namespace Game
 
 		public bool IsAllStar { get { return Team.IsAllStar(); } }
 
-		public TeamData(int index, eTeam team, MLBTeamInfo teamInfo, string teamLogo, List<UniformSelectionData> uniformsData, bool isLocked)
+		public TeamData(int index, eTeam team, CYVERATeamInfo teamInfo, string teamLogo, List<UniformSelectionData> uniformsData, bool isLocked)
 		{
 			Id = index;
 			Team = team;

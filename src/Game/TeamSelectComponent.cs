@@ -697,7 +697,7 @@ namespace Game
 						GameFramework.debug.Log.UI("-----------------------");
 		
 						// The DH rule comes from the home team only and is applied to both sides.
-						bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamSideTeamSelectData[(int)TeamSide.Home].TeamData.Team).UsesDH;
+						bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamSideTeamSelectData[(int)TeamSide.Home].TeamData.Team).UsesDH;
 						bool isAlumniOn = Singleton<GameContentAcessibilityManager>.Instance.IsContentUnlocked(eUnlockableContentType.AlumniDLC);
 
 						for( TeamSide teamSide = TeamSide.Home ; teamSide < TeamSide.Count; ++teamSide )                        
@@ -781,7 +781,7 @@ namespace Game
 					
 					ISeason currentSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
 					
-					bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.HomeTeam).UsesDH;
+					bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.HomeTeam).UsesDH;
 					bool isAlumniOn = Singleton<GameContentAcessibilityManager>.Instance.IsContentUnlocked(eUnlockableContentType.AlumniDLC);
 
 					// The user plays whichever side their season team is on, and the CPU takes the
@@ -1067,7 +1067,7 @@ namespace Game
 				lockedInTrial							= !(currentTeam == eTeam.StLouis || currentTeam == eTeam.Boston);
 			}
 
-			MLBTeamInfo		teamInfo					= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentTeam);
+			CYVERATeamInfo		teamInfo					= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentTeam);
 
 			return new TeamData(index, 
 			                    currentTeam,

@@ -16,6 +16,15 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Angle of the direction in degrees, counter-clockwise from the +x axis, in [0, 360).
+		/// </summary>
+		public static float GetAbsoluteAngle(Vector2 direction)
+		{
+			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+			return angle < 0.0f ? angle + 360.0f : angle;
+		}
+
+		/// <summary>
 		/// Finds where the segment from start to end crosses the rectangle whose corners are given
 		/// in order around it (corner1 to corner2 to corner3 to corner4 and back). When several
 		/// edges are crossed, the crossing nearest to start is kept. Returns false, with the
