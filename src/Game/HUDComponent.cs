@@ -176,7 +176,7 @@ namespace Game
 			
 			// Add event for UI
 			UIScreenFactory.HUDMenuViewInstance.OnUIScreenViewEvent += OnUICallback;
-			Context.PopupUserFeedbackComponent.onTransitionCompleted += OnPopupFeedback;
+			((MenuContext)Context).PopupUserFeedbackComponent.onTransitionCompleted += OnPopupFeedback;
 
 			// Add event for MP
 			if (ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer)
@@ -276,7 +276,7 @@ namespace Game
 				_onlineGameEventIsDisplayed = true;
 			}
 			
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		protected override GFAsyncLib.GFAsyncTask Unfocus(uint aActionTask)
@@ -295,7 +295,7 @@ namespace Game
 				ManagerSingleton<OnboardingPanel>.Instance.gameObject.SetActive(false);
 			}
 			
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		/// <summary>
@@ -342,7 +342,7 @@ namespace Game
 			
 			// Remove event for UI
 			UIScreenFactory.HUDMenuViewInstance.OnUIScreenViewEvent -= OnUICallback;
-			Context.PopupUserFeedbackComponent.onTransitionCompleted -= OnPopupFeedback;
+			((MenuContext)Context).PopupUserFeedbackComponent.onTransitionCompleted -= OnPopupFeedback;
 			
 			// Remove event for MP
 			if (ManagerSingleton<GlobalData>.Instance.GameSetup.IsMultiplayer)
@@ -354,7 +354,7 @@ namespace Game
 			// Clean must run after the handlers are removed, so no event can fill state again
 			// after the reset.
 			Clean();
-			return GFAsyncLib.AsyncTaskMgr.DoneInstance;
+			return AsyncTaskMgr.DoneInstance;
 		}
 		
 		/// <summary>
@@ -689,7 +689,7 @@ namespace Game
 		{
 			GFContextLib.GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().
 					RequestContextTransition(1u, (uint)popupType, Context.UserData, true);
-				Context.PopupUserFeedbackComponent.RunTransition(transition, popupType);
+				((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupType);
 		}
 		
 		/// <summary>
@@ -735,7 +735,7 @@ namespace Game
 					// Session unavailable in friendly play goes back to the pre-game screen
 					// through the loading screen. The game is not forfeited.
 					ManagerSingleton<GlobalData>.Instance.GamePhase = eGamePhase.LOADING_SCREEN;
-					ContextMgr.RequestContextTransition(ContextTransitionMap.eContextTransition.LoadingToPreGame, 0, device, true);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
 				}
 				break;
 			}
@@ -1005,7 +1005,7 @@ namespace Game
 			}
 
 			ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-				ContextTransitionMap.eContextTransition.Load2PostGame,
+				(uint)PopupFlowContextMgr.ContextUid.eHomeRunSequencePopupContext,
 				0,
 				device,
 				true);
@@ -1131,7 +1131,7 @@ namespace Game
 				ManagerSingleton<MultiplayerManager>.Instance.StopRankedMatch();
 			}
 
-			ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition(ContextTransitionMap.eContextTransition.Game2PreGame, 0, device, true);
+			ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePostGameStatsContext, 0, device, true);
 		}
 		
 		private void OnPlayReset(bool newHalfInning, bool newBatter)

@@ -82,7 +82,7 @@ namespace Game
                     {
     					ManagerSingleton<GlobalData>.Instance.LoadAchievementList();
                         // The achievement list is loaded before the main menu flow is requested.
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.MainMenuFlow, 0, null, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenuContext, 0, null, true);
                         returnTask = AsyncTaskMgr.DoneInstance;
                     }
                     break;

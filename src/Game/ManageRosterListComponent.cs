@@ -261,7 +261,7 @@ namespace Game
         private void EndRosterSaveTask()
         {
             UIScreenFactory.ManageRosterListViewInstance.DeactivateWaitIcon();
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePlayFastContext, 0, _currentDevice, true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuContext, 0, _currentDevice, true);
         }
 
         protected override Device GetDevice()

@@ -167,7 +167,7 @@ namespace Game
                 _prevContext == GameFlowContextMgr.ContextUid.eManageRosterListSaveContext)
             {
                 // Skip the context that would allow changing a navbar. This allows easier back reference due to the component being shared
-                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePlayFastContext, 0, (Device)Context.UserData, true);
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eXblaMainMenuContext, 0, (Device)Context.UserData, true);
             }
             else
             {
@@ -188,7 +188,7 @@ namespace Game
                         {
                             // In global mode, a confirmed save re-enters this same context instead
                             // of going back.
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRostersContext, 0, (Device)Context.UserData, true);
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageGlobalRostersContext, 0, (Device)Context.UserData, true);
                         }
                         else
                         {

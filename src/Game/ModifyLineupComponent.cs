@@ -142,7 +142,7 @@ namespace Game
 
                     if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                     {
-                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
+                        ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
                     }
                     break;
             }
@@ -163,7 +163,7 @@ namespace Game
             GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
             StopFriendlyConnection(disconnectionStatus);
 
-            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContext, 0, device, true);
+            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
         }
 
 
@@ -224,7 +224,7 @@ namespace Game
                                 break;
                             case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
                             case GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseModeContext, 0, (device), true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eNewFranchiseContext, 0, (device), true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
                                 ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext, 0, (device), true);
@@ -258,7 +258,7 @@ namespace Game
                     ManagerSingleton<GlobalData>.Instance.GameSetup.InitLineup();
 
                     UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eStartGame, true);
-                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eRankedStartUpContext, (uint)0, (device), true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, (uint)0, (device), true);
                     break;
 
                 case UIEventID.eOnlineWarningPopup:

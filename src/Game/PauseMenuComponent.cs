@@ -178,12 +178,12 @@ namespace Game {
 			// only reached after the popup has actually shown and gone.
 			switch( _optionsPopupState ) {
 			case eOptionsPopupState.Triggered:
-				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != 0u) {
+				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid != (uint)PopupFlowContextMgr.ContextUid.eNoContext) {
 					_optionsPopupState = eOptionsPopupState.Open;
 				}
 				break;
 			case eOptionsPopupState.Open:
-				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == 0u) {
+				if( ContextSystem.GetContextMgr<PopupFlowContextMgr>().CurrentContextUid == (uint)PopupFlowContextMgr.ContextUid.eNoContext) {
 					_optionsPopupState = eOptionsPopupState.Closed;
 				}
 				break;
@@ -310,7 +310,7 @@ namespace Game {
 						{
 							ManagerSingleton<BallGameModel>.Instance.OnQuitFromMenu();
 							ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay( 0, BladeScreenWipe.eWipeState.Closed, () => {
-								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eMainMenu,
+								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay,
 									(uint)GFContextMgr.ContextTransitionId.eDefault, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 							});
 						}
@@ -366,14 +366,14 @@ namespace Game {
 							{
 								MultiplayerManager.Instance.SendRPC("RPC_PauseMenuComponent_OpponentLeft", RPCMode.Others);
                                 ManagerSingleton<GlobalData>.Instance.StartCoroutine(DelayDisconnection(device));
-								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eLeaderboard,
+								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eLeaderboardContext,
 									(uint)GFContextMgr.ContextTransitionId.eDefault, device);
 							}
 						}
 						else
 						{
 							ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay( 0, BladeScreenWipe.eWipeState.Closed, () => {
-								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eStandaloneLeaderboard,
+								ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eLeaderboardContext,
 									(uint)GFContextMgr.ContextTransitionId.eDefault, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 							});
 						}
@@ -409,7 +409,7 @@ namespace Game {
 				ManagerSingleton<GlobalData>.Instance.DisconnectionStatus = GlobalData.eDisconnectionStatus.RequestedByUserInFriendly;
 				MultiplayerManager.Instance.StopFriendlyMatch ();
 				ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay( 0, BladeScreenWipe.eWipeState.Closed, () => {
-					ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eMainMenu,
+					ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition( (uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay,
 						(uint)GFContextMgr.ContextTransitionId.eDefault, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
 				});
 

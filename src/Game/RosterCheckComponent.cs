@@ -11,7 +11,7 @@ namespace Game
         , IRosterUpdateListener
     {
         public RosterCheckComponent()
-            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextLib.GFContextRunScope.eRunRequestMask)
+            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextLib.GFContextRunScope.eRunWhenActive)
         {
         }
 

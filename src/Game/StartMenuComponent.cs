@@ -70,7 +70,7 @@ namespace Game
                 mainDevice = GameFramework.Device.UnityInputDevice1;
                 ManagerSingleton<GlobalData>.Instance.Session.StartingDevice = mainDevice;
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
 
             
@@ -388,7 +388,7 @@ namespace Game
             else
             {
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
         }
 
@@ -448,7 +448,7 @@ namespace Game
             {
                 TransitionToRosterOrScreenSize();
                 RegisterSessionResultCallback();
-                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eFGSSessionSignInContext, 0, mainDevice, true);
+                ContextSystem.GetContextMgr<SessionContextMgr>().RequestContextTransition((uint)SessionContextMgr.ContextUid.eSessionContext, 0, mainDevice, true);
             }
             else if (transitionId == PopupTransitionMap.ePopupTransition.ForceContinuePreviousGame)
             {
@@ -467,7 +467,7 @@ namespace Game
                     UIScreenFactory.StartMenuViewInstance.ContinuingGame = true;
                     ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode = _latestGameInProgress.GameMode;
                     _latestGameInProgress.PrepareGame(true);
-                    ContextMgr.RequestContextTransition((uint)XblaMainMenuFlowContextMgr.ContextUid.eIntermediateRosterLoadContext, 0, device, true);
+                    ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eInGameSetupContext, 0, device, true);
                 }
 
                 UIScreenFactory.StartMenuViewInstance.SetFullScreenCurtain(false);

@@ -183,7 +183,7 @@ namespace Game
 			{
 				// Waits until the options flow actually opens, then until it returns to None. This
 				// stops Closed from firing before the popup has appeared.
-				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid != 0u)
+				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid != (uint)OptionsFlowContextMgr.ContextUid.eNoContext)
 				{
 					_optionsPopupState = eOptionsPopupState.Open;
 				}
@@ -191,7 +191,7 @@ namespace Game
 			break;
 			case eOptionsPopupState.Open:
 			{
-				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid == 0u)
+				if (ContextSystem.GetContextMgr<OptionsFlowContextMgr>().CurrentContextUid == (uint)OptionsFlowContextMgr.ContextUid.eNoContext)
 				{
                     _optionsPopupState = eOptionsPopupState.Closed;
 				}
