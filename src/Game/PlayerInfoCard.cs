@@ -420,7 +420,7 @@ namespace Game
                         // show the regular-season record. A user who did not qualify or was
                         // eliminated counts as WorldSeries, so in that case the playoff record is
                         // always taken.
-                        if (level >= ePostseasonLevel.LCS)
+                        if (level >= ePostseasonLevel.ChampionshipSeries)
                         {
                             _seasonYear = UILocalization.kPostSeasonTitle;
                             playerStats = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(_playerTeam).GetPlayerStatsRecord(_playerData.Id);
@@ -456,7 +456,7 @@ namespace Game
                         playoffLevel = ePostseasonLevel.WorldSeries;
                     }
 
-                    if (playoffLevel >= ePostseasonLevel.LCS)
+                    if (playoffLevel >= ePostseasonLevel.ChampionshipSeries)
                     {
                         _seasonYear = UILocalization.kPostSeasonTitle;
                         playerStats = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(_playerTeam).GetPlayerStatsRecord(_playerData.Id);

@@ -73,7 +73,7 @@ namespace Game
       if ( lastGameStatistics != null )
       {
         BallGameModel.eGameOverType gameOverType = lastGameStatistics.GetGameOverType();
-        hasValidGameStatistics = ( gameOverType != BallGameModel.eGameOverType.None &&
+        hasValidGameStatistics = ( gameOverType != BallGameModel.eGameOverType.GameIsNotOver &&
                                    gameOverType != BallGameModel.eGameOverType.QuitGame );
       }
 

@@ -403,7 +403,7 @@ namespace Game
             _scrollList.SetSelectedIndex(0);
 
             // Reposition the buttons to centre them on the screen.
-            UIRoot uiRoot = (UIRoot)FindObjectOfType(typeof(UIRoot));
+            UIRoot uiRoot = (UIRoot)UnityEngine.Object.FindObjectOfType(typeof(UIRoot));
             // Visible half-width in UI units. NGUI scales by manualHeight, so width is height
             // times the aspect ratio. For example, 1080 * (1920 / 1080) / 2 = 960.
             float halfWidth = (uiRoot.manualHeight * ((float)Screen.width / (float)Screen.height)) / 2;
