@@ -123,8 +123,8 @@ namespace Game
 		private bool		_registered					= false;
 		private eTeam		_homeTeam;
 		private eTeam		_awayTeam;
-		MLBTeamInfo			_homeTeamInfo;	
-		MLBTeamInfo			_awayTeamInfo;
+		CYVERATeamInfo			_homeTeamInfo;	
+		CYVERATeamInfo			_awayTeamInfo;
 		private UITexture	_homeNameLogo;
 		private UITexture	_awayNameLogo;
 		private Color		_homeTeamUIColor;
@@ -160,8 +160,8 @@ namespace Game
 			// state leaves Start, when the setup is known to be complete.
 			_homeTeam = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home);
 			_awayTeam = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Away);
-			_homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_homeTeam);
-			_awayTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(_awayTeam);
+			_homeTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_homeTeam);
+			_awayTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_awayTeam);
 
 			// Add delegates
 			ManagerSingleton<BallGameModel>.Instance.AddStrikeCountDelegate(OnStrikeCount);
@@ -465,8 +465,8 @@ namespace Game
 			eTeam homeTeam = setup.GetTeam(TeamSide.Home);
 			eTeam	awayTeam = setup.GetTeam(TeamSide.Away);
 			
-			_homeNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(homeTeam).Name;
-			_awayNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(awayTeam).Name;
+			_homeNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(homeTeam).Name;
+			_awayNameInningBoardLabel.text 				= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(awayTeam).Name;
 			_homeRuns.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Home).ToString();
 			_awayRuns.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Away).ToString();
 			_homeHits.text								= ManagerSingleton<BallGameModel>.Instance.Score.GetTotalHits(TeamSide.Home).ToString();
@@ -621,7 +621,7 @@ namespace Game
 					if(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
 						ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-						if(postSeasonLevel >= ePostseasonLevel.Championship)
+						if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 							playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamQuery).GetPlayerStatsRecord(pitcherId);
 						else
 						{
@@ -658,7 +658,7 @@ namespace Game
 					ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
 					// Standalone postseason games below Championship use the player's built-in
 					// pitching stats and not any record.
-					if(postSeasonLevel >= ePostseasonLevel.Championship)
+					if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 						playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(defenseTeam).GetPlayerStatsRecord(pitcherId);
 					else
 						statsFound = false;
@@ -833,7 +833,7 @@ namespace Game
 					if(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Completed)
 					{
 						ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetUserSeries().Level;
-						if(postSeasonLevel >= ePostseasonLevel.Championship)
+						if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 							playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.Postseason.GetPlayoffTeamPlayerStatsForTeam(teamQuery).GetPlayerStatsRecord(batterId);
 						else
 						{
@@ -872,7 +872,7 @@ namespace Game
 					ePostseasonLevel postSeasonLevel = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetUserSeries().Level;
 					// Below the Championship level the batter's built-in stats are used and not
 					// any record.
-					if(postSeasonLevel >= ePostseasonLevel.Championship)
+					if(postSeasonLevel >= ePostseasonLevel.ChampionshipSeries)
 						playerRecord = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.StandalonePostseason.GetPlayoffTeamPlayerStatsForTeam(offenseTeam).GetPlayerStatsRecord(batterId);
 					else
 						statsFound = false;
