@@ -154,7 +154,7 @@ namespace Game
             if (origValue != Value && !UISound.IsPlaying(UISound.SoundType.eSelect, UISound.SoundEvent.eVolume))
             {
                 _changeValueSoundRequested = true;
-                UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eVolume, loop: false);
+                UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eVolume);
             }
             else if (_changeValueSoundRequested && origValue == Value)
             {
