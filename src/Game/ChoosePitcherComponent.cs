@@ -3,7 +3,6 @@ namespace Game
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameData;
 using GameFramework;
 
 /// <summary>
@@ -254,7 +253,7 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
         yield return 0;
         // The role is captured when the quit is confirmed, not after the wait, so the recorded
         // status matches the side that quit.
-        var disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostCanceled : GlobalData.eDisconnectionStatus.GuestCanceled;
+        var disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
         StopFriendlyConnection(disconnectionStatus);
         ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0u, device, true);
     }
