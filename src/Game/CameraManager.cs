@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using GameFramework;
 using GameFramework.debug;
-using UILocalization;
+using static Game.UILocalization;
 
 #if !MONO_SCRIPT_LIBRARY
 namespace Game

@@ -41,17 +41,17 @@ namespace Game
         /// contiguous. The pitch-tracking entries stay null until SetUser fills them.
         /// </summary>
         public GameSetup() {
-            _teams = new eTeam[(int)TeamSide.NbSides];
+            _teams = new eTeam[(int)TeamSide.Count];
             TeamSelectLeftTeam = kDefaultP1Team;
             TeamSelectRightTeam = kDefaultP2Team;
-            _useDH = new bool[(int)TeamSide.NbSides];
-            _useAlumniIfAvailable = new bool[(int)TeamSide.NbSides];
-            _rosterTypes = new eRosterType[(int)TeamSide.NbSides];
-            _lineupCards = new LineupCard[(int)TeamSide.NbSides];
-            _uniforms = new eUniform[(int)TeamSide.NbSides];
-            _users = new User[(int)TeamSide.NbSides];
-            _playingUsers = new User[(int)PlayingUser.NbUsers];
-            _automaticPitchData = new AntiCheatData[(int)PlayingUser.NbUsers];
+            _useDH = new bool[(int)TeamSide.Count];
+            _useAlumniIfAvailable = new bool[(int)TeamSide.Count];
+            _rosterTypes = new eRosterType[(int)TeamSide.Count];
+            _lineupCards = new LineupCard[(int)TeamSide.Count];
+            _uniforms = new eUniform[(int)TeamSide.Count];
+            _users = new User[(int)TeamSide.Count];
+            _playingUsers = new User[(int)PlayingUser.Count];
+            _automaticPitchData = new AntiCheatData[(int)PlayingUser.Count];
             // Fixed at two entries, so this assumes NbSides is 2. The entries are null until
             // InitLineup runs.
             _teamPlayerGameStats = new TeamPlayerStats[2];
@@ -538,10 +538,34 @@ namespace Game
         }
 
         /// <summary>
+        /// Reads three numbers ("x, y, z", brackets allowed) from the text buffer into the vector and
+        /// turns its force flag on. An empty buffer turns the flag off; text that is not three numbers
+        /// leaves the vector and the flag as they were.
+        /// </summary>
+        private static void ParseVectorString(ref string text, ref Vector3 vector, ref bool force) {
+            if (string.IsNullOrEmpty(text) || text.Trim().Length == 0) {
+                force = false;
+                return;
+            }
+            string[] parts = text.Trim().Trim('(', ')').Split(new char[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 3) {
+                return;
+            }
+            float[] values = new float[3];
+            for (int i = 0; i < 3; i++) {
+                if (!float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out values[i])) {
+                    return;
+                }
+            }
+            vector = new Vector3(values[0], values[1], values[2]);
+            force = true;
+        }
+
+        /// <summary>
         /// Lineups must be rebuilt through InitLineup before GetLineupCard returns anything again.
         /// </summary>
         public void ClearLineUp() {
-            for (int i = 0; i < (int)TeamSide.NbSides; i++) {
+            for (int i = 0; i < (int)TeamSide.Count; i++) {
                 _lineupCards[i] = null;
             }
         }
@@ -942,7 +966,7 @@ namespace Game
                 ISeason activeSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
                 maxPlayersPerTeam = activeSeason.MaxPlayersPerTeam;
             }
-            for (int i = 0; i < (int)TeamSide.NbSides; i++) {
+            for (int i = 0; i < (int)TeamSide.Count; i++) {
                 RBITeam.RosterData rosterData = GetTeamRosterData((TeamSide)i);
                 _lineupCards[i] = new LineupCard(_useDH[i], _rosterTypes[i], rosterData, (TeamSide)i);
                 _teamPlayerGameStats[i] = new TeamPlayerStats(maxPlayersPerTeam);
@@ -955,7 +979,7 @@ namespace Game
         }
 
         public eTeam GetTeamSelectTeamFromSide(eTeamSelectSide side) {
-            if (side == eTeamSelectSide.ke_Left) {
+            if (side == eTeamSelectSide.Left) {
                 return TeamSelectLeftTeam;
             }
             else {

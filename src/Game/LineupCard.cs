@@ -463,7 +463,7 @@ namespace Game
         {
             PlayerEntry entry = null;
 
-            if (defensePosition == eDefensePosition.StartingPitcher)
+            if (defensePosition == eDefensePosition.ke_Pitcher)
             {
                 entry = GetCurrentPitcherEntry();
             }

@@ -7,7 +7,7 @@ namespace Game {
     /// </summary>
     public static class PlayerSubtitutionTypeExt {
         public static bool IsValid(this PlayerSubtitutionType type) {
-            return type >= PlayerSubtitutionType.Pitcher && type <= PlayerSubtitutionType.Pinch;
+            return type >= PlayerSubtitutionType.Pitcher && type <= PlayerSubtitutionType.Batter;
         }
     }
 }

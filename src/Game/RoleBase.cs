@@ -32,7 +32,7 @@ namespace Game
 
 				// The old action was just cleared above, so after a real change PreviousActionType
 				// becomes None.
-				this.PreviousActionType = (this._currentAction == null) ? eActionType.None : this._currentAction.ActionType;
+				this.PreviousActionType = (this._currentAction == null) ? eActionType.Undefined : this._currentAction.ActionType;
 				this._currentAction = value;
 
 				if (this.OnActionChanged != null)

@@ -314,7 +314,7 @@ namespace Game
 		{
 			// _registered stops a second Init if OnLogic fires again in the same frame before the
 			// unsubscribe takes effect.
-			if( !_registered && ManagerSingleton<BallGameModel>.Instance.State != BallGameState.Start )
+			if( !_registered && ManagerSingleton<BallGameModel>.Instance.State != eBallGameState.Instantiation )
 			{
 				_registered = true;
 				ManagerSingleton<SimulationManager>.Instance.OnLogic -= Execute;
@@ -542,7 +542,7 @@ namespace Game
 			// The loop runs over the enum values from Catcher up to, but not including, DH, so the
 			// pitcher and DH never appear. _fielderLabels must have at least that many entries;
 			// with 8 labels that is Catcher through RF, assuming the enum is ordered that way.
-			for(int i = (int)eDefensePosition.ke_Catcher; i < (int)eDefensePosition.ke_DH; i++)//Start at skipping Pitcher, cause he's not on the field on a pickofff
+			for(int i = (int)eDefensePosition.ke_Catcher; i < (int)eDefensePosition.ke_Count; i++)//Start at skipping Pitcher, cause he's not on the field on a pickofff
 			{
 				PlayerData fielderData = ManagerSingleton<BallGameModel>.Instance.GetFielder((eDefensePosition)i).PlayerData;
 			 	// FirstName[0] throws on an empty first name, so every fielder needs a non-empty

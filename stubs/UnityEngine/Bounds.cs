@@ -37,6 +37,13 @@ namespace UnityEngine
 
         public Vector3 max => m_Center + m_Extents;
 
+        /// <summary>True when the point lies inside the box or on its faces.</summary>
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min, hi = max;
+            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+        }
+
         public bool Intersects(Bounds bounds)
         {
             Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;

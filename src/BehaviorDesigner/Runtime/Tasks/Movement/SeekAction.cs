@@ -42,7 +42,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             var movementType = _fielder.FielderBT.MovementType;
             // Stops on leaving the NavMesh, on arrival, or when the movement type needs no agent;
             // otherwise the agent is left running for the next task.
-            if (!navMeshAgent.isOnNavMesh || !navMeshAgent.pathPending && navMeshAgent.remainingDistance < arriveDistance.Value || movementType == Game.eMovementType.NullMovement || movementType == Game.eMovementType.UserInput)
+            if (!navMeshAgent.isOnNavMesh || !navMeshAgent.pathPending && navMeshAgent.remainingDistance < arriveDistance.Value || movementType == Game.eMovementType.None || movementType == Game.eMovementType.UserInput)
             {
                 EndMovement();
             }
@@ -51,7 +51,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public override void OnStart()
         {
             var movementType = _fielder.FielderBT.MovementType;
-            if (movementType == Game.eMovementType.NullMovement || movementType == Game.eMovementType.UserInput)
+            if (movementType == Game.eMovementType.None || movementType == Game.eMovementType.UserInput)
             {
                 EndMovement();
                 return;
