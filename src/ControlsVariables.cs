@@ -83,7 +83,7 @@ public class ControlsVariables : MonoBehaviour
         ManagerSingleton<PromptsManager>.Instance.Clear();
         List<ButtonPrompt> prompts = new List<ButtonPrompt>()
         {
-            gameObject.AddComponent<ButtonPrompt>().Init(GameFramework.PromptType.eB_Button, UILocalization.kPromptBack)
+            gameObject.AddComponent<ButtonPrompt>().Init(Game.PromptType.eB_Button, UILocalization.kPromptBack)
         };
         ManagerSingleton<PromptsManager>.Instance.Set(prompts);
 

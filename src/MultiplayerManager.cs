@@ -5,7 +5,7 @@ using GameFramework.debug;
 using GameFramework.debug.control;
 using Game;
 using Game.Networking;
-using Steamworks;
+using GameFramework;
 using UnityEngine;
 
 #pragma warning disable 0618
@@ -191,7 +191,7 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
     /// Creates or replaces this side's barrier for id. Only one barrier per id exists at a time,
     /// and a second call for the same id replaces the first along with its callback.
     /// </summary>
-    public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData)
+    public static void NewBarrier(BarrierId id, Action<object> onComplete, object onCompleteData = null)
     {
         Dictionary<BarrierId, Barrier> barriers = ManagerSingleton<MultiplayerManager>.Instance._barriers;
 
@@ -313,13 +313,13 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
     [RPC]
     private void RPC_PauseComponent_OpenPlayerSubstitutionMenu(int device, bool isLocalSubstitution, bool pitcherSelection)
     {
-        UIScreenViewMgr.Instance.DispatchEvent(UIEventID.eOpenPlayerSubstitution, device, isLocalSubstitution, pitcherSelection);
+        UIScreenViewMgr.Instance.DispatchEvent(UIEventID.eOpenPlayerSubstitution, new object[] { device, isLocalSubstitution, pitcherSelection });
     }
 
     [RPC]
     private void RPC_PauseComponent_OpenPauseMenu(int device, bool isLocalPause)
     {
-        UIScreenViewMgr.Instance.DispatchEvent(UIEventID.eOpenPauseMenu, device, isLocalPause);
+        UIScreenViewMgr.Instance.DispatchEvent(UIEventID.eOpenPauseMenu, new object[] { device, isLocalPause });
     }
 
     [RPC]
@@ -1136,8 +1136,8 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
         uint currContextUid = BootManager.Instance.GameContextSystem.GetContextMgr<GameFlowContextMgr>().CurrentContextUid;
 
         // is game context the lobby?
-        if (currContextUid == (uint)eContextUid.FRIENDLY_OPPONENT_MENU ||
-            currContextUid == (uint)eContextUid.PLAY_FRIEND)
+        if (currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext ||
+            currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyModifyLineupContext)
         {
             retVal = true;
         }

@@ -40,7 +40,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 		}
 	}
 	
-	public void ReleaseAssetBundle(BundlePath bundlePath, Action<string, ReleaseBundleResult> onReleaseCompleted) {
+	public void ReleaseAssetBundle(BundlePath bundlePath, Action<string, ReleaseBundleResult> onReleaseCompleted = null) {
 		_BundleInfo bundleInfo;
 		var fullPath = bundlePath.FullPath;
 		if(_loadedBundles.TryGetValue(fullPath, out bundleInfo)) {
@@ -132,7 +132,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 	void OnBundleLoaded(string fullBundlePath, AssetBundle assetBundle, Dictionary<string, UnityEngine.Object> assets, BundleLoader.ErrorCode error) {
 		_BundleInfo bundleInfo;
 		if(_loadedBundles.TryGetValue(fullBundlePath, out bundleInfo)) {
-			if(error == BundleLoader.ErrorCode.None) {
+			if(error == BundleLoader.ErrorCode.Success) {
 				// A bundle released while loading is unloaded right away and its requesters are
 				// told it was cancelled.
 				if(bundleInfo.Status == eBundleStatus.PendingDeletion) {

@@ -6,6 +6,10 @@ namespace AchievementData
 	/// </summary>
 	public enum AchievementMode
 	{
+		/// <summary>
+		/// No mode: an achievement read without a Mode value matches no game.
+		/// </summary>
+		INVALID = 0,
 		Seasons = 1,
 		StandAlonePostSeason = 2,
 		OnlineRanked = 4,

@@ -9,9 +9,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Version = GameFramework.Version;
-using I18n    = GameFramework.Internationalization;
-
 #endregion
 
 namespace GalteNix

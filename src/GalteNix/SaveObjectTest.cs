@@ -6,8 +6,6 @@ using System.IO;
 
 using UnityEngine;
 
-using Version = GameFramework.Version;
-
 namespace GalteNix
 {
     /// <summary>
@@ -75,7 +73,7 @@ namespace GalteNix
             // ToString on the arrays gives only the type name, so array contents are not part of
             // this comparison.
             if (newObj.ToString() == _saveData.ToString()
-                && result == GameFramework.SaveGame.Operation.eResult.Ok)
+                && result == GameFramework.SaveGame.Operation.eResult.Success)
             {
                 Debug.Log("SaveGameTests - Success");
             }
@@ -90,7 +88,7 @@ namespace GalteNix
         void SaveDone(GameFramework.SaveGame.Operation.eResult result, object userData)
         {
             Debug.Log("SaveGameTests - Save- End");
-            if (result == GameFramework.SaveGame.Operation.eResult.Ok)
+            if (result == GameFramework.SaveGame.Operation.eResult.Success)
             {
                 Debug.Log("SaveGameTests - Save - Success");
             }

@@ -180,6 +180,7 @@ namespace Game
 			// which marks no local user.
 			IsNetworkObserver = GlobalData.Instance.GameSetup.GetUserOffense().Device == Device.LocalUserCount;
             _officialScorer = new OfficialScorer(this, Score);
+            ConsoleAchievementTracker = new ConsoleAchievementTracker();
             PlayLocation = eDefensePosition.ke_None;
             BestCatcherPosition = eDefensePosition.ke_None;
             BestCatcher = null;
@@ -388,6 +389,9 @@ namespace Game
 
             _officialScorer.Dispose();
             _officialScorer = null;
+
+            ConsoleAchievementTracker.Dispose();
+            ConsoleAchievementTracker = null;
 
             if (this.XboLiveStatsTracker != null)
             {

@@ -43,7 +43,7 @@ namespace Game
 		static bool kAlternateCameraToggle = false;
 		void UpdatePiPCameras()
 		{
-			if (QualityManager.currentQualityLevel == QualityManager.Quality.Low)
+			if (QualityManager.currentQualityLevel == QualityManager.eQuality.Normal)
 				togglePipRender();
 
 
@@ -308,7 +308,7 @@ namespace Game
 		{
 			base.Awake();
 
-			GetComponent<NetworkView>().group = (int)MultiplayerManager.NetworkGroup.ST;
+			GetComponent<NetworkView>().group = (int)MultiplayerManager.Group.Camera;
 
 			ManagerSingleton<MultiplayerManager>.Instance.StateSyncNetworkView.AddStateSyncedObject(this);
 		}
@@ -340,7 +340,7 @@ namespace Game
 
 		private void OnSetNetworkViewIDBarrier(System.Object data)
 		{
-			Network.SetSendingEnabled((int)MultiplayerManager.NetworkGroup.ST, true);
+			Network.SetSendingEnabled((int)MultiplayerManager.Group.Camera, true);
 		}
 
 		public void SerializeNetworkView(BinaryWriter writer)

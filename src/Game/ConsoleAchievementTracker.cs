@@ -156,8 +156,8 @@ namespace Game
 				// The global roster size is cast directly to the achievement enum, so their
 				// numeric values must line up.
 				match =
-					achievement.GameCondition.TargetRosterSize == AchievementData.RosterSize.Any ||
-					achievement.GameCondition.TargetRosterSize == (AchievementData.RosterSize)ManagerSingleton<GlobalData>.Instance.RosterSize;
+					achievement.GameCondition.TargetRosterSize == AchievementData.PlayGameCondition.RosterSize.DoesNotMatter ||
+					achievement.GameCondition.TargetRosterSize == (AchievementData.PlayGameCondition.RosterSize)ManagerSingleton<GlobalData>.Instance.RosterSize;
 			}
 
 			return match;

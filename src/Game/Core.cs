@@ -13,6 +13,14 @@ namespace Game
 			Started,
 			ErrorOnStart
 		}
+
+		/// <summary>
+		/// Privileges checked against parental control.
+		/// </summary>
+		public enum ePrivileges
+		{
+			ENABLE
+		}
 		
 		public static Action OnInviteAccepted = () => { };
 		
@@ -25,7 +33,7 @@ namespace Game
 			return Application.systemLanguage;
 		}
 
-		public static bool IsUserSignedIn(uint user, bool online)
+		public static bool IsUserSignedIn(uint user, bool online = false)
 		{
 			// Both arguments are ignored. Any platform login counts as signed in.
 			return GamePlatformServicesManager.Instance.IsLogged || GamePlatformServicesManager.Instance.IsPlayerAuthenticated;

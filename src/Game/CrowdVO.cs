@@ -295,7 +295,7 @@ namespace Game
                 _rallyCategory.Volume = Mathf.Max(0f, _rallyCategory.Volume);
             }
             // This plays on every logic tick while the ball is dead.
-            if (_model.Baseball.CurrentState == Baseball.eState.ke_Dead)
+            if (_model.Baseball.CurrentState == Baseball.BallState.None)
                 ManagerSingleton<AudioScripts>.Instance.VoStadiumGuySound.Play();
         }
 
@@ -611,7 +611,7 @@ namespace Game
             if (lastCatchData != null) 
             {
                 // Reaching or standing catch
-                if (lastCatchData.Type == eCatchType.StandingCatch || lastCatchData.Type == eCatchType.Reaching)
+                if (lastCatchData.Type == eCatchType.General || lastCatchData.Type == eCatchType.Reaching)
                 {
                     DebugAudio("Ball caught standing or reaching");
                     ManagerSingleton<AudioScripts>.Instance.CrowdCatchSuccessSound.Play(_model.IsHomeTeamPitching());

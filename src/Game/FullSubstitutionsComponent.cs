@@ -447,7 +447,7 @@ namespace Game
                             // Only the local side in an online match tells the peer to close its
                             // pause menu; a Connected device event comes from the peer and is not
                             // echoed back.
-                            if(MultiplayerManager.IsConnected && (GameFramework.Device)Context.UserData != GameFramework.Device.Connected)
+                            if(MultiplayerManager.IsConnected && (GameFramework.Device)Context.UserData != GameFramework.Device.NetworkDevice)
                             {
                                 PauseComponent.SkipPauseEntryBarrier = false;
                                 ManagerSingleton<MultiplayerManager>.Instance.SendRPC("RPC_PauseMenuComponent_ClosePauseMenu", RPCMode.Others);

@@ -160,7 +160,7 @@ namespace Game
             if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag())
             {
                 _isTrialMode = !_unlockableContentUnlocked[(int)eUnlockableContentType.FullVersion];
-                _alumniDLCUnlocked = _unlockableContentUnlocked[(int)eUnlockableContentType.AlumniTeams];
+                _alumniDLCUnlocked = _unlockableContentUnlocked[(int)eUnlockableContentType.AlumniDLC];
             }
 		}
 
@@ -186,7 +186,7 @@ namespace Game
                 // Cycles the server type forward and wraps to Dev once it reaches NotSet, so
                 // NotSet is never selected.
                 _rosterServerType = (eRosterServerType)(_rosterServerType + 1);
-                if (_rosterServerType >= eRosterServerType.NotSet)
+                if (_rosterServerType >= eRosterServerType.Count)
                 {
                     _rosterServerType = eRosterServerType.Dev;
                 }

@@ -103,7 +103,7 @@ namespace Game
         /// The device value is used directly as the array index, so Initialize must have run and
         /// the device must be 0 to 4. A name missing from the table comes back as null.
         /// </summary>
-        public static string GetInputName(InputUtils.eInput input, int device)
+        public static string GetInputName(InputUtils.eInput input, int device = 0)
         {
             int controllerIndex = device;
             string inputName;

@@ -54,6 +54,11 @@ namespace Game
 
         #endregion
 
+        public LeaderboardComponent()
+            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenActive)
+        {
+        }
+
         #region Properties
 
         public LeaderboardView.eFilterType FilterType
@@ -326,7 +331,7 @@ namespace Game
 
             LeaderboardData.eBoardId boardId = _sortingStatsToBoardIdDict[SortingColumn];
             Leaderboard.RetrieveUserStatsTask task = new Leaderboard.RetrieveUserStatsTask((uint)User.Device, boardId);
-            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Working)
+            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Running)
             {
                 yield return 0;
             }
@@ -388,7 +393,7 @@ namespace Game
             LeaderboardData.eBoardId boardId = _sortingStatsToBoardIdDict[SortingColumn];
             // Top performers always start at rank 1.
             Leaderboard.RetrieveStatsByRankTask task = new Leaderboard.RetrieveStatsByRankTask((uint)User.Device, 1u, boardId);
-            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Working)
+            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Running)
             {
                 yield return 0;
             }
@@ -447,7 +452,7 @@ namespace Game
             uint rank = (uint)Math.Max((int)_currentPlayerData.Rank - 50, 1);
             LeaderboardData.eBoardId boardId = _sortingStatsToBoardIdDict[SortingColumn];
             Leaderboard.RetrieveStatsByRankTask task = new Leaderboard.RetrieveStatsByRankTask((uint)User.Device, rank, boardId);
-            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Working)
+            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Running)
             {
                 yield return 0;
             }
@@ -511,7 +516,7 @@ namespace Game
             ShowLoadingScreen();
 
             Leaderboard.RetrieveStatsByFriendsTask task = new Leaderboard.RetrieveStatsByFriendsTask((uint)User.Device, _sortingStatsToBoardIdDict[SortingColumn]);
-            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Working)
+            while (task.Execute(Time.deltaTime) == GameFramework.Task.Status.Running)
             {
                 yield return 0;
             }

@@ -293,7 +293,7 @@ namespace Game
                     // Ranked returns to its own screen only when the user is still signed in;
                     // otherwise it falls back to the main menu.
                     GameFlowContextMgr.ContextUid nextContextUid = 
-                        GameFramework.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.RankedScreen : GameFlowContextMgr.ContextUid.MainMenu;
+                        Game.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.RankedScreen : GameFlowContextMgr.ContextUid.MainMenu;
 
                     ContextMgr.RequestContextTransition((uint)nextContextUid, 0, primaryDevice);
                     break;

@@ -31,7 +31,7 @@ namespace Game
 
                 // Under parental restriction on rosters no download is tried and the camera pulls
                 // back at once.
-                if (!GameFramework.Core.IsRestrictedByParentalControl((int)AdvisoryData.FilterCategory.Roster))
+                if (!Game.Core.IsRestrictedByParentalControl((int)AdvisoryData.FilterCategory.Roster))
                 {
                     ManagerSingleton<GlobalData>.Instance.StartCoroutine(RunRosterUpdateTask(null));
                 }

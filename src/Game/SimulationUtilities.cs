@@ -6,7 +6,7 @@ namespace Game
     /// Debug menu page that forces regular season and postseason results for the main user, then
     /// saves and asks the owner to redraw.
     /// </summary>
-    public class SimulationUtilities : GameFramework.debug.DebuggableComponent 
+    public class SimulationUtilities : DebuggableComponent 
     {
         private System.Action _redrawView;
 

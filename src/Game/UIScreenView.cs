@@ -238,7 +238,7 @@ namespace Game
             {
                 // Only Unity input devices from UnityInputDevice1 up to, but not including,
                 // UnityInputDeviceCount are saved. Other devices keep their focus.
-                for (Device device = Device.UnityInputDevice1; (int)device < (int)Device.UnityInputDeviceCount; ++device)
+                for (Device device = Device.UnityInputDevice1; (int)device < (int)Device.LocalUserCount; ++device)
                 {
                     FocusData data = UIScreenViewMgr.Instance.FocusController.GetCurrentFocusData(device);
                     if (data != null)
@@ -277,7 +277,7 @@ namespace Game
             // If we have any focus to restore, let's do it..
             if (UIConfig.HasUIFocusController)
             {
-                for (Device device = Device.UnityInputDevice1; (int)device < (int)Device.UnityInputDeviceCount; ++device)
+                for (Device device = Device.UnityInputDevice1; (int)device < (int)Device.LocalUserCount; ++device)
                 {
                     FocusData data;
                     if (_suspendedFocusData.TryGetValue(device, out data) == true)

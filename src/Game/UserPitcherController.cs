@@ -44,7 +44,7 @@ namespace Game
 			_pickoffControlScheme.Clear();
 
 			// Cache the controls for pickoffs
-			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.Network )
+			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.NetworkDevice )
 			{
 				_controlScheme = ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme; 
 			}
@@ -74,7 +74,7 @@ namespace Game
 			base.Execute( deltaTime );
 			
 			// If the network input's control scheme changed, update the control schemes
-			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.Network && _controlScheme != ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme )
+			if ( MultiplayerManager.IsOnlineGame && _deviceNumber == ( int )Device.NetworkDevice && _controlScheme != ManagerSingleton<MultiplayerManager>.Instance.NetworkInput.FielderControlScheme )
 			{
 				ResetControlScheme ();
 			}

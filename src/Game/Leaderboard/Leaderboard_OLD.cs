@@ -34,7 +34,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveUserStatsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveUserStatsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			BoardId = boardId;
 		}
@@ -79,7 +79,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveStatsByRankTask(uint userIndex, uint rank, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveStatsByRankTask(uint userIndex, uint rank, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			Rank = rank;
 			BoardId = boardId;
@@ -128,7 +128,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveStatsByFriendsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveStatsByFriendsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			BoardId = boardId;
 		}

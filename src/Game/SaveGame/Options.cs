@@ -100,7 +100,7 @@ namespace Game.SaveGame
 
          // If other music is already playing when options load, the property reads and writes
          // switch to the temporary volume.
-         if(GameFramework.RBIAudioExtension.IsOtherMusicPlaying())
+         if(GameFramework.VELDALIXAudioExtension.IsOtherMusicPlaying())
          {
             useTempMusicVolume = true;
          }

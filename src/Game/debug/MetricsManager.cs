@@ -96,10 +96,10 @@ namespace Game.debug
 		{
 			// Quality is a two-state toggle; any level other than HIGH, including the value read
 			// at Init, flips to HIGH first.
-			quality = (quality == QualityManager.eQuality.HIGH) ? QualityManager.eQuality.LOW : QualityManager.eQuality.HIGH;
+			quality = (quality == QualityManager.eQuality.High) ? QualityManager.eQuality.Normal : QualityManager.eQuality.High;
 			// HIGH maps to Unity quality index 1 and LOW to index 0, so the project's quality
 			// settings list must hold at least two entries in that order.
-			int qLevel = (quality == QualityManager.eQuality.HIGH) ? 1 : 0;
+			int qLevel = (quality == QualityManager.eQuality.High) ? 1 : 0;
 			QualitySettings.SetQualityLevel(qLevel);
 		}
 

@@ -65,7 +65,7 @@ namespace GameFramework.GlobalStorage
         {
             ReadResult fileReadResult;
 
-            if (result.Error == FileReaderResult.eError.None)
+            if (result.Error == FileReaderResult.ErrorCode.Success)
             {
                 _status = Status.Succeeded;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace GameFramework.Profile
 {
-    public abstract class BaseProfileCollection : IProfileCollection
+    public abstract class BaseProfileCollection : IProfileCollection, IEnumerable<IProfile>
     {
         #region IProfile EVENTS
 

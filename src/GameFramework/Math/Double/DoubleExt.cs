@@ -4,7 +4,7 @@ namespace GameFramework.Math.Double
 {
     public static class DoubleExt
     {
-        public static double SignedRoot(double val, int root)
+        public static double SignedRoot(this double val, int root)
         {
             // Odd roots keep the sign, so SignedRoot(-8, 3) is -2. Even roots drop it, so
             // SignedRoot(-16, 2) is 4.
