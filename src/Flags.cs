@@ -1,69 +1,53 @@
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// A set of numbered on/off flags: flag n is bit n, and the set grows to hold any flag number.
+/// A set of numbered on/off flags. A flag is named by its number (usually an enum value cast to
+/// an integer); every flag starts cleared.
 /// </summary>
 public class Flags
 {
-	private uint[] _words = new uint[1];
-
-	public void SetFlag(uint flag)
-	{
-		int word = (int)(flag / 32);
-		if (word >= _words.Length)
-		{
-			Array.Resize(ref _words, word + 1);
-		}
-		_words[word] |= 1u << (int)(flag % 32);
-	}
+	private readonly HashSet<int> _setFlags = new HashSet<int>();
 
 	public void SetFlag(int flag)
 	{
-		SetFlag((uint)flag);
+		_setFlags.Add(flag);
 	}
 
-	public void ClearFlag(uint flag)
+	public void SetFlag(uint flag)
 	{
-		int word = (int)(flag / 32);
-		if (word < _words.Length)
-		{
-			_words[word] &= ~(1u << (int)(flag % 32));
-		}
+		SetFlag((int)flag);
 	}
 
 	public void ClearFlag(int flag)
 	{
-		ClearFlag((uint)flag);
+		_setFlags.Remove(flag);
 	}
 
-	public bool GetFlag(uint flag)
+	public void ClearFlag(uint flag)
 	{
-		int word = (int)(flag / 32);
-		return word < _words.Length && (_words[word] & (1u << (int)(flag % 32))) != 0;
+		ClearFlag((int)flag);
 	}
 
 	public bool GetFlag(int flag)
 	{
-		return GetFlag((uint)flag);
+		return _setFlags.Contains(flag);
+	}
+
+	public bool GetFlag(uint flag)
+	{
+		return GetFlag((int)flag);
 	}
 
 	/// <summary>
-	/// Sets every flag that is set in the other set; the flags already set stay set.
+	/// Also sets every flag that is set in other; flags already set stay set.
 	/// </summary>
 	public void SetFlags(Flags other)
 	{
-		if (other._words.Length > _words.Length)
-		{
-			Array.Resize(ref _words, other._words.Length);
-		}
-		for (int i = 0; i < other._words.Length; i++)
-		{
-			_words[i] |= other._words[i];
-		}
+		_setFlags.UnionWith(other._setFlags);
 	}
 
 	public void ClearAllFlags()
 	{
-		Array.Clear(_words, 0, _words.Length);
+		_setFlags.Clear();
 	}
 }

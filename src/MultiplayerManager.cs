@@ -1137,7 +1137,7 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
 
         // is game context the lobby?
         if (currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyModeContext ||
-            currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyModifyLineupContext)
+            currContextUid == (uint)GameFlowContextMgr.ContextUid.eFriendlyChoosePitcherContext)
         {
             retVal = true;
         }

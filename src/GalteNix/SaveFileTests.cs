@@ -9,6 +9,7 @@ using System.IO;
 
 using UnityEngine;
 
+
 #endregion
 
 namespace GalteNix

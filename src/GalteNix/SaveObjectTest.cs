@@ -6,6 +6,7 @@ using System.IO;
 
 using UnityEngine;
 
+
 namespace GalteNix
 {
     /// <summary>

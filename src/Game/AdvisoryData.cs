@@ -1,16 +1,16 @@
 namespace Game
 {
 	/// <summary>
-	/// Content advisory data of the platform's parental control.
+	/// Content advisory categories that parental controls can filter.
 	/// </summary>
-	public static class AdvisoryData
+	public class AdvisoryData
 	{
-		/// <summary>
-		/// Kinds of content that parental control can filter.
-		/// </summary>
 		public enum FilterCategory
 		{
-			Roster
+			/// <summary>
+			/// Rosters downloaded from the online service.
+			/// </summary>
+			Roster,
 		}
 	}
 }

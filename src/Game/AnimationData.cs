@@ -320,7 +320,7 @@ namespace Game {
             }
         }
 
-		public static AnimationData.Data GetCatchAnimData(Fielder fielder, eCatchHeight catchHeight, eCatchRunSpeed runSpeed, bool isBareHanded) {
+		public static AnimationData.Data GetCatchAnimData(Fielder fielder, eCatchHeight catchHeight, eCatchRunSpeed runSpeed, bool isBareHanded = false) {
 			string controllerType = fielder.Mecanim.Animator.runtimeAnimatorController.ToString();
 			AnimationData data = ManagerSingleton<AIManager>.Instance.GetDataForController(controllerType);
 			List<AnimationData.ConditionsInfo> conditions = AnimationData.GetTransitionConditionsValues(runSpeed, catchHeight, eCatchSide.Middle, eCatchType.General, isBareHanded);
@@ -381,7 +381,7 @@ namespace Game {
 				// angleDirection comes from ThrowManager, and left-side throwers flip again; e.g.
 				// 30 with angleDirection -1 for a left-side thrower ends as 30.
 				ThrowAngle = ThrowAngle * angleDirection;
-				if (thrower.PlayerData.ThrowSide == eThrowSide.Left) {
+				if (thrower.PlayerData.ThrowSide == eHandedness.Left) {
 					ThrowAngle = ThrowAngle * -1;
 				}
 			}

@@ -424,7 +424,7 @@ namespace Game
         /// a new game and always with the observer flag set to true. With nothing to spawn,
         /// creation is marked done at once.
         /// </summary>
-        private void HandleObjectsCreation(bool newGame, bool newHalfInning, bool newBatter)
+        private void HandleObjectsCreation(bool newGame, bool newHalfInning = false, bool newBatter = true)
         {
             Dictionary<Type, CreationInfo> creationData = new Dictionary<Type, CreationInfo>();
 
@@ -517,7 +517,7 @@ namespace Game
             ISeason season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
             if (season != null)
             {
-                if (season.SeasonKind == eSeasonKind.Regular)
+                if (season.SeasonKind == eSeasonKind.RegularSeason)
                 {
                     // need to do various components of the regular season
                     Season regSeason = season as Season;

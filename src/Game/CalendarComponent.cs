@@ -102,7 +102,7 @@ namespace Game
 					// Unsubscribed first so further input cannot reach this screen while the
 					// transition runs.
 					UIScreenFactory.CalendarViewInstance.OnUIScreenViewEvent -= OnUICallback;
-					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.UMainMenus, 0, lDevice);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, lDevice);
 					break;
 				case UIEventID.eMonthDecrease:
 					ChangeMonth(-1);
@@ -133,7 +133,7 @@ namespace Game
 			if((int)transitionId == (int)PopupTransitionMap.ePopupTransition.CalendarSim)
 			{
 				UIScreenFactory.CalendarViewInstance.OnUIScreenViewEvent += OnUICallback;
-				if(popupData.Type == PopupButton.ePopupButtonType.eAccept)
+				if(popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 				{
 					UIScreenFactory.CalendarViewInstance.DisableInput();
 					// SimGameDay is one-based; Season.SimToSeasonDay is given the zero-based day.

@@ -13,15 +13,15 @@ namespace Game
 			Started,
 			ErrorOnStart
 		}
-
+		
 		/// <summary>
-		/// Privileges checked against parental control.
+		/// Privileges checked against the platform's parental controls.
 		/// </summary>
 		public enum ePrivileges
 		{
-			ENABLE
+			ENABLE,
 		}
-		
+
 		public static Action OnInviteAccepted = () => { };
 		
 		public static Action OnTitleLicenseChanged = () => { };

@@ -104,7 +104,7 @@ namespace Game
     private void OnAiBatterSelect(PlayerData playerToUse)
     {
       if(playerToUse != null)
-        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eBatterSubstitutionContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
+        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
     }
     
     private void OnAiPitcherSelect(PlayerData playerToUse)
@@ -114,7 +114,7 @@ namespace Game
       if (playerToUse != null && _ignoreAIPitcherSelect == false)
       {
         _ignoreAIPitcherSelect = true;
-        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitutionContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
+        ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext, 0u, new object[] { GameFramework.Device.Ai, playerToUse });
       }
     }
     
@@ -242,7 +242,7 @@ namespace Game
     protected void DisplayPopup(PopupTransitionMap.ePopupTransition popupType)
     {
       GFContextMgr.ContextTransition transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
-        (uint)PopupFlowContextMgr.ContextUid.eDisplayPopup,
+        (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext,
         (uint)popupType,
         ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
       ((MenuContext)Context).PopupUserFeedbackComponent.RunTransition(transition, popupType);
@@ -318,7 +318,7 @@ namespace Game
 
     public static void OnConstrainedPause()
     {
-      debug.Log.MB("On Constrain Pause");
+      GameFramework.debug.Log.MB("On Constrain Pause");
       if(_instance != null)
         _instance.OnLocalForcePauseAttempt(ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
     }
@@ -385,7 +385,7 @@ namespace Game
     /// </summary>
     public void OnForcePause(Device device, bool isLocalPause)
     {
-      debug.Log.MB("On Force Pause: " + device + " is local?: " + isLocalPause);
+      GameFramework.debug.Log.MB("On Force Pause: " + device + " is local?: " + isLocalPause);
       if (Context.FocusStatus == GFContextFocusStatus.eUnfocused ||
           Context.FocusStatus == GFContextFocusStatus.eUnfocusing)
       {
@@ -394,13 +394,13 @@ namespace Game
 
       if (ManagerSingleton<BallGameModel>.Instance.IsPauseButtonPressAllowed && ManagerSingleton<BallGameModel>.Instance.IsValidPauseTiming)
       {
-        debug.Log.MB("On Force Pause: Valid pause.");
+        GameFramework.debug.Log.MB("On Force Pause: Valid pause.");
         ManagerSingleton<BallGameModel>.Instance.IsPauseButtonPressAllowed = false;
         OpenPauseMenu(device, isLocalPause);
       }
       else
       {
-        debug.Log.MB("On Force Pause: Unpauseable, will pause on next play reset.");
+        GameFramework.debug.Log.MB("On Force Pause: Unpauseable, will pause on next play reset.");
         WasConstrainedWhenUnpauseable = true;
       }
     }
@@ -511,7 +511,7 @@ namespace Game
 
           ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay(0.0f, BladeScreenWipe.eWipeState.Closed, delegate()
           {
-            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.ePreTitleContext, 0u, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
+            ContextSystem.GetContextMgr<GameFlowContextMgr>().RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStartMenuContext, 0u, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device);
           });
           break;
       }
@@ -519,7 +519,7 @@ namespace Game
 
     private void OpenPauseMenu(Device device, bool isLocalPause, bool fireRPC = true)
     {
-      debug.Log.Network("OpenPauseMenu");
+      GameFramework.debug.Log.Network("OpenPauseMenu");
 
       UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.ePause, false);
       PauseMenuView.IsPauser = isLocalPause;
@@ -556,8 +556,8 @@ namespace Game
       UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.ePause, false);
 
       PauseMenuFlowContextMgr.ContextUid contextUid = (isPitcherSubstitution ?
-                                                       PauseMenuFlowContextMgr.ContextUid.ePitcherSubstitutionContext :
-                                                       PauseMenuFlowContextMgr.ContextUid.eBatterSubstitutionContext);
+                                                       PauseMenuFlowContextMgr.ContextUid.ePitcherSelectContext :
+                                                       PauseMenuFlowContextMgr.ContextUid.eBatterSelectContext);
 
       Device inputDevice = (isLocalSubstitution ? device : Device.LocalUserCount);
       ContextSystem.GetContextMgr<PauseMenuFlowContextMgr>().RequestContextTransition((uint)contextUid, 0u, new object[] { inputDevice , null});

@@ -48,7 +48,7 @@ public class PlayerInfoPanelSidePanelVariables : MonoBehaviour
 		{
 			teamOverrideTemp = playerData.Team;
 		}
-		MLBTeamInfo teamInfo= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamOverrideTemp);
+		CYVERATeamInfo teamInfo= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamOverrideTemp);
 
 		// The logo is loaded from Resources by the upper-case team abbreviation. A missing asset
 		// gives a null texture.
@@ -74,7 +74,7 @@ public class PlayerInfoPanelSidePanelVariables : MonoBehaviour
 		
 		// The stat type overrides the position. Fielding forces the pitcher view and Batting
 		// forces the player view; any other type keeps the natural position.
-		if(statType == eStatType.Fielding)
+		if(statType == eStatType.Pitching)
 			isPitcherView= true;
 		else if(statType == eStatType.Batting)
 			isPitcherView= false;

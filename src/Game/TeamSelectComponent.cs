@@ -234,8 +234,8 @@ namespace Game
 					// Marking the screen as disconnected stops the polling check below from
 					// showing a second disconnection popup.
 					_disconnected					= true;
-					DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, true) ? PopupTransitionMap.ePopupTransition.FriendlyInviteFromFriend :
-				                                                                                                          	PopupTransitionMap.ePopupTransition.InviteWhenOffline);
+					DisplayPopup(Core.IsUserSignedIn((uint)UIScreenFactory.TeamSelectionViewInstance.PrimaryDevice, true) ? PopupTransitionMap.ePopupTransition.HostConnectionFailed :
+				                                                                                                          	PopupTransitionMap.ePopupTransition.HostConnectionFailedNoInternet);
 				}
 
 				if( !_hasClientConnected && MultiplayerManager.IsConnected) {
@@ -498,7 +498,7 @@ namespace Game
 			yield return 0;
 			// The disconnection status is recorded before teardown. The Run loop then sees a
 			// status that is not None and clears it instead of showing another popup.
-			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.DisconnectionAsHost : GlobalData.eDisconnectionStatus.DisconnectionAsGuest;
+			GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
 			StopFriendlyConnection(disconnectionStatus);
 
 			UIScreenFactory.TeamSelectionViewInstance.BothPlayersReady 				= true;
@@ -697,10 +697,10 @@ namespace Game
 						GameFramework.debug.Log.UI("-----------------------");
 		
 						// The DH rule comes from the home team only and is applied to both sides.
-						bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(teamSideTeamSelectData[(int)TeamSide.Home].TeamData.Team).UsesDH;
+						bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamSideTeamSelectData[(int)TeamSide.Home].TeamData.Team).UsesDH;
 						bool isAlumniOn = Singleton<GameContentAcessibilityManager>.Instance.IsContentUnlocked(eUnlockableContentType.AlumniDLC);
 
-						for( TeamSide teamSide = TeamSide.Home ; teamSide < TeamSide.Invalid; ++teamSide )                        
+						for( TeamSide teamSide = TeamSide.Home ; teamSide < TeamSide.Count; ++teamSide )                        
 						{
 		                      TeamSelectionData setup = teamSideTeamSelectData[(int)teamSide];
 		
@@ -781,7 +781,7 @@ namespace Game
 					
 					ISeason currentSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
 					
-					bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentSeason.HomeTeam).UsesDH;
+					bool dhSetting = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentSeason.HomeTeam).UsesDH;
 					bool isAlumniOn = Singleton<GameContentAcessibilityManager>.Instance.IsContentUnlocked(eUnlockableContentType.AlumniDLC);
 
 					// The user plays whichever side their season team is on, and the CPU takes the
@@ -1067,7 +1067,7 @@ namespace Game
 				lockedInTrial							= !(currentTeam == eTeam.StLouis || currentTeam == eTeam.Boston);
 			}
 
-			MLBTeamInfo		teamInfo					= ManagerSingleton<SimulationDataManager>.Instance.GetMLBTeamInfo(currentTeam);
+			CYVERATeamInfo		teamInfo					= ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(currentTeam);
 
 			return new TeamData(index, 
 			                    currentTeam,

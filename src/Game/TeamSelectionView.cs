@@ -58,7 +58,7 @@ namespace Game
         private bool _isUniformSelectOpenP1 = false;
         private bool _isUniformSelectOpenP2 = false;
         private bool _isGameOptionsEnabled = true;
-        private GameFlowContextMgr.ContextUid _screenState = GameFlowContextMgr.ContextUid.eNone;
+        private GameFlowContextMgr.ContextUid _screenState = GameFlowContextMgr.ContextUid.eNoContext;
 
         private float[] _sideSwipeCache = new float[2];
 
@@ -1787,7 +1787,7 @@ namespace Game
                 {
                     _showFriendlySessionTerminatedPopup = false;
 
-                    PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.eDisconnectionPopupHostQuit : PopupTransitionMap.ePopupTransition.eDisconnectionPopupGuestQuit;
+                    PopupTransitionMap.ePopupTransition transition = terminatedByHost ? PopupTransitionMap.ePopupTransition.FriendlySessionClosedByHost : PopupTransitionMap.ePopupTransition.FriendlySessionQuittedByGuest;
                     DispatchEvent(UIEventID.eOnlineWarningPopup, transition);
 
                     _menuVariables.RightGlyphContext.SetMultiplayerGlyphsInactive();

@@ -1,10 +1,8 @@
-using Session.Session.States ;
 using UnityEngine;
 
 using System;
 using UnityEngine.SceneManagement;
 
-using Session;
 
 
 using GFAsyncLib;
@@ -12,16 +10,12 @@ using GFContextLib;
 
 
 
-using Core;
-using InputManager = Core.InputManager;
 
 
 
 
 using Device = GameFramework.Device;
 using GameFramework.Bundle;
-using Bundle = GameFramework.Bundle.Bundle;
-using PopupData = Session.Popups.PopupData;
 
 namespace Game
 {
@@ -58,7 +52,7 @@ namespace Game
 		public static bool IsActive()
 		{
 			uint currentContext = ManagerSingleton<BootManager>.Instance.GameContextSystem.GetContextMgr<TrcFlowContextMgr>().CurrentContextUid;
-			return currentContext == (uint)TrcFlowContextMgr.eContext.Screen;
+			return currentContext == (uint)TrcFlowContextMgr.ContextUid.eTrcContext;
 		}
 
 		protected override GFAsyncTask Enter( uint aActionTask )

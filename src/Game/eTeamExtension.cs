@@ -21,7 +21,7 @@ namespace Game
         /// </summary>
         public static eTeam CorrespondingAllStar(this eTeam team)
         {
-            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.AtlanticLeague ? eTeam.AL_AllStar : eTeam.NL_AllStar;
+            return ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(team).League == eLeague.American ? eTeam.AL_AllStar : eTeam.NL_AllStar;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Game
             }
         }
 
-        public static int GetSortIndexFromTeam(eTeam team)
+        public static int GetSortIndexFromTeam(this eTeam team)
         {
             eTeamExtension.InitDictionaries();
             // The range check uses the enum value and not the sort position. Teams 0 to 29 map,

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace GameFramework
 {
     /// <summary>
-    /// Helpers over lists: a live filtered view of a list, and list operations.
+    /// Helpers on lists: a live filtered view of a list, and removal by index.
     /// </summary>
     public static class ListExtension
     {
         /// <summary>
-        /// The items of a list that match a predicate, in list order or in reverse. It reads the
-        /// list at each use, so it follows the list's current contents.
+        /// The items of a list that satisfy a predicate, in the list's order or reversed. It reads
+        /// the list each time it is used, so it always shows the list's current contents.
         /// </summary>
         public class Filter<T> : IEnumerable<T>
         {
@@ -33,7 +33,7 @@ namespace GameFramework
                     int count = 0;
                     foreach (T item in this)
                     {
-                        count++;
+                        ++count;
                     }
                     return count;
                 }
@@ -41,32 +41,7 @@ namespace GameFramework
 
             public bool Empty
             {
-                get { return !Exists(item => true); }
-            }
-
-            /// <summary>
-            /// The first matching item, or the default value when none matches.
-            /// </summary>
-            public T First()
-            {
-                foreach (T item in this)
-                {
-                    return item;
-                }
-                return default(T);
-            }
-
-            /// <summary>
-            /// The last matching item, or the default value when none matches.
-            /// </summary>
-            public T Last()
-            {
-                T last = default(T);
-                foreach (T item in this)
-                {
-                    last = item;
-                }
-                return last;
+                get { return Count == 0; }
             }
 
             public bool Exists(Predicate<T> match)
@@ -82,23 +57,31 @@ namespace GameFramework
             }
 
             /// <summary>
-            /// A new list holding the matching items in the filter's order.
+            /// The first item in the filter's order, or the default value when there is none.
+            /// </summary>
+            public T First()
+            {
+                foreach (T item in this)
+                {
+                    return item;
+                }
+                return default(T);
+            }
+
+            /// <summary>
+            /// A new list holding the items as they are now, so the source list may be changed
+            /// while it is walked.
             /// </summary>
             public List<T> List()
             {
                 return new List<T>(this);
             }
 
-            public List<T> ToList()
-            {
-                return List();
-            }
-
             public IEnumerator<T> GetEnumerator()
             {
                 if (_reverse)
                 {
-                    for (int i = _list.Count - 1; i >= 0; i--)
+                    for (int i = _list.Count - 1; i >= 0; --i)
                     {
                         if (_predicate(_list[i]))
                         {
@@ -108,7 +91,7 @@ namespace GameFramework
                 }
                 else
                 {
-                    for (int i = 0; i < _list.Count; i++)
+                    for (int i = 0; i < _list.Count; ++i)
                     {
                         if (_predicate(_list[i]))
                         {
@@ -127,15 +110,18 @@ namespace GameFramework
         public static class Library
         {
             /// <summary>
-            /// Removes the items at the given indices of the list, each index counted in the list
-            /// as it was before the call.
+            /// Removes the items at the given indices (each index as it was before any removal).
             /// </summary>
             public static void Remove<T>(List<T> list, List<int> indices)
             {
                 List<int> sorted = new List<int>(indices);
                 sorted.Sort();
-                for (int i = sorted.Count - 1; i >= 0; i--)
+                for (int i = sorted.Count - 1; i >= 0; --i)
                 {
+                    if (i < sorted.Count - 1 && sorted[i] == sorted[i + 1])
+                    {
+                        continue;
+                    }
                     list.RemoveAt(sorted[i]);
                 }
             }
