@@ -55,7 +55,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 				}
 				else {
 					_loadedAssets.Remove(bundleInfo.Assets);
-					bundleInfo.AssetBundle.Unload(unloadAllObjects: true);
+					bundleInfo.AssetBundle.Unload(true);
 					
 					_loadedBundles.Remove(fullPath);
 					bundleInfo.SendOnUnloadEvent(ReleaseBundleResult.Succeeded);
@@ -137,7 +137,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 				// told it was cancelled.
 				if(bundleInfo.Status == eBundleStatus.PendingDeletion) {
 					bundleInfo.SendOnLoadEvent(RequestBundleResult.Cancelled);
-					assetBundle.Unload(unloadAllObjects: true);
+					assetBundle.Unload(true);
 					_loadedBundles.Remove(fullBundlePath);
 					bundleInfo.SendOnUnloadEvent(ReleaseBundleResult.Succeeded);
 				}
@@ -153,12 +153,12 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 			else {
 				bundleInfo.SendOnLoadEvent(RequestBundleResult.Failed);
 				_loadedBundles.Remove(fullBundlePath);
-				if(assetBundle != null) { assetBundle.Unload(unloadAllObjects: true); }
+				if(assetBundle != null) { assetBundle.Unload(true); }
 			}
 		}
 		else {
 			// Loads for paths no longer tracked are unloaded so the bundle is not leaked.
-			if(assetBundle != null) { assetBundle.Unload(unloadAllObjects: true); }
+			if(assetBundle != null) { assetBundle.Unload(true); }
 		}
 	}
 }
