@@ -33,7 +33,7 @@ namespace Game
 			return Application.systemLanguage;
 		}
 
-		public static bool IsUserSignedIn(uint user, bool online = true)
+		public static bool IsUserSignedIn(uint user, bool online = false)
 		{
 			// Both arguments are ignored. Any platform login counts as signed in.
 			return GamePlatformServicesManager.Instance.IsLogged || GamePlatformServicesManager.Instance.IsPlayerAuthenticated;

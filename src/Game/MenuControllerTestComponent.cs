@@ -124,13 +124,13 @@ public abstract class DebuggableComponent
 
     public void CreateDebugMenu()
     {
-        if(Game.ManagerSingleton<Game.GlobalData>.Instance.CheckConfigDebugFlag())
+        if(ManagerSingleton<Game.GlobalData>.Instance.CheckConfigDebugFlag())
         {
             string pageName = GetDebugPageName();
             if (!string.IsNullOrEmpty(pageName))
             {
                 _debugPage = new GameFramework.debug.control.ObjectPage(pageName, this);
-                Game.ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Add(_debugPage);
+                ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Add(_debugPage);
             }
         }
     }
@@ -139,10 +139,10 @@ public abstract class DebuggableComponent
     {
         // Removal also checks the debug flag, matching CreateDebugMenu. _debugPage is not cleared,
         // so each Create adds a fresh page.
-        if (Game.ManagerSingleton<Game.GlobalData>.Instance.CheckConfigDebugFlag() 
+        if (ManagerSingleton<Game.GlobalData>.Instance.CheckConfigDebugFlag() 
             && _debugPage != null)
         {
-            Game.ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Remove(_debugPage);
+            ManagerSingleton<GameFramework.debug.DebugMenu>.Instance.Remove(_debugPage);
         }
     }
 

@@ -68,7 +68,7 @@ namespace Game
         {
             // A callback that arrives after Unload finds IsRequested false and is ignored, so a
             // stale load is never reported.
-            if (IsRequested && result == RequestBundleResult.Success)
+            if (IsRequested && result == RequestBundleResult.Succeeded)
             {
                 IsLoaded = true;
 
