@@ -33,6 +33,7 @@ namespace UnityEngine
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) => scrollPosition;
         public static void EndScrollView() { }
+        public static void EndScrollView(bool handleScrollWheel) { }
 
         public static void SetNextControlName(string name) { s_NextControlName = name; }
 

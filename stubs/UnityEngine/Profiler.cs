@@ -12,9 +12,9 @@ namespace UnityEngine
 
         public static uint usedHeapSize => (uint)Math.Min(uint.MaxValue, GC.GetTotalMemory(false));
 
-        public static long GetMonoUsedSize() => GC.GetTotalMemory(false);
+        public static uint GetMonoUsedSize() => (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue);
 
-        public static long GetMonoHeapSize() => GC.GetGCMemoryInfo().HeapSizeBytes;
+        public static uint GetMonoHeapSize() => (uint)Math.Min(GC.GetGCMemoryInfo().HeapSizeBytes, uint.MaxValue);
 
         /// <summary>Assets hold no native memory here.</summary>
         public static int GetRuntimeMemorySize(Object o) => 0;
