@@ -37,6 +37,12 @@ namespace UnityEngine
 
         public Vector3 max => m_Center + m_Extents;
 
+        public bool Contains(Vector3 point)
+        {
+            Vector3 aMin = min, aMax = max;
+            return point.x >= aMin.x && point.x <= aMax.x && point.y >= aMin.y && point.y <= aMax.y && point.z >= aMin.z && point.z <= aMax.z;
+        }
+
         public bool Intersects(Bounds bounds)
         {
             Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
