@@ -761,11 +761,15 @@ namespace Game
             }
         }
 
+        private bool _isFinalFoulStrike;
+
         /// <summary>
         /// Records the foul ball.
         /// </summary>
         public void RecordFoulBall()
         {
+            // Taken before this foul counts: with 2 strikes, 2 + 1 == 3 marks the final foul strike.
+            _isFinalFoulStrike = CurrentAtBat.Strikes + 1 == 3;
             CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.Strike : PlayResult.Foul);
             if (CurrentAtBat.Result == AtBat.AtBatResult.StrikeOut)
             {
@@ -778,9 +782,8 @@ namespace Game
         /// </summary>
         public void DisplayFoulText()
         {
-            // Strikes is read before this pitch counts, so 3 is the strikeout value; e.g. with 2
-            // strikes, 2 + 1 == 3 marks the final foul strike.
-            bool isFinalFoulStrike = CurrentAtBat.Strikes + 1 == 3;
+            // Taken by RecordFoulBall, which runs first; Strikes already holds this foul here.
+            bool isFinalFoulStrike = _isFinalFoulStrike;
             // A bunted foul always shows as a strike; any other foul shows as a strike unless it
             // would be the third strike, where it shows as a foul.
             eStrikeCountChange strikeCountChange = (WasBallBunted || !isFinalFoulStrike) ? eStrikeCountChange.Strike : eStrikeCountChange.None;

@@ -30,6 +30,8 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_DeferredAwake = new List<MonoBehaviour>();
         private static int s_DeferDepth;
         private static int s_PhaseSerial;
+        /// <summary>Components whose required components are being added; a requirement that leads back to one of them is met by it (as the engine does for two components that require each other).</summary>
+        private static readonly HashSet<(GameObject, Type)> s_AddingRequired = new HashSet<(GameObject, Type)>();
 
         /// <summary>The longest frame the scaled clock advances by (as the engine's maximumDeltaTime).</summary>
         public const float MaximumDeltaTime = 1f / 3f;
@@ -325,15 +327,22 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return go.m_Transform;
 
-            if (addRequired)
+            if (addRequired && s_AddingRequired.Add((go, type)))
             {
-                foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                try
                 {
-                    foreach (Type need in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                     {
-                        if (need == null || need.IsAbstract || go.GetComponent(need) != null) continue;
-                        AddComponent(go, need, true);
+                        foreach (Type need in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                        {
+                            if (need == null || need.IsAbstract || go.GetComponent(need) != null || s_AddingRequired.Contains((go, need))) continue;
+                            AddComponent(go, need, true);
+                        }
                     }
+                }
+                finally
+                {
+                    s_AddingRequired.Remove((go, type));
                 }
             }
 

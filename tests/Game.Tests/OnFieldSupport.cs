@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Builds the smallest state of a ball game that the on-field tests need: the managers the game
+	/// code reaches through ManagerSingleton, on objects whose Awake never runs (their scene would
+	/// set their serialized fields), and the field the ball flies over (bases, foul poles, wall).
+	/// </summary>
+	internal static class OnField
+	{
+		private const BindingFlags kAll = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		/// <summary>
+		/// Home plate at the origin; the third base line runs along +x, the first base line along +z.
+		/// </summary>
+		public const float kBaseDistance = 27.43f;
+
+		/// <summary>
+		/// The wall stands this far from home plate, this high.
+		/// </summary>
+		public const float kWallDistance = 100f;
+		public const float kWallHeight = 3f;
+
+		private static readonly Type[] kManagers =
+		{
+			typeof(GlobalData), typeof(BallGameModel), typeof(SimulationManager), typeof(PitchCalculator)
+		};
+
+		/// <summary>
+		/// Sets a field or a property (private setters included) declared on the object's class or a
+		/// base class.
+		/// </summary>
+		public static void Set(object target, string name, object value)
+		{
+			for (Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, kAll | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(target, value);
+					return;
+				}
+				PropertyInfo property = type.GetProperty(name, kAll | BindingFlags.DeclaredOnly);
+				if (property != null && property.GetSetMethod(true) != null)
+				{
+					property.GetSetMethod(true).Invoke(target, new[] { value });
+					return;
+				}
+			}
+			throw new MissingMemberException(target.GetType().Name, name);
+		}
+
+		public static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, kAll).Invoke(target, args);
+		}
+
+		/// <summary>
+		/// A fresh engine and no manager left over from another test.
+		/// </summary>
+		public static void Reset()
+		{
+			EngineLoop.Reset();
+			foreach (Type type in kManagers)
+			{
+				typeof(ManagerSingleton<>).MakeGenericType(type).GetField("_instance", kAll).SetValue(null, null);
+			}
+			typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", kAll).SetValue(null, null);
+		}
+
+		/// <summary>
+		/// A component on an inactive object, registered as the manager the game code asks for.
+		/// </summary>
+		public static T Manager<T>() where T : Component
+		{
+			T manager = Inactive<T>(typeof(T).Name);
+			typeof(ManagerSingleton<T>).GetField("_instance", kAll).SetValue(null, manager);
+			return manager;
+		}
+
+		public static T Inactive<T>(string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// GlobalData with the settings it reads at start (no file on disk) and a new game setup.
+		/// </summary>
+		public static GameSetup GameSetup()
+		{
+			GlobalData globalData = Manager<GlobalData>();
+			ConfigurationFileContainer container = Inactive<ConfigurationFileContainer>("Config");
+			Set(container, "_config", new ConfigurationFile());
+			Set(globalData, "_configFileContainer", container);
+			GameSetup setup = new GameSetup();
+			Set(globalData, "_gameSetup", setup);
+			return setup;
+		}
+
+		/// <summary>
+		/// The ball game model with its tuning assets, a score and a baseball.
+		/// </summary>
+		public static BallGameModel Model()
+		{
+			if (ManagerSingleton<GlobalData>.Instance == null)
+			{
+				GameSetup();
+			}
+			Manager<SimulationManager>();
+			BallGameModel model = Manager<BallGameModel>();
+			Set(model, "_ballPhysicsContext", ScriptableObject.CreateInstance<BallPhysicsContext>());
+			Set(model, "_thrownBallPhysicsContext", ScriptableObject.CreateInstance<BallPhysicsContext>());
+			Set(model, "_fielderConstants", ScriptableObject.CreateInstance<FielderConstants>());
+			Set(model, "_extremeFoulDetector", Inactive<ExtremeFoulDetector>("ExtremeFoulDetector"));
+			Set(model, "Score", new GameScore());
+			Set(model, "Baseball", Inactive<Baseball>("Baseball"));
+			return model;
+		}
+
+		/// <summary>
+		/// The half inning the model is in, its outs and the score.
+		/// </summary>
+		public static void Situation(BallGameModel model, uint inning, InningSide side, int outs, int awayRuns, int homeRuns)
+		{
+			Set(model, "Inning", inning);
+			Set(model, "InningSide", side);
+			Set(model, "Outs", outs);
+			GameScore score = new GameScore();
+			score.AddRunsToInning(awayRuns, 0, TeamSide.Away, false);
+			score.AddRunsToInning(homeRuns, 0, TeamSide.Home, false);
+			Set(model, "Score", score);
+		}
+
+		/// <summary>
+		/// The bases the foul lines run to, the foul poles where the lines meet the wall, and the
+		/// wall: an arc around home plate from beyond the third base line to beyond the first base
+		/// line, as the stadium's wall collider gives it (a mesh for its outline, boxes that rays
+		/// hit on the Fence layer).
+		/// </summary>
+		public static void Field(BallGameModel model)
+		{
+			GameObject bases = new GameObject("New_Bases");
+			float halfBase = FoulDetector.BaseHalfWidth;
+			new GameObject("ThirdBase").transform.position = new Vector3(kBaseDistance, 0f, halfBase);
+			GameObject.Find("ThirdBase").transform.parent = bases.transform;
+			new GameObject("FirstBase").transform.position = new Vector3(halfBase, 0f, kBaseDistance);
+			GameObject.Find("FirstBase").transform.parent = bases.transform;
+
+			model.ThirdBaseColliderGameObject = Pole("ThirdBaseFoulPoleCollider", new Vector3(kWallDistance, 0f, 0f));
+			model.FirstBaseColliderGameObject = Pole("FirstBaseFoulPoleCollider", new Vector3(0f, 0f, kWallDistance));
+			Set(model, "_noDoubterCameraConstants", ScriptableObject.CreateInstance<SharedNoDoubterCameraConstants>());
+
+			GameObject wall = new GameObject("Wall_Collider");
+			List<Vector3> outline = new List<Vector3>();
+			int fenceLayer = LayerMask.NameToLayer("Fence");
+			for (int degrees = -10; degrees <= 100; degrees += 10)
+			{
+				Vector3 ground = Quaternion.Euler(0f, -degrees, 0f) * new Vector3(kWallDistance, 0f, 0f);
+				outline.Add(ground);
+				outline.Add(ground + Vector3.up * kWallHeight);
+				if (degrees < 100)
+				{
+					Vector3 next = Quaternion.Euler(0f, -(degrees + 10), 0f) * new Vector3(kWallDistance, 0f, 0f);
+					GameObject panel = new GameObject("WallPanel");
+					panel.layer = fenceLayer;
+					panel.transform.position = (ground + next) * 0.5f + Vector3.up * (kWallHeight * 0.5f);
+					panel.transform.rotation = Quaternion.LookRotation(next - ground);
+					BoxCollider box = panel.AddComponent<BoxCollider>();
+					box.size = new Vector3(0.3f, kWallHeight, (next - ground).magnitude);
+				}
+			}
+			Mesh mesh = new Mesh();
+			mesh.vertices = outline.ToArray();
+			wall.AddComponent<MeshCollider>().sharedMesh = mesh;
+			FenceSimpleCollisionDetection detection = wall.AddComponent<FenceSimpleCollisionDetection>();
+			detection.Init();
+			model.fenceCollisionSystem = detection;
+		}
+
+		private static GameObject Pole(string name, Vector3 position)
+		{
+			GameObject pole = new GameObject(name);
+			pole.transform.position = position;
+			CapsuleCollider capsule = pole.AddComponent<CapsuleCollider>();
+			capsule.radius = 0.3f;
+			capsule.height = 20f;
+			return pole;
+		}
+	}
+}

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The on-field game: the count rules, the game-over rules, the flight of a batted or thrown
+	/// ball over the field, and the official scorer, through the game's own classes on the
+	/// smallest model state they read (OnFieldSupport builds it).
+	/// </summary>
+	[Collection("Engine")]
+	public class OnFieldTests
+	{
+		public OnFieldTests()
+		{
+			OnField.Reset();
+		}
+
+		/// <summary>
+		/// Four balls walk, a third strike strikes out, a foul with two strikes leaves the count, a
+		/// pitch that hits the batter ends the at bat.
+		/// </summary>
+		[Fact]
+		public void CountRules()
+		{
+			AtBat walk = new AtBat(null, null);
+			for (int i = 0; i < 3; ++i)
+			{
+				walk.ApplyPlayResult(PlayResult.Ball);
+			}
+			Assert.False(walk.IsAtBatComplete());
+			walk.ApplyPlayResult(PlayResult.Ball);
+			Assert.Equal(AtBat.AtBatResult.Walk, walk.Result);
+
+			AtBat strikeOut = new AtBat(null, null);
+			strikeOut.ApplyPlayResult(PlayResult.Foul);
+			strikeOut.ApplyPlayResult(PlayResult.Strike);
+			strikeOut.ApplyPlayResult(PlayResult.Foul);
+			strikeOut.ApplyPlayResult(PlayResult.Foul);
+			Assert.Equal(2u, strikeOut.Strikes);
+			Assert.False(strikeOut.IsAtBatComplete());
+			strikeOut.ApplyPlayResult(PlayResult.Strike);
+			Assert.Equal(AtBat.AtBatResult.StrikeOut, strikeOut.Result);
+			Assert.Equal(5u, strikeOut.PitchCount);
+
+			AtBat hitByPitch = new AtBat(null, null);
+			hitByPitch.ApplyPlayResult(PlayResult.Ball);
+			hitByPitch.ApplyPlayResult(PlayResult.HitByPitch);
+			Assert.Equal(AtBat.AtBatResult.HitByPitch, hitByPitch.Result);
+		}
+
+		/// <summary>
+		/// A foul the model records: with one strike it is shown as a strike and the count goes to
+		/// two; with two strikes it is shown as a foul only and the count stays.
+		/// </summary>
+		[Fact]
+		public void FoulBallShowsStrikeUnlessTwoStrikes()
+		{
+			BallGameModel model = OnField.Model();
+			List<string> shown = new List<string>();
+			model.AddStrikeCountDelegate((change, foul, pitchData) => shown.Add(change + (foul ? " foul" : "") + " " + model.CurrentAtBat.Strikes));
+			OnField.Set(model, "HitType", eHitType.FlyBall);
+			AtBat atBat = new AtBat(null, null);
+			atBat.ApplyPlayResult(PlayResult.Strike);
+			OnField.Set(model, "CurrentAtBat", atBat);
+
+			model.DispatchFoulBall();
+			model.DispatchFoulBall();
+
+			Assert.Equal(new[] { "Strike foul 2", "None foul 2" }, shown);
+		}
+
+		/// <summary>
+		/// The mercy margin, the walk-off, extra innings after a tie, and the home team leading
+		/// after the top half of the last inning, as GetGameOverType decides them (nine innings,
+		/// mercy rule on).
+		/// </summary>
+		[Fact]
+		public void GameOverRules()
+		{
+			BallGameModel model = OnField.Model();
+			BallGameModel.eGameOverType notOver = BallGameModel.eGameOverType.GameIsNotOver;
+
+			// Mercy: home ahead by ten during its half; away ahead by ten once home has batted.
+			OnField.Situation(model, 4, InningSide.Bottom, 1, 2, 12);
+			Assert.Equal(BallGameModel.eGameOverType.MercyEnding, model.GetGameOverType());
+			OnField.Situation(model, 4, InningSide.Bottom, 1, 2, 11);
+			Assert.Equal(notOver, model.GetGameOverType());
+			OnField.Situation(model, 4, InningSide.Top, 3, 12, 2);
+			Assert.Equal(notOver, model.GetGameOverType());
+			OnField.Situation(model, 4, InningSide.Bottom, 3, 12, 2);
+			Assert.Equal(BallGameModel.eGameOverType.MercyEnding, model.GetGameOverType());
+
+			// Walk-off: home goes ahead in the bottom of the ninth, not of the eighth.
+			OnField.Situation(model, 8, InningSide.Bottom, 1, 3, 4);
+			Assert.Equal(BallGameModel.eGameOverType.NormalEnding, model.GetGameOverType());
+			OnField.Situation(model, 7, InningSide.Bottom, 1, 3, 4);
+			Assert.Equal(notOver, model.GetGameOverType());
+
+			// Home leads after the top of the ninth: no bottom half.
+			OnField.Situation(model, 8, InningSide.Top, 3, 2, 5);
+			Assert.Equal(BallGameModel.eGameOverType.NormalEnding, model.GetGameOverType());
+			OnField.Situation(model, 8, InningSide.Top, 2, 2, 5);
+			Assert.Equal(notOver, model.GetGameOverType());
+
+			// Tied after nine: extra innings, until a half ends with a side ahead.
+			OnField.Situation(model, 8, InningSide.Bottom, 3, 4, 4);
+			Assert.Equal(notOver, model.GetGameOverType());
+			OnField.Situation(model, 9, InningSide.Top, 3, 5, 4);
+			Assert.Equal(notOver, model.GetGameOverType());
+			OnField.Situation(model, 9, InningSide.Bottom, 3, 5, 4);
+			Assert.Equal(BallGameModel.eGameOverType.NormalEnding, model.GetGameOverType());
+		}
+	}
+}
