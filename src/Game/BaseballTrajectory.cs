@@ -25,9 +25,6 @@ namespace Game
             bool useThrowBallPhysic = true)
         {
             limit = travelLimit;
-            // This assigns the parameter, not the field. The field is set from the parameter just
-            // below.
-            constrainedToField = false;
             _maxBounceHeight = maxBounceHeight;
             BallConstants = ballConstants;
 

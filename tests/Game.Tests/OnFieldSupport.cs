@@ -183,6 +183,35 @@ namespace Game.Tests
 			model.fenceCollisionSystem = detection;
 		}
 
+		/// <summary>
+		/// The trajectory Baseball.Hit builds for a ball struck at position with velocity (no spin
+		/// offset).
+		/// </summary>
+		public static BaseballTrajectory Hit(Vector3 position, Vector3 velocity)
+		{
+			BallConstants constants = Constants(ManagerSingleton<BallGameModel>.Instance.Baseball);
+			return new BaseballTrajectory(position, velocity, 0f, Physics.gravity.y, constants, true, false, null,
+			                              constants.GetMaxCatchHeight(eCatchZoneType.Jump), false, Vector3.zero, false);
+		}
+
+		public static BallConstants Constants(Baseball ball)
+		{
+			if (ball.Constants == null)
+			{
+				Set(ball, "_constants", ScriptableObject.CreateInstance<BallConstants>());
+			}
+			return ball.Constants;
+		}
+
+		public static eFoulTrigger Foul(BaseballTrajectory trajectory)
+		{
+			Baseball ball = ManagerSingleton<BallGameModel>.Instance.Baseball;
+			float time;
+			bool nearPole;
+			return FoulDetector.GetFoulTrigger(trajectory, 0.05f, Vector3.zero, trajectory.GetTangentialVelocity(0f),
+			                                   trajectory.GetStartPosition(), ball.Constants, true, out time, out nearPole);
+		}
+
 		private static GameObject Pole(string name, Vector3 position)
 		{
 			GameObject pole = new GameObject(name);

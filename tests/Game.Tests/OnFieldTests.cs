@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GameFramework;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,64 @@ namespace Game.Tests
 			Assert.Equal(notOver, model.GetGameOverType());
 			OnField.Situation(model, 9, InningSide.Bottom, 3, 5, 4);
 			Assert.Equal(BallGameModel.eGameOverType.NormalEnding, model.GetGameOverType());
+		}
+
+		/// <summary>
+		/// A batted ball as Baseball.Hit builds it: where it first lands, whether it clears the wall
+		/// or strikes it and comes back, and the foul decision on it.
+		/// </summary>
+		[Fact]
+		public void BattedBallLandingFenceAndFoul()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Field(model);
+			OnField.Set(model.Baseball, "CurrentState", Baseball.BallState.Hit);
+
+			// A fly ball to left-centre lands where its parabola meets the ground, in fair territory.
+			BaseballTrajectory fly = OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(20f, 15f, 20f));
+			float landing = (15f + Mathf.Sqrt(15f * 15f + 2f * 9.81f)) / 9.81f;
+			Assert.Equal(landing, fly.FirstBounceTime, 3);
+			Assert.Equal(20f * landing, fly.GetPosition(fly.FirstBounceTime).x, 2);
+			Assert.Equal(20f * landing, fly.GetPosition(fly.FirstBounceTime).z, 2);
+			Assert.Equal(eFoulTrigger.None, OnField.Foul(fly));
+
+			// Higher and harder: it clears the wall in the air and ends outside the park.
+			BaseballTrajectory homeRun = OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(30f, 20f, 30f));
+			Assert.False(homeRun.FirstFenceEvent.Collide);
+			Assert.True(homeRun.TerminateOutside);
+			Assert.True(homeRun.GetEndPosition().ToVector2XZ().magnitude > OnField.kWallDistance);
+
+			// A line drive reaches the wall below its top: it strikes it and stays in the park.
+			BaseballTrajectory offTheWall = OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(28.28f, 12.5f, 28.28f));
+			Assert.True(offTheWall.FirstFenceEvent.Collide);
+			Assert.InRange(offTheWall.FirstFenceEvent.BallPosition.y, 0f, OnField.kWallHeight);
+			Assert.False(offTheWall.TerminateOutside);
+			Assert.True(offTheWall.GetEndPosition().ToVector2XZ().magnitude < OnField.kWallDistance);
+
+			// Landing beyond the third base line is foul; landing fair and rolling over the line
+			// before the base is foul too.
+			Assert.Equal(eFoulTrigger.TouchGroundFenceOrOutOfPlay, OnField.Foul(OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(25f, 10f, -6f))));
+			Assert.Equal(eFoulTrigger.CrossFirstBaseLine, OnField.Foul(OnField.Hit(new Vector3(0.5f, 1f, 1f), new Vector3(8f, 1f, -0.8f))));
+		}
+
+		/// <summary>
+		/// A ball a fielder drops at the top of the wall, popping out toward the stands: the
+		/// trajectory Baseball.OnDropped builds is constrained to the field, so it comes down inside
+		/// (not over the wall, where Baseball.IsHomeRun would count it).
+		/// </summary>
+		[Fact]
+		public void DroppedBallStaysInThePark()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Field(model);
+			BallConstants constants = OnField.Constants(model.Baseball);
+			Vector3 outward = new Vector3(1f, 0f, 1f).normalized;
+
+			BaseballTrajectory dropped = new BaseballTrajectory(outward * 99f + Vector3.up * 3.4f, (outward + Vector3.up * 0.1f).normalized * 5f, 0f,
+			                                                    Physics.gravity.y, constants, true, true, null, float.PositiveInfinity, true, Vector3.zero, false);
+
+			Assert.True(dropped.BounceInside);
+			Assert.True(dropped.GetEndPosition().ToVector2XZ().magnitude < OnField.kWallDistance);
 		}
 	}
 }
