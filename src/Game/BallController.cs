@@ -43,7 +43,7 @@ namespace Game
         public static float GetBestRubberRatioForTarget(Vector2 target)
         {
             BoxCollider strikeCollider = ManagerSingleton<BallGameModel>.Instance.StrikeZoneCollider;
-            Vector2 colliderPosition = (strikeCollider.center + strikeCollider.transform.forward).ToVector2XZ() * (strikeCollider.size.z * 0.5f);
+            Vector2 colliderPosition = (strikeCollider.transform.position + strikeCollider.transform.forward * (strikeCollider.size.z * 0.5f)).ToVector2XZ();
             Vector2 colliderDirection = strikeCollider.transform.right.ToVector2XZ();
             
             float plateWidth = ManagerSingleton<PitchCalculator>.Instance.PitchConstants.PitcherAutoAimWidthInches * ConversionUtils.kInchToMeter * 0.5f;

@@ -171,5 +171,27 @@ namespace Game.Tests
 			Assert.True(dropped.BounceInside);
 			Assert.True(dropped.GetEndPosition().ToVector2XZ().magnitude < OnField.kWallDistance);
 		}
+
+		/// <summary>
+		/// The AI pitcher's aim: GetBestRubberRatioForTarget is the inverse of GetTargetForRubberRatio,
+		/// for a strike zone facing the mound down the field's diagonal, its box raised and set back
+		/// from its pivot at home plate.
+		/// </summary>
+		[Fact]
+		public void RubberRatioForTargetInvertsTargetForRatio()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Set(OnField.Manager<PitchCalculator>(), "_pitchConstants", ScriptableObject.CreateInstance<PitchConstants>());
+			BoxCollider zone = new GameObject("StrikeZone").AddComponent<BoxCollider>();
+			zone.transform.rotation = Quaternion.LookRotation(new Vector3(1f, 0f, 1f));
+			zone.center = new Vector3(0f, 0.75f, 0.2f);
+			zone.size = new Vector3(0.43f, 0.6f, 0.43f);
+			OnField.Set(model, "_strikeZoneCollider", zone);
+
+			foreach (float ratio in new[] { -0.5f, 0f, 0.8f })
+			{
+				Assert.Equal(ratio, BallController.GetBestRubberRatioForTarget(BallController.GetTargetForRubberRatio(ratio)), 3);
+			}
+		}
 	}
 }
