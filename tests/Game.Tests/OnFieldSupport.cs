@@ -212,6 +212,71 @@ namespace Game.Tests
 			                                   trajectory.GetStartPosition(), ball.Constants, true, out time, out nearPole);
 		}
 
+		/// <summary>
+		/// Two teams of nine with a designated hitter and one pitcher each, their lineups built by
+		/// GameSetup.InitLineup from the player list, the starting pitchers on the mound, and the
+		/// computer playing both sides. Player ids: side * 100 + batting slot, pitcher side * 100 + 20.
+		/// </summary>
+		public static void Teams(GameSetup setup)
+		{
+			SimulationDataManager data = Manager<SimulationDataManager>();
+			RBIPlayerList players = ScriptableObject.CreateInstance<RBIPlayerList>();
+			RBIPlayerStatsList stats = ScriptableObject.CreateInstance<RBIPlayerStatsList>();
+			stats.Init();
+			players.Init(stats);
+			Set(data, "PlayerList", players);
+			for (TeamSide side = TeamSide.Home; side < TeamSide.Count; side++)
+			{
+				List<RBITeam.LineupEntry> fielders = new List<RBITeam.LineupEntry>();
+				for (int slot = 0; slot < 9; ++slot)
+				{
+					eRBITeamPosition position = eRBITeamPosition.Catcher + slot;
+					players.AddPlayer(Player((int)side * 100 + slot, position, stats));
+					fielders.Add(new RBITeam.LineupEntry((int)side * 100 + slot, slot, position));
+				}
+				PlayerData pitcher = Player((int)side * 100 + 20, eRBITeamPosition.StartingPitcher, stats);
+				players.AddPlayer(pitcher);
+				RBITeam.RosterData roster = new RBITeam.RosterData(fielders, new List<RBITeam.PitcherInfo> { new RBITeam.PitcherInfo(pitcher.Id, 0) }, null);
+				if (side == TeamSide.Home)
+				{
+					setup.HomeTeamRosterData = roster;
+				}
+				else
+				{
+					setup.AwayTeamRosterData = roster;
+				}
+				setup.SetTeam(side, side == TeamSide.Home ? eTeam.Cleveland : eTeam.Chicago_C, eRosterType.Original, true, false);
+				setup.SetUser(side, side == TeamSide.Home ? PlayingUser.Player1 : PlayingUser.Player2, new User(null, false, null, null, null));
+			}
+			setup.InitLineup();
+			for (TeamSide side = TeamSide.Home; side < TeamSide.Count; side++)
+			{
+				setup.GetLineupCard(side).ReplacePitcher(players.GetPlayer((int)side * 100 + 20), setup.GetTeam(side));
+			}
+		}
+
+		private static PlayerData Player(int id, eRBITeamPosition position, RBIPlayerStatsList stats)
+		{
+			stats.AddBattingStats(NoStats(new BattingStats(), id));
+			stats.AddFieldingStats(NoStats(new FieldingStats(), id));
+			stats.AddPitchingStats(NoStats(new PitchingStats(), id));
+			return new PlayerData(id, "First" + id, "Last" + id, "P" + id, default(eSkinTone), 0, 0, 0, 0, position, "", "", "",
+			                      default(eFacialHairType), default(eMustache), default(eHairType), default(eHairColor), default(eBattingStance),
+			                      default(eBattingHeight), default(ePitchingWindup), default(ePitchingArmSlot), false,
+			                      eHandedness.Right, eHandedness.Right, id % 100, eTeam.None, null);
+		}
+
+		/// <summary>
+		/// Stats of a player of that id, as a stats file with no values gives them.
+		/// </summary>
+		private static T NoStats<T>(T stats, int id) where T : BaseStats
+		{
+			stats.Id = id;
+			Set(stats, "_statsList", new List<StatPair>());
+			Set(stats, "_statsList_PreviousYear", new List<StatPair>());
+			return stats;
+		}
+
 		private static GameObject Pole(string name, Vector3 position)
 		{
 			GameObject pole = new GameObject(name);

@@ -193,5 +193,45 @@ namespace Game.Tests
 				Assert.Equal(ratio, BallController.GetBestRubberRatioForTarget(BallController.GetTargetForRubberRatio(ratio)), 3);
 			}
 		}
+
+		/// <summary>
+		/// The official scorer on two runs scored by the batter himself in the top of the first:
+		/// a home run (a four-base hit, a run, an earned run and an RBI), then a drive the left
+		/// fielder misplays that the batter circles the bases on (an error, a three-base hit, an
+		/// unearned run and no RBI).
+		/// </summary>
+		[Fact]
+		public void OfficialScorerCreditsHitErrorAndRun()
+		{
+			BallGameModel model = OnField.Model();
+			GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+			OnField.Teams(setup);
+			OnField.Situation(model, 0, InningSide.Top, 0, 0, 0);
+			OfficialScorer scorer = new OfficialScorer(model, model.Score);
+			LineupCard away = setup.GetLineupCard(TeamSide.Away);
+			LineupCard home = setup.GetLineupCard(TeamSide.Home);
+			LineupCard.BatterEntry batter = model.GetCurrentBatterEntry();
+			LineupCard.PitcherEntry pitcher = model.GetCurrentPitcherEntry();
+
+			scorer.ScoreRuns(new List<RunInfo> { new RunInfo(batter, batter, pitcher, true) });
+
+			LineupCard.PlayerEntry leftFielder = home.GetCurrentFielderEntry(eDefensePosition.ke_LeftField);
+			scorer.RecordError(leftFielder);
+			scorer.ScoreRuns(new List<RunInfo> { new RunInfo(batter, batter, pitcher, false) });
+
+			Assert.Equal(2, model.Score.GetTotalTeamRuns(TeamSide.Away));
+			Assert.Equal(2u, model.Score.GetTotalHits(TeamSide.Away));
+			Assert.Equal(1u, model.Score.GetTotalErrors(TeamSide.Home));
+			Assert.Equal(0u, model.Score.GetTotalErrors(TeamSide.Away));
+			Assert.Equal(2, batter.BattingResults.Hits);
+			Assert.Equal(1, batter.BattingResults.Homeruns);
+			Assert.Equal(1, batter.BattingResults.Triples);
+			Assert.Equal(2, batter.BattingResults.Runs);
+			Assert.Equal(1, batter.BattingResults.RunsBattedIn);
+			Assert.Equal(2, pitcher.PitchingResults.Runs);
+			Assert.Equal(1, pitcher.PitchingResults.EarnedRuns);
+			Assert.Equal(1, leftFielder.FieldingResults.Errors);
+			Assert.Equal(away.GetCurrentPitcherEntry().PlayerData.Id, model.WinPitcherId);
+		}
 	}
 }
