@@ -295,9 +295,9 @@ namespace Game
         bool ProtectHomePlate()
         {
             var ballGameModel = ManagerSingleton<BallGameModel>.Instance;
-            // Example: with 9 innings and a difficulty value of 2, protection is active from
-            // inning 8 onward.
-            if (ListOutOpportunities.Count > 0 && ballGameModel.Inning > ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings- ballGameModel.GetAiDifficultyValue(eDifficultyConstantType.ePriorityToProtectHomePlateForThisManyLastInnings))
+            // Inning is zero-based. Example: with 9 innings and a difficulty value of 2,
+            // protection is active from the 8th inning (Inning 7) onward.
+            if (ListOutOpportunities.Count > 0 && ballGameModel.Inning + 1 > ManagerSingleton<GlobalData>.Instance.GameSetup.NbInnings- ballGameModel.GetAiDifficultyValue(eDifficultyConstantType.ePriorityToProtectHomePlateForThisManyLastInnings))
             {
                 if (ballGameModel.IsScoreTied || ballGameModel.IsFieldingTeamWinningByOne)
                 {

@@ -131,10 +131,9 @@ namespace Game.Tests
 			Set(model, "Inning", inning);
 			Set(model, "InningSide", side);
 			Set(model, "Outs", outs);
-			GameScore score = new GameScore();
-			score.AddRunsToInning(awayRuns, 0, TeamSide.Away, false);
-			score.AddRunsToInning(homeRuns, 0, TeamSide.Home, false);
-			Set(model, "Score", score);
+			model.Score.Reset();
+			model.Score.AddRunsToInning(awayRuns, 0, TeamSide.Away, false);
+			model.Score.AddRunsToInning(homeRuns, 0, TeamSide.Home, false);
 		}
 
 		/// <summary>
@@ -253,6 +252,55 @@ namespace Game.Tests
 			{
 				setup.GetLineupCard(side).ReplacePitcher(players.GetPlayer((int)side * 100 + 20), setup.GetTeam(side));
 			}
+		}
+
+		/// <summary>
+		/// The four bases and an empty runner collection.
+		/// </summary>
+		public static void Bases(BallGameModel model)
+		{
+			Base[] bases = new Base[4];
+			for (int i = 0; i < 4; ++i)
+			{
+				bases[i] = Inactive<Base>("Base" + i);
+				bases[i].Type = (eThrowLocation)i;
+			}
+			Set(model, "Bases", bases);
+			Set(model, "RunnerCollection", new RunnerCollection(ManagerSingleton<SimulationManager>.Instance));
+		}
+
+		/// <summary>
+		/// An active runner standing on a base, not running, that a person controls.
+		/// </summary>
+		public static Runner RunnerOn(BallGameModel model, eBaseType baseType)
+		{
+			Runner runner = Inactive<Runner>("Runner" + baseType);
+			Set(runner, "Bases", model.Bases);
+			runner.CurrentBase = model.Bases[(int)baseType];
+			runner.StartBase = runner.CurrentBase;
+			Set(runner, "_targetBaseLocation", eThrowLocation.ke_None);
+			Set(runner, "RunnerController", new RunnerController(runner, true));
+			runner.ActiveState = Runner.eActiveState.Active;
+			model.RunnerCollection.Runners.Add(runner);
+			return runner;
+		}
+
+		/// <summary>
+		/// A main user (at the default computer difficulty) and the difficulty tuning with its
+		/// defaults for the computer side.
+		/// </summary>
+		public static void Difficulty(BallGameModel model)
+		{
+			Session session = (Session)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Session));
+			Set(session, "MainUser", new User(null, false, null, null, null));
+			Set(ManagerSingleton<GlobalData>.Instance, "_session", session);
+			DifficultyData data = new DifficultyData();
+			Set(data, "_aiDifficulty", session.MainUser.Options.CpuDifficulty);
+			Set(data, "_teamControlType", eTeamControl.AI);
+			Set(data, "_throwDecisionInfo", new ThrowDecisionInfo());
+			DifficultyConstants constants = ScriptableObject.CreateInstance<DifficultyConstants>();
+			Set(constants, "_difficultyDataList", new List<DifficultyData> { data });
+			Set(model, "_difficultyConstants", constants);
 		}
 
 		private static PlayerData Player(int id, eRBITeamPosition position, RBIPlayerStatsList stats)

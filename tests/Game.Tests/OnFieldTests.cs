@@ -233,5 +233,29 @@ namespace Game.Tests
 			Assert.Equal(1, leftFielder.FieldingResults.Errors);
 			Assert.Equal(away.GetCurrentPitcherEntry().PlayerData.Id, model.WinPitcherId);
 		}
+
+		/// <summary>
+		/// The computer's fielder protects home plate in the last innings the difficulty gives
+		/// (three by default): in a tie game, with the lead runner heading home from third, from
+		/// the seventh inning of nine on.
+		/// </summary>
+		[Fact]
+		public void FielderProtectsHomePlateInTheLastInnings()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Teams(ManagerSingleton<GlobalData>.Instance.GameSetup);
+			OnField.Difficulty(model);
+			OnField.Bases(model);
+			OnField.Set(model, "_officialScorer", new OfficialScorer(model, model.Score));
+			OnField.Set(model, "RunnerDispatcher", new RunnerDispatcher(ManagerSingleton<SimulationManager>.Instance, model.RunnerCollection, null));
+			Runner runner = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
+			FindOutOpportunities task = new FindOutOpportunities();
+			OnField.Set(task, "ListOutOpportunities", new List<OutOpportunity> { new OutOpportunity(runner, null) });
+
+			OnField.Situation(model, 6, InningSide.Top, 0, 3, 3);
+			Assert.True((bool)OnField.Call(task, "ProtectHomePlate"));
+			OnField.Situation(model, 5, InningSide.Top, 0, 3, 3);
+			Assert.False((bool)OnField.Call(task, "ProtectHomePlate"));
+		}
 	}
 }
