@@ -785,12 +785,6 @@ namespace Game
 
         public void AdvanceToBase(eBaseType targetBase)
         {
-            // Nobody starts from home plate, so an advance aimed there does nothing.
-            if (targetBase == eBaseType.ke_HomePlate)
-            {
-                return;
-            }
-
             // The runner heading to the base before the target is also accepted, so one press can
             // advance a trailing runner who stands on that base. Only the first runner that
             // matches is moved.

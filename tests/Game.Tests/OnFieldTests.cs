@@ -257,5 +257,31 @@ namespace Game.Tests
 			OnField.Situation(model, 5, InningSide.Top, 0, 3, 3);
 			Assert.False((bool)OnField.Call(task, "ProtectHomePlate"));
 		}
+
+		/// <summary>
+		/// The user sends a runner home: with runners on first and third, "advance to home" sends
+		/// the runner on third (and only him).
+		/// </summary>
+		[Fact]
+		public void UserAdvanceToHomeSendsTheRunnerOnThird()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Bases(model);
+			// Built as on an observer, so that no play handler of its own runs the runners.
+			OnField.Set(model, "IsNetworkObserver", true);
+			RunnerDispatcher dispatcher = new RunnerDispatcher(ManagerSingleton<SimulationManager>.Instance, model.RunnerCollection, null);
+			OnField.Set(model, "IsNetworkObserver", false);
+			OnField.Set(model, "RunnerDispatcher", dispatcher);
+			Runner onFirst = OnField.RunnerOn(model, eBaseType.ke_FirstBase);
+			Runner onThird = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
+			List<Runner> sent = new List<Runner>();
+			model.OnRunToNextBase += (runner, inputDriven, steal, veer) => sent.Add(runner);
+
+			dispatcher.AdvanceToBase(eBaseType.ke_HomePlate);
+
+			Assert.Equal(new[] { onThird }, sent);
+			Assert.True(onThird.RunnerController.HasAdvanceBaseCommand);
+			Assert.False(onFirst.RunnerController.HasAdvanceBaseCommand);
+		}
 	}
 }
