@@ -13,8 +13,8 @@ namespace Game
     [SerializeField] private float _scoreboardCameraTransitionDelay = 1.0f;
 
     /// <summary>
-    /// Assigned only inside the wipe callback. If Out runs before that callback fires, the Dispose
-    /// below is called on null.
+    /// Assigned only inside the wipe callback, so it is still null if Out runs before that callback
+    /// fires.
     /// </summary>
     private DelayedCallbackMockup _halfInningDoneCallback;
 
@@ -42,7 +42,7 @@ namespace Game
     public override void Out()
     {
       base.Out();
-      _halfInningDoneCallback.Dispose();
+      _halfInningDoneCallback?.Dispose();
       _scoreboardCameraTransitionCallback.Dispose();
     }
 

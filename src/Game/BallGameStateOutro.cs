@@ -62,10 +62,10 @@ namespace Game
                 // An observer whose opponent disconnected shows the scoreboard with no delay.
                 _scoreboardCameraTransitionCallback = new DelayedCallbackMockup(0, OnScoreboardCameraTransition);
 		    }
-		    else if ((forfeitType == BallGameModel.eForfeitType.NotForfeit) ||
+		    else if ((forfeitType == BallGameModel.eForfeitType.ExceedAutomaticPitchLimit) ||
                (forfeitType == BallGameModel.eForfeitType.ExceedPauseTimerLimit))
 		    {
-		      // Normal endings and pause-limit forfeits both wait the forfeit message time.
+		      // The forfeits that show a message (automatic pitch and pause limits) wait the time it is shown.
 		      _scoreboardCameraTransitionCallback = new DelayedCallbackMockup(_scoreboardCameraTransitionDelayForfeitEnding, OnScoreboardCameraTransition);
 		    }
 		    else

@@ -27,7 +27,8 @@ namespace Game.Tests
 
 		private static readonly Type[] kManagers =
 		{
-			typeof(GlobalData), typeof(BallGameModel), typeof(SimulationManager), typeof(PitchCalculator)
+			typeof(GlobalData), typeof(BallGameModel), typeof(SimulationManager), typeof(PitchCalculator),
+			typeof(SimulationDataManager), typeof(CameraManager)
 		};
 
 		/// <summary>
@@ -301,6 +302,25 @@ namespace Game.Tests
 			DifficultyConstants constants = ScriptableObject.CreateInstance<DifficultyConstants>();
 			Set(constants, "_difficultyDataList", new List<DifficultyData> { data });
 			Set(model, "_difficultyConstants", constants);
+		}
+
+		/// <summary>
+		/// The camera manager with its main camera on a fixed view.
+		/// </summary>
+		public static void Cameras()
+		{
+			MainCamera mainCamera = Inactive<MainCamera>("MainCamera");
+			Set(mainCamera, "_currentModeData", Inactive<StaticCameraModeData>("StaticView"));
+			Set(Manager<CameraManager>(), "_mainCameraComponent", mainCamera);
+		}
+
+		/// <summary>
+		/// The delay left before a delayed callback of a ball game state fires.
+		/// </summary>
+		public static float Delay(object state, string callback)
+		{
+			object delayed = state.GetType().GetField(callback, kAll).GetValue(state);
+			return (float)delayed.GetType().GetField("_delay", kAll).GetValue(delayed);
 		}
 
 		private static PlayerData Player(int id, eRBITeamPosition position, RBIPlayerStatsList stats)

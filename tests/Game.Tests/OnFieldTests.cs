@@ -283,5 +283,42 @@ namespace Game.Tests
 			Assert.True(onThird.RunnerController.HasAdvanceBaseCommand);
 			Assert.False(onFirst.RunnerController.HasAdvanceBaseCommand);
 		}
+
+		/// <summary>
+		/// A game that ends normally shows the final scoreboard after the outro's own delay, not
+		/// after the time a forfeit message is shown.
+		/// </summary>
+		[Fact]
+		public void NormalEndingWaitsTheOutroDelay()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Teams(ManagerSingleton<GlobalData>.Instance.GameSetup);
+			OnField.Cameras();
+			OnField.Set(model, "_rankModeConstants", ScriptableObject.CreateInstance<RankModeConstants>());
+			OnField.Situation(model, 8, InningSide.Top, 3, 2, 5);
+			OnField.Set(model, "GameOverType", model.GetGameOverType());
+			BallGameStateOutro outro = OnField.Inactive<BallGameStateOutro>("BallGame");
+			OnField.Set(outro, "_scoreboardCameraTransitionDelay", 2f);
+
+			outro.In();
+
+			Assert.Equal(2f, OnField.Delay(outro, "_scoreboardCameraTransitionCallback"));
+		}
+
+		/// <summary>
+		/// The game is left during the break between half innings, before the screen wipe closed:
+		/// the state machine takes the break state out (BallGameStateMachine.OnDestroy, Reset) and
+		/// its pending scoreboard callback is dropped.
+		/// </summary>
+		[Fact]
+		public void LeavingDuringTheHalfInningBreak()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Cameras();
+			BallGameStateBetweenHalfInning halfInningBreak = OnField.Inactive<BallGameStateBetweenHalfInning>("BallGame");
+			halfInningBreak.In();
+
+			Assert.Null(Record.Exception(() => halfInningBreak.Out()));
+		}
 	}
 }
