@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GameFramework;
 using GameFramework.debug;
 using Game;
 using Game.debug;
@@ -9,232 +10,6 @@ namespace Game
 {
     public partial class BallGameModel : ManagerSingleton<BallGameModel>, IStateSyncedObject
     {
-        #region Data
-
-        [SerializeField]
-        private SharedNoDoubterCameraConstants _noDoubterCameraConstants;
-
-        private List<MonoBehaviour> objectsToDestroy;
-
-        [SerializeField]
-        private UmpireConstants _umpireconstants;
-
-        private bool _isNoDoubter = false;
-
-        /// <summary>
-        /// The strike zone collider
-        /// </summary>
-        public BoxCollider StrikeZoneCollider { get { return _StrikeZoneCollider; } }
-
-        /// <summary>
-        /// Gets or sets the state.
-        /// </summary>
-        /// <value>
-        /// The state.
-        /// </value>
-        public eBallGameState State
-        {
-            set
-            {
-                _dtBallGameState = value;
-            }
-            get
-            {
-                return _dtBallGameState;
-            }
-        }
-
-        [SerializeField]
-        private Transform[] _defenseDefaultPositions;
-
-        [SerializeField]
-        private Transform[] _defaultUmpireTransforms;
-
-        /// <summary>
-        /// The _fielder base positions
-        /// </summary>
-        [SerializeField]
-        private Transform[] _fielderBasePositions;
-
-        /// <summary>
-        /// The _extreme foul detector
-        /// </summary>
-        [SerializeField]
-        private ExtremeFoulDetector _extremeFoulDetector;
-
-        /// <summary>
-        /// The _extreme foul delays
-        /// </summary>
-        [SerializeField]
-        private ExtremeFoulDelays _extremeFoulDelays;
-
-        /// <summary>
-        /// Gets the fielder constants.
-        /// </summary>
-        /// <value>
-        /// The fielder constants.
-        /// </value>
-        public FielderConstants FielderConstants { get { return _FielderConstants; } }
-
-        /// <summary>
-        /// Gets the attribute context.
-        /// </summary>
-        /// <value>
-        /// The attribute context.
-        /// </value>
-        public AttributeEditorContext AttributeContext { get { return _AttributeEditorContext; } }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [close play run has scored].
-        /// </summary>
-        /// <value>
-        ///   <c>true</c> if [close play run has scored]; otherwise, <c>false</c>.
-        /// </value>
-        public bool ClosePlayRunHasScored { get; set; }
-
-        /// <summary>
-        /// Gets or sets the game over.
-        /// </summary>
-        /// <value>
-        /// The game over.
-        /// </value>
-        public eGameOverType GameOverType { get; set; }
-
-        /// <summary>
-        /// Gets a value indicating whether this instance is game over.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance is game over; otherwise, <c>false</c>.
-        /// </value>
-        public bool IsGameOver { get { return GameOverType != eGameOverType.eNone; } }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [setup new batter].
-        /// </summary>
-        /// <value>
-        ///   <c>true</c> if [setup new batter]; otherwise, <c>false</c>.
-        /// </value>
-        private bool SetupNewBatter { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [foul pals pause button press allowed].
-        /// </summary>
-        public bool IsPauseButtonPressAllowed { get; set; }
-
-        /// <summary>
-        /// Gets a value indicating whether [foul pals ball bunted].
-        /// </summary>
-        public bool WasBallBunted
-        {
-            get
-            {
-                return HitType == eHitType.Bunt || HitType == eHitType.SacrificeBunt;
-            }
-        }
-
-        /// <summary>
-        /// Gets the defense uniform.
-        /// </summary>
-        /// <value>
-        /// The defense uniform.
-        /// </value>
-        public UniformInfo DefenseUniform { get { return GetDefenseUniform(); } }
-
-        /// <summary>
-        /// Gets the offense uniform.
-        /// </summary>
-        /// <value>
-        /// The offense uniform.
-        /// </value>
-        public UniformInfo OffenseUniform { get { return GetOffenseUniform(); } }
-
-        /// <summary>
-        /// Gets or sets the play location.
-        /// </summary>
-        /// <value>
-        /// The play location.
-        /// </value>
-        public eDefensePosition PlayLocation { get; set; }
-
-        /// <summary>
-        /// Gets or sets the best catcher position.
-        /// </summary>
-        /// <value>
-        /// The best catcher position.
-        /// </value>
-        public eDefensePosition BestCatcherPosition { get; set; }
-
-        /// <summary>
-        /// Gets or sets the best catcher.
-        /// </summary>
-        /// <value>
-        /// The best catcher.
-        /// </value>
-        public Fielder BestCatcher { get; set; }
-
-        /// <summary>
-        /// Gets the current batter.
-        /// </summary>
-        /// <value>
-        /// The current batter.
-        /// </value>
-        public Runner CurrentBatter { get { return _currentBatter; } }
-
-        private GlobalData GlobalData { get { return ManagerSingleton<GlobalData>.Instance; } }
-
-        /// <summary>
-        /// Gets a value indicating whether this instance is multiplayer.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance is multiplayer; otherwise, <c>false</c>.
-        /// </value>
-        private bool IsMultiplayer { get { return MultiplayerManager.IsOnlineGame; } }
-
-        /// <summary>
-        /// The executor
-        /// </summary>
-        private IExecute _executor;
-
-
-        private bool _usingScreenWipeForIntro;
-
-        /// <summary>
-        /// The _throw target location
-        /// </summary>
-        private eThrowLocation _throwTargetLocation;
-
-        /// <summary>
-        /// The has ball touched ground
-        /// </summary>
-        public bool HasBallTouchedGround;
-
-        /// <summary>
-        /// The _on ball pitched
-        /// </summary>
-        private OnBallPitched _onBallPitched;
-
-        /// <summary>
-        /// The _on ball thrown
-        /// </summary>
-        private OnBallThrown _onBallThrown;
-
-        /// <summary>
-        /// The _official scorer
-        /// </summary>
-        private OfficialScorer _officialScorer;
-
-        /// <summary>
-        /// The _game in progress
-        /// </summary>
-        private GameInProgress _gameInProgress;
-
-        /// <summary>
-        /// The _simulation objects
-        /// </summary>
-        List<ISimulationObject> _simulationObjects;
-
-        #endregion
-
         #region Object Creation
 
         /// <summary>
@@ -244,7 +19,7 @@ namespace Game
         /// <returns></returns>
         private IEnumerator OnObjectsCreatedBarrierCoro(Dictionary<System.Type, CreationInfo> creationData)
         {
-            debug.Log.Network("OnObjectsCreatedBarrierCoro - State = " + State);
+            GameFramework.debug.Log.Network("OnObjectsCreatedBarrierCoro - State = " + State);
 
             // Collections are built only on the first creation; on a reset or restore the existing
             // collections are kept and only refilled.
@@ -257,7 +32,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Runner)))
             {
-                debug.Log.Network("Creating Runners");
+                GameFramework.debug.Log.Network("Creating Runners");
 
                 CreationInfo runnerCreationInfo = creationData[typeof(Runner)];
 
@@ -336,7 +111,7 @@ namespace Game
             }
             if (creationData.ContainsKey(typeof(Baseball)))
             {
-                debug.Log.Network("Creating Baseball");
+                GameFramework.debug.Log.Network("Creating Baseball");
 
                 CreationInfo baseballCreationInfo = creationData[typeof(Baseball)];
 
@@ -352,7 +127,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Fielder)))
             {
-                debug.Log.Network("Creating Fielders");
+                GameFramework.debug.Log.Network("Creating Fielders");
 
                 CreationInfo fielderCreationInfo = creationData[typeof(Fielder)];
 
@@ -381,7 +156,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(BaseballBatDrop)))
             {
-                debug.Log.Network("Creating Bat Drop");
+                GameFramework.debug.Log.Network("Creating Bat Drop");
 
                 CreationInfo batDropCreationInfo = creationData[typeof(BaseballBatDrop)];
 
@@ -395,7 +170,7 @@ namespace Game
 
             if (creationData.ContainsKey(typeof(Umpire)))
             {
-                debug.Log.Network("Creating Umpire");
+                GameFramework.debug.Log.Network("Creating Umpire");
                 CreationInfo umpireCreationInfo = creationData[typeof(Umpire)];
                 IsMultiplayerAborted |= umpireCreationInfo.IsMultiplayerAborted;
                 List<Umpire> umpires = umpireCreationInfo.GetCreatedObjects<Umpire>();
@@ -448,7 +223,7 @@ namespace Game
         /// </summary>
         private void OnObjectsCreated(object data)
         {
-            debug.Log.Network("OnObjectsCreated");
+            GameFramework.debug.Log.Network("OnObjectsCreated");
 
             Dictionary<System.Type, CreationInfo> creationData = (Dictionary<System.Type, CreationInfo>)data;
 
@@ -695,7 +470,7 @@ namespace Game
         /// <summary>
         /// Handles the destruction of all objects.
         /// </summary>
-        private void HandleObjectsDestruction(bool gameEnd, bool newHalfInning)
+        private void HandleObjectsDestruction(bool gameEnd, bool newHalfInning = false)
         {
             // Inactive runners are taken out of the collections on every call, but they are only
             // handed to the factory when the game or half inning ends; otherwise they stay queued
@@ -860,7 +635,7 @@ namespace Game
             // over; the simulation is still unpaused in each case.
             if (!IsMultiplayerAborted &&
                 !InUnsetup &&
-                GameOverType == eGameOverType.eNone)
+                GameOverType == eGameOverType.GameIsNotOver)
             {
                 OnPlayReset(SetupNewHalfInning, SetupNewBatter);
             }
@@ -871,7 +646,7 @@ namespace Game
             ManagerSingleton<SimulationManager>.Instance.SetPause(false);
             if (!IsMultiplayerAborted &&
                 !InUnsetup &&
-                GameOverType == eGameOverType.eNone)
+                GameOverType == eGameOverType.GameIsNotOver)
             {
                 OnRestoreInProgressGame();
             }
@@ -991,7 +766,7 @@ namespace Game
         /// </summary>
         public void RecordFoulBall()
         {
-            CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.StrikeBunt : PlayResult.StrikeSwing);
+            CurrentAtBat.ApplyPlayResult(WasBallBunted ? PlayResult.Strike : PlayResult.Foul);
             if (CurrentAtBat.Result == AtBat.AtBatResult.StrikeOut)
             {
                 RecordOut(CurrentBatter, eOutType.StrikeOut);
@@ -1008,7 +783,7 @@ namespace Game
             bool isFinalFoulStrike = CurrentAtBat.Strikes + 1 == 3;
             // A bunted foul always shows as a strike; any other foul shows as a strike unless it
             // would be the third strike, where it shows as a foul.
-            eStrikeCountChange strikeCountChange = (WasBallBunted || !isFinalFoulStrike) ? eStrikeCountChange.Strike : eStrikeCountChange.Foul;
+            eStrikeCountChange strikeCountChange = (WasBallBunted || !isFinalFoulStrike) ? eStrikeCountChange.Strike : eStrikeCountChange.None;
             DispatchStrikeCountChanged(strikeCountChange, true, Baseball.PitchData);
         }
 
@@ -1223,7 +998,7 @@ namespace Game
             }
 
             // Only a ball with no foul trigger counts as in play at contact.
-            if (Baseball.FoulTrigger == eFoulTrigger.ke_None)
+            if (Baseball.FoulTrigger == eFoulTrigger.None)
             {
                 CurrentAtBat.ApplyPlayResult(PlayResult.BallInPlay);
             }
@@ -1273,7 +1048,7 @@ namespace Game
                 // right axis, which is recorded as the left side.
                 float dotValue = Vector2.Dot(toRightOfThePlate, trajectoryPosition);
 
-                FieldSide fieldSide = dotValue > 0 ? FieldSide.ke_Left : FieldSide.ke_Right;
+                FieldSide fieldSide = dotValue > 0 ? FieldSide.Left : FieldSide.Right;
                 Baseball.LandingSide = fieldSide;
 
                 OnBallHit(hitType, BestCatcher.DefensivePosition);

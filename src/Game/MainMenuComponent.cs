@@ -1,5 +1,5 @@
 using GameFramework;
-using GameFramework.Task;
+using static GameFramework.Task;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -63,7 +63,7 @@ namespace Game
 
 			// validate our out of game model
 			ManagerSingleton<BallGameModel>.Instance.ValidateOutOfGame();
-			ManagerSingleton<SimulationManager>.Instance.ValidateRegistration(eMode.MainMenu);
+			ManagerSingleton<SimulationManager>.Instance.ValidateRegistration(1);
 
 			// Reset the online game flag on the Multiplayer Manager
 			ManagerSingleton<MultiplayerManager>.Instance.ResetOnlineGameFlag();
@@ -219,7 +219,7 @@ namespace Game
 				case PopupTransitionMap.ePopupTransition.AskRosterUpdateInvalid:
 					// Button types other than Ok and NegativeAnswer leave the stored callback
 					// uncalled.
-					if (popupData.Type == PopupButtonData.eButtonType.Ok)
+					if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 					{
 						if (this.rosterUpdateResponseCallback != null) rosterUpdateResponseCallback(true);
 					}
@@ -232,7 +232,7 @@ namespace Game
 				case PopupTransitionMap.ePopupTransition.NewPostseasonOverwriteWarning:
 					// Ok chains into the roster-size popup. Any other answer restores the UI
 					// handler and focus that were dropped before the warning was shown.
-					if (popupData.Type == PopupButtonData.eButtonType.Ok)
+					if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 					{
 						PopupTransitionMap.ePopupTransition transition = PopupTransitionMap.ePopupTransition.NewSeasonChooseRosterSize;
 						GFContextMgr.ContextTransition popupTransition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition(
@@ -296,7 +296,7 @@ namespace Game
 		{
 			PopupTransitionMap.ePopupTransition transition =
 				(ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked)
-				? PopupTransitionMap.ePopupTransition.QuitRankedMatch
+				? PopupTransitionMap.ePopupTransition.QuitRankedSession
 				: PopupTransitionMap.ePopupTransition.QuitGame;
 			DisplayPopup(transition);
 		}

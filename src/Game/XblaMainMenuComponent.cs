@@ -1,4 +1,3 @@
-using Session.Session.States ;
 using System;
 using Game;
 using UnityEngine;
@@ -8,10 +7,8 @@ using GFAsyncLib;
 using GFContextLib;
 
 
-using Core;
 
 
-using Foundation = SelbeLix.Foundation;
 using GameFramework;
 using Device = GameFramework.Device;
 

@@ -34,7 +34,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveUserStatsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveUserStatsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			BoardId = boardId;
 		}
@@ -42,7 +42,7 @@ namespace Game.Leaderboard
 		protected override GameFramework.Task.Status DoExecute (float deltaTime)
 		{
 			// It returns fixed placeholder stats instead of querying a board.
-			Stats = new Game.Leaderboard.LeaderboardData
+			Stats = new Game.LeaderboardData
 			{
 				Rank = 1,
 				FavTeam = 0,
@@ -79,7 +79,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveStatsByRankTask(uint userIndex, uint rank, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveStatsByRankTask(uint userIndex, uint rank, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			Rank = rank;
 			BoardId = boardId;
@@ -94,7 +94,7 @@ namespace Game.Leaderboard
 			
 			for( uint i = 0; i < kStatsArrayMaxSize; ++i )
 			{		
-				Stats[i] = new Game.Leaderboard.LeaderboardData
+				Stats[i] = new Game.LeaderboardData
 				{
 					Rank = i,
 					FavTeam = 0,
@@ -128,7 +128,7 @@ namespace Game.Leaderboard
 			get; set;
 		}
 		
-		public RetrieveStatsByFriendsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked)
+		public RetrieveStatsByFriendsTask(uint userIndex, LeaderboardData.eBoardId boardId, bool ranked = false)
 		{
 			BoardId = boardId;
 		}
@@ -140,7 +140,7 @@ namespace Game.Leaderboard
 			
 			for( uint i = 0; i < kStatsArrayMaxSize; ++i )
 			{		
-				Stats[i] = new Game.Leaderboard.LeaderboardData
+				Stats[i] = new Game.LeaderboardData
 				{
 					Rank = i,
 					FavTeam = 0,
