@@ -40,7 +40,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 		}
 	}
 	
-	public void ReleaseAssetBundle(BundlePath bundlePath, Action<string, ReleaseBundleResult> onReleaseCompleted) {
+	public void ReleaseAssetBundle(BundlePath bundlePath, Action<string, ReleaseBundleResult> onReleaseCompleted = null) {
 		_BundleInfo bundleInfo;
 		var fullPath = bundlePath.FullPath;
 		if(_loadedBundles.TryGetValue(fullPath, out bundleInfo)) {
@@ -55,7 +55,7 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 				}
 				else {
 					_loadedAssets.Remove(bundleInfo.Assets);
-					bundleInfo.AssetBundle.Unload(unloadAllObjects: true);
+					bundleInfo.AssetBundle.Unload(true);
 					
 					_loadedBundles.Remove(fullPath);
 					bundleInfo.SendOnUnloadEvent(ReleaseBundleResult.Succeeded);
@@ -132,12 +132,12 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 	void OnBundleLoaded(string fullBundlePath, AssetBundle assetBundle, Dictionary<string, UnityEngine.Object> assets, BundleLoader.ErrorCode error) {
 		_BundleInfo bundleInfo;
 		if(_loadedBundles.TryGetValue(fullBundlePath, out bundleInfo)) {
-			if(error == BundleLoader.ErrorCode.None) {
+			if(error == BundleLoader.ErrorCode.Success) {
 				// A bundle released while loading is unloaded right away and its requesters are
 				// told it was cancelled.
 				if(bundleInfo.Status == eBundleStatus.PendingDeletion) {
 					bundleInfo.SendOnLoadEvent(RequestBundleResult.Cancelled);
-					assetBundle.Unload(unloadAllObjects: true);
+					assetBundle.Unload(true);
 					_loadedBundles.Remove(fullBundlePath);
 					bundleInfo.SendOnUnloadEvent(ReleaseBundleResult.Succeeded);
 				}
@@ -153,12 +153,12 @@ public class ResourceStreamer : ManagerSingleton<ResourceStreamer> {
 			else {
 				bundleInfo.SendOnLoadEvent(RequestBundleResult.Failed);
 				_loadedBundles.Remove(fullBundlePath);
-				if(assetBundle != null) { assetBundle.Unload(unloadAllObjects: true); }
+				if(assetBundle != null) { assetBundle.Unload(true); }
 			}
 		}
 		else {
 			// Loads for paths no longer tracked are unloaded so the bundle is not leaked.
-			if(assetBundle != null) { assetBundle.Unload(unloadAllObjects: true); }
+			if(assetBundle != null) { assetBundle.Unload(true); }
 		}
 	}
 }
