@@ -3,7 +3,8 @@
 //
 // Frame order in Step: time advances; operations tick; Start for behaviours not started yet;
 // FixedUpdate for each fixed step due; Update; coroutines resumed (null, WaitForSeconds,
-// finished AsyncOperation); LateUpdate; WaitForEndOfFrame coroutines; pending Destroy calls.
+// finished AsyncOperation); the engine components' own update (Animator states and their events);
+// LateUpdate; WaitForEndOfFrame coroutines; pending Destroy calls.
 // Awake and OnEnable are sent when a behaviour is added to an active object or its object becomes
 // active (inside a BeginDeferredAwake/EndDeferredAwake scope they wait for the scope's end).
 using System;
@@ -26,6 +27,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
+        private static readonly List<Behaviour> s_EngineBehaviours = new List<Behaviour>();
         private static readonly List<PendingDestroy> s_PendingDestroys = new List<PendingDestroy>();
         private static readonly List<MonoBehaviour> s_DeferredAwake = new List<MonoBehaviour>();
         private static int s_DeferDepth;
@@ -81,6 +83,7 @@ namespace UnityEngine
                 if (Updatable(mb)) SendLifecycle(mb, "Update");
 
             ResumeCoroutines(false);
+            RunEngineUpdates();
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Updatable(mb)) SendLifecycle(mb, "LateUpdate");
@@ -126,6 +129,22 @@ namespace UnityEngine
             s_Operations.RemoveAll(o => o.isDone);
         }
 
+        private static void RunEngineUpdates()
+        {
+            foreach (Behaviour b in s_EngineBehaviours.ToArray())
+            {
+                if (b.m_Destroyed || !b.m_Enabled || b.m_GameObject == null || !b.m_GameObject.IsLive) continue;
+                try
+                {
+                    b.OnEngineUpdate();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
         private static void RunPendingDestroys()
         {
             if (s_PendingDestroys.Count == 0) return;
@@ -144,6 +163,7 @@ namespace UnityEngine
         {
             s_GameObjects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
+            s_EngineBehaviours.RemoveAll(b => b.m_Destroyed);
             s_Coroutines.RemoveAll(c => c.m_Done);
             s_ScriptableObjects.RemoveAll(s => s.m_Destroyed);
         }
@@ -203,6 +223,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_Operations.Clear();
+            s_EngineBehaviours.Clear();
             s_PendingDestroys.Clear();
             s_DeferredAwake.Clear();
             s_DeferDepth = 0;
@@ -276,6 +297,9 @@ namespace UnityEngine
         internal static void RegisterScriptableObject(ScriptableObject so) => s_ScriptableObjects.Add(so);
 
         internal static void RegisterOperation(AsyncOperation op) => s_Operations.Add(op);
+
+        /// <summary>An engine component (not a script) whose OnEngineUpdate runs each frame (see Behaviour).</summary>
+        internal static void RegisterEngineBehaviour(Behaviour b) => s_EngineBehaviours.Add(b);
 
         /// <summary>Game objects of the scene (not destroyed, not assets), active or not, in creation order.</summary>
         internal static IEnumerable<GameObject> SceneGameObjects()
@@ -409,6 +433,8 @@ namespace UnityEngine
             {
                 foreach (Component c in g.m_Components.ToArray())
                 {
+                    if (!nowLive && c is Behaviour eb && !(c is MonoBehaviour) && !eb.m_Destroyed && eb.m_Enabled)
+                        eb.OnEngineDisable();
                     if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
                     if (nowLive)
                     {
@@ -439,6 +465,8 @@ namespace UnityEngine
 
         internal static void OnBehaviourEnabledChanged(Behaviour b)
         {
+            if (!(b is MonoBehaviour) && !b.m_Enabled && !b.m_Destroyed && b.m_GameObject != null && b.m_GameObject.IsLive)
+                b.OnEngineDisable();
             if (!(b is MonoBehaviour mb) || mb.m_Destroyed || mb.m_GameObject == null || !mb.m_GameObject.IsLive) return;
             if (mb.m_Enabled) Activate(mb);
             else Deactivate(mb);

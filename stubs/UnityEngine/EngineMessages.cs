@@ -38,6 +38,9 @@ namespace UnityEngine
             return found;
         }
 
+        /// <summary>The methods of that name taking no argument or one, most derived class first.</summary>
+        public static MethodInfo[] FindAll(Type type, string name) => Candidates(type, name);
+
         /// <summary>The parameterless method of that name, or null.</summary>
         public static MethodInfo Find(Type type, string name)
         {
