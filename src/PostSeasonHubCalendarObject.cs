@@ -342,7 +342,7 @@ public class PostSeasonHubCalendarObject : UISectionObject<PostSeasonHubCalendar
 			}
 			else
 			{
-				// If the chosen team is at home, its score comes first in both cases.
+				// The winner's score comes first, as on the season hub.
 				if( postSeason.ChosenUserTeam == data.HomeTeam )
 				{
 					if( data.Result.WinningSide == TeamSide.Home )
@@ -351,13 +351,12 @@ public class PostSeasonHubCalendarObject : UISectionObject<PostSeasonHubCalendar
 					}
 					else
 					{
-						resultLabel.text = string.Format( UILocalization.kSeasonHubCalendarObjectScoreFormatL, data.HomeTeamScore, data.AwayTeamScore );
+						resultLabel.text = string.Format( UILocalization.kSeasonHubCalendarObjectScoreFormatL, data.AwayTeamScore, data.HomeTeamScore );
 					}
 				}
 				else
 				{
-					// The chosen team is away here. A win shows the away score first, but a loss
-					// passes the home score first.
+					// The chosen team is away here.
 					if( data.Result.WinningSide == TeamSide.Away )
 					{
 						resultLabel.text = string.Format( UILocalization.kSeasonHubCalendarObjectScoreFormatW, data.AwayTeamScore, data.HomeTeamScore );

@@ -13,7 +13,8 @@ namespace GFContextLib
 	/// the next one is loaded if needed and entered (its Enter tasks), receiving the transition id
 	/// and the user data. The contexts left on the way are kept as a history that back
 	/// transitions return through. Beside these actions, the current context is unfocused while
-	/// the context system says a flow above covers this one, and focused again after. A failed
+	/// the context system says a flow above covers this one, and focused again after; a flow in
+	/// the focus stack starts its transitions once the flows under it are unfocused. A failed
 	/// task, or a context that cannot be found or built, is logged. Uid 0 means "no context".
 	/// </summary>
 	public abstract class GFContextMgr
@@ -351,7 +352,7 @@ namespace GFContextLib
 		{
 			if (_runningTransition == null)
 			{
-				if (_pendingTransitions.Count == 0)
+				if (_pendingTransitions.Count == 0 || (ContextSystem != null && !ContextSystem.IsUncovered(this)))
 				{
 					return false;
 				}

@@ -5,8 +5,9 @@ namespace GFContextLib
 	/// <summary>
 	/// Holds the context managers and updates them each frame, in the order they were added. The
 	/// managers added as part of the focus stack are layered in that order: while a manager has a
-	/// current context, the current contexts of the stack managers added before it are unfocused,
-	/// and they are focused again once no manager above has one.
+	/// current context or a transition to run, the current contexts of the stack managers added
+	/// before it are unfocused (before it enters one), and they are focused again once no manager
+	/// above has one.
 	/// </summary>
 	public class GFContextSystem
 	{
@@ -65,6 +66,24 @@ namespace GFContextLib
 		}
 
 		/// <summary>
+		/// True when the current contexts of the stack managers under aContextMgr are unfocused, so
+		/// that it may enter a context over them.
+		/// </summary>
+		internal bool IsUncovered(GFContextMgr aContextMgr)
+		{
+			for (int i = _focusStack.IndexOf(aContextMgr) - 1; i >= 0; --i)
+			{
+				GFContext current = _focusStack[i].Get(_focusStack[i].CurrentContextUid);
+				if (current != null && current.FocusStatus != GFContextFocusStatus.eUnfocused)
+				{
+					return false;
+				}
+			}
+
+			return true;
+		}
+
+		/// <summary>
 		/// Called once per frame, after the async task manager's Update.
 		/// </summary>
 		public void Update(float aDeltaTime)
@@ -74,7 +93,7 @@ namespace GFContextLib
 			for (int i = _focusStack.Count - 1; i >= 0; --i)
 			{
 				_focusStack[i].FocusWanted = !covered;
-				covered |= _focusStack[i].HasCurrentContext;
+				covered |= _focusStack[i].IsBusy;
 			}
 
 			foreach (GFContextMgr contextMgr in _contextMgrs)

@@ -287,13 +287,14 @@ namespace Game
         
         public virtual void SetPopupFocus(int btnId)
         {
-            // btnId is not used. This only reactivates the focus controller, and does nothing when
-            // there are no buttons.
+            // Focuses button btnId and reactivates the focus controller; does nothing when there
+            // are no buttons.
             if (_buttonsCount == 0)
             {
                 return;
             }
 
+            UIScreenViewMgr.Instance.FocusController.SetFocus(_popupScrollList.Renderers[btnId].gameObject, PrimaryDevice, true, true);
             UIScreenViewMgr.Instance.FocusController.Activate();
         }
 

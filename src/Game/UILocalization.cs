@@ -2635,7 +2635,7 @@ namespace Game {
 
         public static string kRosterUpdateFailedPopUpDescription
         {
-            get { return Localization.Get("RosterUpdateFailed_Online"); }
+            get { return Localization.Get("RosterUpdateFailed_Main"); }
         }
 
         public static string kNoInternetPopUpTitle

@@ -55,6 +55,7 @@ namespace Game
             {UIScreenID.eManageRosterList, "ManageRosterListPrefab"},
             {UIScreenID.eGameReady, "GameReadyPrefab"},
             {UIScreenID.eRosterCheck, "RosterCheckPrefab"},
+            {UIScreenID.eOptionsScreenSize, "M_OptionsScreenSizePrefab"},
         };
 
         public static StartMenuView StartMenuViewInstance

@@ -229,7 +229,7 @@ namespace Game
 				UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eVolume, false);
 			}
 
-			Value = _slider.value;
+			Value = _minValue + _slider.value * (_maxValue - _minValue);
 			OnValueChanged(Value);
 		}
 		

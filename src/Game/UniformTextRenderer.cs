@@ -62,16 +62,14 @@ namespace Game
 			// size.
 			label.height = fontSize;
 			label.spacingX = spacing;
+			label.transform.localPosition = offset;
 		}
 
 		/// <summary>
-		/// Every outline label gets the same diagonal offset; only the label prefabs' own positions
-		/// spread them around the text.
+		/// Every outline label is placed at the same diagonal offset from the text.
 		/// </summary>
 		private void SetOutline(List<CurvedUILabel> labels, CYVERAUniformLabelInfo info, Font font, string text, Color color, float tickness) {
 			foreach(var label in labels) {
-				// The offset is computed here but this SetLabel overload never assigns it to the
-				// label.
 				SetLabel(label, font, text, color, info.fontSize, info.offset + new Vector2(tickness, tickness), info.HSpacing);
 			}
 		}
