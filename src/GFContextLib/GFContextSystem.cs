@@ -66,15 +66,17 @@ namespace GFContextLib
 		}
 
 		/// <summary>
-		/// True when the current contexts of the stack managers under aContextMgr are unfocused, so
-		/// that it may enter a context over them.
+		/// True when the entered current contexts of the stack managers under aContextMgr are
+		/// unfocused, so that it may enter a context over them (one still entering or leaving does
+		/// not hold it back).
 		/// </summary>
 		internal bool IsUncovered(GFContextMgr aContextMgr)
 		{
 			for (int i = _focusStack.IndexOf(aContextMgr) - 1; i >= 0; --i)
 			{
 				GFContext current = _focusStack[i].Get(_focusStack[i].CurrentContextUid);
-				if (current != null && current.FocusStatus != GFContextFocusStatus.eUnfocused)
+				if (current != null && current.EnterStatus == GFContextEnterStatus.eEntered &&
+				    current.FocusStatus != GFContextFocusStatus.eUnfocused)
 				{
 					return false;
 				}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Game;
-using GFAsyncLib;
+using GameFramework;
+using GameFramework.debug;
 using GFContextLib;
 using UnityEngine;
 using Xunit;
@@ -8,207 +9,154 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The context system (GFContextLib, GFAsyncLib) driven frame by frame. The failure test goes
-	/// through the game's SaveGameContextMgr; the others through a small flow of test contexts,
-	/// since the game's other context managers do not build yet.
+	/// The context system (GFContextLib, GFAsyncLib) through the game's own context managers, as
+	/// the boot manager builds and ticks them in the small scene of ScreenScene: the game flow,
+	/// the popups over it, the debug menu, and the flows that report failures.
 	/// </summary>
+	[Collection("Engine")]
 	public class ContextSystemTests
 	{
-		/// <summary>
-		/// Records each task of its actions in a shared log; Enter can be made to fail.
-		/// </summary>
-		private class RecordingComponent : GFContextComponent
+		private const uint kLogos = (uint)GameFlowContextMgr.ContextUid.eLogosContext;
+		private const uint kLegal = (uint)GameFlowContextMgr.ContextUid.eLegalScreenContext;
+		private const uint kPopup = (uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext;
+
+		private readonly List<string> _errors = new List<string>();
+
+		private void OnLog(string type, string text)
 		{
-			private readonly string _name;
-			private readonly List<string> _log;
-
-			public bool FailEnter;
-
-			public RecordingComponent(string name, List<string> log)
-				: base(new ActionTaskCount(0u, 0u, 1u, 1u, 1u, 1u))
+			if (type != "Log" && type != "Warning")
 			{
-				_name = name;
-				_log = log;
+				_errors.Add(text);
 			}
-
-			protected override GFAsyncTask Enter(uint aActionTaskUid)
-			{
-				_log.Add(_name + ".Enter " + Context.UserData);
-				return FailEnter ? AsyncTaskMgr.FailedInstance : base.Enter(aActionTaskUid);
-			}
-
-			protected override GFAsyncTask Leave(uint aActionTaskUid)
-			{
-				_log.Add(_name + ".Leave");
-				return base.Leave(aActionTaskUid);
-			}
-
-			protected override GFAsyncTask Unfocus(uint aActionTaskUid)
-			{
-				_log.Add(_name + ".Unfocus");
-				return base.Unfocus(aActionTaskUid);
-			}
-
-			protected override GFAsyncTask Focus(uint aActionTaskUid)
-			{
-				_log.Add(_name + ".Focus");
-				return base.Focus(aActionTaskUid);
-			}
-		}
-
-		/// <summary>
-		/// Two components, added screen first: the screen enters after the data and leaves before
-		/// it.
-		/// </summary>
-		private class RecordingContext : GFContext
-		{
-			public readonly RecordingComponent Data;
-			public readonly RecordingComponent Screen;
-
-			public RecordingContext(GFAsyncTaskMgr asyncTaskMgr, string name, List<string> log)
-				: base(asyncTaskMgr)
-			{
-				Screen = new RecordingComponent(name + "Screen", log);
-				Data = new RecordingComponent(name + "Data", log);
-				AddContextComponent(Screen);
-				AddContextComponent(Data);
-				AddContextComponentDependency(GFContextAction.eEnter, Data, Screen);
-				AddContextComponentDependency(GFContextAction.eLeave, Screen, Data);
-			}
-		}
-
-		private class RecordingFlowMgr : GFContextMgr
-		{
-			private readonly string _name;
-			private readonly List<string> _log;
-
-			public RecordingFlowMgr(GFAsyncTaskMgr asyncTaskMgr, string name, List<string> log)
-				: base(asyncTaskMgr)
-			{
-				_name = name;
-				_log = log;
-				RegisterContextUid(1u, false);
-				RegisterContextUid(2u, false);
-			}
-
-			protected override GFContext CreateContext(uint aContextUid)
-			{
-				return new RecordingContext(AsyncTaskMgr, _name + aContextUid, _log);
-			}
-		}
-
-		private class TestSystem : GFContextSystem
-		{
-			public TestSystem(params GFContextMgr[] contextMgrs)
-			{
-				foreach (GFContextMgr contextMgr in contextMgrs)
-				{
-					AddContextMgr(contextMgr, true);
-				}
-			}
-		}
-
-		private readonly GFAsyncTaskMgr _asyncTaskMgr = new GFAsyncTaskMgr();
-		private readonly List<string> _log = new List<string>();
-
-		private void Frame(GFContextSystem system)
-		{
-			_asyncTaskMgr.Update();
-			system.Update(1f / 30f);
 		}
 
 		[Fact]
-		public void TransitionLeavesTheOldContextThenEntersTheNewInDependencyOrderWithItsUserData()
+		public void TransitionLeavesTheOldContextThenEntersTheNewInDependencyOrderWithItsIdAndUserData()
 		{
-			var flow = new RecordingFlowMgr(_asyncTaskMgr, "Menu", _log);
-			var system = new TestSystem(flow);
-			flow.RequestContextTransition(1u, 0u, "first");
-			Frame(system);
-			_log.Clear();
+			Debug.LogWritten += OnLog;
+			try
+			{
+				using (ScreenScene scene = new ScreenScene())
+				{
+					scene.Frames(1);
 
-			flow.RequestContextTransition(2u, 7u, "second");
-			Frame(system);
+					// The logos, with no boot video, go on to the legal screen, whose component
+					// shows the notice on the view the menu component has built before it.
+					GameFlowContextMgr flow = scene.Contexts.GameFlowContextMgr;
+					Assert.Equal(kLegal, flow.CurrentContextUid);
+					Assert.Equal(kLogos, flow.PreviousContextUid);
+					Assert.Equal(GFContextEnterStatus.eNotEntered, flow.Get(kLogos).EnterStatus);
+					Assert.True(UIScreenFactory.LegalScreenViewInstance.uiObject.transform.Find("LegalScreen").gameObject.activeSelf);
 
-			Assert.Equal(new[] { "Menu1Screen.Leave", "Menu1Data.Leave", "Menu2Data.Enter second", "Menu2Screen.Enter second" }, _log);
-			Assert.Equal(2u, flow.CurrentContextUid);
-			Assert.Equal(7u, flow.Get(2u).TransitionId);
-			Assert.Equal(GFContextEnterStatus.eEntered, flow.Get(2u).EnterStatus);
-			Assert.Equal(GFContextEnterStatus.eNotEntered, flow.Get(1u).EnterStatus);
+					// A popup's transition id chooses its texts, its user data the device that
+					// answers it.
+					PopupFlowContextMgr popups = scene.Contexts.GetContextMgr<PopupFlowContextMgr>();
+					popups.RequestContextTransition(kPopup, (uint)PopupTransitionMap.ePopupTransition.QuitGame, Device.UnityInputDevice2);
+					scene.Frames(1);
+					GenericPopupView quit = UIScreenFactory.GenericPopupViewInstance;
+					Assert.Equal(PopupTransitionMap.ePopupTransition.QuitGame, quit.MenuVariables.PopupId);
+					Assert.Equal(Device.UnityInputDevice2, quit.PrimaryDevice);
+
+					// The next popup: the popup component lets go of the view before the menu
+					// component destroys it, then the new view is built and filled.
+					popups.RequestContextTransition(kPopup, (uint)PopupTransitionMap.ePopupTransition.ResetSeason, Device.UnityInputDevice1);
+					scene.Frames(1);
+					Assert.Null(quit.uiObject);
+					Assert.Equal(PopupTransitionMap.ePopupTransition.ResetSeason, UIScreenFactory.GenericPopupViewInstance.MenuVariables.PopupId);
+					Assert.DoesNotContain(_errors, e => e.Contains("failed"));
+				}
+			}
+			finally
+			{
+				Debug.LogWritten -= OnLog;
+			}
 		}
 
 		[Fact]
 		public void BackTransitionReturnsToThePreviousContext()
 		{
-			var flow = new RecordingFlowMgr(_asyncTaskMgr, "Menu", _log);
-			var system = new TestSystem(flow);
-			flow.RequestContextTransition(1u, 0u, "first");
-			flow.RequestContextTransition(2u, 0u, "second");
-			Frame(system);
-			Assert.Equal(1u, flow.PreviousContextUid);
+			using (ScreenScene scene = new ScreenScene())
+			{
+				scene.Frames(1);
+				DebugMenuContextMgr debugMenu = scene.Contexts.GetContextMgr<DebugMenuContextMgr>();
+				debugMenu.RequestContextTransition((uint)DebugMenuContextMgr.ContextUid.eVisibleContext);
+				scene.Frames(1);
+				Assert.True(ManagerSingleton<DebugMenu>.Instance.IsVisible());
+				Assert.Equal((uint)DebugMenuContextMgr.ContextUid.eHiddenContext, debugMenu.PreviousContextUid);
 
-			flow.RequestContextBackTransition(0u, 0u, "back");
-			Frame(system);
+				debugMenu.RequestContextBackTransition(0u, 0u, "back");
+				scene.Frames(1);
+				Assert.False(ManagerSingleton<DebugMenu>.Instance.IsVisible());
+				Assert.Equal((uint)DebugMenuContextMgr.ContextUid.eHiddenContext, debugMenu.CurrentContextUid);
+				Assert.Equal("back", debugMenu.Get(debugMenu.CurrentContextUid).UserData);
 
-			Assert.Equal(1u, flow.CurrentContextUid);
-			Assert.Equal(0u, flow.PreviousContextUid);
-			Assert.Equal("Menu1Screen.Enter back", _log[_log.Count - 1]);
+				// With nothing left to go back to, the current context stays.
+				Assert.Equal(0u, debugMenu.PreviousContextUid);
+				debugMenu.RequestContextBackTransition(0u, 0u, null);
+				scene.Frames(1);
+				Assert.Equal((uint)DebugMenuContextMgr.ContextUid.eHiddenContext, debugMenu.CurrentContextUid);
+			}
 		}
 
 		[Fact]
-		public void OverlayContextUnfocusesTheContextBeneathUntilItIsLeft()
+		public void OverlayPopupUnfocusesTheScreenBeneathUntilItIsAnswered()
 		{
-			var game = new RecordingFlowMgr(_asyncTaskMgr, "Game", _log);
-			var popup = new RecordingFlowMgr(_asyncTaskMgr, "Popup", _log);
-			var system = new TestSystem(game, popup);
-			game.RequestContextTransition(1u);
-			Frame(system);
+			using (ScreenScene scene = new ScreenScene())
+			{
+				scene.Frames(1);
+				GameFlowContextMgr flow = scene.Contexts.GameFlowContextMgr;
+				PopupFlowContextMgr popups = scene.Contexts.GetContextMgr<PopupFlowContextMgr>();
+				MenuContext legal = (MenuContext)flow.Get(kLegal);
+				PopupButtonData answer = null;
+				legal.PopupUserFeedbackComponent.onTransitionCompleted += (id, data, device) => answer = data;
 
-			GFContextMgr.ContextTransition popupTransition = popup.RequestContextTransition(1u, 3u, null, true);
-			Frame(system);
-			Frame(system);
-			Assert.Equal(GFContextFocusStatus.eUnfocused, game.Get(1u).FocusStatus);
-			Assert.Equal(GFContextFocusStatus.eFocused, popup.Get(1u).FocusStatus);
-			Assert.Contains("Game1Screen.Unfocus", _log);
-			Assert.False(popupTransition.LeaveContextTask.IsDone);
+				legal.PopupUserFeedbackComponent.RunTransition(popups.RequestContextTransition(kPopup,
+					(uint)PopupTransitionMap.ePopupTransition.QuitGame, Device.UnityInputDevice1), PopupTransitionMap.ePopupTransition.QuitGame);
+				scene.Frames(1);
+				Assert.Equal(GFContextFocusStatus.eUnfocused, legal.FocusStatus);
+				Assert.False(UIScreenFactory.LegalScreenViewInstance.HasFocus);
+				Assert.Equal(GFContextFocusStatus.eFocused, popups.Get(kPopup).FocusStatus);
 
-			popup.RequestContextEnd();
-			Frame(system);
-			Frame(system);
-			Assert.True(popupTransition.LeaveContextTask.IsDone);
-			Assert.Equal(GFContextFocusStatus.eFocused, game.Get(1u).FocusStatus);
-			Assert.Equal("Game1Data.Focus", _log[_log.Count - 1]);
+				// The pad's select answers the focused button: the popup ends, and the screen
+				// beneath gets the focus back and the answer.
+				InputManagerAbstractionLayer.Instance.AddInput("UI_Select_C0");
+				scene.Frames(2);
+				Assert.Equal(0u, popups.CurrentContextUid);
+				Assert.Equal(GFContextFocusStatus.eFocused, legal.FocusStatus);
+				Assert.True(UIScreenFactory.LegalScreenViewInstance.HasFocus);
+				Assert.Equal(PopupButtonData.eButtonType.NegativeAnswer, answer.Type);
+			}
 		}
 
 		[Fact]
 		public void FailedTasksAndContextsThatCannotBeBuiltAreReported()
 		{
-			var errors = new List<string>();
-			System.Action<string, string> onLog = (type, text) => { if (type != "Log") errors.Add(text); };
-			Debug.LogWritten += onLog;
+			Debug.LogWritten += OnLog;
 			try
 			{
-				var flow = new RecordingFlowMgr(_asyncTaskMgr, "Failing", _log);
-				var saveGame = new SaveGameContextMgr(_asyncTaskMgr);
-				var system = new TestSystem(flow, saveGame);
+				using (ScreenScene scene = new ScreenScene())
+				{
+					scene.Frames(1);
+					SaveGameContextMgr saveGame = scene.Contexts.GetContextMgr<SaveGameContextMgr>();
+					GFContextMgr.ContextTransition save = saveGame.RequestContextTransition((uint)SaveGameContextMgr.ContextUid.eSaveGameContext);
 
-				GFContextMgr.ContextTransition save = saveGame.RequestContextTransition((uint)SaveGameContextMgr.ContextUid.eSaveGameContext);
-				flow.RequestContextTransition(1u);
-				Frame(system);
-				((RecordingContext)flow.Get(1u)).Data.FailEnter = true;
-				flow.RequestContextTransition(2u);
-				flow.RequestContextTransition(1u);
-				Frame(system);
+					// The screen-size options read the signed-in user's options; none has signed
+					// in yet.
+					GameFlowContextMgr flow = scene.Contexts.GameFlowContextMgr;
+					flow.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eOptionsScreenSizeContext, 0u, Device.UnityInputDevice1);
+					scene.Frames(1);
 
-				Assert.Equal(0u, saveGame.CurrentContextUid);
-				Assert.Equal(GFAsyncTask.Status.eFailed, save.LeaveContextTask.TaskStatus);
-				Assert.Contains(errors, e => e.Contains("SaveGameContextMgr: no context could be built for uid 1"));
-				Assert.Contains(errors, e => e.Contains("eEnter task 0 of RecordingComponent") && e.Contains("failed"));
-				Assert.Contains(errors, e => e.Contains("RecordingFlowMgr: transition to context 1 finished with failed tasks"));
-				Assert.Equal(GFContextEnterStatus.eEntered, flow.Get(1u).EnterStatus);
+					Assert.Equal(0u, saveGame.CurrentContextUid);
+					Assert.Equal(GFAsyncLib.GFAsyncTask.Status.eFailed, save.LeaveContextTask.TaskStatus);
+					Assert.Contains(_errors, e => e.Contains("SaveGameContextMgr: no context could be built for uid 1"));
+					Assert.Contains(_errors, e => e.Contains("eEnter task 0 of MenuComponent in OptionsScreenSizeContext") && e.Contains("failed"));
+					Assert.Contains(_errors, e => e.Contains("GameFlowContextMgr: transition to context " + (uint)GameFlowContextMgr.ContextUid.eOptionsScreenSizeContext + " finished with failed tasks"));
+					Assert.Equal(GFContextEnterStatus.eEntered, flow.Get(flow.CurrentContextUid).EnterStatus);
+				}
 			}
 			finally
 			{
-				Debug.LogWritten -= onLog;
+				Debug.LogWritten -= OnLog;
 			}
 		}
 	}
