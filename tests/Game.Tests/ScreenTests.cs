@@ -216,7 +216,7 @@ namespace Game.Tests
 				GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
 				eTeam userTeam = GlobalData.Instance.Session.MainUser.GameProgress.ActivePostseason.ChosenUserTeam;
 
-				GameObject tile = ScreenScene.Spawn("Test/PostSeasonTile");
+				GameObject tile = ScreenScene.Spawn("UIPrefabs/Renderers/PostSeasonHubCalendarObject");
 				tile.GetComponent<PostSeasonHubCalendarObject>().SetObjectData(new PostSeasonHubCalendarData
 				{
 					Format = PostSeasonHubCalendarObject.eCalendarObjectFormat.GamePlayed,
@@ -227,7 +227,7 @@ namespace Game.Tests
 					Result = new GameResult(false, 2, 5),
 				});
 
-				Assert.Equal("L 5-2", tile.transform.Find("resultLabel").GetComponent<UILabel>().text);
+				Assert.Equal("L 5-2", tile.transform.Find("ResultLabel").GetComponent<UILabel>().text);
 			}
 		}
 	}

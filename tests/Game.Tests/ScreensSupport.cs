@@ -2,20 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using Game;
 using UnityEngine;
 
 namespace Game.Tests
 {
 	/// <summary>
-	/// The smallest scene the game's screens start in, from plain prefabs written by this file
-	/// to a temporary Assets folder: the global data (with its configuration), the prompts bar,
-	/// the UI sounds, the debug menu, the UI root with its focus controller and layers, the boot
-	/// manager, and the views and widgets the screen tests open. On the first frame the boot
-	/// manager starts the contexts as at the program's start: the game flow enters the logos,
-	/// which (with no boot video) go on to the legal screen. Frames are short, so the legal
-	/// screen's 2 s delay before the initial loading is not reached.
+	/// The smallest scene the game's screens start in, read from a temporary Assets folder that
+	/// holds the shipped Resources (the views) and the plain prefabs of this file: the global data
+	/// (with its configuration), the prompts bar, the UI sounds, the debug menu, the UI root with
+	/// its focus controller and layers, and a slider. On the first frame the boot manager starts
+	/// the contexts as at the program's start: the game flow enters the logos, which (with no
+	/// boot video) go on to the legal screen. Frames are short, so the legal screen's 2 s delay
+	/// before the initial loading is not reached.
 	/// </summary>
 	internal sealed class ScreenScene : IDisposable
 	{
@@ -27,6 +26,7 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			_folder = Path.Combine(Path.GetTempPath(), "ScreenScene-" + Guid.NewGuid().ToString("N"));
+			CopyFolder(Path.Combine(ShippedAssets(), "Resources"), Path.Combine(_folder, "Assets", "Resources"));
 			foreach (KeyValuePair<string, string> asset in Assets())
 			{
 				string file = Path.Combine(_folder, "Assets", "Resources", asset.Key + ".json");
@@ -99,9 +99,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The repository's Assets folder, where the views ship.
+		/// </summary>
+		private static string ShippedAssets()
+		{
+			for (DirectoryInfo folder = new DirectoryInfo(AppContext.BaseDirectory); folder != null; folder = folder.Parent)
+			{
+				if (Directory.Exists(Path.Combine(folder.FullName, "Assets", "Resources")))
+				{
+					return Path.Combine(folder.FullName, "Assets");
+				}
+			}
+			throw new DirectoryNotFoundException("Assets/Resources not found above " + AppContext.BaseDirectory);
+		}
+
+		private static void CopyFolder(string from, string to)
+		{
+			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+		}
+
 		private static Dictionary<string, string> Assets()
 		{
-			Dictionary<string, string> assets = new Dictionary<string, string>
+			return new Dictionary<string, string>
 			{
 				{ "Test/Config", @"{ ""type"": ""EmbeddedConfigFile"", ""fields"": { ""Config"": {} } }" },
 				{ "Test/GlobalData", @"{ ""name"": ""GlobalData"", ""components"": [
@@ -121,41 +146,7 @@ namespace Game.Tests
 				{ "Test/Slider", @"{ ""name"": ""Slider"", ""components"": [ { ""type"": ""Game.UISettingSlider"", ""fields"": {
 					""_slider"": { ""ref"": ""Bar"" }, ""_minValue"": 0, ""_maxValue"": 10, ""_incValue"": 1 } } ],
 					""children"": [ { ""name"": ""Bar"", ""components"": [ { ""type"": ""UISlider"" } ] } ] }" },
-				{ "UIPrefabs/M_LegalScreenPrefab", @"{ ""name"": ""M_LegalScreenPrefab"", ""components"": [ { ""type"": ""Game.LegalScreenVariables"" } ],
-					""children"": [ { ""name"": ""Logo"" }, { ""name"": ""LegalScreen"" } ] }" },
-				{ "UIPrefabs/M_OptionsScreenSizePrefab", @"{ ""name"": ""M_OptionsScreenSizePrefab"", ""components"": [ { ""type"": ""Game.OptionsScreenSizeVariables"", ""fields"": {
-					""ScreenSizeBox"": { ""ref"": ""Box"" }, ""DescriptionLabel"": { ""ref"": ""Description"" } } } ],
-					""children"": [ { ""name"": ""Box"", ""components"": [ { ""type"": ""UISprite"" } ] }, { ""name"": ""Description"", ""components"": [ { ""type"": ""UILabel"" } ] } ] }" },
-				{ "UIPrefabs/PopupButton", @"{ ""name"": ""PopupButton"", ""components"": [ { ""type"": ""UIWidget"", ""fields"": { ""_width"": 200, ""_height"": 60 } },
-					{ ""type"": ""Game.UIPopupRenderer"", ""fields"": { ""Label"": { ""ref"": ""Label"" } } } ],
-					""children"": [ { ""name"": ""Label"", ""components"": [ { ""type"": ""UILabel"" } ] } ] }" },
-				{ "UIPrefabs/GenericPopupPrefab", @"{ ""name"": ""GenericPopupPrefab"", ""components"": [ { ""type"": ""Game.GenericPopupVariables"", ""fields"": {
-					""_popupTitle"": { ""ref"": ""Title"" }, ""_popupDescription"": { ""ref"": ""Description"" },
-					""_horizontalMenuContainer"": { ""ref"": ""Horizontal"" }, ""_verticalMenuContainer"": { ""ref"": ""Vertical"" }, ""_menuWindow"": { ""ref"": ""Window"" },
-					""_horizontalPopupRenderer"": { ""asset"": ""UIPrefabs/PopupButton"" }, ""_mobileVerticalPopupRenderer"": { ""asset"": ""UIPrefabs/PopupButton"" } } } ],
-					""children"": [ { ""name"": ""Title"", ""components"": [ { ""type"": ""UILabel"" } ] }, { ""name"": ""Description"", ""components"": [ { ""type"": ""UILabel"" } ] },
-						{ ""name"": ""Horizontal"", ""components"": [ { ""type"": ""UIWidget"", ""fields"": { ""_width"": 700 } } ] }, { ""name"": ""Vertical"" }, { ""name"": ""Window"" } ] }" },
 			};
-
-			// The postseason calendar tile: a child widget for each of its fields.
-			StringBuilder fields = new StringBuilder();
-			StringBuilder children = new StringBuilder();
-			string[] widgets =
-			{
-				"gameLabel:UILabel", "gameNumberLabel:UILabel", "versusLabel:UILabel", "resultLabel:UILabel", "ifNecessarylabel:UILabel",
-				"timeLabel:UILabel", "notInVersusLabel:UILabel", "notInIfNecessarylabel:UILabel", "notInHomeScoreLabel:UILabel",
-				"notInAwayScoreLabel:UILabel", "outline:UISprite", "leftBacking:UISprite", "rightBacking:UISprite", "versusBanding:UISprite",
-				"versusTeamTex:UITexture", "homeTeamTex:UITexture", "awayTeamTex:UITexture",
-			};
-			foreach (string widget in widgets)
-			{
-				string[] parts = widget.Split(':');
-				fields.AppendFormat(@"""{0}"": {{ ""ref"": ""{0}"" }}, ", parts[0]);
-				children.AppendFormat(@"{{ ""name"": ""{0}"", ""components"": [ {{ ""type"": ""{1}"" }} ] }}, ", parts[0], parts[1]);
-			}
-			assets.Add("Test/PostSeasonTile", @"{ ""name"": ""PostSeasonTile"", ""components"": [ { ""type"": ""PostSeasonHubCalendarObject"", ""fields"": { "
-				+ fields + @"""formatColors"": [ { ""Format"": ""GamePlayed"" } ] } } ], ""children"": [ " + children.ToString().TrimEnd(',', ' ') + " ] }");
-			return assets;
 		}
 	}
 }
