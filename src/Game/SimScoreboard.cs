@@ -867,7 +867,7 @@ namespace Game {
 					bullpenQualifiedAndRested = PitcherSubstitutionUtility.FilterPitchersByPredicate(bullpenQualifiedAndRested, f => f.RotationPosition == -1);
 				}
 				if(bullpenQualifiedAndRested.Count > 0) {
-					pitcherToInsert = PitcherSubstitutionUtility.SelectSubstitutePitcher(bullpenQualifiedAndRested, bullpenPitchers, GetDefenseSide(), rosterType, tpStats, runDiff, _inning);
+					pitcherToInsert = PitcherSubstitutionUtility.SelectSubstitutePitcher(bullpenQualifiedAndRested, bullpenPitchers, GetDefenseSide(), rosterType, tpStats, runDiff, _inning, true);
 				}
 			}
 
