@@ -14,6 +14,14 @@ namespace Game
 			ErrorOnStart
 		}
 		
+		/// <summary>
+		/// Privileges checked against the platform's parental controls.
+		/// </summary>
+		public enum ePrivileges
+		{
+			ENABLE,
+		}
+
 		public static Action OnInviteAccepted = () => { };
 		
 		public static Action OnTitleLicenseChanged = () => { };
@@ -25,7 +33,7 @@ namespace Game
 			return Application.systemLanguage;
 		}
 
-		public static bool IsUserSignedIn(uint user, bool online)
+		public static bool IsUserSignedIn(uint user, bool online = false)
 		{
 			// Both arguments are ignored. Any platform login counts as signed in.
 			return GamePlatformServicesManager.Instance.IsLogged || GamePlatformServicesManager.Instance.IsPlayerAuthenticated;

@@ -174,7 +174,7 @@ namespace Game
 
             // One warning flag per team side, recreated on every Show, so stamina warnings can
             // play again after the screen is shown again.
-            _playedStaminaWarning = new bool[(int)TeamSide.TeamCount];
+            _playedStaminaWarning = new bool[(int)TeamSide.Count];
 
             SetScorePanelState(HUDVariables.eScorePanelState.Default);
             OnEntered();
@@ -394,7 +394,7 @@ namespace Game
             // On a completed game the inning counter has already moved on: after a bottom half it
             // is two behind the 1-based inning to display, after a top half one behind. Otherwise
             // Inning is 0-based, so adding 1 gives the displayed number.
-            if (ManagerSingleton<BallGameModel>.Instance.GameOverType == eGameOverType.Complete)
+            if (ManagerSingleton<BallGameModel>.Instance.GameOverType == BallGameModel.eGameOverType.NormalEnding)
             {
                 currentInning = _model.InningSide != InningSide.Top ? _model.Inning + 2 : _model.Inning + 1;
             }
@@ -453,7 +453,7 @@ namespace Game
 
                 if (ManagerSingleton<GlobalData>.Instance.LastGameStatistics.ShowWinLossRecords())
                 {
-                    for (int i = 0; i < (int)TeamSide.TeamCount; ++i)
+                    for (int i = 0; i < (int)TeamSide.Count; ++i)
                     {
                         _menuVariables.TeamRecordBackings[i].gameObject.SetActive(true);
                         _menuVariables.TeamRecordLabels[i].gameObject.SetActive(true);
@@ -946,7 +946,7 @@ namespace Game
             }
         }
 
-        public void SetCurrentBatterInformations(String name, String position, Texture2D icon, String avg, int hr, int sb, Color color, int batterIndex, bool useTodaysStats, String todaysStats, string seasonTag, bool firstCall)
+        public void SetCurrentBatterInformations(String name, String position, Texture2D icon, String avg, int hr, int sb, Color color, int batterIndex, bool useTodaysStats, String todaysStats, string seasonTag, bool firstCall = false)
         {
             // On every call except the first, the current panel is sent out first; its
             // BatterPanelOut completion then plays BatterPanelIn with the information assigned
@@ -1325,7 +1325,7 @@ namespace Game
             }
         }
 
-        public void SetMinimapMobileInputVisibility(bool isVisible, bool ballIsCatched)
+        public void SetMinimapMobileInputVisibility(bool isVisible, bool ballIsCatched = false)
         {
             // Switching to the minimap ends the batting or pitching input state, so Focus does not
             // restore those controls later.
@@ -1556,7 +1556,7 @@ namespace Game
                 {
                     SetBattingOrPitchingMobileInputVisibility(true);
                 }
-                else if (ManagerSingleton<CameraManager>.Instance.CurrentMode == CameraMode.Minimap)
+                else if (ManagerSingleton<CameraManager>.Instance.CurrentMode == CameraMode.Fielding)
                 {
                     SetMinimapMobileInputVisibility(true, _ballHasBeenCaught);
                 }
@@ -1566,7 +1566,7 @@ namespace Game
 
         public void SetBuntState(BattingState state)
         {
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.MobileControlType == eMobileControlType.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.MobileControlType == eMobileControlType.Hardcore)
             {
                 _menuVariables.MobileClassicBuntButton[(int)GetCurrentResolution()].gameObject.SetActive(state == BattingState.Bunting);
             }

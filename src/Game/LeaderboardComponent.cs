@@ -54,6 +54,11 @@ namespace Game
 
         #endregion
 
+        public LeaderboardComponent()
+            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenActive)
+        {
+        }
+
         #region Properties
 
         public LeaderboardView.eFilterType FilterType

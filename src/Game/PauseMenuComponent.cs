@@ -57,31 +57,31 @@ namespace Game {
 		}
 		private CommonButtonData _resumeButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Resume,
+			Uid = (int)eOptionsList.Resume,
 			Label = UILocalization.kPauseMenuResumeLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _substitutionButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Substitution,
+			Uid = (int)eOptionsList.Substitution,
 			Label = UILocalization.kPauseMenuSubstitutionLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _optionsButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.Options,
+			Uid = (int)eOptionsList.Options,
 			Label = UILocalization.kPauseMenuOptionsLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _saveAndQuitData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.SaveAndQuit,
+			Uid = (int)eOptionsList.SaveAndQuit,
 			Label = UILocalization.kPauseMenuSaveAndQuitLabel,
 			IsLocked = false,
 		};
 		private CommonButtonData _quitButtonData = new CommonButtonData ()
 		{
-			Uid = (uint)eOptionsList.QuitGame,
+			Uid = (int)eOptionsList.QuitGame,
 			Label = UILocalization.kPauseMenuQuitGameLabel,
 			IsLocked = false,
 		};
@@ -266,7 +266,7 @@ namespace Game {
 			{
 				// The menu is closed and the simulation paused before save data changes, so play
 				// cannot go on while progress is being reset.
-				if (popupData.Type == PopupButtonData.eFeedback.ePositive) 
+				if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer) 
 				{
 					ClosePauseMenu ();
 					ManagerSingleton<SimulationManager>.Instance.SetPause (true);
@@ -333,7 +333,7 @@ namespace Game {
 			} 
 			else if( transitionId == PopupTransitionMap.ePopupTransition.SaveAndQuitGame ) 
 			{
-				if (popupData.Type == PopupButtonData.eFeedback.ePositive)
+				if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
 				{
 					ClosePauseMenu ();
 					Utils.HasEnteredMainMenuLoadingFlow = true;

@@ -391,13 +391,13 @@ namespace Game
                 if (_pitcherStatsLabel != null)
                 {
                     // Starters show strikeouts, everyone else saves, in the second stat slot.
-                    _pitcherStatsLabel.text = string.Format( UILocalization.kPitcherStatsFormat, era, Data.Data.NaturalPosition == ePosition.SP ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv, Data.Data.NaturalPosition == ePosition.SP ? so_value.ToString() : stat_value ).ToUpperAndBold();
+                    _pitcherStatsLabel.text = string.Format( UILocalization.kPitcherStatsFormat, era, Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? UILocalization.kPitcherStatsSo : UILocalization.kPitcherStatsSv, Data.Data.NaturalPosition == eRBITeamPosition.StartingPitcher ? so_value.ToString() : stat_value ).ToUpperAndBold();
                 }
 
                 if (_pitcherStamina != null)
                 {
                     // Stamina is shown only for bench pitchers; used pitchers hide the bar.
-                    if (Data.State == ePlayerSubstitutionState.OnBench)
+                    if (Data.State == PlayerSubstitutionData.ePlayerState.Available)
                     {
                         _pitcherStamina.gameObject.SetActive( true );
 
@@ -467,7 +467,7 @@ namespace Game
         {
             // Anyone not on the bench is marked used and their stats are hidden behind the status
             // panel.
-            if (Data.State != ePlayerSubstitutionState.OnBench)
+            if (Data.State != PlayerSubstitutionData.ePlayerState.Available)
             {
                 _batterStatsLabel.gameObject.SetActive( false );
                 _playerStatusPanel.SetActive( true );
