@@ -92,7 +92,7 @@ public class CubicEquation: iEquationSolver
 		double discriminant = (qSquared / 4.0) + (pCubed / 27);
 
 		// With p = q = 0 the triple root is -cbrt(d/a), which equals -b/3a.
-		if (DoubleExt.AreEqual(p, q) && DoubleExt.AreEqual(q, discriminant))
+		if (DoubleExt.AreEqual(p, 0) && DoubleExt.AreEqual(q, 0))
 		{
 			// Only 1 solution, which is q^1/3
 			double sol1 = _d / _a;
@@ -107,8 +107,9 @@ public class CubicEquation: iEquationSolver
 			double rSquared = (qSquared / 4.0) - discriminant;
 			double r = rSquared.SignedRoot(2);
 			double rCubedRoot = r.SignedRoot(3);
-			// This is the trigonometric method for three real roots, where theta lies in [0, pi].
-			double theta = Math.Acos(-(q / (2.0 * r)));
+			// This is the trigonometric method for three real roots, where theta lies in [0, pi]. A
+			// discriminant just above zero (within the tolerance) puts the cosine just past 1.
+			double theta = Math.Acos(Math.Max(-1.0, Math.Min(1.0, -(q / (2.0 * r)))));
 			double divisor = theta / 3.0;
 
 			double r1 = rCubedRoot * -1;

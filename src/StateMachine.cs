@@ -426,6 +426,7 @@ public abstract class StateMachine : MonoBehaviour
 		if (_currentState != null)
 		{
 			_currentState.Out();
+			_currentState = null;
 		}
 
 		ChangeState(mb_startState);

@@ -9,6 +9,7 @@ namespace GameFramework.SaveGame
     {
         private const string ERROR_NOT_FOUND = "java.lang.NullPointerException";
         private const string ERROR_ALSO_NOT_FOUND = "java.io.FileNotFoundException";
+        private const string ERROR_FILE_NOT_OPENED = "Couldn't open file";
         private WWW _www;
 
         public byte[] OutBuffer { get; set; }
@@ -39,7 +40,7 @@ namespace GameFramework.SaveGame
                     if (!string.IsNullOrEmpty(_www.error))
                     {
                         Debug.Log("ERROR HAPPENED WHILE LOADING FILE : " + _www.error);
-                        if (_www.error.Contains(ERROR_NOT_FOUND) || _www.error.Contains(ERROR_ALSO_NOT_FOUND))
+                        if (_www.error.Contains(ERROR_NOT_FOUND) || _www.error.Contains(ERROR_ALSO_NOT_FOUND) || _www.error.Contains(ERROR_FILE_NOT_OPENED))
                         {
                             Result = eResult.InvalidName;
                         }

@@ -107,7 +107,7 @@ namespace GameFramework.SaveGame
 
         private bool EnqueueOperation(Operation operation)
         {
-            int hash = operation.Filename.GetHashCode();
+            int hash = operation.GetHashCode();
             bool enqueued = _pendingFiles.Add(hash);
             
             if (enqueued)
@@ -134,7 +134,7 @@ namespace GameFramework.SaveGame
 
         private void OnOperationCompleted(Operation operation)
         {
-            _pendingFiles.Remove(operation.Filename.GetHashCode());
+            _pendingFiles.Remove(operation.GetHashCode());
 
             if (operation is SaveOperation)
             {
