@@ -153,10 +153,10 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
 
         protected void Dispatch()
         {
+            IsComplete = true;
             // Complete always holds at least the constructor's callback. A null onComplete would
             // make this call throw.
             Complete.Invoke(_onCompleteData);
-            IsComplete = true;
         }
 
         protected void SendRpc()
@@ -195,11 +195,12 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
     {
         Dictionary<BarrierId, Barrier> barriers = ManagerSingleton<MultiplayerManager>.Instance._barriers;
 
-        // An existing entry means the peer already reached this barrier
-        if ( barriers.ContainsKey(id) )
+        // The null placeholder left by RPC_Barrier_OnPeerIsReady, or a barrier not yet run whose
+        // peer is ready, means the peer already reached this barrier
+        Barrier existing;
+        if ( barriers.TryGetValue(id, out existing) && (existing == null || (existing.IsPeerReady && !existing.IsComplete)) )
         {
-            // The entry found here is usually the null placeholder left by
-            // RPC_Barrier_OnPeerIsReady. The new barrier inherits that early readiness.
+            // The new barrier inherits that early readiness.
             Barrier b = new Barrier(id, onComplete, onCompleteData);
             b.OnPeerIsReady();
             barriers[id] = b;
@@ -222,15 +223,16 @@ public class MultiplayerManager : ManagerSingleton<MultiplayerManager>, IRosterU
     [RPC]
     private void RPC_Barrier_OnPeerIsReady(int barrierId)
     {
-        if (_barriers.ContainsKey((BarrierId)barrierId))
+        Barrier barrier;
+        if (_barriers.TryGetValue((BarrierId)barrierId, out barrier) && barrier != null && !barrier.IsComplete)
         {
-            _barriers[(BarrierId)barrierId].OnPeerIsReady();
+            barrier.OnPeerIsReady();
         }
         else
         {
-            // The peer got here first. The null placeholder records that early arrival until
-            // NewBarrier replaces it. UpdateBarriers skips null entries, so the placeholder never
-            // expires on its own.
+            // The peer got here first (a barrier of this id that has run was for its previous
+            // ready). The null placeholder records that early arrival until NewBarrier replaces
+            // it. UpdateBarriers skips null entries, so the placeholder never expires on its own.
             _barriers[(BarrierId)barrierId] = null;
         }
     }

@@ -240,10 +240,10 @@ namespace Game
                                     // Back-to-back means the next slot in the batting order homers
                                     // after the recorded one. Example: a home run from slot 3 is
                                     // recorded, so only a home run from slot 4 counts. After slot
-                                    // 9 (index 8) the next index is 0, which this comparison never
-                                    // matches. A match sets the counter straight to the threshold,
-                                    // so one back-to-back pair completes the achievement.
-                                    if (teamBatterIndex == _lastPlayerToHitHomeRun + 1)
+                                    // 9 (index 8) the next index is 0. A match sets the counter
+                                    // straight to the threshold, so one back-to-back pair
+                                    // completes the achievement.
+                                    if (teamBatterIndex == (_lastPlayerToHitHomeRun + 1) % 9)
                                     {
                                         // Get all the achievement
                                         _consoleAchievement.Achievements[_achievementIndex] = _achievementThreshold;
