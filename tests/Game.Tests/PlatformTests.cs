@@ -93,6 +93,28 @@ namespace Game.Tests
 			Assert.Equal(1, third);
 		}
 
+		/// <summary>
+		/// Offline the platform allows no online play: a join with a ready session connects to
+		/// nothing and leaves joining open for a later try.
+		/// </summary>
+		[Fact]
+		public void AJoinFailsOffline()
+		{
+			Platform.Reset();
+			GlobalData globalData = Platform.Globals();
+			MultiplayerManager manager = Platform.Multiplayer();
+			Platform.Set(globalData.Session, "__isReady", true);
+			MultiplayerManager.CanJoin = true;
+
+			manager.JoinSession();
+			Platform.Frames(2);
+
+			Assert.False(UnityEngine.Network.isClient);
+			Assert.False(MultiplayerManager.IsConnected);
+			Assert.False(manager.IsProcessingJoin);
+			Assert.True(MultiplayerManager.CanJoin);
+		}
+
 		private const string kAchievements = @"<?xml version=""1.0""?>
 <SerializedAchievements>
   <_achievements>
