@@ -178,6 +178,49 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// At the end of a game the model records its statistics, which the leaderboard reads; a
+		/// finished ranked game then goes through the leaderboard's retrieve, merge and record (an
+		/// upload with no backend) without an error or a message to the player.
+		/// </summary>
+		[Fact]
+		public void AFinishedRankedGameRecordsItsStatisticsForTheLeaderboard()
+		{
+			Platform.Reset();
+			BallGameModel model = Platform.Exhibition(kAchievements, 4);
+			GlobalData.Instance.GameSetup.GameMode = eGameMode.Ranked;
+			GameScore score = new GameScore();
+			score.AddRunsToInning(5, 0, TeamSide.Away);
+			score.AddRunsToInning(2, 0, TeamSide.Home);
+			Platform.Set(model, "Score", score);
+			model.GameOverType = BallGameModel.eGameOverType.NormalEnding;
+			List<string> problems = new List<string>();
+			System.Action<string, string> onLog = (type, text) =>
+			{
+				if (type == "Error" || type == "Exception" || text == UILocalization.kWarningServiceUnavailable || text == UILocalization.kSignedOut_NoLeaderboards)
+				{
+					problems.Add(text);
+				}
+			};
+			Debug.LogWritten += onLog;
+			try
+			{
+				model.FillLastGameStatistics();
+				Platform.Frames(3);
+			}
+			finally
+			{
+				Debug.LogWritten -= onLog;
+			}
+
+			GameStatistic statistics = GlobalData.Instance.LastGameStatistics;
+			Assert.Equal(TeamSide.Away, statistics.GetWinningTeamSide());
+			Assert.Equal(BallGameModel.eGameOverType.NormalEnding, statistics.GetGameOverType());
+			Assert.Equal(5, statistics.Score.GetTotalTeamRuns(TeamSide.Away));
+			Assert.Same(GlobalData.Instance.GameSetup.GetLineupCard(TeamSide.Away), statistics.LineupCards[1]);
+			Assert.Empty(problems);
+		}
+
+		/// <summary>
 		/// The rows of a container of the debug menu.
 		/// </summary>
 		private static List<BaseControl> Rows(Container container)
