@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using GameFramework;
 using UnityEngine;
@@ -11,9 +12,14 @@ namespace Game.Tests
 	/// smallest model state they read (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
-	public class OnFieldTests
+	public class OnFieldTests : IDisposable
 	{
 		public OnFieldTests()
+		{
+			OnField.Reset();
+		}
+
+		public void Dispose()
 		{
 			OnField.Reset();
 		}
