@@ -706,7 +706,7 @@ namespace Game
 			// connected observer leaves them unset here.
 			if (!MultiplayerManager.IsConnected || !IsNetworkObserver)
 			{
-				gameStatistic.SetGameOverType(GameOverType, BallGameModel.eForfeitType.NotForfeit, Device.Invalid);
+				gameStatistic.SetGameOverType(GameOverType, _forfeitType, Device.Invalid);
 				gameStatistic.SetWinningTeamSide(GetWinningTeam(), Device.Invalid);
 			}
 		

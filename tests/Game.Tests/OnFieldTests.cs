@@ -291,11 +291,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A game that ends normally shows the final scoreboard after the outro's own delay, not
-		/// after the time a forfeit message is shown.
+		/// The outro shows the final scoreboard after its own delay when the game ended normally,
+		/// and after the time the forfeit message is shown when a side forfeited for the pause limit.
 		/// </summary>
 		[Fact]
-		public void NormalEndingWaitsTheOutroDelay()
+		public void OutroWaitsForAForfeitMessageOnlyAfterAForfeit()
 		{
 			BallGameModel model = OnField.Model();
 			OnField.Teams(ManagerSingleton<GlobalData>.Instance.GameSetup);
@@ -303,12 +303,23 @@ namespace Game.Tests
 			OnField.Set(model, "_rankModeConstants", ScriptableObject.CreateInstance<RankModeConstants>());
 			OnField.Situation(model, 8, InningSide.Top, 3, 2, 5);
 			OnField.Set(model, "GameOverType", model.GetGameOverType());
-			BallGameStateOutro outro = OnField.Inactive<BallGameStateOutro>("BallGame");
-			OnField.Set(outro, "_scoreboardCameraTransitionDelay", 2f);
+			BallGameStateOutro normal = OnField.Inactive<BallGameStateOutro>("BallGame");
+			OnField.Set(normal, "_scoreboardCameraTransitionDelay", 2f);
 
-			outro.In();
+			normal.In();
 
-			Assert.Equal(2f, OnField.Delay(outro, "_scoreboardCameraTransitionCallback"));
+			Assert.Equal(2f, OnField.Delay(normal, "_scoreboardCameraTransitionCallback"));
+
+			OnField.Situation(model, 4, InningSide.Top, 1, 2, 1);
+			OnField.Set(model, "_forfeitType", BallGameModel.eForfeitType.ExceedPauseTimerLimit);
+			OnField.Set(model, "GameOverType", model.GetGameOverType());
+			OnField.Set(model, "alreadyFilled", false);
+			BallGameStateOutro forfeit = OnField.Inactive<BallGameStateOutro>("BallGame");
+			OnField.Set(forfeit, "_scoreboardCameraTransitionDelay", 2f);
+
+			forfeit.In();
+
+			Assert.Equal(model.RankConstants.ForfeitMessageDisplayTime, OnField.Delay(forfeit, "_scoreboardCameraTransitionCallback"));
 		}
 
 		/// <summary>
