@@ -7,9 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The on-field game: the count rules, the game-over rules, the flight of a batted or thrown
-	/// ball over the field, and the official scorer, through the game's own classes on the
-	/// smallest model state they read (OnFieldSupport builds it).
+	/// The on-field game: the count rules, the game-over rules, the flight of a batted or dropped
+	/// ball over the field, the aim, fielding and running choices, the official scorer and the
+	/// ball game states, through the game's own classes on the smallest model state they read
+	/// (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
 	public class OnFieldTests : IDisposable
@@ -25,31 +26,42 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Four balls walk, a third strike strikes out, a foul with two strikes leaves the count, a
-		/// pitch that hits the batter ends the at bat.
+		/// The umpire's calls as the model applies them (OnReadyToCallPitch on a caught pitch):
+		/// four balls walk the batter, a third strike strikes him out while a foul with two strikes
+		/// leaves the count; a pitch that hits the batter ends the at bat.
 		/// </summary>
 		[Fact]
 		public void CountRules()
 		{
-			AtBat walk = new AtBat(null, null);
+			BallGameModel model = OnField.Model();
+			OnField.Bases(model);
+			Runner batter = OnField.RunnerOn(model, eBaseType.ke_HomePlate);
+			List<string> events = new List<string>();
+			model.OnOffenseEvent += (offenseEvent, runner, bases) => events.Add(offenseEvent + " " + (runner == batter));
+			model.OnOut += (runner, outType, playOuts) => events.Add(outType + " " + (runner == batter));
+			OnField.Set(model, "WasPitchCaught", true);
+			OnField.Set(model, "HitType", eHitType.FlyBall);
+
+			OnField.Set(model, "CurrentAtBat", new AtBat(null, null));
 			for (int i = 0; i < 3; ++i)
 			{
-				walk.ApplyPlayResult(PlayResult.Ball);
+				model.OnReadyToCallPitch();
 			}
-			Assert.False(walk.IsAtBatComplete());
-			walk.ApplyPlayResult(PlayResult.Ball);
-			Assert.Equal(AtBat.AtBatResult.Walk, walk.Result);
+			Assert.False(model.CurrentAtBat.IsAtBatComplete());
+			model.OnReadyToCallPitch();
+			Assert.Equal(AtBat.AtBatResult.Walk, model.CurrentAtBat.Result);
 
-			AtBat strikeOut = new AtBat(null, null);
-			strikeOut.ApplyPlayResult(PlayResult.Foul);
-			strikeOut.ApplyPlayResult(PlayResult.Strike);
-			strikeOut.ApplyPlayResult(PlayResult.Foul);
-			strikeOut.ApplyPlayResult(PlayResult.Foul);
-			Assert.Equal(2u, strikeOut.Strikes);
-			Assert.False(strikeOut.IsAtBatComplete());
-			strikeOut.ApplyPlayResult(PlayResult.Strike);
-			Assert.Equal(AtBat.AtBatResult.StrikeOut, strikeOut.Result);
-			Assert.Equal(5u, strikeOut.PitchCount);
+			OnField.Set(model, "CurrentAtBat", new AtBat(null, null));
+			OnField.Set(model.Baseball, "EnteredStrikeZone", true);
+			model.OnReadyToCallPitch();
+			model.OnReadyToCallPitch();
+			model.DispatchFoulBall();
+			Assert.Equal(2u, model.CurrentAtBat.Strikes);
+			Assert.False(model.CurrentAtBat.IsAtBatComplete());
+			model.OnReadyToCallPitch();
+			Assert.Equal(AtBat.AtBatResult.StrikeOut, model.CurrentAtBat.Result);
+			Assert.Equal(1, model.Outs);
+			Assert.Equal(new[] { "Walk True", "StrikeOut True" }, events);
 
 			AtBat hitByPitch = new AtBat(null, null);
 			hitByPitch.ApplyPlayResult(PlayResult.Ball);
