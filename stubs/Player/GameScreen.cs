@@ -1,0 +1,205 @@
+// What the start program reads of the running game to print it: the current context of each of the
+// game's context managers (those of BootManager.Instance.GameContextSystem) and the text of the
+// active labels. The boot manager is found by its name at run time, so that the program builds
+// with whatever part of the game's code is in the build; it reads nothing else of the game.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using GFContextLib;
+using UnityEngine;
+
+namespace Player
+{
+    public sealed class GameScreen
+    {
+        /// <summary>The game flow's context where the start menu waits for a key.</summary>
+        public const string StartMenuContext = "eStartMenuContext";
+
+        private const string kGameFlowMgr = "GameFlowContextMgr";
+
+        private readonly PropertyInfo _bootInstance;
+        private readonly PropertyInfo _contextSystemProperty;
+        private GFContextSystem _contextSystem;
+        private List<GFContextMgr> _managers;
+
+        public GameScreen()
+        {
+            Type boot = typeof(GFContextSystem).Assembly.GetType("BootManager");
+            if (boot == null) return;
+            _bootInstance = boot.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+            _contextSystemProperty = boot.GetProperty("GameContextSystem", BindingFlags.Public | BindingFlags.Instance);
+        }
+
+        /// <summary>False while the game's code in the build has no BootManager.</summary>
+        public bool HasBootManager => _bootInstance != null && _contextSystemProperty != null;
+
+        /// <summary>The game's context system; null until the boot manager has started it.</summary>
+        public GFContextSystem ContextSystem
+        {
+            get
+            {
+                if (_contextSystem == null && HasBootManager)
+                {
+                    object boot = _bootInstance.GetValue(null);
+                    if (boot is UnityEngine.Object o && o != null)
+                        _contextSystem = _contextSystemProperty.GetValue(boot) as GFContextSystem;
+                }
+                return _contextSystem;
+            }
+        }
+
+        /// <summary>The context managers of the context system, the game flow first, then by name.</summary>
+        public List<GFContextMgr> ContextManagers
+        {
+            get
+            {
+                GFContextSystem system = ContextSystem;
+                if (system == null) return new List<GFContextMgr>();
+                if (_managers != null) return _managers;
+
+                _managers = new List<GFContextMgr>();
+                MethodInfo get = typeof(GFContextSystem).GetMethod(nameof(GFContextSystem.GetContextMgr));
+                foreach (Type t in typeof(GFContextMgr).Assembly.GetTypes())
+                {
+                    if (!typeof(GFContextMgr).IsAssignableFrom(t) || t.IsAbstract) continue;
+                    GFContextMgr mgr = get.MakeGenericMethod(t).Invoke(system, null) as GFContextMgr;
+                    if (mgr != null && !_managers.Contains(mgr)) _managers.Add(mgr);
+                }
+                _managers.Sort((a, b) =>
+                {
+                    int ga = a.GetType().Name == kGameFlowMgr ? 0 : 1, gb = b.GetType().Name == kGameFlowMgr ? 0 : 1;
+                    return ga != gb ? ga - gb : string.CompareOrdinal(a.GetType().Name, b.GetType().Name);
+                });
+                return _managers;
+            }
+        }
+
+        public GFContextMgr GameFlow
+        {
+            get
+            {
+                foreach (GFContextMgr m in ContextManagers) if (m.GetType().Name == kGameFlowMgr) return m;
+                return null;
+            }
+        }
+
+        /// <summary>The game flow's current context once entered (null when none is).</summary>
+        public string GameFlowContext
+        {
+            get
+            {
+                GFContextMgr flow = GameFlow;
+                if (flow == null || flow.CurrentContextUid == 0) return null;
+                GFContext ctx = flow.Get(flow.CurrentContextUid);
+                return ctx != null && ctx.EnterStatus == GFContextEnterStatus.eEntered ? ContextName(flow, flow.CurrentContextUid) : null;
+            }
+        }
+
+        /// <summary>True when no context manager has a transition to run or a context on its way in
+        /// or out, so the screens wait for input.</summary>
+        public bool IsSettled
+        {
+            get
+            {
+                if (ContextSystem == null) return false;
+                foreach (GFContextMgr mgr in ContextManagers)
+                    if (!IsSettledMgr(mgr)) return false;
+                return true;
+            }
+        }
+
+        /// <summary>The start menu is entered and every flow has settled.</summary>
+        public bool StartMenuWaits => GameFlowContext == StartMenuContext && IsSettled;
+
+        private static bool IsSettledMgr(GFContextMgr mgr)
+        {
+            if (mgr.PendingContextTransitionCount > 0 || mgr.NextContextUid != 0) return false;
+            if (mgr.CurrentContextUid == 0) return true;
+            GFContext ctx = mgr.Get(mgr.CurrentContextUid);
+            if (ctx == null) return true;
+            return ctx.EnterStatus == GFContextEnterStatus.eEntered
+                   && (ctx.FocusStatus == GFContextFocusStatus.eFocused || ctx.FocusStatus == GFContextFocusStatus.eUnfocused);
+        }
+
+        /// <summary>The name of a context uid: the member of the manager's context enum (the nested enum
+        /// named ContextUid, else another nested enum that has the value), else the number.</summary>
+        public static string ContextName(GFContextMgr mgr, uint uid)
+        {
+            if (uid == 0) return "none";
+            Type found = null;
+            for (Type t = mgr.GetType(); t != null && found == null; t = t.BaseType)
+            {
+                foreach (Type nested in t.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!nested.IsEnum || !HasValue(nested, uid)) continue;
+                    if (nested.Name == "ContextUid") { found = nested; break; }
+                    if (found == null) found = nested;
+                }
+            }
+            return found != null ? Enum.GetName(found, Enum.ToObject(found, uid)) : uid.ToString();
+        }
+
+        private static bool HasValue(Type enumType, uint uid)
+        {
+            foreach (object v in Enum.GetValues(enumType))
+                if (Convert.ToUInt64(v) == uid) return true;
+            return false;
+        }
+
+        /// <summary>What `show` prints: each manager's current context and each active label's text.</summary>
+        public string Describe()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("-- screen at frame " + Time.frameCount + " (" + Time.unscaledTime.ToString("0.0") + " s), scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            if (ContextSystem == null)
+            {
+                sb.AppendLine(HasBootManager ? "contexts: not started yet" : "contexts: no BootManager in the build");
+            }
+            else
+            {
+                sb.AppendLine("contexts:");
+                foreach (GFContextMgr mgr in ContextManagers)
+                {
+                    sb.Append("  ").Append(mgr.GetType().Name).Append(": ").Append(ContextName(mgr, mgr.CurrentContextUid));
+                    GFContext ctx = mgr.CurrentContextUid != 0 ? mgr.Get(mgr.CurrentContextUid) : null;
+                    if (ctx != null) sb.Append(" (").Append(Status(ctx)).Append(')');
+                    if (mgr.NextContextUid != 0) sb.Append(" -> ").Append(ContextName(mgr, mgr.NextContextUid));
+                    if (mgr.PendingContextTransitionCount > 0) sb.Append(", ").Append(mgr.PendingContextTransitionCount).Append(" pending");
+                    sb.AppendLine();
+                }
+            }
+            sb.AppendLine("labels:");
+            int count = 0;
+            foreach (GameObject root in EngineLoop.RootObjects)
+                count += AppendLabels(sb, root.transform, root.name);
+            if (count == 0) sb.AppendLine("  (none)");
+            return sb.ToString();
+        }
+
+        private static string Status(GFContext ctx)
+        {
+            string enter = ctx.EnterStatus.ToString().Substring(1).ToLowerInvariant();
+            string focus = ctx.FocusStatus.ToString().Substring(1).ToLowerInvariant();
+            return enter + ", " + focus;
+        }
+
+        private static int AppendLabels(StringBuilder sb, Transform t, string path)
+        {
+            if (!t.gameObject.activeInHierarchy) return 0;
+            int count = 0;
+            foreach (UILabel label in t.GetComponents<UILabel>())
+            {
+                if (!label.enabled || string.IsNullOrEmpty(label.text)) continue;
+                sb.Append("  ").Append(path).Append(": ").AppendLine(label.text.Replace("\n", "\\n"));
+                count++;
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                count += AppendLabels(sb, child, path + "/" + child.name);
+            }
+            return count;
+        }
+    }
+}
