@@ -1,8 +1,0 @@
-// Stand-in for BlurEffect (the engine's standard image effects package): the camera's blur effect.
-// Nothing is rendered; the game only finds the component on its camera by type and switches it on
-// and off.
-using UnityEngine;
-
-public class BlurEffect : MonoBehaviour
-{
-}
