@@ -368,7 +368,7 @@ namespace Game
                             _gameObjectToGameScheduleMapping.Add(go, gs);
                             // When the user is away, the logo comes from the AwayTeam entry.
                             // Otherwise it comes from HomeTeam.
-                            CYVERATeamInfo oppoTeamInfo = side == TeamSide.AWAY ? SimulationDataManager.Instance.GetCYVERATeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetCYVERATeamInfo(gs.HomeTeam);
+                            CYVERATeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetCYVERATeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetCYVERATeamInfo(gs.HomeTeam);
                             gdv.TeamIcon.gameObject.SetActive(true);
                             gdv.TeamIcon.mainTexture = UITextureManager.Instance.TeamLogoTextures[(int)oppoTeamInfo.Id];
 

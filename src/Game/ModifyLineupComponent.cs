@@ -160,7 +160,7 @@ namespace Game
 
             // Records who left, so the disconnection seen later is treated as expected rather than
             // as a lost connection.
-            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.HostDisconnected : GlobalData.eDisconnectionStatus.GuestDisconnected;
+            GlobalData.eDisconnectionStatus disconnectionStatus = isHost ? GlobalData.eDisconnectionStatus.RequestedByHost : GlobalData.eDisconnectionStatus.RequestedByGuest;
             StopFriendlyConnection(disconnectionStatus);
 
             ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, device, true);
@@ -264,8 +264,8 @@ namespace Game
                 case UIEventID.eOnlineWarningPopup:
                     {
                         PopupTransitionMap.ePopupTransition transitionId = (_prevContext == GameFlowContextMgr.ContextUid.eFriendlyModeContext)
-                            ? PopupTransitionMap.ePopupTransition.OnlineWarningFriendly
-                            : PopupTransitionMap.ePopupTransition.OnlineWarningRankedNotice;
+                            ? PopupTransitionMap.ePopupTransition.FriendlyDualDisconnectionTeamSelect
+                            : PopupTransitionMap.ePopupTransition.RankedDisconnectionInFrontEnd;
 
                         var transition = ContextSystem.GetContextMgr<PopupFlowContextMgr>().RequestContextTransition((uint)PopupFlowContextMgr.ContextUid.eGenericPopupContext, (uint)transitionId,
                             null, true);

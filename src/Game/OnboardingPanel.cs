@@ -148,7 +148,7 @@ namespace Game
                     Title.text = Localization.Get(_currentOnboarding.Title);
                     SetDescriptionText();
 
-                    if (_currentOnboarding.Duration != OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                    if (_currentOnboarding.Duration != OnboardingData.eDuration.UntilPerformed)
                     {
                         // A timed Duration's enum value is its length in seconds.
                         _timeRemaining = (int)_currentOnboarding.Duration;
@@ -187,7 +187,7 @@ namespace Game
                 }
 
                 // If the animation trigger was told to stay until performed
-                if (_currentOnboarding.Duration == OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                if (_currentOnboarding.Duration == OnboardingData.eDuration.UntilPerformed)
                 {
                     // Check for input
                     if (!_isPerformed)
@@ -214,7 +214,7 @@ namespace Game
             GameFramework.Device device = (GameFramework.Device)ManagerSingleton<GlobalData>.Instance.Session.MainUser.Device;
 
             UIButtonPrompts.PromptType buttons;
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 buttons = _currentOnboarding.HighlightedButtons;
             }
@@ -339,10 +339,10 @@ namespace Game
 
                 // Infinite items are never written to progress, so they can show again every time.
                 if (_currentOnboarding != null &&
-                    _currentOnboarding.Repeat != OnboardingData.OnboardingItem.eRepeat.Infinite)
+                    _currentOnboarding.Repeat != OnboardingData.eRepeat.Always)
                 {
                     // Complete the onboarding immediately if it must not be performed
-                    if (_currentOnboarding.Duration != OnboardingData.OnboardingItem.eDuration.UntilPerformed)
+                    if (_currentOnboarding.Duration != OnboardingData.eDuration.UntilPerformed)
                     {
                         CompleteOnboarding();
                     }
@@ -378,7 +378,7 @@ namespace Game
             OnboardingData.OnboardingItem requestedOnboarding = null;
 
             long currentCompletion;
-            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 currentCompletion = (long)ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion;
             }
@@ -405,7 +405,7 @@ namespace Game
                 OnboardingData.OnboardingItem onboarding = OnboardingDataObj.OnboardingItems[itemIndexes[itemIndex]];
 
                 // If it's not repetitive, or the counter hasn't exceeded the trigger repeat number:
-                if (onboarding.Repeat == OnboardingData.OnboardingItem.eRepeat.Infinite ||
+                if (onboarding.Repeat == OnboardingData.eRepeat.Always ||
                     ((currentCompletion & (3L << bitCounter)) >> bitCounter) < (int)onboarding.Repeat)
                 {
                     requestedOnboarding = OnboardingDataObj.OnboardingItems[itemIndexes[itemIndex]];
@@ -433,7 +433,7 @@ namespace Game
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion += 1L << _currentOnboardingMaskOffset;
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingModernCompletion += 1L << _currentOnboardingMaskOffset;
             }
-            else if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+            else if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
             {
                 // Add to OnboardingCompletion
                 ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion += 1L << _currentOnboardingMaskOffset;
@@ -453,10 +453,10 @@ namespace Game
         {
             // Check if the onboarding was performed to its maximum
             if (_currentOnboarding != null &&
-                _currentOnboarding.Repeat != OnboardingData.OnboardingItem.eRepeat.Infinite)
+                _currentOnboarding.Repeat != OnboardingData.eRepeat.Always)
             {
                 long currentCompletion;
-                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
                 {
                     currentCompletion = (long)ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.OnboardingCompletion;
                 }
@@ -482,7 +482,7 @@ namespace Game
             {
                 int eValueCount = System.Enum.GetValues(typeof(UIButtonPrompts.PromptType)).Length;
 
-                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == (int)UserOptions.eFieldingControlScheme.Classic)
+                if (ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.FieldingControlScheme == eFielderControlScheme.Classic)
                 {
                     Description.text = Localization.Get(_currentOnboarding.Description);
 

@@ -6,7 +6,7 @@ using com.adobe.mobile;
 using GameFramework;
 using UnityEngine;
 using GFAsyncLib;
-using RBITeam;
+using static Game.RBITeam;
 using GFContextLib;
 using Game.EventData;
 
@@ -314,7 +314,7 @@ namespace Game
                     switch (popupData.Type)
                     {
                         // Yes
-                        case ePopupButtonName.ePopupButtonNameYes:
+                        case PopupButtonData.eButtonType.PositiveAnswer:
                             // Back to main menu
                             Utils.HasEnteredMainMenuLoadingFlow = true;
 
@@ -984,7 +984,7 @@ namespace Game
             // Depending on the state of the game, we can me modified multiple fields of the gamesetup, thus we need to forceRefresh
             // Caching this value with the rest of the game setup only if there are modifications is compuselory...
             // Look at BallGameModel.OnGameStart / OnOpenLineups
-            RosterData rosterData = gameSetup.GetTeamRosterData(teamSide);
+            RBITeam.RosterData rosterData = gameSetup.GetTeamRosterData(teamSide);
 
             // Get pitching infos
             if (_substitutionType == PlayerSubtitutionType.Pitcher || _substitutionType == PlayerSubtitutionType.DoublePitcher)
@@ -1021,7 +1021,7 @@ namespace Game
                 if (state != PlayerSubstitutionData.ePlayerState.Current)
                 {
                     // if is pitcher, get rotation and IP;
-                    if (allPlayers[i].NaturalPosition == ePosition.eStartingPitcher)
+                    if (allPlayers[i].NaturalPosition == eRBITeamPosition.StartingPitcher)
                     {
                         for (int pitcherItr = 0; pitcherItr < rosterData.Pitchers.Count; ++pitcherItr)
                         {
@@ -1037,7 +1037,7 @@ namespace Game
                     var newPlayerSubData = CreatePlayerData(i, allPlayers[i], currentTeam, pitcherRotation, ipCurrentSeason, state, rosterType);
 
                     // Make decision where to add the player
-                    if (newPlayerSubData.Data.NaturalPosition == ePosition.eStartingPitcher &&
+                    if (newPlayerSubData.Data.NaturalPosition == eRBITeamPosition.StartingPitcher &&
                         newPlayerSubData.State == PlayerSubstitutionData.ePlayerState.Available)
                     {
                         // Rotation slots 1 to kPitchersInRotation are kept in roster order. The
@@ -1057,7 +1057,7 @@ namespace Game
                             arrangedList.Add(newPlayerSubData);
                         }
                     }
-                    else if (newPlayerSubData.Data.NaturalPosition == ePosition.eStartingPitcher &&
+                    else if (newPlayerSubData.Data.NaturalPosition == eRBITeamPosition.StartingPitcher &&
                              newPlayerSubData.State == PlayerSubstitutionData.ePlayerState.Used)
                     {
                         usedPitchers.Add(newPlayerSubData);
@@ -1183,7 +1183,7 @@ namespace Game
 
             for (int i = 0; i < pitchers.Count; i++)
             {
-                if (pitchers[i].NaturalPosition == ePosition.eStartingPitcher)
+                if (pitchers[i].NaturalPosition == eRBITeamPosition.StartingPitcher)
                 {
                     startingPitchers.Add(pitchers[i]);
                 }

@@ -187,7 +187,7 @@ namespace Game
 
                                     if (!isExhibition)
                                     {
-                                        PlayerStatsTeamRecord record = teamPlayerStats.GetPlayerStatsRecord(playerId);
+                                        PlayerStats record = teamPlayerStats.GetPlayerStatsRecord(playerId);
                                         record.SavedStamina = stamina;
                                     }
                                     else
@@ -198,9 +198,9 @@ namespace Game
                                 }
                                 else if (!isExhibition)
                                 {
-                                    PlayerStatsTeamRecord savedRecord = teamPlayerStats.GetPlayerStatsRecord(playerId);
+                                    PlayerStats savedRecord = teamPlayerStats.GetPlayerStatsRecord(playerId);
 
-                                    PlayerStatsTeamRecord seasonRecord = seasonTeamPlayerStats.GetPlayerStatsRecord(playerId);
+                                    PlayerStats seasonRecord = seasonTeamPlayerStats.GetPlayerStatsRecord(playerId);
 
                                     savedRecord.SavedStamina = seasonRecord.SavedStamina;
                                 }
@@ -293,7 +293,7 @@ namespace Game
                     // Ranked returns to its own screen only when the user is still signed in;
                     // otherwise it falls back to the main menu.
                     GameFlowContextMgr.ContextUid nextContextUid = 
-                        GameFramework.Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.eRankedModeContext : GameFlowContextMgr.ContextUid.eMainMenuContextPlay;
+                        Core.IsUserSignedIn((uint)GetDevice(), true) ? GameFlowContextMgr.ContextUid.eRankedModeContext : GameFlowContextMgr.ContextUid.eMainMenuContextPlay;
 
                     ContextMgr.RequestContextTransition((uint)nextContextUid, 0, primaryDevice);
                     break;

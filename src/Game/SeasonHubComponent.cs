@@ -29,7 +29,7 @@ namespace Game
         /// Called after a sim finishes. It recomputes the screen state and redraws, and replays the
         /// intro only when the state changed, for example PreSeason becoming SeasonFinished.
         /// </summary>
-        private SimulationUtilities _simUtilities = new(() =>
+        private SimulationUtilities _simUtilities = new SimulationUtilities(() =>
         {
             SeasonHubView.eScreenState curScreenState = UIScreenFactory.SeasonHubViewInstance.ScreenState;
             UIScreenFactory.SeasonHubViewInstance.DetermineScreenState();
@@ -88,7 +88,7 @@ namespace Game
                 if (_screenState != SeasonHubView.eScreenState.PostSeasonFinished && _screenState != SeasonHubView.eScreenState.SeasonFinished)
                 {
                     ISeason season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
-                    rosterBundleLoadingTask = new(BundleUtils.GetTeamRosterAssetBundle(season.HomeTeam), null);
+                    rosterBundleLoadingTask = new RosterBundleLoadTask(BundleUtils.GetTeamRosterAssetBundle(season.HomeTeam), null);
                     rosterBundleLoadingTask.AddBundle(BundleUtils.GetTeamRosterAssetBundle(season.AwayTeam));
                 }
                 else
@@ -189,7 +189,7 @@ namespace Game
             }
 
             //Prepare the game if we're in season standings or post season
-            if (_screenState == SeasonHubView.eScreenState.PreSeason || _screenState == SeasonHubView.eScreenState.InPostSeason)
+            if (_screenState == SeasonHubView.eScreenState.InSeason || _screenState == SeasonHubView.eScreenState.InPostSeason)
             {
                 PrepareGame(false);
             }
@@ -208,7 +208,7 @@ namespace Game
             switch (eventId)
             {
                     case UIEventID.eIntroAnimationComplete:
-                    RateMyAppPopup popup = new(Context, ((SeasonHubContext)Context).PopupUserFeedbackComponent);
+                    RateMyAppPopup popup = new RateMyAppPopup(Context, ((SeasonHubContext)Context).PopupUserFeedbackComponent);
                     popup.ShowIfNeeded();
                     break;
 
@@ -232,7 +232,7 @@ namespace Game
 
                 case UIEventID.eSimSingleGame:
                     {
-                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
+                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
                         {
                             // Each popup path unsubscribes first so the hub ignores input while
                             // the popup is up. OnPopupFeedback subscribes again on the answers
@@ -250,7 +250,7 @@ namespace Game
 
                 case UIEventID.eSimSingleGameInProgress:
                     {
-                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
+                        if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason || UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InPostSeason)
                         {
                             UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent -= OnUICallback;
 
@@ -541,7 +541,7 @@ namespace Game
             IndependantMenuView mv = GameObject.FindGameObjectWithTag("UIIndependantMenu").GetComponentInChildren<IndependantMenuView>();
             mv.RequestSavingIcon(true);
 
-            if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.PreSeason)
+            if (UIScreenFactory.SeasonHubViewInstance.ScreenState == SeasonHubView.eScreenState.InSeason)
             {
                 Season season = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
                 yield return ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(season.SimCurrentUserGame());

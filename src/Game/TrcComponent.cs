@@ -1,28 +1,21 @@
-using Session.Session.States ;
 using UnityEngine;
 
 using System;
 using UnityEngine.SceneManagement;
 
-using Session;
 
 
 using GFAsyncLib;
 using GFContextLib;
 
-using FB;
 
 
-using Core;
-using InputManager = Core.InputManager;
 
 
 
 
 using Device = GameFramework.Device;
 using GameFramework.Bundle;
-using Bundle = GameFramework.Bundle.Bundle;
-using PopupData = Session.Popups.PopupData;
 
 namespace Game
 {
