@@ -3,8 +3,9 @@
 // prefab form that the engine stand-in reads (stubs/UnityEngine/AssetJson.cs). Loading the scene makes
 // every root, in the order of the file names, as a live object named like its file (or its "name"),
 // and only then do Awake and OnEnable reach the scene's objects, as when a scene file loads.
-// A root's fields may refer to objects of the same root ({ "ref": "Child/Path" }) and to assets
-// ({ "asset": "Resources-relative/path" }), not to other roots.
+// A field refers to an object of its own root as in a prefab ({ "ref": "Child/Path" }, "" the root
+// itself), to an object of another root of the scene by a path that starts with that root's name
+// ({ "ref": "OtherRoot/Child" }), and to an asset by { "asset": "Resources-relative/path" }.
 //
 // One folder serves every stadium: Assets/Scenes/Stadium/ builds each scene "Stadium_<ABBR>_<D|N>"
 // that the level list (Assets/Resources/Game.BuildTargets.json) names, with "{ABBR}" in its files
@@ -14,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -89,68 +91,108 @@ namespace Player
             return names;
         }
 
-        /// <summary>Makes the roots of a scene folder. Runs inside the scene load, so Awake waits for the end.</summary>
+        /// <summary>Makes the roots of a scene folder. Runs inside the scene load, so Awake waits for the end.
+        /// The roots are read together, as the children of one prefab, so that a field of one root may
+        /// refer to another root's objects; then each becomes a root of its own.</summary>
         private static void Build(string sceneName, string folder, Func<string, string> fill)
         {
             string[] files = Directory.GetFiles(folder, "*.json");
             Array.Sort(files, StringComparer.Ordinal);
+            List<JsonObject> roots = new List<JsonObject>();
             foreach (string file in files)
             {
                 string json = File.ReadAllText(file);
                 if (fill != null) json = fill(json);
-                string fileName = Path.GetFileNameWithoutExtension(file);
-                string rootName = RootName(json, fileName);
-                if (rootName == null)
-                {
-                    Debug.LogError("Scene '" + sceneName + "': " + Path.GetFileName(file) + " is not a JSON object.");
-                    continue;
-                }
-                GameObject root = MakeRoot(sceneName, fileName, json);
-                if (root != null) root.name = rootName;
+                JsonObject root = ParseRoot(sceneName, file, json);
+                if (root != null) roots.Add(root);
             }
-        }
+            if (roots.Count == 0) return;
 
-        /// <summary>The root's "name", else the file name; null when the text is no JSON object.</summary>
-        private static string RootName(string json, string fileName)
-        {
-            try
-            {
-                using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
-                {
-                    if (doc.RootElement.ValueKind != JsonValueKind.Object) return null;
-                    return doc.RootElement.TryGetProperty("name", out JsonElement n) && n.ValueKind == JsonValueKind.String ? n.GetString() : fileName;
-                }
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
-        }
+            foreach (JsonObject root in roots) RewriteRefs(root, root, (string)root["name"]);
+            JsonArray children = new JsonArray();
+            foreach (JsonObject root in roots) children.Add(root);
+            JsonObject scene = new JsonObject { ["name"] = "scene:" + sceneName, ["children"] = children };
 
-        /// <summary>Reads the root through the engine stand-in's prefab reader (as a one-asset bundle) and
-        /// makes its live copy. The asset's key is no path, so that the root's { "asset": ... } fields
-        /// find their Resources assets rather than the root itself.</summary>
-        private static GameObject MakeRoot(string sceneName, string fileName, string json)
-        {
-            string key = "scene:" + sceneName + ":" + fileName;
-            StringBuilder bundleJson = new StringBuilder();
-            bundleJson.Append("{\"assets\":{").Append(JsonSerializer.Serialize(key)).Append(':').Append(json).Append("}}");
-            AssetBundle bundle = AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes(bundleJson.ToString()));
-            if (bundle == null) return null;
+            string key = "scene:" + sceneName;
+            string bundleJson = "{\"assets\":{" + JsonSerializer.Serialize(key) + ":" + scene.ToJsonString() + "}}";
+            AssetBundle bundle = AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes(bundleJson));
+            if (bundle == null) return;
             try
             {
                 GameObject prefab = bundle.LoadAsset<GameObject>(key);
-                if (prefab == null)
-                {
-                    Debug.LogError("Scene '" + sceneName + "': " + fileName + ".json is no prefab (an object with \"components\" or \"children\").");
-                    return null;
-                }
-                return (GameObject)Object.Instantiate(prefab);
+                if (prefab == null) return;
+                GameObject made = (GameObject)Object.Instantiate(prefab);
+                List<Transform> madeRoots = new List<Transform>();
+                for (int i = 0; i < made.transform.childCount; i++) madeRoots.Add(made.transform.GetChild(i));
+                foreach (Transform t in madeRoots) t.SetParent(null);
+                Object.DestroyImmediate(made);
             }
             finally
             {
                 bundle.Unload(true);
             }
+        }
+
+        /// <summary>A root file as a JSON object named like its file (unless it names itself); null, logged, when it is no prefab.</summary>
+        private static JsonObject ParseRoot(string sceneName, string file, string json)
+        {
+            JsonNode node;
+            try
+            {
+                node = JsonNode.Parse(json, null, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
+            }
+            catch (JsonException e)
+            {
+                Debug.LogError("Scene '" + sceneName + "': " + Path.GetFileName(file) + " is not valid JSON: " + e.Message);
+                return null;
+            }
+            JsonObject root = node as JsonObject;
+            if (root == null || root.ContainsKey("type"))
+            {
+                Debug.LogError("Scene '" + sceneName + "': " + Path.GetFileName(file) + " is no prefab (an object with \"components\" or \"children\").");
+                return null;
+            }
+            if (!(root["name"] is JsonValue n) || n.GetValueKind() != JsonValueKind.String) root["name"] = Path.GetFileNameWithoutExtension(file);
+            return root;
+        }
+
+        /// <summary>Makes each { "ref": path } of a root a path from the scene's roots: a path found in the
+        /// root itself (as in a prefab: "" is the root) gets the root's name in front; any other path is
+        /// taken to start with the name of another root.</summary>
+        private static void RewriteRefs(JsonNode node, JsonObject root, string rootName)
+        {
+            if (node is JsonObject obj)
+            {
+                if (obj["ref"] is JsonValue r && r.GetValueKind() == JsonValueKind.String)
+                {
+                    string path = ((string)r).Trim('/');
+                    if (path.Length == 0 || path == ".") obj["ref"] = rootName;
+                    else if (InTree(root, path)) obj["ref"] = rootName + "/" + path;
+                }
+                foreach (KeyValuePair<string, JsonNode> kv in new List<KeyValuePair<string, JsonNode>>(obj))
+                    if (kv.Value != null) RewriteRefs(kv.Value, root, rootName);
+            }
+            else if (node is JsonArray arr)
+            {
+                foreach (JsonNode item in arr)
+                    if (item != null) RewriteRefs(item, root, rootName);
+            }
+        }
+
+        /// <summary>True when the path names an object under the root (by the "children" names).</summary>
+        private static bool InTree(JsonObject root, string path)
+        {
+            JsonObject at = root;
+            foreach (string part in path.Split('/'))
+            {
+                JsonObject next = null;
+                if (at["children"] is JsonArray children)
+                    foreach (JsonNode child in children)
+                        if (child is JsonObject c && c["name"] is JsonValue v && v.GetValueKind() == JsonValueKind.String && (string)v == part) { next = c; break; }
+                if (next == null) return false;
+                at = next;
+            }
+            return true;
         }
     }
 }
