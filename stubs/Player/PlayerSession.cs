@@ -146,11 +146,18 @@ namespace Player
             ReportGameFlow();
         }
 
-        /// <summary>Prints each game flow context once it is entered.</summary>
+        /// <summary>Prints each game flow context once it is entered. A context entered and left within
+        /// one frame is found as the one the flow came from (its back-transition history).</summary>
         private void ReportGameFlow()
         {
             string ctx = _screen.GameFlowContext;
-            if (ctx != null && ctx != _lastGameFlowContext) _out.WriteLine("[GameFlow] " + ctx);
+            if (ctx != null && ctx != _lastGameFlowContext)
+            {
+                string previous = GameScreen.ContextName(_screen.GameFlow, _screen.GameFlow.PreviousContextUid);
+                if (_screen.GameFlow.PreviousContextUid != 0 && previous != _lastGameFlowContext && previous != ctx)
+                    _out.WriteLine("[GameFlow] " + previous);
+                _out.WriteLine("[GameFlow] " + ctx);
+            }
             if (ctx != null || (_screen.GameFlow != null && _screen.GameFlow.CurrentContextUid == 0)) _lastGameFlowContext = ctx;
         }
 
