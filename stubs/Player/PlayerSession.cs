@@ -58,7 +58,9 @@ namespace Player
             Application.SetPersistentDataPath(_options.DataPath);
             Application.SetTemporaryCachePath(cache);
             Application.SetDataPath(_options.AssetsPath);
-            Application.SetStreamingAssetsPath(Path.Combine(_options.AssetsPath, "StreamingAssets"));
+            // As on the Android player (the platform the stand-in reports), the streaming assets
+            // folder is an address, which the game reads through WWW.
+            Application.SetStreamingAssetsPath("file://" + Path.Combine(_options.AssetsPath, "StreamingAssets").Replace('\\', '/'));
             Resources.AssetsRoot = _options.AssetsPath;
 
             List<string> scenes = SceneFolders.RegisterAll(_options.AssetsPath);
