@@ -20,6 +20,7 @@ public class InputDeviceFeeder : MonoBehaviour
 		{
 			InputManagerAbstractionLayer layer = InputManagerAbstractionLayer.Instance;
 			s_Instance = layer.gameObject.AddComponent<InputDeviceFeeder>();
+			DontDestroyOnLoad(layer.gameObject);
 		}
 		return s_Instance;
 	}

@@ -1,11 +1,12 @@
-// What the start program reads of the running game to print it: the current context of each of the
-// game's context managers (those of BootManager.Instance.GameContextSystem) and the text of the
-// active labels. The boot manager is found by its name at run time, so that the program builds
-// with whatever part of the game's code is in the build; it reads nothing else of the game.
+// What the start program reads of the running game to print it and to know when the screens wait
+// for input: the current context of each of the game's context managers (those of
+// BootManager.Instance.GameContextSystem), whether the start menu takes its start key, and the text
+// of the active labels.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
+using Game;
 using GFContextLib;
 using UnityEngine;
 
@@ -18,33 +19,15 @@ namespace Player
 
         private const string kGameFlowMgr = "GameFlowContextMgr";
 
-        private readonly PropertyInfo _bootInstance;
-        private readonly PropertyInfo _contextSystemProperty;
         private GFContextSystem _contextSystem;
         private List<GFContextMgr> _managers;
-
-        public GameScreen()
-        {
-            Type boot = typeof(GFContextSystem).Assembly.GetType("BootManager");
-            if (boot == null) return;
-            _bootInstance = boot.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
-            _contextSystemProperty = boot.GetProperty("GameContextSystem", BindingFlags.Public | BindingFlags.Instance);
-        }
-
-        /// <summary>False while the game's code in the build has no BootManager.</summary>
-        public bool HasBootManager => _bootInstance != null && _contextSystemProperty != null;
 
         /// <summary>The game's context system; null until the boot manager has started it.</summary>
         public GFContextSystem ContextSystem
         {
             get
             {
-                if (_contextSystem == null && HasBootManager)
-                {
-                    object boot = _bootInstance.GetValue(null);
-                    if (boot is UnityEngine.Object o && o != null)
-                        _contextSystem = _contextSystemProperty.GetValue(boot) as GFContextSystem;
-                }
+                if (_contextSystem == null && BootManager.Instance != null) _contextSystem = BootManager.Instance.GameContextSystem;
                 return _contextSystem;
             }
         }
@@ -109,8 +92,12 @@ namespace Player
             }
         }
 
-        /// <summary>The start menu is entered and every flow has settled.</summary>
-        public bool StartMenuWaits => GameFlowContext == StartMenuContext && IsSettled;
+        /// <summary>The start menu is entered, every flow has settled, and the menu takes its start key:
+        /// the session is ready and the menu's opening animation has ended (the start button shows).</summary>
+        public bool StartMenuWaits
+            => GameFlowContext == StartMenuContext && IsSettled
+               && GlobalData.Instance != null && GlobalData.Instance.Session != null && GlobalData.Instance.Session.IsReady
+               && UIScreenFactory.StartMenuViewInstance != null && UIScreenFactory.StartMenuViewInstance.IsAnimationComplete;
 
         private static bool IsSettledMgr(GFContextMgr mgr)
         {
@@ -154,7 +141,7 @@ namespace Player
             sb.AppendLine("-- screen at frame " + Time.frameCount + " (" + Time.unscaledTime.ToString("0.0") + " s), scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             if (ContextSystem == null)
             {
-                sb.AppendLine(HasBootManager ? "contexts: not started yet" : "contexts: no BootManager in the build");
+                sb.AppendLine("contexts: not started yet");
             }
             else
             {

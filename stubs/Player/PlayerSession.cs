@@ -65,11 +65,15 @@ namespace Player
 
             List<string> scenes = SceneFolders.RegisterAll(_options.AssetsPath);
             Say("assets " + _options.AssetsPath + ", data " + _options.DataPath + ", " + scenes.Count + " scenes");
-            if (!_screen.HasBootManager) Say("the build holds no BootManager yet: the start stops after the Bootstrap scene");
 
             SceneManager.LoadScene(SceneFolders.EntryScene);
             int frames = RunUntil(() => _screen.StartMenuWaits, _options.BootFrames);
-            if (_screen.StartMenuWaits) Say("the start menu waits for a key (frame " + _frames + ")");
+            if (_screen.StartMenuWaits)
+            {
+                // The menu shows its start button in its next update.
+                RunUntil(null, 1);
+                Say("the start menu waits for a key (frame " + _frames + ")");
+            }
             else if (!Ended) Say("no start menu after " + frames + " frames; taking typed lines");
         }
 
