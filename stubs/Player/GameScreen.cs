@@ -80,7 +80,7 @@ namespace Player
         }
 
         /// <summary>True when no context manager has a transition to run or a context on its way in
-        /// or out, so the screens wait for input.</summary>
+        /// or out, and no busy icon shows, so the screens wait for input.</summary>
         public bool IsSettled
         {
             get
@@ -88,7 +88,49 @@ namespace Player
                 if (ContextSystem == null) return false;
                 foreach (GFContextMgr mgr in ContextManagers)
                     if (!IsSettledMgr(mgr)) return false;
-                return true;
+                // A popup waiting for its answer may show over the busy icon.
+                return !BusyIconShows || PopupShows;
+            }
+        }
+
+        /// <summary>The screen shows its saving or loading icon (the game is busy, e.g. with a roster check).</summary>
+        public bool BusyIconShows
+        {
+            get
+            {
+                GameObject menu = GameObject.FindGameObjectWithTag("UIIndependantMenu");
+                IndependantMenuView view = menu != null ? menu.GetComponentInChildren<IndependantMenuView>() : null;
+                return view != null && view.SavingIcon != null && view.IsSavingLoadingIconActive();
+            }
+        }
+
+        /// <summary>A popup (of the popup or TRC flow) is on screen.</summary>
+        public bool PopupShows
+        {
+            get
+            {
+                GFContextSystem system = ContextSystem;
+                if (system == null) return false;
+                PopupFlowContextMgr popups = system.GetContextMgr<PopupFlowContextMgr>();
+                TrcFlowContextMgr trc = system.GetContextMgr<TrcFlowContextMgr>();
+                return (popups != null && popups.CurrentContextUid != 0) || (trc != null && trc.CurrentContextUid != 0);
+            }
+        }
+
+        /// <summary>Each manager's current context and statuses, to tell frames where nothing changed.</summary>
+        public string StateSignature
+        {
+            get
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (GFContextMgr mgr in ContextManagers)
+                {
+                    sb.Append(mgr.CurrentContextUid).Append(':').Append(mgr.NextContextUid).Append(':').Append(mgr.PendingContextTransitionCount);
+                    GFContext ctx = mgr.CurrentContextUid != 0 ? mgr.Get(mgr.CurrentContextUid) : null;
+                    if (ctx != null) sb.Append(':').Append((int)ctx.EnterStatus).Append(':').Append((int)ctx.FocusStatus);
+                    sb.Append(';');
+                }
+                return sb.ToString();
             }
         }
 
@@ -156,12 +198,69 @@ namespace Player
                     sb.AppendLine();
                 }
             }
+            if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
+            sb.AppendLine("touch targets (tap ...):");
+            List<TouchTarget> targets = TouchTargets();
+            foreach (TouchTarget t in targets)
+                sb.Append("  ").Append(t.Label ?? t.Object.name).Append("  (").Append(t.Path).AppendLine(")");
+            if (targets.Count == 0) sb.AppendLine("  (none)");
             sb.AppendLine("labels:");
             int count = 0;
             foreach (GameObject root in EngineLoop.RootObjects)
                 count += AppendLabels(sb, root.transform, root.name);
             if (count == 0) sb.AppendLine("  (none)");
             return sb.ToString();
+        }
+
+        /// <summary>An object a touch can reach (active, with an enabled collider, as NGUI hit-tests),
+        /// with the text of its first active label, if any.</summary>
+        public sealed class TouchTarget
+        {
+            public GameObject Object;
+            public string Path;
+            public string Label;
+        }
+
+        /// <summary>The touch targets on screen, in hierarchy order (later ones are drawn over earlier ones).</summary>
+        public List<TouchTarget> TouchTargets()
+        {
+            List<TouchTarget> targets = new List<TouchTarget>();
+            foreach (GameObject root in EngineLoop.RootObjects)
+                CollectTargets(targets, root.transform, root.name);
+            return targets;
+        }
+
+        private static void CollectTargets(List<TouchTarget> targets, Transform t, string path)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            Collider collider = t.GetComponent<Collider>();
+            if (collider != null && collider.enabled)
+            {
+                string label = null;
+                foreach (UILabel l in t.GetComponentsInChildren<UILabel>())
+                    if (l.enabled && !string.IsNullOrEmpty(l.text)) { label = l.text.Replace("\n", " "); break; }
+                targets.Add(new TouchTarget { Object = t.gameObject, Path = path, Label = label });
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                CollectTargets(targets, child, path + "/" + child.name);
+            }
+        }
+
+        /// <summary>The touch target a typed name means: the one whose label text, name or path end is
+        /// that name (any case); of several, the last (the one drawn on top). Null when none is.</summary>
+        public TouchTarget FindTouchTarget(string name)
+        {
+            TouchTarget found = null;
+            foreach (TouchTarget t in TouchTargets())
+            {
+                if (string.Equals(t.Label?.Trim(), name, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(t.Object.name, name, StringComparison.OrdinalIgnoreCase)
+                    || t.Path.EndsWith("/" + name, StringComparison.OrdinalIgnoreCase))
+                    found = t;
+            }
+            return found;
         }
 
         private static string Status(GFContext ctx)

@@ -19,7 +19,8 @@ namespace Player
             "  --settle-frames N   the most frames run after a typed key while the screens change (default 900)\n" +
             "  --frames N          the most frames run in all; the program ends there (default: no limit)\n" +
             "Typed lines: keys to hold for one frame (e.g. Return, DownArrow, Escape; several with spaces),\n" +
-            "  'wait N' (N frames), 'show' (contexts and labels on screen), 'keys' (the key names), 'quit'.";
+            "  'tap NAME' (a touch on the button with that label or name), 'wait N' (N frames),\n" +
+            "  'show' (contexts, touch targets and labels on screen), 'keys' (the key names), 'quit'.";
 
         /// <summary>Application.persistentDataPath.</summary>
         public string DataPath;

@@ -84,7 +84,7 @@ namespace Player
             Say("ended at frame " + _frames);
         }
 
-        /// <summary>One typed line: keys to hold for one frame, `wait N`, `show`, `keys` or `quit`.
+        /// <summary>One typed line: keys to hold for one frame, `tap NAME`, `wait N`, `show`, `keys` or `quit`.
         /// After keys the frames run on until the screens settle (at most --settle-frames).</summary>
         public void Execute(string line)
         {
@@ -101,6 +101,9 @@ namespace Player
                     return;
                 case "keys":
                     _out.Write(KeyTable.Describe());
+                    return;
+                case "tap":
+                    Tap(line.Trim().Substring(words[0].Length).Trim());
                     return;
                 case "wait":
                     int n = 1;
@@ -129,7 +132,43 @@ namespace Player
             // The game sees a press in the frame it is held or the next (its input layer ages inputs
             // in its own Update), then the screens take their frames to change.
             RunUntil(null, 2);
-            RunUntil(() => _screen.IsSettled, _options.SettleFrames);
+            RunUntilSettled();
+        }
+
+        /// <summary>A tap on a touch target named by its label text, name or path end: what NGUI sends the
+        /// touched object (press, release, click); then the frames run on until the screens settle.</summary>
+        private void Tap(string name)
+        {
+            GameScreen.TouchTarget target = name.Length > 0 ? _screen.FindTouchTarget(name) : null;
+            if (target == null)
+            {
+                Say("nothing to tap named '" + name + "': ignored (see the touch targets of 'show')");
+                return;
+            }
+            GameObject go = target.Object;
+            UICamera.Notify(go, "OnPress", true);
+            UICamera.Notify(go, "OnPress", false);
+            UICamera.Notify(go, "OnClick", null);
+            RunUntil(null, 2);
+            RunUntilSettled();
+        }
+
+        /// <summary>Frames the contexts must stay unchanged, and settled, for the screens to wait for input.</summary>
+        private const int kQuietFrames = 15;
+
+        /// <summary>Runs frames until the contexts have settled and stayed unchanged for kQuietFrames
+        /// (at most --settle-frames).</summary>
+        private void RunUntilSettled()
+        {
+            string last = null;
+            int quiet = 0;
+            RunUntil(() =>
+            {
+                string now = _screen.StateSignature;
+                quiet = now == last && _screen.IsSettled ? quiet + 1 : 0;
+                last = now;
+                return quiet >= kQuietFrames;
+            }, _options.SettleFrames);
         }
 
         /// <summary>Runs frames until done() holds (checked before each frame) or max frames ran; returns the frames run.</summary>
