@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Camera (engine): a view of the scene. Nothing is drawn; the settings are held,
 // and the projections between world, viewport and screen are computed from the camera's position and
-// rotation, its field of view (or orthographic size) and its pixel rectangle on the Screen.
+// rotation, its field of view (or orthographic size) and its pixel rectangle on the Screen. Each frame an
+// enabled camera "renders" (draws nothing): the scripts on its object get OnPreRender and OnPostRender.
 using System;
 using System.Collections.Generic;
 
@@ -62,6 +63,20 @@ namespace UnityEngine
 
         /// <summary>Nothing is drawn.</summary>
         public void Render() { }
+
+        internal override void OnComponentAdded()
+        {
+            base.OnComponentAdded();
+            // a prefab's camera never renders; its clones register when they are made
+            if (!EngineLoop.IsAsset(m_GameObject)) EngineLoop.RegisterEngineBehaviour(this);
+        }
+
+        /// <summary>The frame's render of an enabled camera: its object's scripts hear of it.</summary>
+        internal override void OnEngineUpdate()
+        {
+            EngineLoop.SendTo(m_GameObject, "OnPreRender");
+            if (m_Enabled) EngineLoop.SendTo(m_GameObject, "OnPostRender");
+        }
 
         // ---- projections ----
 
