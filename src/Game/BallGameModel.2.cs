@@ -424,7 +424,7 @@ namespace Game
             {
                 // The batter is expected to be the last active runner; when that runner is not the
                 // batter, the property returns null, for example while the play is still running.
-                Runner runner = RunnerCollection.ActiveRunners.Last<Runner>();
+                Runner runner = RunnerCollection.ActiveRunners.LastOrDefault<Runner>();
                 if (runner != null && runner.IsBatter)
                     return runner;
 

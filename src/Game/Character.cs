@@ -110,6 +110,7 @@ namespace Game
 
 			ManagerSingleton<BallGameModel>.Instance.OnPlayReset += OnPlayReset;
 			ManagerSingleton<CameraManager>.Instance.OnCameraModeChanged += OnCameraModeChanged;
+			ManagerSingleton<SimulationManager>.Instance.OnPauseChanged += OnPauseChanged;
 		}
 
 		/// <summary>
@@ -130,6 +131,10 @@ namespace Game
 			if (ManagerSingleton<CameraManager>.IsValid())
 			{
 				ManagerSingleton<CameraManager>.Instance.OnCameraModeChanged -= OnCameraModeChanged;
+			}
+			if (ManagerSingleton<SimulationManager>.IsValid())
+			{
+				ManagerSingleton<SimulationManager>.Instance.OnPauseChanged -= OnPauseChanged;
 			}
 			if (ManagerSingleton<MultiplayerManager>.IsValid())
 			{
@@ -154,6 +159,18 @@ namespace Game
 		protected virtual void OnPlayReset(bool newHalfInning, bool newBatter)
 		{
 			OnAnimationReset();
+		}
+
+		/// <summary>
+		/// The animator stands still while the simulation is paused, as a new animator does (see
+		/// Mecanim.Animator).
+		/// </summary>
+		private void OnPauseChanged(bool paused, bool fromMenu)
+		{
+			if (Mecanim != null && Mecanim.Animator != null)
+			{
+				Mecanim.speed = paused ? 0.0f : 1.0f;
+			}
 		}
 
 		protected virtual void OnAnimationReset()

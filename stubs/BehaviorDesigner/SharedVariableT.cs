@@ -1,9 +1,12 @@
 // Stand-in for BehaviorDesigner.Runtime.SharedVariable<T> (behaviour-tree library): a shared
 // variable holding one value of type T.
+using UnityEngine;
+
 namespace BehaviorDesigner.Runtime
 {
     public abstract class SharedVariable<T> : SharedVariable
     {
+        [SerializeField]
         protected T mValue;
 
         public T Value

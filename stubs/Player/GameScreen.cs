@@ -1,7 +1,7 @@
 // What the start program reads of the running game to print it and to know when the screens wait
 // for input: the current context of each of the game's context managers (those of
 // BootManager.Instance.GameContextSystem), whether the start menu takes its start key, and the text
-// of the active labels.
+// of the active labels (those of the user interface, under a UI root).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -234,7 +234,8 @@ namespace Player
         {
             if (!t.gameObject.activeInHierarchy) return;
             Collider collider = t.GetComponent<Collider>();
-            if (collider != null && collider.enabled)
+            // NGUI's camera touches only the widgets under a UI root, not the colliders of the field
+            if (collider != null && collider.enabled && t.GetComponentInParent<UIRoot>() != null)
             {
                 string label = null;
                 foreach (UILabel l in t.GetComponentsInChildren<UILabel>())
@@ -276,7 +277,7 @@ namespace Player
             int count = 0;
             foreach (UILabel label in t.GetComponents<UILabel>())
             {
-                if (!label.enabled || string.IsNullOrEmpty(label.text)) continue;
+                if (!label.enabled || string.IsNullOrEmpty(label.text) || label.GetComponentInParent<UIRoot>() == null) continue;
                 sb.Append("  ").Append(path).Append(": ").AppendLine(label.text.Replace("\n", "\\n"));
                 count++;
             }

@@ -155,7 +155,7 @@ namespace UnityEngine
                 if (s == null) return default(AnimatorStateInfo);
                 s.Hash();
                 float length = Length(s);
-                return new AnimatorStateInfo(s.m_FullPathHash, s.m_ShortNameHash, m_Started ? m_Time / length : 0f, length, s.loop);
+                return new AnimatorStateInfo(s.m_FullPathHash, s.m_ShortNameHash, m_Started ? m_Time / length : 0f, length, s.loop, s.m_TagHash);
             }
             return m_States.TryGetValue(layerIndex, out AnimatorStateInfo info) ? info : default(AnimatorStateInfo);
         }
@@ -367,7 +367,7 @@ namespace UnityEngine
                 floatParameter = e.floatParameter,
                 intParameter = e.intParameter,
                 objectReferenceParameter = e.objectReferenceParameter,
-                animatorStateInfo = new AnimatorStateInfo(s.m_FullPathHash, s.m_ShortNameHash, m_Time / length, length, s.loop),
+                animatorStateInfo = new AnimatorStateInfo(s.m_FullPathHash, s.m_ShortNameHash, m_Time / length, length, s.loop, s.m_TagHash),
                 isFiredByAnimator = true,
             };
             bool received = false;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.AnimatorStateInfo (engine): what an Animator layer is playing. The stand-in
-// knows no tags: tagHash is 0. length is the state's length in seconds (0 when the Animator has no
+// Stand-in for UnityEngine.AnimatorStateInfo (engine): what an Animator layer is playing; tagHash is
+// the hash of the state's tag (0 without a controller with states). length is the state's length in seconds (0 when the Animator has no
 // controller with states); normalizedTime counts the state's lengths played (1 at its end, and on).
 namespace UnityEngine
 {
@@ -10,14 +10,16 @@ namespace UnityEngine
         private readonly float m_NormalizedTime;
         private readonly float m_Length;
         private readonly bool m_Loop;
+        private readonly int m_Tag;
 
         internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime)
             : this(fullPathHash, shortNameHash, normalizedTime, 0f, false)
         {
         }
 
-        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime, float length, bool loop)
+        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime, float length, bool loop, int tagHash = 0)
         {
+            m_Tag = tagHash;
             m_FullPath = fullPathHash;
             m_ShortName = shortNameHash;
             m_NormalizedTime = normalizedTime;
@@ -31,7 +33,7 @@ namespace UnityEngine
 
         public int nameHash => m_FullPath;
 
-        public int tagHash => 0;
+        public int tagHash => m_Tag;
 
         public float normalizedTime => m_NormalizedTime;
 

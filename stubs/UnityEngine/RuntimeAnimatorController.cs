@@ -7,6 +7,7 @@
 //       "states": [
 //         { "name": "Idle" },
 //         { "name": "Intro", "length": 0.25,         // seconds (1 when left out)
+//           "tag": "Ready",                          // the state's tag (AnimatorStateInfo.tagHash)
 //           "loop": false,                           // a looping state repeats its events each cycle
 //           "when": [ { "parameter": "Transition", "mode": "Equals", "threshold": 1 } ],
 //           "from": [ "Idle" ],                      // the states "when" leads from ([] = any state)
@@ -52,6 +53,7 @@ namespace UnityEngine
         public sealed class State
         {
             public string name = "";
+            public string tag = "";
             public float length = 1f;
             public bool loop;
             public Condition[] when = new Condition[0];
@@ -61,6 +63,7 @@ namespace UnityEngine
 
             [NonSerialized] internal int m_FullPathHash;
             [NonSerialized] internal int m_ShortNameHash;
+            [NonSerialized] internal int m_TagHash;
             [NonSerialized] internal bool m_Hashed;
 
             internal void Hash()
@@ -68,6 +71,7 @@ namespace UnityEngine
                 if (m_Hashed) return;
                 m_FullPathHash = Animator.StringToHash("Base Layer." + name);
                 m_ShortNameHash = Animator.StringToHash(name);
+                m_TagHash = Animator.StringToHash(tag ?? "");
                 m_Hashed = true;
             }
         }
