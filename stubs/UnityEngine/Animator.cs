@@ -3,7 +3,8 @@
 // runs with time as the engine's does. Each frame (EngineLoop's engine update, after Update and the
 // coroutines) the Animator enters its default state if it has not started, takes the first transition
 // whose conditions hold (from any state, or from the states it names; a trigger it uses is reset),
-// advances the state by Time.deltaTime * speed and sends each event whose time has come to its own
+// advances the state by Time.deltaTime * speed (moving its object by the state's root motion while
+// applyRootMotion is on) and sends each event whose time has come to its own
 // GameObject, as animation events are sent: to every script on that object with a method of the
 // event's name taking nothing or one int, float, string, enum, Object or AnimationEvent (given
 // intParameter, floatParameter, stringParameter, intParameter, objectReferenceParameter or the event);
@@ -270,6 +271,7 @@ namespace UnityEngine
             }
             TakeTransition();
             int serial = m_StateSerial;
+            MoveByRoot(m_State, Time.deltaTime * speed);
             Advance(Time.deltaTime * speed);
             if (serial != m_StateSerial || !IsRunning || m_State == null) return;
             if (!m_State.loop && !string.IsNullOrEmpty(m_State.next) && m_Time >= Length(m_State))
@@ -278,6 +280,14 @@ namespace UnityEngine
                 if (next != null) EnterState(next, 0f);
                 else Debug.LogWarning("Animator.GotoState: State could not be found (" + m_State.next + " on '" + name + "').");
             }
+        }
+
+        /// <summary>The state's root motion moves the Animator's object forward while applyRootMotion is on.</summary>
+        private void MoveByRoot(RuntimeAnimatorController.State s, float seconds)
+        {
+            if (!applyRootMotion || s == null || s.rootSpeed == 0f || seconds <= 0f) return;
+            float factor = string.IsNullOrEmpty(s.rootSpeedParameter) ? 1f : GetFloat(s.rootSpeedParameter);
+            transform.position += transform.forward * (s.rootSpeed * factor * seconds);
         }
 
         private void TakeTransition()

@@ -8,6 +8,10 @@
 //         { "name": "Idle" },
 //         { "name": "Intro", "length": 0.25,         // seconds (1 when left out)
 //           "tag": "Ready",                          // the state's tag (AnimatorStateInfo.tagHash)
+//           "rootSpeed": 8, "rootSpeedParameter": "runningSpeed",  // the clip's root motion: metres a
+//                                                    // second forward (times the float parameter when
+//                                                    // named), moving the Animator's object while
+//                                                    // applyRootMotion is on
 //           "loop": false,                           // a looping state repeats its events each cycle
 //           "when": [ { "parameter": "Transition", "mode": "Equals", "threshold": 1 } ],
 //           "from": [ "Idle" ],                      // the states "when" leads from ([] = any state)
@@ -55,6 +59,8 @@ namespace UnityEngine
             public string name = "";
             public string tag = "";
             public float length = 1f;
+            public float rootSpeed;
+            public string rootSpeedParameter = "";
             public bool loop;
             public Condition[] when = new Condition[0];
             public string[] from = new string[0];
