@@ -10,10 +10,11 @@ namespace Player
         public const string DataPathVariable = "PLAYER_DATA_PATH";
 
         public const string Usage =
-            "usage: Player [--data-path DIR] [--assets DIR] [--fps N] [--boot-frames N] [--settle-frames N] [--frames N]\n" +
+            "usage: Player [--data-path DIR] [--assets DIR] [--language NAME] [--fps N] [--boot-frames N] [--settle-frames N] [--frames N]\n" +
             "  --data-path DIR     the game's writable folder (Application.persistentDataPath); also $" + DataPathVariable + ";\n" +
             "                      default: <local application data>/baseball-player, else ./.player-data\n" +
             "  --assets DIR        the Assets folder (default: found upward from the current folder, then from the program)\n" +
+            "  --language NAME     the device's language (Application.systemLanguage): English (default), French, Spanish, German\n" +
             "  --fps N             frames per second of game time (default 30)\n" +
             "  --boot-frames N     the most frames run at the start while waiting for the start menu (default 9000)\n" +
             "  --settle-frames N   the most frames run after a typed key while the screens change (default 900)\n" +
@@ -27,6 +28,9 @@ namespace Player
 
         /// <summary>The Assets folder (Resources.AssetsRoot); streamingAssetsPath is its StreamingAssets.</summary>
         public string AssetsPath;
+
+        /// <summary>Application.systemLanguage.</summary>
+        public UnityEngine.SystemLanguage Language = UnityEngine.SystemLanguage.English;
 
         public int FramesPerSecond = 30;
 
@@ -52,6 +56,11 @@ namespace Player
                 {
                     case "--data-path": options.DataPath = value; i++; break;
                     case "--assets": options.AssetsPath = value; i++; break;
+                    case "--language":
+                        if (value != null && (int.TryParse(value, out _) || !Enum.TryParse(value, true, out options.Language)))
+                            error = "--language needs one of " + string.Join(", ", Enum.GetNames(typeof(UnityEngine.SystemLanguage)));
+                        i++;
+                        break;
                     case "--fps": options.FramesPerSecond = (int)Number(arg, value, 1, ref error); i++; break;
                     case "--boot-frames": options.BootFrames = (int)Number(arg, value, 0, ref error); i++; break;
                     case "--settle-frames": options.SettleFrames = (int)Number(arg, value, 0, ref error); i++; break;
