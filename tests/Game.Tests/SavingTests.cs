@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Game.SaveGame;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The saves as the start program runs them: the options a user changes in the settings screen
+	/// are written to the options file and read back, without error, by the next start.
+	/// </summary>
+	[Collection("Engine")]
+	public class SavingTests
+	{
+		[Fact]
+		public void OptionsChangedInTheSettingsScreenAreKeptAcrossARestart()
+		{
+			string dataPath = Path.Combine(Path.GetTempPath(), "saving-test-" + Guid.NewGuid().ToString("N"));
+			StringWriter firstLog = new StringWriter(), secondLog = new StringWriter();
+			TextWriter console = Console.Out;
+			try
+			{
+				PlayerSession first = ToSettings(dataPath, firstLog);
+				OptionsVariables screen = UIScreenFactory.OptionsViewInstance.MenuVariables;
+				// A right swipe on the difficulty row, as its swipe monitor reports it.
+				screen.DifficultySwipeMonitor.OnSwipeStarted(screen.DifficultySwipeMonitor, 0, new Vector2(100f, 40f));
+				screen.DifficultySwipeMonitor.OnSwipeEnded(screen.DifficultySwipeMonitor, 0, new Vector2(300f, 40f));
+				// Left held on the music volume for one step, as the focus controller sends it.
+				UICamera.Notify(screen.MusicVolume.gameObject, UIFocusController.OnDirectionalInputMethod, InputUtils.eInputQuadrant.Left);
+				first.Execute("wait 1");
+				UICamera.Notify(screen.MusicVolume.gameObject, UIFocusController.OnDirectionalInputMethod, InputUtils.eInputQuadrant.None);
+				first.Execute("Backspace");
+				first.Stop();
+				Assert.True(File.Exists(Path.Combine(dataPath, "options")), firstLog.ToString());
+
+				PlayerSession second = ToSettings(dataPath, secondLog);
+				string log = secondLog.ToString();
+				Options options = ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options;
+				Assert.DoesNotContain("corrupted", log);
+				Assert.DoesNotContain("ERROR HAPPENED WHILE LOADING FILE", log);
+				Assert.Equal(eAiDifficulty.Hard, options.CpuDifficulty);
+				Assert.Equal((int)eAiDifficulty.Hard, ManagerSingleton<BallGameModel>.Instance.DifficultyContext.Difficulty);
+				Assert.Equal(0.9f, options.MusicVolumeValue, 3);
+				Assert.Equal("HARD", UIScreenFactory.OptionsViewInstance.MenuVariables.CpuDifficultyStepper.DataField.text);
+				second.Stop();
+			}
+			finally
+			{
+				Console.SetOut(console);
+				ForgetProcessStatics();
+				EngineLoop.Reset();
+				SceneManager.Reset();
+				Resources.AssetsRoot = null;
+				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+			}
+		}
+
+		/// <summary>A start to the main menu (two presses of Return), then a tap on its Settings entry.</summary>
+		private static PlayerSession ToSettings(string dataPath, StringWriter log)
+		{
+			ForgetProcessStatics();
+			PlayerOptions options = PlayerOptions.Parse(new[] { "--data-path", dataPath }, name => null, out string error);
+			Assert.Null(error);
+			PlayerSession session = new PlayerSession(options, log);
+			// What the game logs (Debug) comes out on the console.
+			Console.SetOut(log);
+			session.Start();
+			session.Execute("Return");
+			session.Execute("Return");
+			session.Execute("tap Settings");
+			Assert.True(UIScreenFactory.OptionsViewInstance != null, log.ToString());
+			return session;
+		}
+
+		/// <summary>
+		/// The plain statics that a process makes once and that hold objects of the last start (the
+		/// level loader service, the screen manager, the input tables whose first build makes the
+		/// input feeder): a second start in the same process needs new ones.
+		/// </summary>
+		private static void ForgetProcessStatics()
+		{
+			const BindingFlags kStatic = BindingFlags.Static | BindingFlags.NonPublic;
+			typeof(UnityService<LevelLoader>).GetField("_instance", kStatic).SetValue(null, null);
+			typeof(UIScreenViewMgr).GetField("instance", kStatic).SetValue(null, null);
+			typeof(AutomationManager).GetField("s_instance", kStatic).SetValue(null, null);
+			typeof(InputUtils).GetField("_inputs", kStatic).SetValue(null, null);
+		}
+	}
+}
