@@ -11,7 +11,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The saves as the start program runs them: the options a user changes in the settings screen
-	/// are written to the options file and read back, without error, by the next start.
+	/// and the game progress (with its achievement counts) are written to their files and read
+	/// back, without error, by the next start.
 	/// </summary>
 	[Collection("Engine")]
 	public class SavingTests
@@ -34,6 +35,10 @@ namespace Game.Tests
 				first.Execute("wait 1");
 				UICamera.Notify(screen.MusicVolume.gameObject, UIFocusController.OnDirectionalInputMethod, InputUtils.eInputQuadrant.None);
 				first.Execute("Backspace");
+				User user = ManagerSingleton<GlobalData>.Instance.Session.MainUser;
+				user.GameProgress.ConsoleAchievement.Achievements[0] = 3;
+				user.SaveGameProgressData();
+				first.Execute("wait 5");
 				first.Stop();
 				Assert.True(File.Exists(Path.Combine(dataPath, "options")), firstLog.ToString());
 
@@ -46,6 +51,7 @@ namespace Game.Tests
 				Assert.Equal((int)eAiDifficulty.Hard, ManagerSingleton<BallGameModel>.Instance.DifficultyContext.Difficulty);
 				Assert.Equal(0.9f, options.MusicVolumeValue, 3);
 				Assert.Equal("HARD", UIScreenFactory.OptionsViewInstance.MenuVariables.CpuDifficultyStepper.DataField.text);
+				Assert.Equal(3, ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ConsoleAchievement.Achievements[0]);
 				second.Stop();
 			}
 			finally

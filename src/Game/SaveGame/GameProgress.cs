@@ -40,6 +40,7 @@ namespace Game.SaveGame
 		public GameProgress(SerializationInfo info, StreamingContext context)
 		{
 			byte[] buffer = (byte[])info.GetValue("buffer", typeof(byte[]));
+			_consoleAchievement = (ConsoleAchievement)info.GetValue("achievements", typeof(ConsoleAchievement));
 			
 			int ptr = 0;
 
@@ -205,6 +206,7 @@ namespace Game.SaveGame
 			buffer = ConvertHeadFileToByteArray (buffer, ptr);
 
 			info.AddValue("buffer", buffer);
+			info.AddValue("achievements", _consoleAchievement);
 		}
 
 		public byte[] ConvertHeadFileToByteArray(byte[] buffer, int ptr)
