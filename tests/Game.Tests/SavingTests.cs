@@ -12,7 +12,7 @@ namespace Game.Tests
 	/// <summary>
 	/// The saves as the start program runs them: the options a user changes in the settings screen
 	/// and the game progress (with its achievement counts) are written to their files and read
-	/// back, without error, by the next start.
+	/// back, without error, by the next start; the texts are those of the device's language.
 	/// </summary>
 	[Collection("Engine")]
 	public class SavingTests
@@ -58,6 +58,37 @@ namespace Game.Tests
 			{
 				Console.SetOut(console);
 				ForgetProcessStatics();
+				EngineLoop.Reset();
+				SceneManager.Reset();
+				Resources.AssetsRoot = null;
+				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+			}
+		}
+
+		/// <summary>
+		/// The game picks its text table from the device's language as it starts.
+		/// </summary>
+		[Fact]
+		public void TheDeviceLanguageChoosesTheTextsFromTheStart()
+		{
+			string dataPath = Path.Combine(Path.GetTempPath(), "language-test-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				ForgetProcessStatics();
+				PlayerOptions options = PlayerOptions.Parse(new[] { "--data-path", dataPath, "--language", "french" }, name => null, out string error);
+				Assert.Null(error);
+				PlayerSession session = new PlayerSession(options, TextWriter.Null);
+				session.Start();
+				Assert.Contains("StartButtonLabel: Commencer", session.Screen.Describe());
+				session.Execute("Return");
+				session.Execute("Return");
+				Assert.Contains("Label: Réglages", session.Screen.Describe());
+				session.Stop();
+			}
+			finally
+			{
+				ForgetProcessStatics();
+				Application.SetSystemLanguage(SystemLanguage.English);
 				EngineLoop.Reset();
 				SceneManager.Reset();
 				Resources.AssetsRoot = null;
