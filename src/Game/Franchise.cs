@@ -333,7 +333,7 @@ namespace Game
                 // indexes today's game.
                 GameSchedule todayGame = userSchedule[CurrentSeason.GamesPlayed-1];
             
-                if (todayGame.GetTeam(lwGameScore.WinningSide) == this.UserTeam)
+                if (todayGame.GetTeam(lwGameScore.WinningSide) == (todayGame.IsAllStarGame ? this.UserTeam.CorrespondingAllStar() : this.UserTeam))
                 {
                     GamesWon++;    
                 }

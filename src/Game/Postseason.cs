@@ -288,7 +288,7 @@ namespace Game
 			LoadSavedRoster(false);
 			ISeason activeSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
 
-			gameSetup.PrepareGame(this.HomeTeam, this.AwayTeam, activeSeason.CurrentUserTeam == this.HomeTeam, (int)eScheduledPitchers.PreMatched, continueGame);
+			gameSetup.PrepareGame(this.HomeTeam, this.AwayTeam, activeSeason.CurrentUserTeam == this.HomeTeam, 9, continueGame);
 		}
 
 		/// <summary>
@@ -327,11 +327,11 @@ namespace Game
 		{
 			this._maxPlayersPerTeam = maxPlayersPerTeam;
 			Clear();
+			this.RosterSize = rosterSize;
 			InitStats(rosterType);
 
 			_userTeam = (int)userTeam;
 			_allStarGameWinner = (int)allStarGameWinner;
-			this.RosterSize = rosterSize;
 
 			_wildCardTeams.Clear();
 
@@ -709,9 +709,9 @@ namespace Game
 		private void InitStats(eRosterType rosterType)
 		{
 			this.RosterType = rosterType;
-			// Iterates every team value from Arizona up to, but not including, None. Because it
-			// reads this.RosterSize, RosterSize must already be set before this runs.
-			for(eTeam t = eTeam.Arizona; t < eTeam.None; ++t)
+			// Iterates every regular team. Because it reads this.RosterSize, RosterSize must
+			// already be set before this runs.
+			for(eTeam t = eTeam.Arizona; t < eTeam.NormalTeamCount; ++t)
 			{
 				var rosterTeam = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(t, this.RosterType);
 				RBITeam.RosterData rosterData = rosterTeam.GetRosterData(true, eHandedness.Right, this.RosterSize);

@@ -110,7 +110,7 @@ namespace Game
                     for (int i = 0; i < RosterUtils.kNumTeamsOnTheRoster + 1; i++)
                     {
                         // Only filled when the local archive has the current format. Any other
-                        // path leaves the list empty or all -1.
+                        // path leaves every entry at -1 (see UpdateLocalRoster).
                         _localVersionIds.Add(ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.LocalRosterVersions[i]);
                     }
 
@@ -132,6 +132,8 @@ namespace Game
             int compatibleRosterFormatVersion = ManagerSingleton<GlobalData>.Instance.RosterUpdateSettings.RosterFormatVersion;
             // With no found device, 0 is passed as the device id instead of -1.
             int deviceID = _localRosterDeviceID == kInvalidLocalRosterVersion ? 0 : _localRosterDeviceID;
+            // A corrupted or old-format local roster leaves the list empty: every version is then unknown.
+            while (_localVersionIds.Count < RosterUtils.kNumTeamsOnTheRoster + 1) _localVersionIds.Add(kInvalidLocalRosterVersion);
             _tasks.Add(new UpdateLocalRosterTask(reason, GetRosterServerType(), _localRosterExists, _localVersionIds, compatibleRosterFormatVersion, _requireUserPermission, deviceID, OnRosterUpdateComplete, _rosterUpdateListener));
         }
 

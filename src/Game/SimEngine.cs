@@ -108,7 +108,7 @@ namespace Game
             // and AwayPitcherList to pick the starters.
             _scoreboard.PreparePitchers(rosterType, TeamSide.Home);
             _scoreboard.PreparePitchers(rosterType, TeamSide.Away);
-            InitLineups(homeTeam, awayTeam);
+            InitLineups(homeTeam, awayTeam, rosterType);
 
             if (_simData.DisplaySimPitcherSubInfo)
             {
@@ -347,9 +347,9 @@ namespace Game
                         }
                         else
                         {
-                            // Runners advance as if it was a single, then a second runner is advanced from the starting position (single goes to first, double goes to second, double error goes to 3rd).
+                            // Runners advance as if it was a single, then every runner, the batter included, advances one more base on the error (no RBI, unearned).
                             _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Single), true, true);
-                            _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Single), false, false);
+                            _scoreboard.AdvanceRunners(GetNumBasesToAdvance(HitResultType.Single), batter, false);
                             _scoreboard.RecordError();
                         }
 
@@ -371,9 +371,9 @@ namespace Game
                         }
                         else
                         {
-                            // Runners advance as if it was a single, then a second runner is advanced from the starting position (single goes to first, triple goes to third, triple error goes to 4th).
+                            // Runners advance as if it was a single, then every runner, the batter included, advances two more bases on the error (no RBI, unearned).
                             _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Single), true, true);
-                            _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Double), false, false);
+                            _scoreboard.AdvanceRunners(GetNumBasesToAdvance(HitResultType.Double), batter, false);
                             _scoreboard.RecordError();
                         }
                         _scoreboard.AtBatsThisInning += 1;
@@ -390,6 +390,7 @@ namespace Game
                         // Capture the number of runs that are on base to plate, then clear the bases
                         int numRBI = _scoreboard.NumRunnersOnBase() + 1;
                         _scoreboard.ClearBases(true);
+                        _scoreboard.UpdateScore(1);
 
                         // Update Batter Stats
                         batter._stats.UpdatePlayerStat(PlayerStats.eStats.RunsBattedIn, PlayerStats.eStatUpdateMode.eSimulated, numRBI);
@@ -502,7 +503,7 @@ namespace Game
                     // Walks advance the batter and any forced runners one base. They add no
                     // at-bat, so AtBatsThisInning and batting average are unaffected.
                     case HitResultType.Walk:
-                        _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Walk), true, true);
+                        _scoreboard.ProcessHit(GetNumBasesToAdvance(HitResultType.Walk), false, true, true);
 
                         // Update Batter Stats
                         batter._stats.UpdatePlayerStat(PlayerStats.eStats.Walks, PlayerStats.eStatUpdateMode.eSimulated, 1);
@@ -899,7 +900,7 @@ namespace Game
         /// and marks batters and starters as having played. It relies on PreparePitchers having
         /// filled the pitcher lists first.
         /// </summary>
-        public void InitLineups(eTeam homeTeam, eTeam awayTeam)
+        public void InitLineups(eTeam homeTeam, eTeam awayTeam, eRosterType rosterType)
         {
             bool teamUsesDh = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(homeTeam).UsesDH;
             // The array is built in home, away order so that the loop index can be cast to
@@ -912,7 +913,6 @@ namespace Game
             startingPitcher[(int)TeamSide.Home] = _scoreboard.HomePitcherList[ManagerSingleton<GlobalData>.Instance.GameSetup.GetStartingPitcherIndex(homeTeam, false)];
             startingPitcher[(int)TeamSide.Away] = _scoreboard.AwayPitcherList[ManagerSingleton<GlobalData>.Instance.GameSetup.GetStartingPitcherIndex(awayTeam, false)];
 
-            eRosterType rosterType = ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType;
             for (int side = (int) TeamSide.Home; side < gameTeams.Length; side++)
             {
                 RBITeam team = ManagerSingleton<SimulationDataManager>.Instance.GetRBITeam(gameTeams[side], rosterType);
@@ -937,7 +937,7 @@ namespace Game
                             // if we are dealing with an allstar teams, they aren't part of the normal league. Find their corresponding TPS entry outside of team stats
                             if (gameTeams[side].IsAllStar() == false)
                             {
-                                TeamPlayerStats teamStats = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.GetTeamPlayerStatsForTeam(gameTeams[side]);
+                                TeamPlayerStats teamStats = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.GetActiveSeason(false).GetTeamPlayerStatsForTeam(gameTeams[side]);
                                 staminaVal = teamStats.GetPlayerStatsRecord(player.Id).SavedStamina;
                             }
                             else

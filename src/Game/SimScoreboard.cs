@@ -486,9 +486,9 @@ namespace Game {
 		/// This will process base advancement on a hit, plus set the current batter to the base after the advancement.
 		/// </summary>
 		/// <param name="numBasesToAdvance">How many bases the hit advances</param>
-		public void ProcessHit(int numBasesToAdvance, bool countHitThisInning = true, bool countRBIs = true) {
+		public void ProcessHit(int numBasesToAdvance, bool countHitThisInning = true, bool countRBIs = true, bool forcedRunnersOnly = false) {
 			SimPlayerInfo batter = GetCurrentBatter();
-			AdvanceRunners(numBasesToAdvance, batter, countRBIs);
+			AdvanceRunners(numBasesToAdvance, batter, countRBIs, forcedRunnersOnly);
 
 			if(countHitThisInning) {
 				++_hitsThisInning;
@@ -499,14 +499,15 @@ namespace Game {
 			_runnersOnBase[numBasesToAdvance - 1] = batter;
 		}
 
-		public void AdvanceRunners(int numBasesToAdvance, SimPlayerInfo batterData, bool countRBIs = true) {
-
+		public void AdvanceRunners(int numBasesToAdvance, SimPlayerInfo batterData, bool countRBIs = true, bool forcedRunnersOnly = false) {
+			// On a walk only the runners behind whom every base is taken move: those below the first empty base.
+			int firstEmptyBase = forcedRunnersOnly ? Array.IndexOf(_runnersOnBase, null) : -1;
 			if(numBasesToAdvance > 0) {
 				// Goes from third base down so a runner moves into a base that is already empty.
 				// For example, with runners on first and second and a single, second moves to
 				// third, then first moves to second.
 				for(int r = 2; r >= 0; --r) {
-					if(_runnersOnBase[r] != null) {
+					if(_runnersOnBase[r] != null && (firstEmptyBase == -1 || r < firstEmptyBase)) {
 						// Indexes 0 to 2 are first to third, so reaching index 3 or more means the
 						// runner scores. A double scores runners from second (1+2=3) and third but
 						// moves a runner on first only to third.
@@ -876,6 +877,7 @@ namespace Game {
 					SimEngine.SimLog += "@@@ Selected " + pitcherToInsert.FirstName + " " + pitcherToInsert.LastName + " as sub\n";
 				}
 				_lineupCards[defenseSide].ReplacePitcher(pitcherToInsert, GetTeam((TeamSide)defenseSide));
+				UpdatePitcherEntryData();
 				return true;
 			}
 			else{
@@ -888,6 +890,7 @@ namespace Game {
 		public void SubInCloser() {
 			TeamSide defenseSide = GetDefenseSide();
 			_lineupCards[(int)defenseSide].ReplacePitcher(_lineupCards[(int)defenseSide].GetCloserPitcher(), GetTeam(defenseSide));
+			UpdatePitcherEntryData();
 		}
 
 		private void UpdatePitcherEntryData() {

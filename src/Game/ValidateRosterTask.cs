@@ -32,7 +32,7 @@ namespace Game
 				for( int i = 0; i < archive.FileCount; ++i)
 				{
 					Archive.FileInfo fileInfo = archive.GetFileInfo(i);
-					if (fileInfo.Offset >= archive.Buffer.Length || fileInfo.Offset + fileInfo.Length > archive.Buffer.Length)
+					if (fileInfo.Offset >= archive.Buffer.Length || fileInfo.Offset + 4 + fileInfo.Length > archive.Buffer.Length)
 					{
 						DispatchResult(false, null);
 						return Status.Succeeded;

@@ -40,6 +40,7 @@ namespace Game.SaveGame
 		public GameProgress(SerializationInfo info, StreamingContext context)
 		{
 			byte[] buffer = (byte[])info.GetValue("buffer", typeof(byte[]));
+			_consoleAchievement = (ConsoleAchievement)info.GetValue("consoleAchievement", typeof(ConsoleAchievement));
 			
 			int ptr = 0;
 
@@ -167,7 +168,7 @@ namespace Game.SaveGame
 		{
 			int size = 0;
 
-			size = 	(Franchise.GetObjectSize() +
+			size = 	(Exhibition.GetObjectSize() + Franchise.GetObjectSize() +
 					Postseason.GetObjectSize()) +
 					kNumOnboardingParams * sizeof(long) + //longs of onboarding
 					(1 + 33) * sizeof(int) + //roster name length and roster versions
@@ -205,6 +206,7 @@ namespace Game.SaveGame
 			buffer = ConvertHeadFileToByteArray (buffer, ptr);
 
 			info.AddValue("buffer", buffer);
+			info.AddValue("consoleAchievement", _consoleAchievement);
 		}
 
 		public byte[] ConvertHeadFileToByteArray(byte[] buffer, int ptr)

@@ -138,7 +138,7 @@ namespace Game.SaveGame
     [SerializeField]
     private string _saveDate; // DateTime is not serializable!!
 
-    private const string _kDateStorageFormatString = "MMDDYYHHmmss";
+    private const string _kDateStorageFormatString = "MMddyyHHmmss";
     private static readonly int kMaxRosterNameStringSize = 256;
     private static readonly int kNumRosterIntParams = 3;
     #endregion
