@@ -213,6 +213,61 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// In a franchise's postseason a simulated game starts from the players' playoff records:
+		/// with every pitcher worn out at the end of the regular season, the playoff pitchers who
+		/// never pitched are still fully rested (their playoff records start full).
+		/// </summary>
+		[Fact]
+		public void FranchisePostseasonGamesStartFromThePlayoffRecords()
+		{
+			SeasonSupport.Start();
+			Season season = NewFranchise(eTeam.Boston).CurrentSeason;
+			for (eTeam team = eTeam.Arizona; team < eTeam.NormalTeamCount; team++)
+			{
+				WinLossRecord record = season.GetWinLossRecord(team);
+				record.Wins = team == eTeam.Boston ? 40 : 14 + (int)team;
+				record.Losses = SeasonTypeExt.GetLength(eSeasonType.Short) - record.Wins;
+				foreach (PlayerStats player in season.GetTeamPlayerStatsForTeam(team).PlayerStatRecords)
+					player.SavedStamina = 0f;
+			}
+			SeasonSupport.Run(season.SetupPostseason());
+			Assert.True(season.Completed);
+			SeasonSupport.Run(season.SimCurrentUserGame());
+
+			int rested = 0;
+			foreach (eTeam team in season.Postseason.GetPlayoffTeams().Where(t => season.Postseason.GetTotalGamesPlayed(t) > 0))
+			{
+				foreach (PlayerStats pitcher in season.Postseason.GetPlayoffTeamPlayerStatsForTeam(team).PlayerStatRecords
+					.Where(p => p.Id != -1 && p.MaxStamina > 0f && p.GetTotalStat(Stat.PitcherGames) == 0))
+				{
+					Assert.Equal(pitcher.MaxStamina, pitcher.SavedStamina);
+					rested++;
+				}
+			}
+			Assert.True(rested > 0);
+		}
+
+		/// <summary>
+		/// A simulated game plays the roster type it is given, whatever roster the user's options
+		/// name: with the options on the downloaded rosters, where Atlanta's team is another one,
+		/// Atlanta's game still fields Atlanta's original players.
+		/// </summary>
+		[Fact]
+		public void SimulatedGamePlaysTheRosterTypeItIsGiven()
+		{
+			SeasonSupport.Start();
+			Season season = NewFranchise(eTeam.Boston).CurrentSeason;
+			SimulationDataManager data = SimulationDataManager.Instance;
+			data.SetRBITeam(eTeam.Atlanta, eRosterType.Current, data.GetRBITeam(eTeam.Boston, eRosterType.Current));
+			GlobalData.Instance.Session.MainUser.Options.RosterType = eRosterType.Current;
+
+			Engine.SimulateAiGame(eTeam.Atlanta, eTeam.Arizona, eRosterType.Original);
+
+			Assert.True(Sum(season.GetTeamPlayerStatsForTeam(eTeam.Atlanta), Stat.AtBats) > 0);
+			Assert.Equal(0, Sum(season.GetTeamPlayerStatsForTeam(eTeam.Boston), Stat.AtBats));
+		}
+
+		/// <summary>
 		/// Standalone postseasons, a short-roster one and then a full-roster one, played to the
 		/// end: every series ends as soon as a side has the wins its round needs, its winner goes
 		/// on to the next round, and the user's games are prepared as nine-inning games.
