@@ -311,6 +311,149 @@ namespace Game.Tests
 			return games;
 		}
 
+		/// <summary>
+		/// Options saved by a user to the options file and loaded back by a new user of the same
+		/// profile keep every value the option screens set.
+		/// </summary>
+		[Fact]
+		public void OptionsSavedAndLoadedKeepTheirValues()
+		{
+			string folder = SeasonSupport.Start();
+			SeasonSupport.Make(kAudioScripts);
+			IProfile profile = new BaseProfile("Player", GameFramework.Device.UnityInputDevice1, false, true);
+			User user = new User(profile, false, SaveFileFor<Options>(profile, Session.SaveSlot.Options), null, null);
+			Options options = user.Options;
+			options.FieldingControlScheme = eFielderControlScheme.Modern;
+			options.FieldingControlType = eFielderControlType.Assisted;
+			options.BaseRunningType = eBaseRunningType.Classic;
+			options.BallHeightIndicator = eBallHeightIndicator.Static;
+			options.CpuDifficulty = eAiDifficulty.Hard;
+			options.FavoriteTeam = eTeam.Texas;
+			options.RosterType = eRosterType.Custom;
+			options.MusicVolumeValue = 0.25f;
+			options.SfxVolumeValue = 0.5f;
+			options.VoiceVolumeValue = 0.75f;
+			options.IsDay = false;
+			options.MobileControlType = eMobileControlType.Hardcore;
+			options.HasChoosenMobileInputType = true;
+			options.RateMyAppStatus = RateMyAppPopup.RateMyAppStatus.Delayed;
+			options.RateMyAppTimerBinary = 1234567890123L;
+			options.HasChoosenScreenSize = true;
+			options.ScreenSizeSelection = 3;
+
+			user.SaveOptionsData();
+			Pump(() => user.SaveFileOptions.HasPendingOperations, user.Execute);
+			Assert.True(File.Exists(Path.Combine(folder, Filenames.GetFilename<Options>())));
+
+			User next = new User(profile, false, SaveFileFor<Options>(profile, Session.SaveSlot.Options), null, null);
+			next.SaveFileOptions.Load();
+			Pump(() => next.SaveFileOptions.HasPendingOperations, next.Execute);
+			Options loaded = next.Options;
+			Assert.NotSame(options, loaded);
+			Assert.Equal(
+				new object[] { options.FieldingControlScheme, options.FieldingControlType, options.BaseRunningType, options.BallHeightIndicator, options.CpuDifficulty, options.FavoriteTeam, options.RosterType,
+					options.MusicVolumeValue, options.SfxVolumeValue, options.VoiceVolumeValue, options.IsDay, options.MobileControlType, options.HasChoosenMobileInputType, options.RateMyAppStatus,
+					options.RateMyAppTimerBinary, options.HasChoosenScreenSize, options.ScreenSizeSelection },
+				new object[] { loaded.FieldingControlScheme, loaded.FieldingControlType, loaded.BaseRunningType, loaded.BallHeightIndicator, loaded.CpuDifficulty, loaded.FavoriteTeam, loaded.RosterType,
+					loaded.MusicVolumeValue, loaded.SfxVolumeValue, loaded.VoiceVolumeValue, loaded.IsDay, loaded.MobileControlType, loaded.HasChoosenMobileInputType, loaded.RateMyAppStatus,
+					loaded.RateMyAppTimerBinary, loaded.HasChoosenScreenSize, loaded.ScreenSizeSelection });
+		}
+
+		/// <summary>
+		/// A roster the user saves from the current team list goes to the rosters file; a new user
+		/// of the same profile loads it back by name with the same teams, and its save date is
+		/// the day it was saved.
+		/// </summary>
+		[Fact]
+		public void RosterSavedToAFileAndLoadedBackIsTheSame()
+		{
+			SeasonSupport.Start();
+			IProfile profile = new BaseProfile("Player", GameFramework.Device.UnityInputDevice1, false, true);
+			SaveObject<RosterCollection, Game.Version> file = SaveFileFor<RosterCollection>(profile, Session.SaveSlot.Rosters);
+			file.Save(new RosterCollection());              // the rosters file of a first start
+			Pump(() => file.HasPendingOperations, file.Execute);
+
+			User user = new User(profile, true, null, null, file);
+			bool saved = false;
+			user.SaveCurrentTeamListAsRoster("My league", eRosterType.Original, () => saved = true);
+			Pump(() => !saved || user.SaveFileRosters.HasPendingOperations, user.Execute);
+
+			User next = new User(profile, true, null, null, SaveFileFor<RosterCollection>(profile, Session.SaveSlot.Rosters));
+			bool loaded = false;
+			next.LoadRoster("My league", () => loaded = true);
+			Pump(() => !loaded, next.Execute);
+
+			RBIRoster roster = next.LoadedRoster;
+			Assert.NotNull(roster);
+			Assert.Equal("My league", roster.Name);
+			Assert.Equal(DateTime.Now.Date, roster.SaveDate.Date);
+			List<RBITeam> teams = SimulationDataManager.Instance.RBITeamList.RBITeams;
+			Assert.Equal(teams.Count, roster.TeamList.Count);
+			for (int i = 0; i < teams.Count; i++)
+				Assert.Equal(Bytes(teams[i]), Bytes(roster.TeamList[i]));
+		}
+
+		/// <summary>
+		/// The game progress saved and loaded back keeps the franchise under way and the
+		/// achievement counters.
+		/// </summary>
+		[Fact]
+		public void GameProgressSavedAndLoadedKeepsFranchiseAndAchievements()
+		{
+			SeasonSupport.Start();
+			Franchise franchise = NewFranchise(eTeam.Boston);
+			Engine.SimulateAiGame(eTeam.Atlanta, eTeam.Arizona, eRosterType.Original);
+			franchise.GamesWon = 3;
+			User user = GlobalData.Instance.Session.MainUser;
+			user.GameProgress.ConsoleAchievement.Achievements[4] = 2;
+			IProfile profile = user.Profile;
+			SaveObject<GameProgress, Game.Version> file = SaveFileFor<GameProgress>(profile, Session.SaveSlot.GameProgress);
+			GameProgress loaded = null;
+			file.OnLoadDone += (progress, result, data) => loaded = progress;
+
+			file.Save(user.GameProgress);
+			Pump(() => file.HasPendingOperations, file.Execute);
+			file.Load();
+			Pump(() => file.HasPendingOperations, file.Execute);
+
+			Assert.NotNull(loaded);
+			Assert.NotSame(user.GameProgress, loaded);
+			Assert.Equal(eTeam.Boston, loaded.Franchise.UserTeam);
+			Assert.Equal(3, loaded.Franchise.GamesWon);
+			Assert.Equal(Sum(franchise.CurrentSeason.GetTeamPlayerStatsForTeam(eTeam.Atlanta), Stat.AtBats),
+				Sum(loaded.Franchise.CurrentSeason.GetTeamPlayerStatsForTeam(eTeam.Atlanta), Stat.AtBats));
+			Assert.NotNull(loaded.ConsoleAchievement);
+			Assert.Equal(user.GameProgress.ConsoleAchievement.Achievements, loaded.ConsoleAchievement.Achievements);
+		}
+
+		private const string kAudioScripts = @"{""name"":""AudioScripts"",""components"":[{""type"":""UnityEngine.NetworkView""},{""type"":""Game.AudioScripts""}],
+			""children"":[{""name"":""AudioController"",""components"":[{""type"":""AudioController"",""fields"":{""AudioCategories"":[{""Name"":""Music"",""Volume"":1.0},{""Name"":""Gameplay"",""Volume"":1.0},{""Name"":""VO"",""Volume"":1.0}]}}]}]}";
+
+		/// <summary>A save file of the profile, made as the session makes it.</summary>
+		private static SaveObject<T, Game.Version> SaveFileFor<T>(IProfile profile, Session.SaveSlot slot) where T : new()
+		{
+			return new SaveObject<T, Game.Version>(GlobalData.Instance.SaveVersion, Filenames.GetFilename<T>(), (int)slot, "RBIBaseball",
+				UILocalization.kSaveDataTitle, UILocalization.kSaveDataProgressSubTitle, profile, true, new byte[Session.kFileMaxSize], Session.kFileMaxSize);
+		}
+
+		/// <summary>Runs frames, with the save code's execute, while the condition holds.</summary>
+		private static void Pump(Func<bool> pending, Action execute)
+		{
+			for (int frame = 0; frame < 1000 && pending(); frame++)
+			{
+				execute();
+				EngineLoop.Step(0.02f);
+			}
+			Assert.False(pending());
+		}
+
+		private static byte[] Bytes(RBITeam team)
+		{
+			byte[] buffer = new byte[RBITeam.GetObjectSize()];
+			int length = team.SerializeToBuffer(ref buffer, 0);
+			return buffer.Take(length).ToArray();
+		}
+
 		/// <summary>A scoreboard ready to play, its lineups set up as SimEngine.InitLineups sets them.</summary>
 		private static SimScoreboard NewScoreboard(eTeam home, eTeam away)
 		{

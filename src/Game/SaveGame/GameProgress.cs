@@ -168,7 +168,7 @@ namespace Game.SaveGame
 		{
 			int size = 0;
 
-			size = 	(Exhibition.GetObjectSize() + Franchise.GetObjectSize() +
+			size = 	(Franchise.GetObjectSize() +
 					Postseason.GetObjectSize()) +
 					kNumOnboardingParams * sizeof(long) + //longs of onboarding
 					(1 + 33) * sizeof(int) + //roster name length and roster versions

@@ -97,6 +97,8 @@ namespace Game.SaveGame
 			
 			_rateMyAppStatus = (int)info.GetValue(_kRateMyAppStatusKey, typeof(int));
 			RateMyAppTimerBinary = (long)info.GetValue(_kRateMyAppGameTimerKey, typeof(long));
+			HasChoosenScreenSize = info.GetBoolean(_kHasChoosenScreenSize);
+			_screensizeSelection = info.GetInt32(_kScreenSizeSelection);
 
          // If other music is already playing when options load, the property reads and writes
          // switch to the temporary volume.
@@ -215,6 +217,8 @@ namespace Game.SaveGame
 
 			info.AddValue(_kRateMyAppStatusKey, _rateMyAppStatus);
 			info.AddValue(_kRateMyAppGameTimerKey, RateMyAppTimerBinary);
+			info.AddValue(_kHasChoosenScreenSize, HasChoosenScreenSize);
+			info.AddValue(_kScreenSizeSelection, _screensizeSelection);
       }
       #endregion
 
