@@ -426,6 +426,44 @@ namespace Game.Tests
 			Assert.Equal(user.GameProgress.ConsoleAchievement.Achievements, loaded.ConsoleAchievement.Achievements);
 		}
 
+		/// <summary>
+		/// The roster check at start-up with a damaged local roster (offline): it reports that no
+		/// update can be fetched, whether the roster file's header is damaged or its one file,
+		/// whose length leaves out its 4-byte hash, is 4 bytes short.
+		/// </summary>
+		[Fact]
+		public void RosterCheckWithADamagedLocalRosterReportsTheOfflineError()
+		{
+			string folder = SeasonSupport.Start();
+			byte[] damagedHeader = new byte[Archive.GetHeaderSize(1)];         // one file, hash not matching
+			BitConverter.GetBytes(1).CopyTo(damagedHeader, Archive.kFileCountOffset);
+			byte[] fileToTheEnd = new byte[damagedHeader.Length + 8];                   // one 8-byte file at the end
+			damagedHeader.CopyTo(fileToTheEnd, 0);
+			BitConverter.GetBytes(damagedHeader.Length).CopyTo(fileToTheEnd, Archive.GetHeaderSize(0));
+			BitConverter.GetBytes(8).CopyTo(fileToTheEnd, Archive.GetHeaderSize(0) + 4);
+			BitConverter.GetBytes(GameFramework.Hash.Jenkins96.ComputeHash(fileToTheEnd, 4, damagedHeader.Length - 4)).CopyTo(fileToTheEnd, 0);
+
+			var results = new List<(eRosterUpdateResult, eRosterUpdateError)>();
+			RosterUpdateTask.OnRosterResultHandler record = (result, error, valid, device, version, forced) => results.Add((result, error));
+			RosterUpdateTask.OnResult += record;
+			try
+			{
+				foreach (byte[] roster in new[] { damagedHeader, fileToTheEnd })
+				{
+					results.Clear();
+					File.WriteAllBytes(Path.Combine(folder, RosterUpdateTask.kRosterFileName), roster);
+					RosterUpdateTask task = new RosterUpdateTask(null, false);
+					for (int frame = 0; frame < 1000 && task.Execute(0.02f) == GameFramework.Task.Status.Running; frame++)
+						EngineLoop.Step(0.02f);
+					Assert.Equal(new[] { (eRosterUpdateResult.Error, eRosterUpdateError.NoInternetConnection) }, results);
+				}
+			}
+			finally
+			{
+				RosterUpdateTask.OnResult -= record;
+			}
+		}
+
 		private const string kAudioScripts = @"{""name"":""AudioScripts"",""components"":[{""type"":""UnityEngine.NetworkView""},{""type"":""Game.AudioScripts""}],
 			""children"":[{""name"":""AudioController"",""components"":[{""type"":""AudioController"",""fields"":{""AudioCategories"":[{""Name"":""Music"",""Volume"":1.0},{""Name"":""Gameplay"",""Volume"":1.0},{""Name"":""VO"",""Volume"":1.0}]}}]}]}";
 
