@@ -456,8 +456,8 @@ namespace Game
             }
             else
             {
-                // Steps through the enum, so every team value must lie between Arizona and Count.
-                for (eTeam i = eTeam.Arizona; i < eTeam.Count; i = i + 1)
+                // Steps through the enum's regular teams, Arizona up to NormalTeamCount.
+                for (eTeam i = eTeam.Arizona; i < eTeam.NormalTeamCount; i = i + 1)
                 {
                     teamsToCheck.Add(i);
                 }

@@ -31,12 +31,15 @@ namespace Game.Tests
 			}
 		}
 
+		private static string s_Folder;
+
 		/// <summary>Starts a fresh engine with the game's managers; returns the persistent folder.</summary>
 		public static string Start(int seed = 1)
 		{
 			EngineLoop.Reset();
+			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Resources.AssetsRoot = AssetsPath;
-			string folder = Path.Combine(Path.GetTempPath(), "season-tests", Guid.NewGuid().ToString("N"));
+			string folder = s_Folder = Path.Combine(Path.GetTempPath(), "season-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			Application.SetPersistentDataPath(folder);
 			Application.SetStreamingAssetsPath("file://" + Path.Combine(AssetsPath, "StreamingAssets"));
@@ -84,6 +87,20 @@ namespace Game.Tests
 			GameObject root = Object.Instantiate(bundle.LoadAsset<GameObject>("root"));
 			bundle.Unload(false);
 			return root;
+		}
+
+		/// <summary>Leaves nothing behind for the next test: the session's static subscriptions,
+		/// the engine's objects, the screen manager and the temporary folder.</summary>
+		public static void Stop()
+		{
+			if (GlobalData.IsValid() && GlobalData.Instance.Session != null)
+				GlobalData.Instance.Session.Dispose();
+			EngineLoop.Reset();
+			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Resources.AssetsRoot = null;
+			if (s_Folder != null && Directory.Exists(s_Folder))
+				Directory.Delete(s_Folder, true);
+			s_Folder = null;
 		}
 
 		/// <summary>Makes a root object of a scene folder (Assets/Scenes/...) as a live object.</summary>

@@ -19,8 +19,13 @@ namespace Game.Tests
 	/// own tables (SimDataContext) are set to give it.
 	/// </summary>
 	[Collection("Engine")]
-	public class SeasonTests
+	public class SeasonTests : IDisposable
 	{
+		public void Dispose()
+		{
+			SeasonSupport.Stop();
+		}
+
 		private static SimEngine Engine { get { return GlobalData.Instance.GameSetup.SimGameEngine; } }
 
 		private static Franchise NewFranchise(eTeam userTeam, eSeasonType seasonType = eSeasonType.Short)
@@ -309,6 +314,33 @@ namespace Game.Tests
 				Assert.True(child.Winner == series.HomeFieldAdvantageTeam || child.Winner == series.OtherTeam);
 			}
 			return games;
+		}
+
+		/// <summary>
+		/// The league leaders screen of a franchise's regular season, for the whole league (as it
+		/// opens): it lists the players of the league's teams, ranked from 1.
+		/// </summary>
+		[Fact]
+		public void LeagueLeadersOfTheWholeLeagueListItsPlayers()
+		{
+			SeasonSupport.Start();
+			NewFranchise(eTeam.Boston);
+			Engine.SimulateAiGame(eTeam.Atlanta, eTeam.Arizona, eRosterType.Original);
+			foreach (string root in new[] { "AudioScripts", "DebugMenu", "BootManager" })        // sounds, the UI root and its prompts
+				SeasonSupport.SceneRoot(Path.Combine("Scenes", "Bootstrap", root + ".json"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Persistent/UITextureManager"));
+			TeamAssets.CreateTeamAssets(TeamAssets.kFrontEndTeamAssetFile);
+			EngineLoop.Step(0.02f);
+			UIScreenViewMgr.Instance.CreateScreen(UIScreenID.eLeagueLeaders, "UIMenuLayer0");
+			LeagueLeadersView view = UIScreenFactory.LeagueLeadersViewInstance;
+			view.PrimaryDevice = GameFramework.Device.UnityInputDevice1;
+
+			view.FillScrollList();
+
+			LeagueLeadersRenderer[] rows = view.uiObject.GetComponent<LeagueLeadersVariables>().ScrollView.GetComponentsInChildren<LeagueLeadersRenderer>(true);
+			Assert.NotEmpty(rows);
+			Assert.Equal(Enumerable.Range(1, rows.Length), rows.Select(r => r.Data.RankNumber));
+			Assert.All(rows, r => Assert.True(r.Data.PlayerTeam < eTeam.NormalTeamCount));
 		}
 
 		/// <summary>
