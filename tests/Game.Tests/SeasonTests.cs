@@ -181,7 +181,8 @@ namespace Game.Tests
 		/// A franchise season simulated from its first user game through the all-star day: in the
 		/// standings, every team's wins plus losses are the games it was scheduled to have played
 		/// (the AI games up to the user's next game included), the league's wins equal its losses,
-		/// and the franchise's record counts the all-star game as won by the user's league or lost.
+		/// the pitchers rest between games, and the franchise's record counts the all-star game as
+		/// won by the user's league or lost.
 		/// </summary>
 		[Fact]
 		public void SeasonSimulatedToADayUpdatesTheStandings()
@@ -210,6 +211,9 @@ namespace Game.Tests
 				}
 			}
 			Assert.Equal(wins, losses);
+			PlayerStats[] pitchers = Enumerable.Range(0, GlobalData.kTeamCount).SelectMany(t => season.GetTeamPlayerStatsForTeam((eTeam)t).PlayerStatRecords)
+				.Where(p => p.Id != -1 && p.MaxStamina > 0f).ToArray();
+			Assert.True(pitchers.Sum(p => p.SavedStamina) > 0.8f * pitchers.Sum(p => p.MaxStamina));   // rested between games
 
 			WinLossRecord userRecord = season.GetWinLossRecord(user);
 			bool allStarWon = season.AllStarGameWinner == user.GetLeague();
