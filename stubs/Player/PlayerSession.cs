@@ -15,6 +15,7 @@ namespace Player
         private readonly GameScreen _screen = new GameScreen();
         private long _frames;
         private string _lastGameFlowContext;
+        private uint _lastPreviousUid;
         private bool _quit;
 
         public PlayerSession(PlayerOptions options, TextWriter output)
@@ -192,18 +193,21 @@ namespace Player
         }
 
         /// <summary>Prints each game flow context once it is entered. A context entered and left within
-        /// one frame is found as the one the flow came from (its back-transition history).</summary>
+        /// one frame is found as the one the flow came from (its back-transition history); a back
+        /// transition, which returns to the context that history held before, enters no other.</summary>
         private void ReportGameFlow()
         {
             string ctx = _screen.GameFlowContext;
             if (ctx != null && ctx != _lastGameFlowContext)
             {
                 string previous = GameScreen.ContextName(_screen.GameFlow, _screen.GameFlow.PreviousContextUid);
-                if (_screen.GameFlow.PreviousContextUid != 0 && previous != _lastGameFlowContext && previous != ctx)
+                bool back = _screen.GameFlow.CurrentContextUid == _lastPreviousUid;
+                if (_screen.GameFlow.PreviousContextUid != 0 && !back && previous != _lastGameFlowContext && previous != ctx)
                     _out.WriteLine("[GameFlow] " + previous);
                 _out.WriteLine("[GameFlow] " + ctx);
             }
             if (ctx != null || (_screen.GameFlow != null && _screen.GameFlow.CurrentContextUid == 0)) _lastGameFlowContext = ctx;
+            if (ctx != null) _lastPreviousUid = _screen.GameFlow.PreviousContextUid;
         }
 
         private void Say(string text) => _out.WriteLine("[player] " + text);
