@@ -109,6 +109,7 @@ namespace GFContextLib
 		private readonly List<GFContext> _contexts = new List<GFContext>();
 		private readonly List<ContextTransition> _pendingTransitions = new List<ContextTransition>();
 		private readonly List<uint> _history = new List<uint>();
+		private readonly HashSet<uint> _unregisteredReported = new HashSet<uint>();
 
 		private ContextTransition _runningTransition;
 		private GFContext _currentContext;
@@ -243,7 +244,7 @@ namespace GFContextLib
 		{
 			if (!_registrations.ContainsKey(aContextUid))
 			{
-				Debug.LogWarning(string.Format("{0}.LoadContext: context uid {1} is not registered", GetType().Name, aContextUid));
+				ReportUnregistered("LoadContext", aContextUid);
 				return;
 			}
 
@@ -261,11 +262,23 @@ namespace GFContextLib
 			Registration registration;
 			if (!_registrations.TryGetValue(aContextUid, out registration))
 			{
-				Debug.LogWarning(string.Format("{0}.UnloadContext: context uid {1} is not registered", GetType().Name, aContextUid));
+				ReportUnregistered("UnloadContext", aContextUid);
 				return;
 			}
 
 			registration.WantLoaded = false;
+		}
+
+		/// <summary>
+		/// Loading or unloading a uid this flow does not register changes nothing (a context that only
+		/// some builds have, e.g. ProxyUserProfileMgrContextUid); it is logged the first time only.
+		/// </summary>
+		private void ReportUnregistered(string aCall, uint aContextUid)
+		{
+			if (_unregisteredReported.Add(aContextUid))
+			{
+				Debug.LogWarning(string.Format("{0}.{1}: context uid {2} is not registered (not reported again)", GetType().Name, aCall, aContextUid));
+			}
 		}
 
 		/// <summary>
