@@ -65,7 +65,7 @@ namespace Player
             Resources.AssetsRoot = _options.AssetsPath;
 
             List<string> scenes = SceneFolders.RegisterAll(_options.AssetsPath);
-            Say("assets " + _options.AssetsPath + ", data " + _options.DataPath + ", " + scenes.Count + " scenes");
+            Say("assets " + Shown(_options.AssetsPath) + ", data " + Shown(_options.DataPath) + ", " + scenes.Count + " scenes");
 
             SceneManager.LoadScene(SceneFolders.EntryScene);
             int frames = RunUntil(() => _screen.StartMenuWaits, _options.BootFrames);
@@ -211,5 +211,12 @@ namespace Player
         }
 
         private void Say(string text) => _out.WriteLine("[player] " + text);
+
+        /// <summary>A folder as printed: relative to the current folder when it lies inside it.</summary>
+        private static string Shown(string path)
+        {
+            string relative = Path.GetRelativePath(Directory.GetCurrentDirectory(), path);
+            return relative == ".." || relative.StartsWith(".." + Path.DirectorySeparatorChar) || Path.IsPathRooted(relative) ? path : relative;
+        }
     }
 }
