@@ -102,7 +102,7 @@ namespace Game
 					// Unsubscribed first so further input cannot reach this screen while the
 					// transition runs.
 					UIScreenFactory.CalendarViewInstance.OnUIScreenViewEvent -= OnUICallback;
-					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, lDevice);
+					ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonHubContext, 0, lDevice);
 					break;
 				case UIEventID.eMonthDecrease:
 					ChangeMonth(-1);

@@ -481,7 +481,7 @@ namespace Game
             {
                 UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent += OnUICallback;
 
-                if (popupData.Type == PopupButtonData.eButtonType.Choice1)
+                if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                 {
                     ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(SimCurrentUserGame());
                 }
@@ -490,7 +490,7 @@ namespace Game
             {
                 UIScreenFactory.SeasonHubViewInstance.OnUIScreenViewEvent += OnUICallback;
 
-                if (popupData.Type == PopupButtonData.eButtonType.Choice1)
+                if (popupData.Type == PopupButtonData.eButtonType.PositiveAnswer)
                 {
                     ManagerSingleton<SimulationDataManager>.Instance.StartCoroutine(SimCurrentUserGame());
                 }

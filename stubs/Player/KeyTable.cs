@@ -41,6 +41,9 @@ namespace Player
             new Axis("DPad_Vertical", KeyCode.DownArrow, KeyCode.UpArrow),
             new Axis("AnalogHorizontal", KeyCode.A, KeyCode.D),
             new Axis("AnalogVertical", KeyCode.S, KeyCode.W),
+            // The pad's triggers: axes from 0 (released) to 1 (held).
+            new Axis("UI_LeftTrigger", KeyCode.None, KeyCode.Z),
+            new Axis("UI_RightTrigger", KeyCode.None, KeyCode.C),
         };
 
         private sealed class Axis
@@ -97,7 +100,7 @@ namespace Player
                 foreach (KeyCode k in b.Value) Add(k, b.Key);
             foreach (Axis a in s_Axes)
             {
-                Add(a.Negative, a.Name + " -1");
+                if (a.Negative != KeyCode.None) Add(a.Negative, a.Name + " -1");
                 Add(a.Positive, a.Name + " +1");
             }
             Add(KeyCode.Escape, "the Escape key");
