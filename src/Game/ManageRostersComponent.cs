@@ -186,9 +186,9 @@ namespace Game
                         UIScreenFactory.ManageRostersViewInstance.SaveRosterChanges();
                         if (_globalRosterManagement)
                         {
-                            // In global mode, a confirmed save re-enters this same context instead
-                            // of going back.
-                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageGlobalRostersContext, 0, (Device)Context.UserData, true);
+                            // In global mode, a confirmed save goes on to the roster list in save
+                            // mode, which writes the edited team list as a roster set.
+                            ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eManageRosterListSaveContext, 0, (Device)Context.UserData, true);
                         }
                         else
                         {

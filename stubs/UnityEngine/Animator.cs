@@ -387,7 +387,7 @@ namespace UnityEngine
         }
 
         /// <summary>The argument an animation event gives a method, by the method's parameter type.</summary>
-        private static bool TryArgument(MethodInfo m, AnimationEvent e, out object value, out bool pass)
+        internal static bool TryArgument(MethodInfo m, AnimationEvent e, out object value, out bool pass)
         {
             ParameterInfo[] ps = m.GetParameters();
             value = null;
