@@ -74,7 +74,7 @@ public class Archive
 		}
 
 		// The whole file table must fit, e.g. 3 files need 16 + 3 * 136 = 424 bytes.
-		if( buffer.Length < GetHeaderSize(GetFileCount(buffer, offset)) )
+		if( (uint)GetFileCount(buffer, offset) > (uint)(buffer.Length - GetHeaderSize(0)) / kFileInfoSize )
 		{
 			return ErrorCode.InvalidHeader;
 		}

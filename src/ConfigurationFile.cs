@@ -20,6 +20,10 @@ public class ConfigurationFile
 
     public eRosterServerType RosterServerType = eRosterServerType.Live;
     public eServer RosterServer = eServer.AWSExternal;
+    /// <summary>
+    /// Host of the roster server; when set, it stands for the server address the code names.
+    /// </summary>
+    public string RosterServerAddress = null;
     public int RosterManualVersion = 200051;
     public int RosterFormatVersion = 0;
     public bool disableAudio = false;

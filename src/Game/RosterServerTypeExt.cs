@@ -21,6 +21,11 @@ namespace Game
 		public static string GetUrl(this eRosterServerType serverType, eServer server)
 		{
 			string platformStr = GetPlatformString();
+			string address = ManagerSingleton<GlobalData>.Instance.RosterUpdateSettings.RosterServerAddress;
+			if (!string.IsNullOrEmpty(address))
+			{
+				return string.Format(_kProtocol + address + _kBundlePath, _kServerTypeString[(int)serverType], platformStr);
+			}
 			if (server == eServer.AWSExternal)
 			{
 				return string.Format(_kExternalServerUrlFormat, _kServerTypeString[(int)serverType], platformStr);
