@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The rosters job as the start program runs it: a player swap in the manage-rosters screen,
+	/// saved as a new roster set, is the active roster after a restart; and the archive check the
+	/// boot roster check runs on a local roster file.
+	/// </summary>
+	[Collection("Engine")]
+	public class RosterJobTests
+	{
+		private const string kLineupName = "LineupListContainer/RosterRow/PlayerName: ";
+
+		[Fact]
+		public void ARosterChangedInManageRostersIsKeptAfterARestart()
+		{
+			string dataPath = Path.Combine(Path.GetTempPath(), "roster-job-test-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				// The first batter swapped with the third (select, down, select), saved on the way
+				// back as a new roster set.
+				string first = Run(dataPath, "Return\nReturn\ntap Manage Rosters\nshow\nReturn\nDownArrow\nReturn\nBackspace\ntap Yes\ntap New Roster\ntap Select\ntap Yes\n");
+				Assert.Contains("[GameFlow] eManageRosterListSaveContext\n", first);
+				Assert.Equal("eXblaMainMenuContext", new GameScreen().GameFlowContext);
+				List<string> before = LineupNames(first);
+
+				string second = Run(dataPath, "Return\nReturn\ntap Manage Rosters\nshow\n");
+				List<string> after = LineupNames(second);
+				Assert.Equal(9, before.Count);
+				Assert.Equal(new[] { before[2], before[1], before[0] }, after.Take(3));
+				Assert.Equal(before.Skip(3), after.Skip(3));
+			}
+			finally
+			{
+				Forget();
+				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+			}
+		}
+
+		/// <summary>
+		/// A damaged header whose file count is huge or negative is an invalid header, as a too short
+		/// one is (the size of its file table overflowed, passed the bound and the hash then read past
+		/// the buffer); a sound one-file header is an archive.
+		/// </summary>
+		[Fact]
+		public void ArchiveHeadersWithADamagedFileCountAreInvalid()
+		{
+			foreach (int count in new[] { int.MaxValue, -1, 2 })
+			{
+				byte[] buffer = new byte[Archive.GetHeaderSize(1)];
+				BitConverter.GetBytes(count).CopyTo(buffer, Archive.kFileCountOffset);
+				Assert.Equal(Archive.ErrorCode.InvalidHeader, Archive.Create(buffer, 0, buffer.Length, out Archive damaged));
+				Assert.Null(damaged);
+			}
+
+			byte[] sound = new byte[Archive.GetHeaderSize(1)];
+			BitConverter.GetBytes(1).CopyTo(sound, Archive.kFileCountOffset);
+			BitConverter.GetBytes(GameFramework.Hash.Jenkins96.ComputeHash(sound, 4, sound.Length - 4)).CopyTo(sound, 0);
+			Assert.Equal(Archive.ErrorCode.Success, Archive.Create(sound, 0, sound.Length, out Archive archive));
+			Assert.Equal(1, archive.FileCount);
+		}
+
+		/// <summary>One start of the program on the data folder with the typed lines; its output.</summary>
+		private static string Run(string dataPath, string lines)
+		{
+			Forget();
+			StringWriter output = new StringWriter();
+			Assert.Equal(0, Program.Run(new[] { "--data-path", dataPath }, new StringReader(lines), output));
+			return output.ToString().Replace("\r\n", "\n");
+		}
+
+		/// <summary>The batting order of the first lineup the output showed.</summary>
+		private static List<string> LineupNames(string output)
+		{
+			string shown = output.Substring(output.IndexOf("-- screen", StringComparison.Ordinal));
+			return shown.Split('\n').TakeWhile(line => !line.StartsWith("[player] ended", StringComparison.Ordinal))
+				.Where(line => line.Contains(kLineupName)).Select(line => line.Substring(line.IndexOf(kLineupName, StringComparison.Ordinal) + kLineupName.Length)).Take(9).ToList();
+		}
+
+		/// <summary>
+		/// What a new process starts with: no engine objects, no instance of the game's singletons,
+		/// and none of the plain statics a process makes once (the level loader service, the screen
+		/// manager, the automation manager, the input tables).
+		/// </summary>
+		private static void Forget()
+		{
+			EngineLoop.Reset();
+			SceneManager.Reset();
+			Resources.AssetsRoot = null;
+			foreach (Type type in typeof(BootManager).Assembly.GetTypes())
+			{
+				for (Type b = type.BaseType; b != null; b = b.BaseType)
+				{
+					if (!b.IsGenericType || b.ContainsGenericParameters) continue;
+					Type definition = b.GetGenericTypeDefinition();
+					if (definition != typeof(ManagerSingleton<>) && definition != typeof(UnityService<>) && definition != typeof(Singleton<>)) continue;
+					b.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+					break;
+				}
+			}
+			const BindingFlags kStatic = BindingFlags.Static | BindingFlags.NonPublic;
+			typeof(UIScreenViewMgr).GetField("instance", kStatic).SetValue(null, null);
+			typeof(AutomationManager).GetField("s_instance", kStatic).SetValue(null, null);
+			typeof(InputUtils).GetField("_inputs", kStatic).SetValue(null, null);
+		}
+	}
+}
