@@ -1,13 +1,21 @@
 // Stand-in for EventDelegate (NGUI, a Unity UI library): one callback in a list of callbacks
 // (button clicks, tween ends, value changes). Execute runs every callback of a list in order and
-// drops the one-shot ones after they ran.
+// drops the one-shot ones after they ran. A view sets one up as a script and the name of its
+// method without arguments (`{ "_target": { "ref": ..., "component": ... }, "_methodName": ... }`),
+// as the editor saves it with a prefab; code adds a callback.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback _callback;
+	[SerializeField] MonoBehaviour _target;
+	[SerializeField] string _methodName;
 
 	/// <summary>Removed from its list after it has run once.</summary>
 	public bool oneShot;
@@ -17,18 +25,30 @@ public class EventDelegate
 		_callback = call;
 	}
 
-	public bool isValid { get { return _callback != null; } }
+	EventDelegate()
+	{
+	}
+
+	public bool isValid { get { return _callback != null || (_target != null && !string.IsNullOrEmpty(_methodName)); } }
 
 	/// <summary>Forgets the callback; the entry stays in its list and does nothing.</summary>
 	public void Clear()
 	{
 		_callback = null;
+		_target = null;
 	}
 
 	public bool Execute()
 	{
-		if (_callback == null) return false;
-		_callback();
+		if (_callback != null)
+		{
+			_callback();
+			return true;
+		}
+		if (!isValid) return false;
+		MethodInfo method = _target.GetType().GetMethod(_methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		if (method == null) return false;
+		method.Invoke(_target, null);
 		return true;
 	}
 

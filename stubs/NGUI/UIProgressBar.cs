@@ -1,5 +1,7 @@
 // Stand-in for UIProgressBar (NGUI, a Unity UI library): a value between 0 and 1, optionally
-// snapped to a number of steps. Nothing is drawn; the bar keeps its value and fill direction.
+// snapped to a number of steps. Nothing is drawn; the bar keeps its value and fill direction, and
+// runs its onChange callbacks each time its value changes.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
@@ -16,6 +18,9 @@ public class UIProgressBar : MonoBehaviour
 
 	/// <summary>Called when the user lets go of the bar after dragging it.</summary>
 	public OnDragFinished onDragFinished;
+
+	/// <summary>Run each time the value changes (set up in the view).</summary>
+	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] private float _value = 1f;
 	[SerializeField] private int _numberOfSteps;
@@ -59,7 +64,9 @@ public class UIProgressBar : MonoBehaviour
 		{
 			float v = Mathf.Clamp01(value);
 			if (_numberOfSteps > 1) v = Mathf.Round(v * (_numberOfSteps - 1)) / (_numberOfSteps - 1);
+			if (v == _value) return;
 			_value = v;
+			EventDelegate.Execute(onChange);
 		}
 	}
 }

@@ -86,7 +86,8 @@ namespace Player
             Say("ended at frame " + _frames);
         }
 
-        /// <summary>One typed line: keys to hold for one frame, `tap NAME`, `wait N`, `show`, `keys` or `quit`.
+        /// <summary>One typed line: keys to hold for one frame, `tap NAME`, `swipe NAME DIRECTION`, `drag NAME TO`,
+        /// `wait N`, `show`, `keys` or `quit`.
         /// After keys the frames run on until the screens settle (at most --settle-frames).</summary>
         public void Execute(string line)
         {
@@ -106,6 +107,14 @@ namespace Player
                     return;
                 case "tap":
                     Tap(line.Trim().Substring(words[0].Length).Trim());
+                    return;
+                case "swipe":
+                case "drag":
+                    string rest = line.Trim().Substring(words[0].Length).Trim();
+                    int cut = rest.LastIndexOfAny(new[] { ' ', '\t' });
+                    if (cut < 0) Say(words[0] + " takes a name and " + (words[0] == "drag" ? "a fraction 0..1" : "left, right, up or down") + ": ignored");
+                    else if (words[0] == "swipe") Swipe(rest.Substring(0, cut).Trim(), rest.Substring(cut + 1).ToLowerInvariant());
+                    else Drag(rest.Substring(0, cut).Trim(), rest.Substring(cut + 1));
                     return;
                 case "wait":
                     int n = 1;
@@ -151,6 +160,74 @@ namespace Player
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
             UICamera.Notify(go, "OnClick", null);
+            RunUntil(null, 2);
+            RunUntilSettled();
+        }
+
+        /// <summary>A swipe on a touch target: a finger that touches its middle and moves, over a few frames,
+        /// 0.4 of its width (or height) in the direction, through the engine's touches.</summary>
+        private void Swipe(string name, string direction)
+        {
+            Rect? r = name.Length > 0 && _screen.FindTouchTarget(name) is GameScreen.TouchTarget t ? ScreenRect(t.Object) : null;
+            Vector2 step = direction switch
+            {
+                "left" => new Vector2(-1f, 0f), "right" => new Vector2(1f, 0f), "up" => new Vector2(0f, 1f), "down" => new Vector2(0f, -1f),
+                _ => Vector2.zero,
+            };
+            if (r == null) Say("nothing to swipe named '" + name + "': ignored (see the touch targets of 'show')");
+            else if (step == Vector2.zero) Say("swipe goes left, right, up or down, not '" + direction + "': ignored");
+            else TouchAlong(r.Value.center, r.Value.center + new Vector2(step.x * r.Value.width, step.y * r.Value.height) * 0.4f);
+        }
+
+        /// <summary>A drag of the slider of a touch target (its own or its child's): a finger that touches the
+        /// slider where its value stands and moves along it to the fraction 0..1 of its length, through the
+        /// engine's touches.</summary>
+        private void Drag(string name, string fraction)
+        {
+            GameScreen.TouchTarget target = name.Length > 0 ? _screen.FindTouchTarget(name) : null;
+            UISlider slider = target != null ? target.Object.GetComponentInChildren<UISlider>() : null;
+            Rect? r = slider != null ? ScreenRect(slider.gameObject) : null;
+            if (r == null) Say("no slider to drag named '" + name + "': ignored (see the touch targets of 'show')");
+            else if (!float.TryParse(fraction, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float to) || to < 0f || to > 1f)
+                Say("drag takes a fraction 0..1, not '" + fraction + "': ignored");
+            else TouchAlong(AlongSlider(slider, r.Value, slider.value), AlongSlider(slider, r.Value, to));
+        }
+
+        /// <summary>The screen point at a fraction of a slider's length, from the side its bar fills from.</summary>
+        private static Vector2 AlongSlider(UISlider slider, Rect r, float f) => slider.fillDirection switch
+        {
+            UIProgressBar.FillDirection.LeftToRight => new Vector2(r.xMin + f * r.width, r.center.y),
+            UIProgressBar.FillDirection.RightToLeft => new Vector2(r.xMax - f * r.width, r.center.y),
+            UIProgressBar.FillDirection.BottomToTop => new Vector2(r.center.x, r.yMin + f * r.height),
+            _ => new Vector2(r.center.x, r.yMax - f * r.height),
+        };
+
+        /// <summary>The screen rectangle (pixels) of an object's collider as the user-interface camera shows it.</summary>
+        private static Rect? ScreenRect(GameObject go)
+        {
+            Collider c = go.GetComponent<Collider>();
+            Camera cam = UICamera.currentCamera;
+            if (c == null || cam == null) return null;
+            Vector3 a = cam.WorldToScreenPoint(c.bounds.min), b = cam.WorldToScreenPoint(c.bounds.max);
+            return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
+        }
+
+        /// <summary>Frames of a touch's move.</summary>
+        private const int kTouchMoves = 4;
+
+        /// <summary>One finger on the screen: it touches at `from` (Began), moves to `to` in even steps, one a
+        /// frame (Moved), and lifts there (Ended); then the frames run on until the screens settle.</summary>
+        private void TouchAlong(Vector2 from, Vector2 to)
+        {
+            Vector2 last = from;
+            for (int i = 0; i <= kTouchMoves + 1; i++)
+            {
+                Vector2 at = from + (to - from) * (Math.Min(i, kTouchMoves) / (float)kTouchMoves);
+                TouchPhase phase = i == 0 ? TouchPhase.Began : i > kTouchMoves ? TouchPhase.Ended : TouchPhase.Moved;
+                Input.SetTouchesForNextFrame(new[] { new Touch { fingerId = 0, position = at, rawPosition = from, deltaPosition = at - last, deltaTime = _options.DeltaTime, tapCount = 1, phase = phase } });
+                Frame();
+                last = at;
+            }
             RunUntil(null, 2);
             RunUntilSettled();
         }

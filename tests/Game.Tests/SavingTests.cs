@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Game.SaveGame;
@@ -25,21 +26,18 @@ namespace Game.Tests
 			TextWriter console = Console.Out;
 			try
 			{
-				PlayerSession first = ToSettings(dataPath, firstLog);
-				OptionsVariables screen = UIScreenFactory.OptionsViewInstance.MenuVariables;
-				// A right swipe on the difficulty row, as its swipe monitor reports it.
-				screen.DifficultySwipeMonitor.OnSwipeStarted(screen.DifficultySwipeMonitor, 0, new Vector2(100f, 40f));
-				screen.DifficultySwipeMonitor.OnSwipeEnded(screen.DifficultySwipeMonitor, 0, new Vector2(300f, 40f));
-				// Left held on the music volume for one step, as the focus controller sends it.
-				UICamera.Notify(screen.MusicVolume.gameObject, UIFocusController.OnDirectionalInputMethod, InputUtils.eInputQuadrant.Left);
-				first.Execute("wait 1");
-				UICamera.Notify(screen.MusicVolume.gameObject, UIFocusController.OnDirectionalInputMethod, InputUtils.eInputQuadrant.None);
-				first.Execute("Backspace");
-				User user = ManagerSingleton<GlobalData>.Instance.Session.MainUser;
-				user.GameProgress.ConsoleAchievement.Achievements[0] = 3;
-				user.SaveGameProgressData();
-				first.Execute("wait 5");
-				first.Stop();
+				// The options job as typed: a swipe on the difficulty row, a drag of the music slider,
+				// a tap that gives the control scheme row the focus and a key that steps it; back saves.
+				ForgetProcessStatics();
+				Console.SetOut(firstLog);
+				Lines job = new Lines("Return", "Return", "tap Settings", "swipe CpuDifficultyStepper right", "drag Music Volume 0.9",
+					"tap FieldingControlSchemeStepper", "RightArrow", "Backspace", (Action)(() =>
+					{
+						User user = ManagerSingleton<GlobalData>.Instance.Session.MainUser;
+						user.GameProgress.ConsoleAchievement.Achievements[0] = 3;
+						user.SaveGameProgressData();
+					}), "wait 5");
+				Assert.Equal(0, Program.Run(new[] { "--data-path", dataPath }, job, firstLog));
 				Assert.True(File.Exists(Path.Combine(dataPath, "options")), firstLog.ToString());
 
 				PlayerSession second = ToSettings(dataPath, secondLog);
@@ -50,6 +48,7 @@ namespace Game.Tests
 				Assert.Equal(eAiDifficulty.Hard, options.CpuDifficulty);
 				Assert.Equal((int)eAiDifficulty.Hard, ManagerSingleton<BallGameModel>.Instance.DifficultyContext.Difficulty);
 				Assert.Equal(0.9f, options.MusicVolumeValue, 3);
+				Assert.Equal(eFielderControlScheme.Modern, options.FieldingControlScheme);
 				Assert.Equal("HARD", UIScreenFactory.OptionsViewInstance.MenuVariables.CpuDifficultyStepper.DataField.text);
 				Assert.Equal(3, ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ConsoleAchievement.Achievements[0]);
 				second.Stop();
@@ -93,6 +92,27 @@ namespace Game.Tests
 				SceneManager.Reset();
 				Resources.AssetsRoot = null;
 				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+			}
+		}
+
+		/// <summary>Typed lines for the program's input, with steps of the test's own run between them.</summary>
+		private sealed class Lines : TextReader
+		{
+			private readonly Queue<object> _items;
+
+			public Lines(params object[] items)
+			{
+				_items = new Queue<object>(items);
+			}
+
+			public override string ReadLine()
+			{
+				while (_items.Count > 0 && _items.Peek() is Action step)
+				{
+					_items.Dequeue();
+					step();
+				}
+				return _items.Count > 0 ? (string)_items.Dequeue() : null;
 			}
 		}
 
