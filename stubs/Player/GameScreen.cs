@@ -1,7 +1,7 @@
 // What the start program reads of the running game to print it and to know when the screens wait
 // for input: the current context of each of the game's context managers (those of
-// BootManager.Instance.GameContextSystem), whether the start menu takes its start key, and the text
-// of the active labels.
+// BootManager.Instance.GameContextSystem), whether the start menu takes its start key, the text
+// of the active labels, and what the last immediate-mode GUI pass drew (GUI.LastDrawn).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -199,15 +199,25 @@ namespace Player
                 }
             }
             if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
+            if (Network.peerType != NetworkPeerType.Disconnected) sb.AppendLine("network: " + Network.peerType.ToString().ToLowerInvariant() + " (the engine's legacy networking)");
             sb.AppendLine("touch targets (tap ...):");
             List<TouchTarget> targets = TouchTargets();
             foreach (TouchTarget t in targets)
                 sb.Append("  ").Append(t.Label ?? t.Object.name).Append("  (").Append(t.Path).AppendLine(")");
-            if (targets.Count == 0) sb.AppendLine("  (none)");
+            int buttons = 0;
+            foreach (GUIDrawnControl c in GUI.LastDrawn)
+                if (c.Kind == "Button") { sb.Append("  ").Append(c.Text).AppendLine("  (IMGUI button)"); buttons++; }
+            if (targets.Count + buttons == 0) sb.AppendLine("  (none)");
             sb.AppendLine("labels:");
             int count = 0;
             foreach (GameObject root in EngineLoop.RootObjects)
                 count += AppendLabels(sb, root.transform, root.name);
+            foreach (GUIDrawnControl c in GUI.LastDrawn)
+            {
+                if (c.Kind == "Button" || c.Text.Length == 0) continue;
+                sb.Append("  IMGUI ").Append(c.Kind).Append(": ").AppendLine(c.Text.Replace("\n", "\\n"));
+                count++;
+            }
             if (count == 0) sb.AppendLine("  (none)");
             return sb.ToString();
         }
@@ -260,6 +270,16 @@ namespace Player
                     || t.Path.EndsWith("/" + name, StringComparison.OrdinalIgnoreCase))
                     found = t;
             }
+            return found;
+        }
+
+        /// <summary>The button of the last immediate-mode GUI pass whose text is that name (any case); of
+        /// several, the last drawn (the one on top). Null when none is.</summary>
+        public GUIDrawnControl FindGuiButton(string name)
+        {
+            GUIDrawnControl found = null;
+            foreach (GUIDrawnControl c in GUI.LastDrawn)
+                if (c.Kind == "Button" && string.Equals(c.Text.Trim(), name, StringComparison.OrdinalIgnoreCase)) found = c;
             return found;
         }
 

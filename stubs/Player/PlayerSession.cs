@@ -138,19 +138,25 @@ namespace Player
         }
 
         /// <summary>A tap on a touch target named by its label text, name or path end: what NGUI sends the
-        /// touched object (press, release, click); then the frames run on until the screens settle.</summary>
+        /// touched object (press, release, click); else on the immediate-mode GUI button of that text (a
+        /// click at its centre, taken in the next OnGUI pass); then the frames run on until the screens settle.</summary>
         private void Tap(string name)
         {
             GameScreen.TouchTarget target = name.Length > 0 ? _screen.FindTouchTarget(name) : null;
-            if (target == null)
+            GUIDrawnControl button = target == null && name.Length > 0 ? _screen.FindGuiButton(name) : null;
+            if (target == null && button == null)
             {
                 Say("nothing to tap named '" + name + "': ignored (see the touch targets of 'show')");
                 return;
             }
-            GameObject go = target.Object;
-            UICamera.Notify(go, "OnPress", true);
-            UICamera.Notify(go, "OnPress", false);
-            UICamera.Notify(go, "OnClick", null);
+            if (target != null)
+            {
+                GameObject go = target.Object;
+                UICamera.Notify(go, "OnPress", true);
+                UICamera.Notify(go, "OnPress", false);
+                UICamera.Notify(go, "OnClick", null);
+            }
+            else GUI.Click(button.ScreenRect.center);
             RunUntil(null, 2);
             RunUntilSettled();
         }

@@ -4,7 +4,8 @@
 // Frame order in Step: time advances; operations tick; Start for behaviours not started yet;
 // FixedUpdate for each fixed step due; Update; coroutines resumed (null, WaitForSeconds,
 // finished AsyncOperation); the engine components' own update (Animator states and their events);
-// LateUpdate; WaitForEndOfFrame coroutines; pending Destroy calls.
+// LateUpdate; OnGUI (one immediate-mode GUI pass, see GUI); WaitForEndOfFrame coroutines; pending
+// Destroy calls.
 // Awake and OnEnable are sent when a behaviour is added to an active object or its object becomes
 // active (inside a BeginDeferredAwake/EndDeferredAwake scope they wait for the scope's end).
 using System;
@@ -89,6 +90,11 @@ namespace UnityEngine
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Updatable(mb)) SendLifecycle(mb, "LateUpdate");
+
+            GUI.BeginPass();
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                if (Updatable(mb)) SendLifecycle(mb, "OnGUI");
+            GUI.EndPass();
 
             ResumeCoroutines(true);
             RunPendingDestroys();
