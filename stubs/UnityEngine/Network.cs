@@ -18,6 +18,17 @@ namespace UnityEngine
         private static int s_NextViewId = 1;
         private static readonly HashSet<int> s_DisabledGroups = new HashSet<int>();
 
+        static Network()
+        {
+            // A new run of the engine (EngineLoop.Reset) starts with no session.
+            EngineLoop.Resetting += () =>
+            {
+                s_PeerType = NetworkPeerType.Disconnected;
+                s_Port = 0;
+                s_DisabledGroups.Clear();
+            };
+        }
+
         /// <summary>Sends a network message to every live script on the frame after it happened.</summary>
         private sealed class PendingMessage : AsyncOperation
         {
