@@ -214,23 +214,23 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
                     case PopupButtonData.eButtonType.Choice2:
                         UIScreenFactory.ChoosePitcherViewInstance.OnUIScreenViewEvent -= OnUICallback;
                         UIScreenFactory.ChoosePitcherViewInstance.OnUIScreenViewEvent -= OnNetworkUICallback;
-                        // Cancel returns to the menu of the mode that came before. Any other
-                        // previous context gets no transition here, and the handlers stay
+                        // Modify Lineup goes to the lineup screen of the mode that came before. Any
+                        // other previous context gets no transition here, and the handlers stay
                         // unsubscribed.
                         switch(_prevContext)
                         {
                             case GameFlowContextMgr.ContextUid.eSeasonModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonModeContext, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eSeasonChoosePitcherToModifyLineupContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModeContext, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eExhibitionModifyLineupContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonModeContext, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eStandAlonePostSeasonChoosePitcherToModifyLineupContext, 0u, device, true);
                                 break;
                             case GameFlowContextMgr.ContextUid.eNewFranchiseModeContext:
                             case GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext:
-                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext, 0u, device, true);
+                                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eFranchiseChoosePitcherToModifyLineupContext, 0u, device, true);
                                 break;
                             default:
                                 break;
