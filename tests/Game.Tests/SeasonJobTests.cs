@@ -21,7 +21,7 @@ namespace Game.Tests
 		[Fact]
 		public void TypedInputStartsAFranchiseAndSimulatesItsDays()
 		{
-			EngineLoop.Reset();
+			Forget();
 			string dataPath = Path.Combine(Path.GetTempPath(), "player-season-test-" + Guid.NewGuid().ToString("N"));
 			StringWriter output = new StringWriter();
 			try
@@ -73,20 +73,21 @@ namespace Game.Tests
 			}
 			finally
 			{
-				EngineLoop.Reset();
-				SceneManager.Reset();
-				Resources.AssetsRoot = null;
-				ForgetSingletons();
+				Forget();
 				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 			}
 		}
 
 		/// <summary>
-		/// What a new process of the player would start with: no instance of the game's singletons
-		/// left from the run before (as the start tests do).
+		/// What a new process of the player starts with: no engine objects, no instance of the game's
+		/// singletons and none of the statics a process makes once (the screen manager, the
+		/// automation manager, the input tables whose first build makes the input feeder).
 		/// </summary>
-		private static void ForgetSingletons()
+		private static void Forget()
 		{
+			EngineLoop.Reset();
+			SceneManager.Reset();
+			Resources.AssetsRoot = null;
 			foreach (Type type in typeof(BootManager).Assembly.GetTypes())
 			{
 				for (Type b = type.BaseType; b != null; b = b.BaseType)
@@ -98,6 +99,10 @@ namespace Game.Tests
 					break;
 				}
 			}
+			const BindingFlags kStatic = BindingFlags.Static | BindingFlags.NonPublic;
+			typeof(UIScreenViewMgr).GetField("instance", kStatic).SetValue(null, null);
+			typeof(AutomationManager).GetField("s_instance", kStatic).SetValue(null, null);
+			typeof(InputUtils).GetField("_inputs", kStatic).SetValue(null, null);
 		}
 	}
 }
