@@ -19,6 +19,17 @@ namespace Game
         }
 
         /// <summary>
+        /// Reports its end to the player factory that made it, as the ball and the bases do.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (ManagerSingleton<PlayerFactory>.IsValid())
+            {
+                ManagerSingleton<PlayerFactory>.Instance.OnInstanceDestroyed(this);
+            }
+        }
+
+        /// <summary>
         /// Takes the place and orientation of the batter's bat and shows the dropped bat there.
         /// </summary>
         public void Drop(Transform batTransform, int dropId)

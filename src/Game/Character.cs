@@ -97,6 +97,20 @@ namespace Game
 			base.Awake();
 			_playerCommon = GetComponent<PlayerCommon>();
 		}
+
+		/// <summary>
+		/// A character made by the player factory reports its end to it, as the ball and the bases
+		/// do, so the factory knows when all it was asked to destroy is gone.
+		/// </summary>
+		protected override void OnDestroy()
+		{
+			if (ManagerSingleton<PlayerFactory>.IsValid())
+			{
+				ManagerSingleton<PlayerFactory>.Instance.OnInstanceDestroyed(this);
+			}
+
+			base.OnDestroy();
+		}
 		#endregion
 
 		#region Life cycle
