@@ -47,11 +47,28 @@ namespace Game
             _aiController.Dispose();
         }
 
+        /// <summary>
+        /// The AI reacts first, then the runner's current action moves him on: as the AI drives
+        /// it, or as the user does once the AI is overridden (as the batter controllers run the
+        /// batter's action).
+        /// </summary>
         public void Execute(float deltaTime)
         {
             if (IsDispatchable)
             {
                 _aiController.Update(deltaTime);
+            }
+
+            if (_runner.CurrentAction != null)
+            {
+                if (IsDispatchable)
+                {
+                    _runner.CurrentAction.ExecuteAI(deltaTime);
+                }
+                else
+                {
+                    _runner.CurrentAction.ExecuteUser(deltaTime);
+                }
             }
         }
 
