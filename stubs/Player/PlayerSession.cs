@@ -86,13 +86,14 @@ namespace Player
             Say("ended at frame " + _frames);
         }
 
-        /// <summary>One typed line: keys to hold for one frame, `tap NAME`, `swipe NAME DIRECTION`, `drag NAME TO`,
-        /// `wait N`, `show`, `keys` or `quit`.
+        /// <summary>One typed line: keys to hold for one frame, `hold N KEYS` (held for N frames), `tap NAME`,
+        /// `swipe NAME DIRECTION`, `drag NAME TO`, `wait N`, `show`, `keys` or `quit`.
         /// After keys the frames run on until the screens settle (at most --settle-frames).</summary>
         public void Execute(string line)
         {
             string[] words = line.Split(new[] { ' ', '\t', '+', ',' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
+            int frames = 1;
             switch (words[0].ToLowerInvariant())
             {
                 case "quit":
@@ -116,6 +117,14 @@ namespace Player
                     else if (words[0] == "swipe") Swipe(rest.Substring(0, cut).Trim(), rest.Substring(cut + 1).ToLowerInvariant());
                     else Drag(rest.Substring(0, cut).Trim(), rest.Substring(cut + 1));
                     return;
+                case "hold":
+                    if (words.Length < 3 || !int.TryParse(words[1], out frames) || frames < 1)
+                    {
+                        Say("hold takes a number of frames and keys: ignored");
+                        return;
+                    }
+                    words = words[2..];
+                    break;
                 case "wait":
                     int n = 1;
                     if (words.Length > 1 && (!int.TryParse(words[1], out n) || n < 0))
@@ -136,9 +145,12 @@ namespace Player
             }
             if (keys.Count == 0) return;
 
-            Input.SetKeysForNextFrame(keys);
-            KeyTable.SetAxes(keys);
-            Frame();
+            for (int i = 0; i < frames; i++)
+            {
+                Input.SetKeysForNextFrame(keys);
+                KeyTable.SetAxes(keys);
+                Frame();
+            }
             KeyTable.SetAxes(new KeyCode[0]);
             // The game sees a press in the frame it is held or the next (its input layer ages inputs
             // in its own Update), then the screens take their frames to change.
