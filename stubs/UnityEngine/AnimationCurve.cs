@@ -8,7 +8,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        private Keyframe[] m_Keys;
+        [SerializeField] private Keyframe[] m_Keys;   // saved, so Instantiate copies the keys as the engine does
 
         public AnimationCurve(params Keyframe[] keys)
         {
