@@ -1,7 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
+using static Game.Tests.Reflect;
 
 namespace Game.Tests
 {
@@ -12,8 +11,6 @@ namespace Game.Tests
 	/// </summary>
 	internal static class OnField
 	{
-		private const BindingFlags kAll = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
 		/// <summary>
 		/// Home plate at the origin; the third base line runs along +x, the first base line along +z.
 		/// </summary>
@@ -25,61 +22,13 @@ namespace Game.Tests
 		public const float kWallDistance = 100f;
 		public const float kWallHeight = 3f;
 
-		private static readonly Type[] kManagers =
-		{
-			typeof(GlobalData), typeof(BallGameModel), typeof(SimulationManager), typeof(PitchCalculator),
-			typeof(SimulationDataManager), typeof(CameraManager)
-		};
-
-		/// <summary>
-		/// Sets a field or a property (private setters included) declared on the object's class or a
-		/// base class.
-		/// </summary>
-		public static void Set(object target, string name, object value)
-		{
-			for (Type type = target.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, kAll | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(target, value);
-					return;
-				}
-				PropertyInfo property = type.GetProperty(name, kAll | BindingFlags.DeclaredOnly);
-				if (property != null && property.GetSetMethod(true) != null)
-				{
-					property.GetSetMethod(true).Invoke(target, new[] { value });
-					return;
-				}
-			}
-			throw new MissingMemberException(target.GetType().Name, name);
-		}
-
-		public static object Call(object target, string method, params object[] args)
-		{
-			return target.GetType().GetMethod(method, kAll).Invoke(target, args);
-		}
-
-		/// <summary>
-		/// A fresh engine and no manager left over from another test.
-		/// </summary>
-		public static void Reset()
-		{
-			EngineLoop.Reset();
-			foreach (Type type in kManagers)
-			{
-				typeof(ManagerSingleton<>).MakeGenericType(type).GetField("_instance", kAll).SetValue(null, null);
-			}
-			typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", kAll).SetValue(null, null);
-		}
-
 		/// <summary>
 		/// A component on an inactive object, registered as the manager the game code asks for.
 		/// </summary>
 		public static T Manager<T>() where T : Component
 		{
 			T manager = Inactive<T>(typeof(T).Name);
-			typeof(ManagerSingleton<T>).GetField("_instance", kAll).SetValue(null, manager);
+			Set(null, "_instance", manager, typeof(ManagerSingleton<T>));
 			return manager;
 		}
 
@@ -319,8 +268,7 @@ namespace Game.Tests
 		/// </summary>
 		public static float Delay(object state, string callback)
 		{
-			object delayed = state.GetType().GetField(callback, kAll).GetValue(state);
-			return (float)delayed.GetType().GetField("_delay", kAll).GetValue(delayed);
+			return Get<float>(Get<object>(state, callback), "_delay");
 		}
 
 		private static PlayerData Player(int id, eRBITeamPosition position, RBIPlayerStatsList stats)

@@ -17,12 +17,12 @@ namespace Game.Tests
 	{
 		public OnFieldTests()
 		{
-			OnField.Reset();
+			PlayerRun.Forget();
 		}
 
 		public void Dispose()
 		{
-			OnField.Reset();
+			PlayerRun.Forget();
 		}
 
 		/// <summary>
@@ -39,10 +39,10 @@ namespace Game.Tests
 			List<string> events = new List<string>();
 			model.OnOffenseEvent += (offenseEvent, runner, bases) => events.Add(offenseEvent + " " + (runner == batter));
 			model.OnOut += (runner, outType, playOuts) => events.Add(outType + " " + (runner == batter));
-			OnField.Set(model, "WasPitchCaught", true);
-			OnField.Set(model, "HitType", eHitType.FlyBall);
+			Reflect.Set(model, "WasPitchCaught", true);
+			Reflect.Set(model, "HitType", eHitType.FlyBall);
 
-			OnField.Set(model, "CurrentAtBat", new AtBat(null, null));
+			Reflect.Set(model, "CurrentAtBat", new AtBat(null, null));
 			for (int i = 0; i < 3; ++i)
 			{
 				model.OnReadyToCallPitch();
@@ -51,8 +51,8 @@ namespace Game.Tests
 			model.OnReadyToCallPitch();
 			Assert.Equal(AtBat.AtBatResult.Walk, model.CurrentAtBat.Result);
 
-			OnField.Set(model, "CurrentAtBat", new AtBat(null, null));
-			OnField.Set(model.Baseball, "EnteredStrikeZone", true);
+			Reflect.Set(model, "CurrentAtBat", new AtBat(null, null));
+			Reflect.Set(model.Baseball, "EnteredStrikeZone", true);
 			model.OnReadyToCallPitch();
 			model.OnReadyToCallPitch();
 			model.DispatchFoulBall();
@@ -79,10 +79,10 @@ namespace Game.Tests
 			BallGameModel model = OnField.Model();
 			List<string> shown = new List<string>();
 			model.AddStrikeCountDelegate((change, foul, pitchData) => shown.Add(change + (foul ? " foul" : "") + " " + model.CurrentAtBat.Strikes));
-			OnField.Set(model, "HitType", eHitType.FlyBall);
+			Reflect.Set(model, "HitType", eHitType.FlyBall);
 			AtBat atBat = new AtBat(null, null);
 			atBat.ApplyPlayResult(PlayResult.Strike);
-			OnField.Set(model, "CurrentAtBat", atBat);
+			Reflect.Set(model, "CurrentAtBat", atBat);
 
 			model.DispatchFoulBall();
 			model.DispatchFoulBall();
@@ -141,7 +141,7 @@ namespace Game.Tests
 		{
 			BallGameModel model = OnField.Model();
 			OnField.Field(model);
-			OnField.Set(model.Baseball, "CurrentState", Baseball.BallState.Hit);
+			Reflect.Set(model.Baseball, "CurrentState", Baseball.BallState.Hit);
 
 			// A fly ball to left-centre lands where its parabola meets the ground, in fair territory.
 			BaseballTrajectory fly = OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(20f, 15f, 20f));
@@ -199,12 +199,12 @@ namespace Game.Tests
 		public void RubberRatioForTargetInvertsTargetForRatio()
 		{
 			BallGameModel model = OnField.Model();
-			OnField.Set(OnField.Manager<PitchCalculator>(), "_pitchConstants", ScriptableObject.CreateInstance<PitchConstants>());
+			Reflect.Set(OnField.Manager<PitchCalculator>(), "_pitchConstants", ScriptableObject.CreateInstance<PitchConstants>());
 			BoxCollider zone = new GameObject("StrikeZone").AddComponent<BoxCollider>();
 			zone.transform.rotation = Quaternion.LookRotation(new Vector3(1f, 0f, 1f));
 			zone.center = new Vector3(0f, 0.75f, 0.2f);
 			zone.size = new Vector3(0.43f, 0.6f, 0.43f);
-			OnField.Set(model, "_strikeZoneCollider", zone);
+			Reflect.Set(model, "_strikeZoneCollider", zone);
 
 			foreach (float ratio in new[] { -0.5f, 0f, 0.8f })
 			{
@@ -264,16 +264,16 @@ namespace Game.Tests
 			OnField.Teams(ManagerSingleton<GlobalData>.Instance.GameSetup);
 			OnField.Difficulty(model);
 			OnField.Bases(model);
-			OnField.Set(model, "_officialScorer", new OfficialScorer(model, model.Score));
-			OnField.Set(model, "RunnerDispatcher", new RunnerDispatcher(ManagerSingleton<SimulationManager>.Instance, model.RunnerCollection, null));
+			Reflect.Set(model, "_officialScorer", new OfficialScorer(model, model.Score));
+			Reflect.Set(model, "RunnerDispatcher", new RunnerDispatcher(ManagerSingleton<SimulationManager>.Instance, model.RunnerCollection, null));
 			Runner runner = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
 			FindOutOpportunities task = new FindOutOpportunities();
-			OnField.Set(task, "ListOutOpportunities", new List<OutOpportunity> { new OutOpportunity(runner, null) });
+			Reflect.Set(task, "ListOutOpportunities", new List<OutOpportunity> { new OutOpportunity(runner, null) });
 
 			OnField.Situation(model, 6, InningSide.Top, 0, 3, 3);
-			Assert.True((bool)OnField.Call(task, "ProtectHomePlate"));
+			Assert.True((bool)Reflect.Call(task, "ProtectHomePlate"));
 			OnField.Situation(model, 5, InningSide.Top, 0, 3, 3);
-			Assert.False((bool)OnField.Call(task, "ProtectHomePlate"));
+			Assert.False((bool)Reflect.Call(task, "ProtectHomePlate"));
 		}
 
 		/// <summary>
@@ -286,10 +286,10 @@ namespace Game.Tests
 			BallGameModel model = OnField.Model();
 			OnField.Bases(model);
 			// Built as on an observer, so that no play handler of its own runs the runners.
-			OnField.Set(model, "IsNetworkObserver", true);
+			Reflect.Set(model, "IsNetworkObserver", true);
 			RunnerDispatcher dispatcher = new RunnerDispatcher(ManagerSingleton<SimulationManager>.Instance, model.RunnerCollection, null);
-			OnField.Set(model, "IsNetworkObserver", false);
-			OnField.Set(model, "RunnerDispatcher", dispatcher);
+			Reflect.Set(model, "IsNetworkObserver", false);
+			Reflect.Set(model, "RunnerDispatcher", dispatcher);
 			Runner onFirst = OnField.RunnerOn(model, eBaseType.ke_FirstBase);
 			Runner onThird = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
 			List<Runner> sent = new List<Runner>();
@@ -312,22 +312,22 @@ namespace Game.Tests
 			BallGameModel model = OnField.Model();
 			OnField.Teams(ManagerSingleton<GlobalData>.Instance.GameSetup);
 			OnField.Cameras();
-			OnField.Set(model, "_rankModeConstants", ScriptableObject.CreateInstance<RankModeConstants>());
+			Reflect.Set(model, "_rankModeConstants", ScriptableObject.CreateInstance<RankModeConstants>());
 			OnField.Situation(model, 8, InningSide.Top, 3, 2, 5);
-			OnField.Set(model, "GameOverType", model.GetGameOverType());
+			Reflect.Set(model, "GameOverType", model.GetGameOverType());
 			BallGameStateOutro normal = OnField.Inactive<BallGameStateOutro>("BallGame");
-			OnField.Set(normal, "_scoreboardCameraTransitionDelay", 2f);
+			Reflect.Set(normal, "_scoreboardCameraTransitionDelay", 2f);
 
 			normal.In();
 
 			Assert.Equal(2f, OnField.Delay(normal, "_scoreboardCameraTransitionCallback"));
 
 			OnField.Situation(model, 4, InningSide.Top, 1, 2, 1);
-			OnField.Set(model, "_forfeitType", BallGameModel.eForfeitType.ExceedPauseTimerLimit);
-			OnField.Set(model, "GameOverType", model.GetGameOverType());
-			OnField.Set(model, "alreadyFilled", false);
+			Reflect.Set(model, "_forfeitType", BallGameModel.eForfeitType.ExceedPauseTimerLimit);
+			Reflect.Set(model, "GameOverType", model.GetGameOverType());
+			Reflect.Set(model, "alreadyFilled", false);
 			BallGameStateOutro forfeit = OnField.Inactive<BallGameStateOutro>("BallGame");
-			OnField.Set(forfeit, "_scoreboardCameraTransitionDelay", 2f);
+			Reflect.Set(forfeit, "_scoreboardCameraTransitionDelay", 2f);
 
 			forfeit.In();
 

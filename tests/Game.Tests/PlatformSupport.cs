@@ -1,10 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Game;
 using GameFramework;
 using GameFramework.debug;
 using UnityEngine;
+using static Game.Tests.Reflect;
 
 namespace Game.Tests
 {
@@ -14,75 +13,6 @@ namespace Game.Tests
 	/// </summary>
 	internal static class Platform
 	{
-		private const BindingFlags kAll = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-		private static readonly Type[] kManagers =
-		{
-			typeof(GlobalData), typeof(MultiplayerManager), typeof(RPCManager), typeof(DebugMenu), typeof(BallGameModel), typeof(Achievement)
-		};
-
-		/// <summary>
-		/// Sets a field or a property (private setters and statics included) declared on the type
-		/// of the target, or on type for a static.
-		/// </summary>
-		public static void Set(object target, string name, object value, Type type = null)
-		{
-			for (type = type ?? target.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, kAll | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(target, value);
-					return;
-				}
-				PropertyInfo property = type.GetProperty(name, kAll | BindingFlags.DeclaredOnly);
-				if (property != null && property.GetSetMethod(true) != null)
-				{
-					property.GetSetMethod(true).Invoke(target, new[] { value });
-					return;
-				}
-			}
-			throw new MissingMemberException(name);
-		}
-
-		public static T Get<T>(object target, string name)
-		{
-			for (Type type = target.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, kAll | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return (T)field.GetValue(target);
-				}
-				PropertyInfo property = type.GetProperty(name, kAll | BindingFlags.DeclaredOnly);
-				if (property != null)
-				{
-					return (T)property.GetValue(target);
-				}
-			}
-			throw new MissingMemberException(name);
-		}
-
-		/// <summary>
-		/// A fresh engine, offline, with no manager or online state left over from another test.
-		/// </summary>
-		public static void Reset()
-		{
-			UnityEngine.Network.Disconnect();
-			EngineLoop.Reset();
-			foreach (Type type in kManagers)
-			{
-				typeof(ManagerSingleton<>).MakeGenericType(type).GetField("_instance", kAll).SetValue(null, null);
-			}
-			typeof(Singleton<GameContentAcessibilityManager>).GetField("_instance", kAll).SetValue(null, null);
-			Set(null, "_sInstance", null, typeof(GamePlatformServicesManager));
-			foreach (string flag in new[] { "IsOnlineGame", "IsConnected" })
-			{
-				Set(null, flag, false, typeof(MultiplayerManager));
-			}
-			Set(null, "HostConnection", null, typeof(MultiplayerManager));
-		}
-
 		/// <summary>
 		/// GlobalData with the settings it reads at start (the embedded ones, no file on disk), after
 		/// its Start has built the session and the game setup.
@@ -157,7 +87,7 @@ namespace Game.Tests
 			Set(globalData, "_achievementsNumber", achievementCount);
 			GameObject go = new GameObject("Achievement");
 			go.SetActive(false);
-			typeof(ManagerSingleton<Achievement>).GetField("_instance", kAll).SetValue(null, go.AddComponent<Achievement>());
+			Set(null, "_instance", go.AddComponent<Achievement>(), typeof(ManagerSingleton<Achievement>));
 			Achievement.Instance.AchievementFile = new TextAsset(achievementsXml);
 			globalData.LoadAchievementList();
 
@@ -175,7 +105,7 @@ namespace Game.Tests
 			GameObject model = new GameObject("BallGameModel");
 			model.SetActive(false);
 			BallGameModel ballGameModel = model.AddComponent<BallGameModel>();
-			typeof(ManagerSingleton<BallGameModel>).GetField("_instance", kAll).SetValue(null, ballGameModel);
+			Set(null, "_instance", ballGameModel, typeof(ManagerSingleton<BallGameModel>));
 			return ballGameModel;
 		}
 

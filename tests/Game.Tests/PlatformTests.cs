@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Game;
 using GameFramework.debug;
@@ -13,14 +14,23 @@ namespace Game.Tests
 	/// game, and the debug menu's inspector.
 	/// </summary>
 	[Collection("Engine")]
-	public class PlatformTests
+	public class PlatformTests : IDisposable
 	{
+		public PlatformTests()
+		{
+			PlayerRun.Forget();
+		}
+
+		public void Dispose()
+		{
+			PlayerRun.Forget();
+		}
+
 		/// <summary>
 		/// Hosts a friendly match, and a guest joins as the engine reports it to the host.
 		/// </summary>
 		private static MultiplayerManager HostWithGuest()
 		{
-			Platform.Reset();
 			Platform.Globals();
 			MultiplayerManager manager = Platform.Multiplayer();
 			int initialised = 0;
@@ -100,10 +110,9 @@ namespace Game.Tests
 		[Fact]
 		public void AJoinFailsOffline()
 		{
-			Platform.Reset();
 			GlobalData globalData = Platform.Globals();
 			MultiplayerManager manager = Platform.Multiplayer();
-			Platform.Set(globalData.Session, "__isReady", true);
+			Reflect.Set(globalData.Session, "__isReady", true);
 			MultiplayerManager.CanJoin = true;
 
 			manager.JoinSession();
@@ -137,7 +146,6 @@ namespace Game.Tests
 		[Fact]
 		public void AnAchievementMetDuringAGameIsRecordedInTheProgress()
 		{
-			Platform.Reset();
 			BallGameModel model = Platform.Exhibition(kAchievements, 4);
 			ConsoleAchievementTracker tracker = new ConsoleAchievementTracker();
 			LineupCard away = GlobalData.Instance.GameSetup.GetLineupCard(TeamSide.Away);
@@ -146,7 +154,7 @@ namespace Game.Tests
 			away.IncreaseBattingStat(Platform.Batter(1), BattingResults.CumulativeStats.RunBattedIn, 1);
 			Assert.Equal(new[] { 1, 0, 0, 0 }, Progress());
 			away.IncreaseBattingStat(Platform.Batter(2), BattingResults.CumulativeStats.RunBattedIn, 1);
-			Platform.Set(model, "InningSide", InningSide.Bottom);
+			Reflect.Set(model, "InningSide", InningSide.Bottom);
 			home.IncreaseBattingStat(Platform.Batter(3), BattingResults.CumulativeStats.RunBattedIn, 3);
 
 			Assert.Equal(new[] { 2, 0, 0, 0 }, Progress());
@@ -155,7 +163,7 @@ namespace Game.Tests
 
 		private static void HomeRun(LineupCard lineup, BallGameModel model, int batterIndex)
 		{
-			Platform.Set(model, "_awayTeamCurrentBatterIndex", batterIndex);
+			Reflect.Set(model, "_awayTeamCurrentBatterIndex", batterIndex);
 			LineupCard.BatterEntry batter = Platform.Batter(batterIndex);
 			lineup.IncreaseBattingStat(batter, BattingResults.CumulativeStats.Homerun, 1);
 			lineup.IncreaseBattingStat(batter, BattingResults.CumulativeStats.AtBat, 1);
@@ -164,7 +172,6 @@ namespace Game.Tests
 		[Fact]
 		public void BackToBackHomeRunsFromTheNinthToTheFirstBatterCount()
 		{
-			Platform.Reset();
 			BallGameModel model = Platform.Exhibition(kAchievements, 4);
 			ConsoleAchievementTracker tracker = new ConsoleAchievementTracker();
 			LineupCard away = GlobalData.Instance.GameSetup.GetLineupCard(TeamSide.Away);
@@ -185,13 +192,12 @@ namespace Game.Tests
 		[Fact]
 		public void AFinishedRankedGameRecordsItsStatisticsForTheLeaderboard()
 		{
-			Platform.Reset();
 			BallGameModel model = Platform.Exhibition(kAchievements, 4);
 			GlobalData.Instance.GameSetup.GameMode = eGameMode.Ranked;
 			GameScore score = new GameScore();
 			score.AddRunsToInning(5, 0, TeamSide.Away);
 			score.AddRunsToInning(2, 0, TeamSide.Home);
-			Platform.Set(model, "Score", score);
+			Reflect.Set(model, "Score", score);
 			model.GameOverType = BallGameModel.eGameOverType.NormalEnding;
 			List<string> problems = new List<string>();
 			System.Action<string, string> onLog = (type, text) =>
@@ -225,7 +231,7 @@ namespace Game.Tests
 		/// </summary>
 		private static List<BaseControl> Rows(Container container)
 		{
-			return Platform.Get<List<BaseControl>>(container, "Controls");
+			return Reflect.Get<List<BaseControl>>(container, "Controls");
 		}
 
 		/// <summary>
@@ -236,7 +242,6 @@ namespace Game.Tests
 		[Fact]
 		public void TheDebugMenuInspectorListsMarkedMembersAndInvokesAMarkedMethod()
 		{
-			Platform.Reset();
 			Platform.Globals(true);
 			MultiplayerManager manager = Platform.Multiplayer();
 			manager.MainPlayerSR = 1234;
@@ -246,14 +251,14 @@ namespace Game.Tests
 			menu.OnEnter();
 			menu.OnGUI();
 
-			Page page = Platform.Get<List<Page>>(menu, "_stack")[1];
+			Page page = Reflect.Get<List<Page>>(menu, "_stack")[1];
 			Assert.Equal("Network", page.Title);
 			ObjectCtrl inspector = (ObjectCtrl)Rows(page.list)[0];
 			List<BaseControl> rows = Rows(inspector);
 			MemberValueCtrl field = Assert.IsType<MemberValueCtrl>(rows[0]);
 			Assert.Equal("No name", ((Label)Rows(field)[0]).Text);
 			Assert.Equal("1234", ((Label)Rows(field)[1]).Text);
-			List<string> buttons = rows.GetRange(1, rows.Count - 1).ConvertAll(row => Platform.Get<string>(Assert.IsType<MethodInvokerCtrl>(row), "_text"));
+			List<string> buttons = rows.GetRange(1, rows.Count - 1).ConvertAll(row => Reflect.Get<string>(Assert.IsType<MethodInvokerCtrl>(row), "_text"));
 			Assert.Equal(new[] { "Join", "Host", "Ranked Match", "Set SR to Default", "Show opponent gamer card", "Toggle enable RPCs" }, buttons);
 
 			for (int i = 0; i < 4; i++)

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using Player;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -23,26 +18,19 @@ namespace Game.Tests
 		[Fact]
 		public void ARosterChangedInManageRostersIsKeptAfterARestart()
 		{
-			string dataPath = Path.Combine(Path.GetTempPath(), "roster-job-test-" + Guid.NewGuid().ToString("N"));
-			try
+			using (PlayerRun run = new PlayerRun())
 			{
 				// The first batter swapped with the third (select, down, select), saved on the way
 				// back as a new roster set.
-				string first = Run(dataPath, "Return\nReturn\ntap Manage Rosters\nshow\nReturn\nDownArrow\nReturn\nBackspace\ntap Yes\ntap New Roster\ntap Select\ntap Yes\n");
+				string first = run.Run("Return\nReturn\ntap Manage Rosters\nshow\nReturn\nDownArrow\nReturn\nBackspace\ntap Yes\ntap New Roster\ntap Select\ntap Yes\n");
 				Assert.Contains("[GameFlow] eManageRosterListSaveContext\n", first);
-				Assert.Equal("eXblaMainMenuContext", new GameScreen().GameFlowContext);
+				Assert.Equal("eXblaMainMenuContext", run.Screen.GameFlowContext);
 				List<string> before = LineupNames(first);
 
-				string second = Run(dataPath, "Return\nReturn\ntap Manage Rosters\nshow\n");
-				List<string> after = LineupNames(second);
+				List<string> after = LineupNames(run.Run("Return\nReturn\ntap Manage Rosters\nshow\n"));
 				Assert.Equal(9, before.Count);
 				Assert.Equal(new[] { before[2], before[1], before[0] }, after.Take(3));
 				Assert.Equal(before.Skip(3), after.Skip(3));
-			}
-			finally
-			{
-				Forget();
-				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 			}
 		}
 
@@ -69,48 +57,12 @@ namespace Game.Tests
 			Assert.Equal(1, archive.FileCount);
 		}
 
-		/// <summary>One start of the program on the data folder with the typed lines; its output.</summary>
-		private static string Run(string dataPath, string lines)
-		{
-			Forget();
-			StringWriter output = new StringWriter();
-			Assert.Equal(0, Program.Run(new[] { "--data-path", dataPath }, new StringReader(lines), output));
-			return output.ToString().Replace("\r\n", "\n");
-		}
-
 		/// <summary>The batting order of the first lineup the output showed.</summary>
 		private static List<string> LineupNames(string output)
 		{
 			string shown = output.Substring(output.IndexOf("-- screen", StringComparison.Ordinal));
 			return shown.Split('\n').TakeWhile(line => !line.StartsWith("[player] ended", StringComparison.Ordinal))
 				.Where(line => line.Contains(kLineupName)).Select(line => line.Substring(line.IndexOf(kLineupName, StringComparison.Ordinal) + kLineupName.Length)).Take(9).ToList();
-		}
-
-		/// <summary>
-		/// What a new process starts with: no engine objects, no instance of the game's singletons,
-		/// and none of the plain statics a process makes once (the level loader service, the screen
-		/// manager, the automation manager, the input tables).
-		/// </summary>
-		private static void Forget()
-		{
-			EngineLoop.Reset();
-			SceneManager.Reset();
-			Resources.AssetsRoot = null;
-			foreach (Type type in typeof(BootManager).Assembly.GetTypes())
-			{
-				for (Type b = type.BaseType; b != null; b = b.BaseType)
-				{
-					if (!b.IsGenericType || b.ContainsGenericParameters) continue;
-					Type definition = b.GetGenericTypeDefinition();
-					if (definition != typeof(ManagerSingleton<>) && definition != typeof(UnityService<>) && definition != typeof(Singleton<>)) continue;
-					b.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-					break;
-				}
-			}
-			const BindingFlags kStatic = BindingFlags.Static | BindingFlags.NonPublic;
-			typeof(UIScreenViewMgr).GetField("instance", kStatic).SetValue(null, null);
-			typeof(AutomationManager).GetField("s_instance", kStatic).SetValue(null, null);
-			typeof(InputUtils).GetField("_inputs", kStatic).SetValue(null, null);
 		}
 	}
 }

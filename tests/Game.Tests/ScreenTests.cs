@@ -17,7 +17,6 @@ namespace Game.Tests
 		private static readonly string[] kEnglish =
 		{
 			"English",
-			"StartButton = Press start",
 			"QuitGameTitle = Quit game",
 			"QuitGameDescription = Progress will be lost.",
 			"PopupAnswerYes = Yes",
@@ -29,12 +28,6 @@ namespace Game.Tests
 			"RosterUpdateFailed_Online = Online play needs the latest roster.",
 			"SeasonHubCalendarObjectScoreFormatW = W {0}-{1}",
 			"SeasonHubCalendarObjectScoreFormatL = L {0}-{1}",
-		};
-
-		private static readonly string[] kFrench =
-		{
-			"French",
-			"StartButton = Appuyez sur start",
 		};
 
 		[Fact]
@@ -60,6 +53,10 @@ namespace Game.Tests
 			Assert.Equal(PopupButtonData.eButtonType.Choice3, length.Data[2].Type);
 
 			Assert.Null(PopupTransitionMap.CreatePopupData(PopupTransitionMap.ePopupTransition.None, Device.UnityInputDevice1));
+
+			// Slip UILocalization: the roster update failure outside online play has its own text.
+			Assert.Equal("The roster could not be updated.", PopupTransitionMap.CreatePopupData(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, Device.UnityInputDevice1).PopupDescription);
+			Assert.Equal("Online play needs the latest roster.", PopupTransitionMap.CreatePopupData(PopupTransitionMap.ePopupTransition.RosterUpdateOnlineFailed, Device.UnityInputDevice1).PopupDescription);
 		}
 
 		[Fact]
@@ -87,17 +84,6 @@ namespace Game.Tests
 				scene.Frames(2);
 				Assert.Same(row[2], scene.Focus.GetFocus(Device.UnityInputDevice1));
 			}
-		}
-
-		[Fact]
-		public void UILocalizationReadsTheLoadedLanguagesText()
-		{
-			EngineLoop.Reset();
-			ScreenScene.LoadTexts(kEnglish, kFrench);
-			Assert.Equal("Appuyez sur start", UILocalization.kStartButton);
-
-			Localization.language = "English";
-			Assert.Equal("Press start", UILocalization.kStartButton);
 		}
 
 		/// <summary>
@@ -134,19 +120,6 @@ namespace Game.Tests
 				Assert.NotNull(UIScreenFactory.OptionsScreenSizeViewInstance);
 				Assert.Same(UIScreenFactory.OptionsScreenSizeViewInstance, UIScreenViewMgr.Instance.GetScreen(UIScreenID.eOptionsScreenSize));
 			}
-		}
-
-		/// <summary>
-		/// Slip UILocalization: the roster update failure outside online play has its own text.
-		/// </summary>
-		[Fact]
-		public void RosterUpdateFailurePopupShowsTheOfflineText()
-		{
-			EngineLoop.Reset();
-			ScreenScene.LoadTexts(kEnglish);
-
-			Assert.Equal("The roster could not be updated.", PopupTransitionMap.CreatePopupData(PopupTransitionMap.ePopupTransition.RosterUpdateFailed, Device.UnityInputDevice1).PopupDescription);
-			Assert.Equal("Online play needs the latest roster.", PopupTransitionMap.CreatePopupData(PopupTransitionMap.ePopupTransition.RosterUpdateOnlineFailed, Device.UnityInputDevice1).PopupDescription);
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Game;
 using UnityEngine;
 
@@ -24,9 +23,9 @@ namespace Game.Tests
 
 		public ScreenScene()
 		{
-			EngineLoop.Reset();
+			PlayerRun.Forget();
 			_folder = Path.Combine(Path.GetTempPath(), "ScreenScene-" + Guid.NewGuid().ToString("N"));
-			CopyFolder(Path.Combine(ShippedAssets(), "Resources"), Path.Combine(_folder, "Assets", "Resources"));
+			CopyFolder(Path.Combine(SeasonSupport.AssetsPath, "Resources"), Path.Combine(_folder, "Assets", "Resources"));
 			foreach (KeyValuePair<string, string> asset in Assets())
 			{
 				string file = Path.Combine(_folder, "Assets", "Resources", asset.Key + ".json");
@@ -36,9 +35,6 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.Combine(_folder, "Persistent"));
 			Application.SetPersistentDataPath(Path.Combine(_folder, "Persistent"));
 			Resources.AssetsRoot = Path.Combine(_folder, "Assets");
-
-			// The screen view manager keeps the focus controller of the first UI root it met.
-			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 			foreach (string root in new[] { "GlobalData", "Prompts", "UIRoot", "DebugMenu", "Audio" })
 			{
@@ -88,8 +84,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			EngineLoop.Reset();
-			Resources.AssetsRoot = null;
+			PlayerRun.Forget();
 			try
 			{
 				Directory.Delete(_folder, true);
@@ -97,21 +92,6 @@ namespace Game.Tests
 			catch (IOException)
 			{
 			}
-		}
-
-		/// <summary>
-		/// The repository's Assets folder, where the views ship.
-		/// </summary>
-		private static string ShippedAssets()
-		{
-			for (DirectoryInfo folder = new DirectoryInfo(AppContext.BaseDirectory); folder != null; folder = folder.Parent)
-			{
-				if (Directory.Exists(Path.Combine(folder.FullName, "Assets", "Resources")))
-				{
-					return Path.Combine(folder.FullName, "Assets");
-				}
-			}
-			throw new DirectoryNotFoundException("Assets/Resources not found above " + AppContext.BaseDirectory);
 		}
 
 		private static void CopyFolder(string from, string to)

@@ -1,12 +1,14 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using System.Text;
 using Game;
 using GameFramework;
 using GameFramework.Profile;
 using UnityEngine;
+using Xunit;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -36,8 +38,7 @@ namespace Game.Tests
 		/// <summary>Starts a fresh engine with the game's managers; returns the persistent folder.</summary>
 		public static string Start(int seed = 1)
 		{
-			EngineLoop.Reset();
-			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			PlayerRun.Forget();
 			Resources.AssetsRoot = AssetsPath;
 			string folder = s_Folder = Path.Combine(Path.GetTempPath(), "season-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -60,14 +61,12 @@ namespace Game.Tests
 			// multiplayer manager, left unstarted: offline).
 			Make(kMultiplayerManager);
 			GameObject model = Make(kBallGameModel);
-			typeof(BallGameModel).GetField("_difficultyContext", BindingFlags.NonPublic | BindingFlags.Instance)
-				.SetValue(model.GetComponent<BallGameModel>(), ScriptableObject.CreateInstance<DifficultyContext>());
+			Reflect.Set(model.GetComponent<BallGameModel>(), "_difficultyContext", ScriptableObject.CreateInstance<DifficultyContext>());
 			EngineLoop.Step(0.02f);
 
 			// The session's main user, as Session.RetrieveProfileSaveData adds it (without files).
 			IProfile profile = new BaseProfile("Player", Device.UnityInputDevice1, false, true);
-			typeof(Session).GetMethod("AddUser", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(GlobalData.Instance.Session, new object[] { profile, true, null, null, null });
+			Reflect.Call(GlobalData.Instance.Session, "AddUser", profile, true, null, null, null);
 			SimulationDataManager.Instance.InitRosters();
 			return folder;
 		}
@@ -89,15 +88,11 @@ namespace Game.Tests
 			return root;
 		}
 
-		/// <summary>Leaves nothing behind for the next test: the session's static subscriptions,
-		/// the engine's objects, the screen manager and the temporary folder.</summary>
+		/// <summary>Leaves nothing behind for the next test: what a new process would not have
+		/// (the session's static subscriptions included) and the temporary folder.</summary>
 		public static void Stop()
 		{
-			if (GlobalData.IsValid() && GlobalData.Instance.Session != null)
-				GlobalData.Instance.Session.Dispose();
-			EngineLoop.Reset();
-			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Resources.AssetsRoot = null;
+			PlayerRun.Forget();
 			if (s_Folder != null && Directory.Exists(s_Folder))
 				Directory.Delete(s_Folder, true);
 			s_Folder = null;
@@ -137,6 +132,29 @@ namespace Game.Tests
 		{
 			yield return SimulationDataManager.Instance.StartCoroutine(routine);
 			onDone();
+		}
+
+		/// <summary>The standings up to the user's next game: every team's wins plus losses are the
+		/// games it was scheduled to have played by then (the AI games of that day included, the
+		/// user's next game left out), and the league's wins equal its losses.</summary>
+		public static void CheckStandings(Season season)
+		{
+			eTeam user = season.ChosenUserTeam;
+			GameSchedule next = season.NextGame;
+			List<GameSchedule> league = SimulationDataManager.Instance.CYVERASchedule.GetLeagueSchedule(season.SeasonType);
+			int wins = 0, losses = 0;
+			foreach (eLeague l in new[] { eLeague.American, eLeague.National })
+			{
+				foreach (StandingsEntry entry in season.GenerateStandings(l).SelectMany(division => division))
+				{
+					int scheduled = league.Count(g => !g.IsAllStarGame && (g.HomeTeam == entry.Team || g.AwayTeam == entry.Team)
+						&& (g.HomeTeam == user || g.AwayTeam == user ? g.Date < next.Date : g.Date.DayOfYear <= next.Date.DayOfYear));
+					Assert.Equal(scheduled, entry.Record.Wins + entry.Record.Losses);
+					wins += entry.Record.Wins;
+					losses += entry.Record.Losses;
+				}
+			}
+			Assert.Equal(wins, losses);
 		}
 
 		public static GlobalData Global { get { return GlobalData.Instance; } }

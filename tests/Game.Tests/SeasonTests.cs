@@ -196,21 +196,7 @@ namespace Game.Tests
 			SeasonSupport.Run(season.SimToFirstUserGame());
 			SeasonSupport.Run(season.SimToSeasonDay(allStar.Date.DayOfYear));
 
-			GameSchedule next = season.NextGame;
-			List<GameSchedule> league = SimulationDataManager.Instance.CYVERASchedule.GetLeagueSchedule(eSeasonType.Short);
-			int wins = 0, losses = 0;
-			foreach (eLeague l in new[] { eLeague.American, eLeague.National })
-			{
-				foreach (StandingsEntry entry in season.GenerateStandings(l).SelectMany(division => division))
-				{
-					int scheduled = league.Count(g => !g.IsAllStarGame && (g.HomeTeam == entry.Team || g.AwayTeam == entry.Team)
-						&& (g.HomeTeam == user || g.AwayTeam == user ? g.Date < next.Date : g.Date.DayOfYear <= next.Date.DayOfYear));
-					Assert.Equal(scheduled, entry.Record.Wins + entry.Record.Losses);
-					wins += entry.Record.Wins;
-					losses += entry.Record.Losses;
-				}
-			}
-			Assert.Equal(wins, losses);
+			SeasonSupport.CheckStandings(season);
 			PlayerStats[] pitchers = Enumerable.Range(0, GlobalData.kTeamCount).SelectMany(t => season.GetTeamPlayerStatsForTeam((eTeam)t).PlayerStatRecords)
 				.Where(p => p.Id != -1 && p.MaxStamina > 0f).ToArray();
 			Assert.True(pitchers.Sum(p => p.SavedStamina) > 0.8f * pitchers.Sum(p => p.MaxStamina));   // rested between games

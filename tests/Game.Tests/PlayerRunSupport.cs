@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Starts of the start program (Program.Run) as a user gives them, on a data folder of the
+	/// test's own that the starts share: each takes typed lines and gives back what the program
+	/// printed; the game and its screen stay as the start left them for the test to read. Before
+	/// each start and on Dispose, what a start leaves in this process is forgotten (Forget).
+	/// </summary>
+	internal sealed class PlayerRun : IDisposable
+	{
+		private readonly string[] _arguments;
+
+		/// <param name="arguments">The program's arguments besides --data-path, for every start.</param>
+		public PlayerRun(params string[] arguments)
+		{
+			DataPath = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+			_arguments = new[] { "--data-path", DataPath }.Concat(arguments).ToArray();
+		}
+
+		/// <summary>The game's writable folder (persistentDataPath).</summary>
+		public string DataPath { get; }
+
+		/// <summary>What the game logged (Debug, on the console) in the last start.</summary>
+		public string GameLog { get; private set; }
+
+		/// <summary>The screen as the last start left it.</summary>
+		public GameScreen Screen => new GameScreen();
+
+		/// <summary>
+		/// One start of the program, which must end with code 0, given typed lines (a string may hold
+		/// several, on lines of their own) and steps of the test (Actions) to run between them; the
+		/// program's output, its lines ended by \n.
+		/// </summary>
+		public string Run(params object[] lines)
+		{
+			Forget();
+			StringWriter output = new StringWriter(), gameLog = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(gameLog);
+			int code;
+			try
+			{
+				code = Program.Run(_arguments, new Lines(lines), output);
+			}
+			finally
+			{
+				Console.SetOut(console);
+				GameLog = gameLog.ToString();
+			}
+			string log = output.ToString().Replace("\r\n", "\n");
+			Assert.True(code == 0, log);
+			return log;
+		}
+
+		public void Dispose()
+		{
+			Forget();
+			if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+		}
+
+		/// <summary>
+		/// What a new process starts with: no engine objects, scenes or assets root, the device's
+		/// language English, no static subscription of the game's session, no instance of the game's
+		/// singletons (some managers hide the base class's OnDestroy, and the services are plain
+		/// objects, so destroying the objects leaves them set), and none of the statics a process
+		/// makes once: the screen manager (it keeps the focus controller of the first UI root it
+		/// met), the input automation, the input tables (whose first build makes the input feeder),
+		/// the platform services and the online state.
+		/// </summary>
+		public static void Forget()
+		{
+			if (GlobalData.IsValid() && GlobalData.Instance.Session != null) GlobalData.Instance.Session.Dispose();
+			EngineLoop.Reset();
+			SceneManager.Reset();
+			Resources.AssetsRoot = null;
+			Application.SetSystemLanguage(SystemLanguage.English);
+			foreach (FieldInfo instance in s_Instances)
+			{
+				instance.SetValue(null, null);
+			}
+			Reflect.Set(null, "instance", null, typeof(UIScreenViewMgr));
+			Reflect.Set(null, "s_instance", null, typeof(AutomationManager));
+			Reflect.Set(null, "_inputs", null, typeof(InputUtils));
+			Reflect.Set(null, "_sInstance", null, typeof(GamePlatformServicesManager));
+			Reflect.Set(null, "IsOnlineGame", false, typeof(MultiplayerManager));
+			Reflect.Set(null, "IsConnected", false, typeof(MultiplayerManager));
+			Reflect.Set(null, "HostConnection", null, typeof(MultiplayerManager));
+		}
+
+		/// <summary>The Instance fields of the game's singletons (scene managers, services, plain singletons).</summary>
+		private static readonly List<FieldInfo> s_Instances = typeof(BootManager).Assembly.GetTypes()
+			.Select(type => Singleton(type.BaseType)).Where(b => b != null).Distinct()
+			.Select(b => b.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic)).ToList();
+
+		private static Type Singleton(Type type)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				if (type.IsGenericType && !type.ContainsGenericParameters)
+				{
+					Type definition = type.GetGenericTypeDefinition();
+					if (definition == typeof(ManagerSingleton<>) || definition == typeof(UnityService<>) || definition == typeof(Singleton<>)) return type;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Typed lines for the program's input, with steps of the test's own between them.</summary>
+		private sealed class Lines : TextReader
+		{
+			private readonly Queue<object> _items = new Queue<object>();
+
+			public Lines(object[] items)
+			{
+				foreach (object item in items)
+				{
+					foreach (object line in item is string text ? text.Split('\n', StringSplitOptions.RemoveEmptyEntries) : new[] { item })
+					{
+						_items.Enqueue(line);
+					}
+				}
+			}
+
+			public override string ReadLine()
+			{
+				while (_items.Count > 0 && _items.Peek() is Action step)
+				{
+					_items.Dequeue();
+					step();
+				}
+				return _items.Count > 0 ? (string)_items.Dequeue() : null;
+			}
+		}
+	}
+}
