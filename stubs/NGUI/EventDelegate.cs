@@ -1,7 +1,8 @@
 // Stand-in for EventDelegate (NGUI, a Unity UI library): one callback in a list of callbacks
 // (button clicks, tween ends, value changes). Execute runs every callback of a list in order and
 // drops the one-shot ones after they ran. A view sets one up as a script and the name of its
-// method without arguments (`{ "_target": { "ref": ..., "component": ... }, "_methodName": ... }`),
+// method, with the objects the editor passes it as arguments when the method takes any
+// (`{ "_target": { "ref": ..., "component": ... }, "_methodName": ..., "_parameters": [ { "obj": { "ref": ... } } ] }`),
 // as the editor saves it with a prefab; code adds a callback.
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,14 @@ public class EventDelegate
 	Callback _callback;
 	[SerializeField] MonoBehaviour _target;
 	[SerializeField] string _methodName;
+	[SerializeField] Parameter[] _parameters;
+
+	/// <summary>An argument set in the editor: an object of the prefab.</summary>
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+	}
 
 	/// <summary>Removed from its list after it has run once.</summary>
 	public bool oneShot;
@@ -46,9 +55,11 @@ public class EventDelegate
 			return true;
 		}
 		if (!isValid) return false;
-		MethodInfo method = _target.GetType().GetMethod(_methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		int count = _parameters == null ? 0 : _parameters.Length;
+		MethodInfo method = Array.Find(_target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+			m => m.Name == _methodName && m.GetParameters().Length == count);
 		if (method == null) return false;
-		method.Invoke(_target, null);
+		method.Invoke(_target, count == 0 ? null : Array.ConvertAll(_parameters, p => (object)p.obj));
 		return true;
 	}
 
