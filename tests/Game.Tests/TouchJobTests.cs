@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Jobs of the touch menus as the start program runs them with taps only: the season hub's menu
+	/// buttons open their screens, a roster row swap through the prompts bar, and the controls
+	/// screen's category tabs.
+	/// </summary>
+	[Collection("Engine")]
+	public class TouchJobTests
+	{
+		[Fact]
+		public void TheSeasonHubsMenuButtonsOpenTheirScreens()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				string log = run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\ntap Next\ntap 52 Games\n"
+					+ "tap TEAM STATS\ntap Back\ntap LEAGUE LEADERS\ntap Back\ntap STANDINGS\n");
+
+				Assert.Contains("[GameFlow] eFranchisePlayerStatsContext\n[GameFlow] eSeasonHubContext\n"
+					+ "[GameFlow] eFranchiseLeagueLeadersContext\n[GameFlow] eSeasonHubContext\n"
+					+ "[GameFlow] eFranchiseSeasonStandingContext\n", log);
+			}
+		}
+
+		[Fact]
+		public void SwapPlayerSwapsTheTappedRosterRows()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				List<string> before = LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\nshow\n"));
+				List<string> after = LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\ntap 1.\ntap Swap Player\ntap 3.\ntap Swap Player\nshow\n"));
+
+				Assert.Equal(9, before.Count);
+				Assert.Equal(new[] { before[2], before[1], before[0] }, after.Take(3));
+				Assert.Equal(before.Skip(3), after.Skip(3));
+			}
+		}
+
+		[Fact]
+		public void TheControlsTabsShowTheirCategory()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\ntap OK\ntap Extras\ntap Controls\ntap Running\n");
+
+				string screen = run.Screen.Describe();
+				Assert.Contains("/ScrollObjs3/ControlsOnboardingPanel(Clone)/Title: Base Running\n", screen);
+				Assert.DoesNotContain("/ScrollObjs0/", screen);
+			}
+		}
+
+		/// <summary>The batting order of the last lineup the output showed.</summary>
+		private static List<string> LineupNames(string log)
+		{
+			const string kLineupName = "LineupListContainer/RosterRow/PlayerName: ";
+			string shown = log.Substring(log.LastIndexOf("-- screen"));
+			return shown.Split('\n').Where(l => l.Contains(kLineupName))
+				.Select(l => l.Substring(l.IndexOf(kLineupName) + kLineupName.Length)).ToList();
+		}
+	}
+}
