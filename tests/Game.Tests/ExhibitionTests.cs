@@ -1,9 +1,3 @@
-using System;
-using System.IO;
-using System.Reflection;
-using Player;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -11,63 +5,39 @@ namespace Game.Tests
 	/// <summary>
 	/// An exhibition game played from the start program's own start, with typed keys as a user
 	/// gives them: the start menu, the main menu's Play and Exhibition, the team selection's Next,
-	/// the pitcher choice, then the loading of the stadium and the game's scenes; the computer
-	/// pitches to the user's first batter until his at-bat has a result.
+	/// the pitcher choice, then the loading of the stadium and the game's scenes. The computer
+	/// pitches to the user's first batter until his at-bat has a result and the next batter is up;
+	/// the pause menu's Save and Quit then leaves the stadium for the menus.
 	/// </summary>
 	[Collection("Engine")]
 	public class ExhibitionTests
 	{
-		/// <summary>
-		/// The game's lazily made services, its screen manager and its input automation (which feeds
-		/// the input devices in) of an earlier run in this process are forgotten, as a new start of
-		/// the program has none.
-		/// </summary>
-		internal static void ForgetServices()
-		{
-			typeof(UIScreenViewMgr).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			typeof(AutomationManager).GetField("s_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			typeof(InputUtils).GetField("_inputs", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			foreach (Type type in typeof(BallGameModel).Assembly.GetTypes())
-			{
-				for (Type t = type.BaseType; t != null; t = t.BaseType)
-				{
-					if (t.IsGenericType && !t.ContainsGenericParameters && t.GetGenericTypeDefinition() == typeof(UnityService<>))
-					{
-						t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-					}
-				}
-			}
-		}
+		private const string SaveAndQuit = "Tab\ntap Save and Quit\ntap Yes\nwait 40";
 
 		[Fact]
-		public void ExhibitionFromTheStartPlaysTheFirstAtBat()
+		public void TheFirstAtBatEndsAndSaveAndQuitLeavesTheGameForTheMenus()
 		{
-			EngineLoop.Reset();
-			ForgetServices();
-			string dataPath = Path.Combine(Path.GetTempPath(), "player-exhibition-test-" + Guid.NewGuid().ToString("N"));
-			StringWriter output = new StringWriter();
-			string keys = string.Join("\n", "Return", "wait 100", "Return", "tap Play", "tap Exhibition", "PageDown", "Return", "wait 30", "Return", "wait 1800", "");
-			try
+			using (PlayerRun run = new PlayerRun())
 			{
-				int code = Program.Run(new[] { "--data-path", dataPath }, new StringReader(keys), output);
+				int batterIndex = 0, outsAndRunners = 0;
+				string log = run.Run("Return", "wait 100", "Return", "tap Play", "tap Exhibition", "PageDown", "Return", "wait 30", "Return", "wait 1800",
+					(System.Action)(() =>
+					{
+						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+						batterIndex = model.GetTeamBatterIndex(TeamSide.Away);
+						outsAndRunners = model.Outs + model.RunnerCollection.ActiveRunnersWithoutBatter.Count;
+					}),
+					// The pause menu opens only between pitches: Start is pressed again until it has.
+					SaveAndQuit, SaveAndQuit, SaveAndQuit, "wait 300");
 
-				string log = output.ToString();
-				Assert.Equal(0, code);
-				int choosePitcher = log.IndexOf("[GameFlow] eExhibitionChoosePitcherContext");
 				int inGame = log.IndexOf("[GameFlow] eInGameContext");
-				Assert.True(choosePitcher > 0 && inGame > choosePitcher, log);
-				BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
-				Assert.Equal(InningSide.Top, model.InningSide);
-				// The away side bats first: its first batter's at-bat has ended and the next one is up.
-				Assert.True(model.GetTeamBatterIndex(TeamSide.Away) >= 1, log);
-				Assert.True(model.Outs > 0 || model.RunnerCollection.ActiveRunnersWithoutBatter.Count > 0, log);
-			}
-			finally
-			{
-				EngineLoop.Reset();
-				SceneManager.Reset();
-				Resources.AssetsRoot = null;
-				if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+				Assert.True(log.IndexOf("[GameFlow] eExhibitionChoosePitcherContext") > 0 && inGame > 0, log);
+				// The away side bats first: its first batter is out or on base and the next one is up.
+				Assert.True(batterIndex >= 1 && outsAndRunners > 0, run.GameLog);
+				// Save and Quit: the stadium is left (its bundles unloaded) for the menus' scene.
+				Assert.True(log.IndexOf("[GameFlow] eLeaderboardContext", inGame) > inGame, log);
+				Assert.DoesNotContain("InGameContext (uid 19) failed", run.GameLog);
+				Assert.Equal("MainMenus", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			}
 		}
 	}
