@@ -55,7 +55,7 @@ namespace Game
         #endregion
 
         public LeaderboardComponent()
-            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenActive)
+            : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenEntered)
         {
         }
 
