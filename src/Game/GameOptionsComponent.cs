@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using GFContextLib;
 using GFAsyncLib;
@@ -34,11 +35,29 @@ namespace Game
 			Full
 		}
 		
-		private CommonButtonData[] _rosterSizeStepperData;
-		private CommonButtonData[] _gameLengthStepperData;
-		private CommonButtonData[] _mercyRuleStepperData;
-		private CommonButtonData[] _timeOfDayStepperData;
-		private CommonButtonData[] _controlSchemeStepperData;
+		private CommonButtonData[] _rosterSizeStepperData = new CommonButtonData[]
+		{
+			new CommonButtonData() { Uid = (int)eRosterSizeStepperIndex.Classic, Label = UILocalization.kClassicLabel },
+			new CommonButtonData() { Uid = (int)eRosterSizeStepperIndex.Full, Label = UILocalization.kFullLabel }
+		};
+		// One entry a game length, from one to nine innings.
+		private CommonButtonData[] _gameLengthStepperData = System.Linq.Enumerable.Range(1, kSeasonInnings)
+			.Select(innings => new CommonButtonData() { Uid = innings - 1, Label = innings + " " + UILocalization.kInnings }).ToArray();
+		private CommonButtonData[] _mercyRuleStepperData = new CommonButtonData[]
+		{
+			new CommonButtonData() { Uid = 0, Label = UILocalization.kDisabled },
+			new CommonButtonData() { Uid = 1, Label = UILocalization.kEnabled }
+		};
+		private CommonButtonData[] _timeOfDayStepperData = new CommonButtonData[]
+		{
+			new CommonButtonData() { Uid = 0, Label = UILocalization.kNightLabel },
+			new CommonButtonData() { Uid = 1, Label = UILocalization.kDayLabel }
+		};
+		private CommonButtonData[] _controlSchemeStepperData = new CommonButtonData[]
+		{
+			new CommonButtonData() { Uid = (int)eFielderControlScheme.Classic, Label = UILocalization.kFieldingControlSchemeClassic },
+			new CommonButtonData() { Uid = (int)eFielderControlScheme.Modern, Label = UILocalization.kFieldingControlSchemeModern }
+		};
 		
 		/// <summary>
 		/// Franchise mode always shows nine innings, so the game length stepper sits at index 8.

@@ -6,8 +6,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// Jobs of the touch menus as the start program runs them with taps only: the season hub's menu
-	/// buttons open their screens, a roster row swap through the prompts bar, and the controls
-	/// screen's category tabs.
+	/// buttons open their screens, a roster row swap through the prompts bar, the controls
+	/// screen's category tabs, and the game options' steppers.
 	/// </summary>
 	[Collection("Engine")]
 	public class TouchJobTests
@@ -50,6 +50,20 @@ namespace Game.Tests
 				string screen = run.Screen.Describe();
 				Assert.Contains("/ScrollObjs3/ControlsOnboardingPanel(Clone)/Title: Base Running\n", screen);
 				Assert.DoesNotContain("/ScrollObjs0/", screen);
+			}
+		}
+
+		[Fact]
+		public void TheGameOptionsSteppersSetTheGamesLengthAndMercyRule()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\ntap OK\ntap Play\ntap Exhibition\nJoystickButton2\ntap MercyRuleStepper/NextIndicator\n"
+					+ "tap GameLengthStepper/PrevIndicator\ntap GameLengthStepper/PrevIndicator\ntap Back\n");
+
+				GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
+				Assert.Equal(7, setup.NbInnings);
+				Assert.False(setup.GetMercyRule());
 			}
 		}
 
