@@ -303,6 +303,40 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A right-handed batter stands where the stadium's marker puts him (the ball game model's
+		/// RightHandedBatter, through Runner.SetBattingPosition): halfway through his swing the bat
+		/// lies across the plate, square to the line from the plate to the pitcher, so that a ball
+		/// met there goes back up the middle (a bat along that line sends every ball foul).
+		/// </summary>
+		[Fact]
+		public void MidSwingBatLiesSquareToThePitch()
+		{
+			Resources.AssetsRoot = SeasonSupport.AssetsPath;
+			Transform field = Resources.Load<GameObject>("Persistent/BallGameModel").transform.Find("Field");
+			BallGameModel model = OnField.Model();
+			Reflect.Set(model, "_rightHandedBatterPosition", field.Find("RightHandedBatter"));
+			Reflect.Set(model, "_swingContext", Resources.Load<SwingContext>("GameConstants/OnField/SwingContext"));
+			Reflect.Set(model, "_batConstants", Resources.Load<BatConstants>("GameConstants/OnField/BatConstants"));
+			Runner batter = OnField.Inactive<Runner>("Batter");
+			GameObject batStart = new GameObject("BatStart");
+			batStart.transform.parent = batter.transform;
+			Reflect.Set(batter, "_baseballBatStart", batStart);
+			Reflect.Set(batter, "__transform", batter.transform);
+			Reflect.Call(batter, "SetBattingPosition", true);
+			Reflect.Set(model.Baseball, "__transform", model.Baseball.transform);
+
+			BattingSimulation swing = new BattingSimulation(model.Baseball, batter, BatConstants.SwingType.Swing, default(BattingDifficulty));
+			swing.InitializeSwing();
+			float middle = (model.SwingContext.SwingAnimEndDelay - model.SwingContext.SwingAnimStartDelay) * 0.5f;
+			Reflect.Set(swing, "_swingStartTime", ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime - middle);
+			swing.UpdateSwingTime(0f);
+
+			Vector2 bat = (batter.SwingInfo.CurrentBatSegEnd - batter.SwingInfo.CurrentBatSegBegin).normalized;
+			Vector3 pitch = field.Find("DefenseDefault/Pitcher").position - field.Find("FielderBases/HomePlate").position;
+			Assert.Equal(0f, Vector2.Dot(bat, new Vector2(pitch.x, pitch.z).normalized), 1);
+		}
+
+		/// <summary>
 		/// The outro shows the final scoreboard after its own delay when the game ended normally,
 		/// and after the time the forfeit message is shown when a side forfeited for the pause limit.
 		/// </summary>
