@@ -41,7 +41,7 @@ namespace Game
 			new CommonButtonData() { Uid = (int)eRosterSizeStepperIndex.Full, Label = UILocalization.kFullLabel }
 		};
 		// One entry a game length, from one to nine innings.
-		private CommonButtonData[] _gameLengthStepperData = System.Linq.Enumerable.Range(1, kSeasonInnings)
+		private CommonButtonData[] _gameLengthStepperData = Enumerable.Range(1, kSeasonInnings)
 			.Select(innings => new CommonButtonData() { Uid = innings - 1, Label = innings + " " + UILocalization.kInnings }).ToArray();
 		private CommonButtonData[] _mercyRuleStepperData = new CommonButtonData[]
 		{
