@@ -58,7 +58,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The batting order of the first lineup the output showed.</summary>
-		private static List<string> LineupNames(string output)
+		internal static List<string> LineupNames(string output)
 		{
 			string shown = output.Substring(output.IndexOf("-- screen", StringComparison.Ordinal));
 			return shown.Split('\n').TakeWhile(line => !line.StartsWith("[player] ended", StringComparison.Ordinal))

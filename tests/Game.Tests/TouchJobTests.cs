@@ -31,8 +31,8 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun())
 			{
-				List<string> before = LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\nshow\n"));
-				List<string> after = LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\ntap 1.\ntap Swap Player\ntap 3.\ntap Swap Player\nshow\n"));
+				List<string> before = RosterJobTests.LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\nshow\n"));
+				List<string> after = RosterJobTests.LineupNames(run.Run("Return\ntap OK\ntap Manage Rosters\ntap 1.\ntap Swap Player\ntap 3.\ntap Swap Player\nshow\n"));
 
 				Assert.Equal(9, before.Count);
 				Assert.Equal(new[] { before[2], before[1], before[0] }, after.Take(3));
@@ -65,15 +65,6 @@ namespace Game.Tests
 				Assert.Equal(7, setup.NbInnings);
 				Assert.False(setup.GetMercyRule());
 			}
-		}
-
-		/// <summary>The batting order of the last lineup the output showed.</summary>
-		private static List<string> LineupNames(string log)
-		{
-			const string kLineupName = "LineupListContainer/RosterRow/PlayerName: ";
-			string shown = log.Substring(log.LastIndexOf("-- screen"));
-			return shown.Split('\n').Where(l => l.Contains(kLineupName))
-				.Select(l => l.Substring(l.IndexOf(kLineupName) + kLineupName.Length)).ToList();
 		}
 	}
 }
