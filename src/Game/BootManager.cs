@@ -7,14 +7,17 @@ using UnityEngine;
 /// Starts and drives the game's contexts; in the global namespace, where its callers look for it.
 /// Kept across scene loads. Once the global data has its session, it builds the one async task
 /// manager and the game's context system, preloads the first game flow contexts and enters the
-/// first contexts: the logos in the game flow, the idle context (ended when start is picked on the
-/// start menu) and the hidden debug menu. Each frame it updates the tasks, then the contexts.
+/// first contexts: the logos in the game flow and the hidden debug menu. The idle context (ended
+/// when start is picked on the start menu) reads the ball game model, which the persistent scene
+/// makes during the initial loading: it is entered once that model exists. Each frame it updates
+/// the tasks, then the contexts.
 /// </summary>
 public class BootManager : ManagerSingleton<BootManager>
 {
 	private GFAsyncTaskMgr _asyncTaskMgr;
 	private GameContextSystem _gameContextSystem;
 	private bool _waitingForSessionReported;
+	private bool _idleStarted;
 
 	/// <summary>
 	/// Raised by ForceContextEnd, for the components that must end their context at once.
@@ -53,6 +56,12 @@ public class BootManager : ManagerSingleton<BootManager>
 			return;
 		}
 
+		if (!_idleStarted && ManagerSingleton<BallGameModel>.IsValid())
+		{
+			_idleStarted = true;
+			_gameContextSystem.GetContextMgr<IdleContextMgr>().RequestContextTransition((uint)IdleContextMgr.ContextUid.eIdleContext);
+		}
+
 		_asyncTaskMgr.Update();
 		_gameContextSystem.Update(Time.deltaTime);
 	}
@@ -78,7 +87,6 @@ public class BootManager : ManagerSingleton<BootManager>
 
 		_gameContextSystem.GameFlowContextMgr.PreloadContexts();
 		_gameContextSystem.GameFlowContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eLogosContext);
-		_gameContextSystem.GetContextMgr<IdleContextMgr>().RequestContextTransition((uint)IdleContextMgr.ContextUid.eIdleContext);
 		_gameContextSystem.GetContextMgr<DebugMenuContextMgr>().RequestContextTransition((uint)DebugMenuContextMgr.ContextUid.eHiddenContext);
 		return true;
 	}
