@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.WWW (engine): a download. The machine is taken as offline: a file:// address
-// reads the file at once (text, bytes; an error when it is missing); any other address fails at once
-// with an error, as it would with no network. The request is done as soon as it is made, so code that
-// waits on isDone or yields it goes on at the next check.
+// reads the file at once (text, bytes; an error when it is missing), and so does a jar:file:// address
+// of an entry in the application package (`jar:file://<Application.dataPath>!/assets/<path>`, as on
+// Android, whose package's assets/ are the streaming assets: here `<dataPath>/StreamingAssets/<path>`);
+// any other address fails at once with an error, as it would with no network. The request is done as
+// soon as it is made, so code that waits on isDone or yields it goes on at the next check.
 using System;
 using System.IO;
 using System.Text;
@@ -35,9 +37,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The local path of a file:// address, or null for any other address.</summary>
+        /// <summary>The local path of a file:// address or of a package entry (jar:file://...!/assets/...),
+        /// or null for any other address.</summary>
         private static string FilePathOf(string url)
         {
+            int entry = url == null ? -1 : url.IndexOf("!/assets/", StringComparison.Ordinal);
+            if (entry > 0 && url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase))
+                return Path.Combine(FilePathOf(url.Substring(4, entry - 4)), "StreamingAssets", Uri.UnescapeDataString(url.Substring(entry + 9)));
             if (url == null || !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return null;
             string path = url.Substring("file://".Length);
             // file:///C:/x on Windows names C:/x; file:///x elsewhere names /x.
