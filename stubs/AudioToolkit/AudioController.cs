@@ -1,7 +1,11 @@
 // Stand-in for AudioController (audio toolkit): the scene's audio player, holding the audio
 // categories and their items. Playing an item by name creates an AudioObject that records the
-// sound for its clip's length; nothing is heard. Music is one item at a time.
+// sound for its clip's length; nothing is heard. Music is one item at a time. Like the analytics
+// sinks, it logs each play (`[AudioController] Play ui_select (UI)`, `PlayMusic` for music) and
+// each category's volume once it has settled at a new value (`[AudioController] Volume Music 0.5`;
+// a fade logs where it ends).
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class AudioController : SingletonMonoBehaviour<AudioController>
@@ -10,6 +14,8 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
     private readonly List<AudioObject> _audioObjects = new List<AudioObject>();
     private AudioObject _currentMusic;
+    private readonly Dictionary<string, float> _lastVolumes = new Dictionary<string, float>();
+    private readonly Dictionary<string, float> _loggedVolumes = new Dictionary<string, float>();
 
     private static AudioController Controller()
     {
@@ -25,7 +31,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     public static AudioObject Play(string audioID, Vector3 worldPosition, float volume, float delay, float startTime)
     {
         AudioController controller = Controller();
-        return controller != null ? controller.PlayItem(audioID, worldPosition, null, volume, delay, startTime) : null;
+        return controller != null ? controller.PlayItem("Play", audioID, worldPosition, null, volume, delay, startTime) : null;
     }
 
     /// <summary>Plays the item following a transform; null when there is no item of that name.</summary>
@@ -33,7 +39,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     {
         AudioController controller = Controller();
         Vector3 position = parentObj != null ? parentObj.position : Vector3.zero;
-        return controller != null ? controller.PlayItem(audioID, position, parentObj, 1f, 0f, 0f) : null;
+        return controller != null ? controller.PlayItem("Play", audioID, position, parentObj, 1f, 0f, 0f) : null;
     }
 
     /// <summary>Stops the music playing, then plays this item as the music.</summary>
@@ -45,7 +51,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             return null;
         }
         StopMusic(0f);
-        controller._currentMusic = controller.PlayItem(audioID, controller.transform.position, controller.transform, 1f, 0f, 0f);
+        controller._currentMusic = controller.PlayItem("PlayMusic", audioID, controller.transform.position, controller.transform, 1f, 0f, 0f);
         return controller._currentMusic;
     }
 
@@ -170,7 +176,35 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         return result;
     }
 
-    private AudioObject PlayItem(string audioID, Vector3 position, Transform parent, float volume, float delay, float startTime)
+    /// <summary>Logs each category's volume once it holds a new value for a frame (the first value seen is not logged).</summary>
+    private void Update()
+    {
+        if (AudioCategories == null)
+        {
+            return;
+        }
+        foreach (AudioCategory category in AudioCategories)
+        {
+            if (category == null || category.Name == null)
+            {
+                continue;
+            }
+            float last, logged;
+            bool held = _lastVolumes.TryGetValue(category.Name, out last) && last == category.Volume;
+            _lastVolumes[category.Name] = category.Volume;
+            if (!_loggedVolumes.TryGetValue(category.Name, out logged))
+            {
+                _loggedVolumes[category.Name] = category.Volume;
+            }
+            else if (held && logged != category.Volume)
+            {
+                _loggedVolumes[category.Name] = category.Volume;
+                Debug.Log("[AudioController] Volume " + category.Name + " " + category.Volume.ToString("0.###", CultureInfo.InvariantCulture));
+            }
+        }
+    }
+
+    private AudioObject PlayItem(string call, string audioID, Vector3 position, Transform parent, float volume, float delay, float startTime)
     {
         AudioCategory category;
         AudioItem item = FindItem(audioID, out category);
@@ -198,6 +232,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         }
         AudioObject audioObject = go.AddComponent<AudioObject>();
         audioObject.Begin(audioID, category, length, item.Loop, volume, delay, startTime);
+        Debug.Log("[AudioController] " + call + " " + audioID + " (" + category.Name + ")");
         _audioObjects.Add(audioObject);
         return audioObject;
     }
