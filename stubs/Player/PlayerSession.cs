@@ -54,7 +54,7 @@ namespace Player
             KeyTable.MapButtons();
 
             Directory.CreateDirectory(_options.DataPath);
-            string cache = Path.Combine(Path.GetTempPath(), "baseball-player", "cache");
+            string cache = Path.Combine(_options.DataPath, "cache");
             Directory.CreateDirectory(cache);
             Application.SetPersistentDataPath(_options.DataPath);
             Application.SetTemporaryCachePath(cache);
