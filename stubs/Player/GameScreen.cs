@@ -81,12 +81,12 @@ namespace Player
         }
 
         /// <summary>True when no context manager has a transition to run or a context on its way in
-        /// or out, and no busy icon shows, so the screens wait for input.</summary>
+        /// or out, no busy icon shows and no download runs, so the screens wait for input.</summary>
         public bool IsSettled
         {
             get
             {
-                if (ContextSystem == null) return false;
+                if (ContextSystem == null || WWW.RunningRequests > 0) return false;
                 foreach (GFContextMgr mgr in ContextManagers)
                     if (!IsSettledMgr(mgr)) return false;
                 // A popup waiting for its answer may show over the busy icon.

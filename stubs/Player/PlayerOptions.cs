@@ -10,11 +10,12 @@ namespace Player
         public const string DataPathVariable = "PLAYER_DATA_PATH";
 
         public const string Usage =
-            "usage: Player [--data-path DIR] [--assets DIR] [--language NAME] [--fps N] [--boot-frames N] [--settle-frames N] [--frames N]\n" +
+            "usage: Player [--data-path DIR] [--assets DIR] [--language NAME] [--network none|lan|carrier] [--fps N] [--boot-frames N] [--settle-frames N] [--frames N]\n" +
             "  --data-path DIR     the game's writable folder (Application.persistentDataPath); also $" + DataPathVariable + ";\n" +
             "                      default: <local application data>/baseball-player, else ./.player-data\n" +
             "  --assets DIR        the Assets folder (default: found upward from the current folder, then from the program)\n" +
             "  --language NAME     the device's language (Application.systemLanguage): English (default), French, Spanish, German\n" +
+            "  --network KIND      the device's network (Application.internetReachability): none (default), lan, carrier\n" +
             "  --fps N             frames per second of game time (default 30)\n" +
             "  --boot-frames N     the most frames run at the start while waiting for the start menu (default 9000)\n" +
             "  --settle-frames N   the most frames run after a typed key while the screens change (default 900)\n" +
@@ -31,6 +32,9 @@ namespace Player
 
         /// <summary>Application.systemLanguage.</summary>
         public UnityEngine.SystemLanguage Language = UnityEngine.SystemLanguage.English;
+
+        /// <summary>Application.internetReachability.</summary>
+        public UnityEngine.NetworkReachability Network = UnityEngine.NetworkReachability.NotReachable;
 
         public int FramesPerSecond = 30;
 
@@ -59,6 +63,13 @@ namespace Player
                     case "--language":
                         if (value != null && (int.TryParse(value, out _) || !Enum.TryParse(value, true, out options.Language)))
                             error = "--language needs one of " + string.Join(", ", Enum.GetNames(typeof(UnityEngine.SystemLanguage)));
+                        i++;
+                        break;
+                    case "--network":
+                        if (value == "none") options.Network = UnityEngine.NetworkReachability.NotReachable;
+                        else if (value == "lan") options.Network = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
+                        else if (value == "carrier") options.Network = UnityEngine.NetworkReachability.ReachableViaCarrierDataNetwork;
+                        else if (value != null) error = "--network needs none, lan or carrier";
                         i++;
                         break;
                     case "--fps": options.FramesPerSecond = (int)Number(arg, value, 1, ref error); i++; break;

@@ -60,6 +60,7 @@ namespace Player
             Application.SetTemporaryCachePath(cache);
             Application.SetDataPath(_options.AssetsPath);
             Application.SetSystemLanguage(_options.Language);
+            Application.SetInternetReachability(_options.Network);
             // As on the Android player (the platform the stand-in reports), the streaming assets
             // folder is an address, which the game reads through WWW.
             Application.SetStreamingAssetsPath("file://" + Path.Combine(_options.AssetsPath, "StreamingAssets").Replace('\\', '/'));

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application (engine): folders, platform and language of the player.
 // The start program sets the folders (and may set platform and language) through the Set... methods,
 // which are the stand-in's own. Quit asks the frame loop to end; OpenURL only logs the address.
+// internetReachability is what the start program sets (its --network option): NotReachable unless told.
 using System.IO;
 
 namespace UnityEngine
