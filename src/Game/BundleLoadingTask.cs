@@ -109,6 +109,8 @@ namespace GameFramework.Bundle
                 if (IsArchive)
                 {
                     path = this._archiveAbsolutePath;
+                    // An archive of the global storage is read where the storage keeps its files.
+                    if (LoadFromGlobalStorage) path = "file://" + UnityEngine.Application.persistentDataPath + "/" + path;
                 }
                 else
                 {
