@@ -70,12 +70,13 @@ namespace Game.Tests
 
 		/// <summary>
 		/// What a new process starts with: no engine objects, scenes or assets root, the device's
-		/// language English, no static subscription of the game's session, no instance of the game's
+		/// language English and no network, no static subscription of the game's session, no instance of the game's
 		/// singletons (some managers hide the base class's OnDestroy, and the services are plain
 		/// objects, so destroying the objects leaves them set), and none of the statics a process
 		/// makes once: the screen manager (it keeps the focus controller of the first UI root it
 		/// met), the input automation, the input tables (whose first build makes the input feeder),
-		/// the platform services and the online state.
+		/// the platform services, the online state and the subscribers of the roster results and of
+		/// the multiplayer popups (contexts a start left entered stay subscribed).
 		/// </summary>
 		public static void Forget()
 		{
@@ -84,6 +85,7 @@ namespace Game.Tests
 			SceneManager.Reset();
 			Resources.AssetsRoot = null;
 			Application.SetSystemLanguage(SystemLanguage.English);
+			Application.SetInternetReachability(NetworkReachability.NotReachable);
 			foreach (FieldInfo instance in s_Instances)
 			{
 				instance.SetValue(null, null);
@@ -95,6 +97,8 @@ namespace Game.Tests
 			Reflect.Set(null, "IsOnlineGame", false, typeof(MultiplayerManager));
 			Reflect.Set(null, "IsConnected", false, typeof(MultiplayerManager));
 			Reflect.Set(null, "HostConnection", null, typeof(MultiplayerManager));
+			Reflect.Set(null, "OnDisplayPopup", (Action<PopupTransitionMap.ePopupTransition, GameFramework.Device, bool, bool>)((a, b, c, d) => { }), typeof(MultiplayerManager));
+			Reflect.Set(null, "OnResult", (RosterUpdateTask.OnRosterResultHandler)delegate { }, typeof(RosterUpdateTask));
 		}
 
 		/// <summary>The Instance fields of the game's singletons (scene managers, services, plain singletons).</summary>
