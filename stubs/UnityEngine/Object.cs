@@ -127,8 +127,14 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
+        /// <summary>As the engine's, the array is of the asked type (a caller may take it `as Light[]`).</summary>
         public static Object[] FindObjectsOfType(Type type)
-            => new List<Object>(EngineLoop.EnumerateLoadedObjects(type, false)).ToArray();
+        {
+            List<Object> found = new List<Object>(EngineLoop.EnumerateLoadedObjects(type, false));
+            Object[] result = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+            found.CopyTo(result);
+            return result;
+        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
