@@ -40,9 +40,9 @@ namespace Game
             UIScreenFactory.HomeRunSequenceViewInstance.OnUIScreenViewEvent += OnUICallback;
 
             eTeam teamScored = gameSetup.GetTeam(ManagerSingleton<BallGameModel>.Instance.GetOffenseSide());
-            // Index 0 is away and 1 is home, matching TeamSide casts used by the view; totals
-            // already include this home run's runs.
-            int[] runsArray = new int[] { ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Away), ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Home) };
+            // Indexed by TeamSide (0 home, 1 away), as the view reads them; totals already
+            // include this home run's runs.
+            int[] runsArray = new int[] { ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Home), ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Away) };
             eTeam[] teams = { gameSetup.GetTeam(TeamSide.Away), gameSetup.GetTeam(TeamSide.Home) };
             CYVERATeamInfo teamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(teamScored);
             // Loads a prefab named from the team abbreviation, for example "TeamSpecific/" +

@@ -80,8 +80,8 @@ namespace Game
         }
 
         /// <summary>
-        /// teams and runs are indexed 0 away, 1 home; runsScored is subtracted to show the score
-        /// before the home run.
+        /// teams are indexed 0 away, 1 home, runs by TeamSide (0 home, 1 away); runsScored is
+        /// subtracted to show the score before the home run.
         /// </summary>
         public void SetHomeRunSequence(eTeam teamScored, eTeam[] teams, int[] runs, int runsScored, GameObject animObj, InningSide iS)
         {
