@@ -45,7 +45,7 @@ namespace Game.Tests
 
 				Assert.True(awayRuns == 2 && homeRunTotal == 2 && homeRuns == 1, run.GameLog);
 				Assert.DoesNotContain("BaseConsoleAchievement", run.GameLog);
-				// Previous away, previous home, new away, new home (the side that did not score keeps its score only).
+				// Previous away, previous home, new away, new home (none for the side that did not score).
 				Assert.True(popupShown, log);
 				Assert.Equal(new[] { "0", "0", "2", "" }, scores);
 				Assert.False(run.Screen.PopupShows, log);
