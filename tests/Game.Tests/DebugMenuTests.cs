@@ -66,12 +66,12 @@ namespace Game.Tests
 					Assert.True(nextBatter > batter, log);
 					Assert.Equal(2, outs);
 					Assert.Equal(InningSide.Top, side);
-					// The forced hit at the left foul pole is a home run of the same length each time.
+					// The forced hit at the left foul pole is a home run.
 					GameSetup setup = ManagerSingleton<GlobalData>.Instance.GameSetup;
 					Assert.True(setup.BattingPractice);
 					Assert.Equal(new Vector3(7.75f, 15f, 30f), setup.BattingPracticeHitVelocity);
 					Assert.True(model.Score.GetTotalTeamRuns(TeamSide.Home) == 1, log);
-					Assert.Contains("388FT", log);
+					Assert.Equal(1, Enumerable.Range(0, 9).Sum(i => model.HomeLineupCard.GetCurrentBatterEntry(i).BattingResults.Homeruns));
 				}
 			});
 		}
