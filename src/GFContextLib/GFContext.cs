@@ -330,7 +330,9 @@ namespace GFContextLib
 
 		/// <summary>
 		/// Runs, in the order they were added, the components whose run scope matches the
-		/// context's state. An exception in one component is logged and does not stop the others.
+		/// context's state; while the context enters, a component whose own enter tasks have
+		/// finished counts as entered (a popup's feedback is read while the others still enter).
+		/// An exception in one component is logged and does not stop the others.
 		/// </summary>
 		internal void RunComponents(float aDeltaTime)
 		{
@@ -338,7 +340,9 @@ namespace GFContextLib
 			{
 				GFContextComponent component = _components[i];
 
-				if (IsInRunScope(component.RunScope))
+				if (IsInRunScope(component.RunScope) ||
+				    (_actionRun != null && _actionRun.Action == GFContextAction.eEnter &&
+				     (component.RunScope & GFContextRunScope.eRunWhenEntered) != 0 && _actionRun.IsFinishedFor(component)))
 				{
 					try
 					{

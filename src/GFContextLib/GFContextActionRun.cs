@@ -106,6 +106,14 @@ namespace GFContextLib
 		}
 
 		/// <summary>
+		/// True when every task of aComponent in this action has finished.
+		/// </summary>
+		public bool IsFinishedFor(GFContextComponent aComponent)
+		{
+			return _nodes.TrueForAll(node => node.Component != aComponent || node.Finished);
+		}
+
+		/// <summary>
 		/// Notes the tasks that have finished and starts those now free to start. Returns true when
 		/// something changed: a task started or the action finished.
 		/// </summary>

@@ -8,7 +8,8 @@ namespace GFContextLib
 	/// (see ActionTaskCount): the context calls Load, Unload, Enter, Leave, Unfocus or Focus once
 	/// per task uid, each call starting when the tasks it depends on have finished, and the action
 	/// is over when every returned task has finished. Run is called each frame while the context is
-	/// in one of the states named by the run scope.
+	/// in one of the states named by the run scope (a component that runs when entered does so once
+	/// its own enter tasks have finished, while the others may still enter).
 	/// </summary>
 	public abstract class GFContextComponent
 	{

@@ -123,6 +123,7 @@ namespace Game
 			_executer.OnLogic += Execute;
 
 			ManagerSingleton<BallGameModel>.Instance.OnPlayReset += OnPlayReset;
+			ManagerSingleton<BallGameModel>.Instance.OnRestoreInProgressGame += OnRestoreInProgressGame;
 			ManagerSingleton<CameraManager>.Instance.OnCameraModeChanged += OnCameraModeChanged;
 			ManagerSingleton<SimulationManager>.Instance.OnPauseChanged += OnPauseChanged;
 		}
@@ -141,6 +142,7 @@ namespace Game
 			if (ManagerSingleton<BallGameModel>.IsValid())
 			{
 				ManagerSingleton<BallGameModel>.Instance.OnPlayReset -= OnPlayReset;
+				ManagerSingleton<BallGameModel>.Instance.OnRestoreInProgressGame -= OnRestoreInProgressGame;
 			}
 			if (ManagerSingleton<CameraManager>.IsValid())
 			{
@@ -173,6 +175,15 @@ namespace Game
 		protected virtual void OnPlayReset(bool newHalfInning, bool newBatter)
 		{
 			OnAnimationReset();
+		}
+
+		/// <summary>
+		/// A saved game is restored: its play starts as a reset play does, with no new half inning
+		/// or batter.
+		/// </summary>
+		private void OnRestoreInProgressGame()
+		{
+			OnPlayReset(false, false);
 		}
 
 		/// <summary>
