@@ -57,6 +57,26 @@ namespace Game
         public LeaderboardComponent()
             : base(new ActionTaskCount(0, 0, 1, 1, 0, 0), GFContextRunScope.eRunWhenEntered)
         {
+            // Each sorting column is read from its own board.
+            _sortingStatsToBoardIdDict = new Dictionary<LeaderboardView.eSortingStats, LeaderboardData.eBoardId>
+            {
+                { LeaderboardView.eSortingStats.StatWins, LeaderboardData.eBoardId.Wins },
+                { LeaderboardView.eSortingStats.StatWinPer, LeaderboardData.eBoardId.WinPer },
+                { LeaderboardView.eSortingStats.StatWinStreak, LeaderboardData.eBoardId.WinStreak },
+                { LeaderboardView.eSortingStats.StatRuns, LeaderboardData.eBoardId.Runs },
+                { LeaderboardView.eSortingStats.StatHits, LeaderboardData.eBoardId.Hits },
+                { LeaderboardView.eSortingStats.StatDoubles, LeaderboardData.eBoardId.Doubles },
+                { LeaderboardView.eSortingStats.StatTriples, LeaderboardData.eBoardId.Triples },
+                { LeaderboardView.eSortingStats.StatHomeRuns, LeaderboardData.eBoardId.HomeRuns },
+                { LeaderboardView.eSortingStats.StatWalksTaken, LeaderboardData.eBoardId.Walks },
+                { LeaderboardView.eSortingStats.StatStolenBases, LeaderboardData.eBoardId.StolenBases },
+                { LeaderboardView.eSortingStats.StatCaughtStealing, LeaderboardData.eBoardId.CaughtStealing },
+                { LeaderboardView.eSortingStats.StatBattingAvg, LeaderboardData.eBoardId.BattingAvg },
+                { LeaderboardView.eSortingStats.StatSlugging, LeaderboardData.eBoardId.Slugging },
+                { LeaderboardView.eSortingStats.StatEra, LeaderboardData.eBoardId.Era },
+                { LeaderboardView.eSortingStats.StatStrikeouts, LeaderboardData.eBoardId.Strikeouts },
+                { LeaderboardView.eSortingStats.StatWhip, LeaderboardData.eBoardId.Whip },
+            };
         }
 
         #region Properties
@@ -248,6 +268,14 @@ namespace Game
         {
             UIScreenFactory.LeaderboardViewInstance.OnUIScreenViewEvent -= OnUICallback;
             GlobalSpeechHelper.onBack -= BackNavigation;
+
+            // Entered from a game that was left (Save and Quit), Back goes to the menus, where the
+            // pause menu's Quit goes, and never into that game.
+            if (ContextMgr.PreviousContextUid == (uint)GameFlowContextMgr.ContextUid.eInGameContext)
+            {
+                ContextMgr.RequestContextTransition((uint)GameFlowContextMgr.ContextUid.eMainMenuContextPlay, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice);
+                return;
+            }
 
             ContextMgr.RequestContextBackTransition(0, 0, UIScreenFactory.LeaderboardViewInstance.PrimaryDevice);
         }

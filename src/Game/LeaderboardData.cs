@@ -8,11 +8,27 @@ namespace Game
 	public class LeaderboardData
 	{
 		/// <summary>
-		/// The board a score is read from or reported to.
+		/// The board a score is read from or reported to: one per stat the leaderboard screen sorts
+		/// by.
 		/// </summary>
 		public enum eBoardId
 		{
 			Wins,
+			WinPer,
+			WinStreak,
+			Runs,
+			Hits,
+			Doubles,
+			Triples,
+			HomeRuns,
+			Walks,
+			StolenBases,
+			CaughtStealing,
+			BattingAvg,
+			Slugging,
+			Era,
+			Strikeouts,
+			Whip,
 		}
 
 		public uint Rank { get; set; }
