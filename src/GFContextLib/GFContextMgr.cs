@@ -301,10 +301,17 @@ namespace GFContextLib
 
 		/// <summary>
 		/// Queues a transition back through the history: to the previous context, or, when
-		/// aContextUid is not 0, to that context further back.
+		/// aContextUid is not 0, to that context further back. While another transition waits in
+		/// the queue, the flow already goes elsewhere and the back transition is dropped (a screen
+		/// that pops itself once it has opened the next one or ended the flow).
 		/// </summary>
 		public void RequestContextBackTransition(uint aTransitionId, uint aContextUid, object aUserData)
 		{
+			if (_pendingTransitions.Count > 0)
+			{
+				return;
+			}
+
 			_pendingTransitions.Add(new ContextTransition(_asyncTaskMgr, ContextTransition.Kind.eBack,
 			                                              aContextUid, aTransitionId, aUserData));
 		}
