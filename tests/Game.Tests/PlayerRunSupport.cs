@@ -38,8 +38,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// One start of the program, which must end with code 0, given typed lines (a string may hold
-		/// several, on lines of their own) and steps of the test (Actions) to run between them; the
-		/// program's output, its lines ended by \n.
+		/// several, on lines of their own; a Func&lt;string&gt; gives its line when the program reads
+		/// it) and steps of the test (Actions) to run between them; the program's output, its lines
+		/// ended by \n.
 		/// </summary>
 		public string Run(params object[] lines)
 		{
@@ -138,7 +139,8 @@ namespace Game.Tests
 					_items.Dequeue();
 					step();
 				}
-				return _items.Count > 0 ? (string)_items.Dequeue() : null;
+				object item = _items.Count > 0 ? _items.Dequeue() : null;
+				return item is Func<string> line ? line() : (string)item;
 			}
 		}
 	}
