@@ -314,6 +314,7 @@ namespace Game
 			}
 			else
 			{
+				ManagerSingleton<PromptsManager>.Instance.RemoveAllPrompts();
 				ManagerSingleton<PromptsManager>.Instance.HidePromptsBar();
 			}
 		}

@@ -102,16 +102,20 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun("--settle-frames", "100"))
 			{
-				string chosen = null, screen = null, flowAfterBack = null;
+				string chosen = null, screen = null, flowAfterBack = null, screenAfterBack = null;
 				run.Run(Lines(StartExhibition, Pause, "tap Substitutions",
 					(Action)(() => chosen = run.Screen.FindTouchTarget("PlayerSubstitutionRow").Label),
 					"tap PlayerSubstitutionRow\ntap Select", (Action)(() => screen = run.Screen.Describe()),
 					Pause, "tap Substitutions\ntap Full Substitutions\ntap Back",
-					(Action)(() => flowAfterBack = run.Screen.GameFlowContext + ", pause flow " + PauseFlow.CurrentContextUid)));
+					(Action)(() => { flowAfterBack = run.Screen.GameFlowContext + ", pause flow " + PauseFlow.CurrentContextUid; screenAfterBack = run.Screen.Describe(); })));
 
 				// The bench player chosen bats now, in the game.
 				Assert.True(chosen != null && screen.IndexOf("BatterInfosName: " + chosen, StringComparison.OrdinalIgnoreCase) > 0, chosen + "\n" + screen);
+				// The stadium's scoreboard shows the pinch hitter.
+				Assert.DoesNotContain("scoreboard is null", run.GameLog);
 				Assert.Equal("eInGameContext, pause flow 0", flowAfterBack);
+				// Back to play, the prompts bar lists none of Full Substitutions' prompts.
+				Assert.DoesNotContain("Prompts/MobileBar", screenAfterBack);
 				Assert.DoesNotContain("InvalidCastException", run.GameLog);
 			}
 		}
