@@ -150,7 +150,12 @@ namespace Game
                 }
             }
 
-            UIScreenFactory.SeasonHubViewInstance.ProcessSubMenuInput();
+            // The hub runs on through its outro while it leaves, but LeaveScreen has already set
+            // the view's device to Invalid, which indexes no input table.
+            if (EnterStatus != GFContextEnterStatus.eLeaving)
+            {
+                UIScreenFactory.SeasonHubViewInstance.ProcessSubMenuInput();
+            }
 
 
             base.Run(aDeltaTime);
