@@ -59,15 +59,15 @@ namespace Game.Tests
 				run.Run("Return\ntap OK\ntap Manage Rosters\n", (Action)(() => batter = run.Screen.Describe()), "tap NavRosterTypeButtons1\n");
 				string pitcher = run.Screen.Describe();
 
-				Assert.Contains("/LeftPanel/PlayerPosition: P\n", pitcher);
-				Assert.Matches(@"/LeftPanel/PitcherStats/EarnedRunAverageValue: \d+\.\d\d\n", pitcher);
+				Assert.Contains("/LeftPanel/PlayerInfo/PlayerPosition: P\n", pitcher);
+				Assert.Matches(@"/LeftPanel/PlayerInfo/PitcherStats/EarnedRunAverageValue: \d+\.\d\d\n", pitcher);
 				Assert.Matches(@"/JustifiedPitcher/PitcherHandednessValue: [LR]/[LR]\n", pitcher);
-				Assert.DoesNotContain("/LeftPanel/PlayerStats/", pitcher);
+				Assert.DoesNotContain("/LeftPanel/PlayerInfo/PlayerStats/", pitcher);
 				Assert.DoesNotContain("/JustifiedPlayer/", pitcher);
 
-				Assert.Matches(@"/LeftPanel/PlayerStats/BattingAverageValue: \.\d{3}\n", batter);
+				Assert.Matches(@"/LeftPanel/PlayerInfo/PlayerStats/BattingAverageValue: \.\d{3}\n", batter);
 				Assert.Matches(@"/JustifiedPlayer/PlayerHandednessValue: [LRS]/[LR]\n", batter);
-				Assert.DoesNotContain("/LeftPanel/PitcherStats/", batter);
+				Assert.DoesNotContain("/LeftPanel/PlayerInfo/PitcherStats/", batter);
 				Assert.DoesNotContain("/JustifiedPitcher/", batter);
 			}
 		}
