@@ -1228,10 +1228,13 @@ namespace Game
                                 eSeasonKind seasonKind = season.SeasonKind;
                                 // Advancing is not available in a stand-alone postseason. In a
                                 // franchise, it only fires from the current-game section once the
-                                // season or postseason is finished.
+                                // season or postseason is finished, and not for a select that a
+                                // menu button took (every section is focused at once, so the menu
+                                // keeps a focused button while the current-game section is current).
                                 if (seasonKind != eSeasonKind.StandAlonePostSeason)
                                 {
-                                    if (currentSection == eScreenSection.CurrentGame)
+                                    GameObject focus = UIScreenViewMgr.Instance.FocusController.GetFocus(PrimaryDevice);
+                                    if (currentSection == eScreenSection.CurrentGame && !_scrollList.Renderers.Exists(r => r.gameObject == focus))
                                     {
                                         if (_screenState == eScreenState.SeasonFinished || _screenState == eScreenState.PostSeasonFinished)
                                         {
