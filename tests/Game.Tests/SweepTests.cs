@@ -1,11 +1,13 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>
 	/// Faults found by playing the menus' jobs from the start program: the season hub once the
-	/// regular season ends in it.
+	/// regular season ends in it, the controls screen's pages.
 	/// </summary>
 	[Collection("Engine")]
 	public class SweepTests
@@ -36,6 +38,23 @@ namespace Game.Tests
 
 				Assert.Equal("eFranchiseSeasonStandingContext", run.Screen.GameFlowContext);
 				Assert.False(season.Postseason.Initialized);
+			}
+		}
+
+		/// <summary>
+		/// The controls screen (Extras -> Controls) shows the tips of its category only: the panels
+		/// it fills and copies into each category's pages stay out of sight.
+		/// </summary>
+		[Fact]
+		public void TheControlsScreenShowsOnlyTheTipsOfItsCategory()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\ntap OK\ntap Extras\ntap Controls\n");
+
+				string[] titles = Regex.Matches(run.Screen.Describe(), "/ControlsOnboardingPanel\\(Clone\\)/Title: (.*)\n")
+					.Select(m => m.Groups[1].Value).ToArray();
+				Assert.Equal(new[] { "Pitching", "Pickoff", "Tired Pitcher" }, titles);
 			}
 		}
 	}
