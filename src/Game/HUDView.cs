@@ -390,18 +390,9 @@ namespace Game
             const uint maximumInningCount = 9;
 
             // Find Inning
-            uint currentInning;
-            // On a completed game the inning counter has already moved on: after a bottom half it
-            // is two behind the 1-based inning to display, after a top half one behind. Otherwise
-            // Inning is 0-based, so adding 1 gives the displayed number.
-            if (ManagerSingleton<BallGameModel>.Instance.GameOverType == BallGameModel.eGameOverType.NormalEnding)
-            {
-                currentInning = _model.InningSide != InningSide.Top ? _model.Inning + 2 : _model.Inning + 1;
-            }
-            else
-            {
-                currentInning = _model.Inning + 1;
-            }
+            // Inning is 0-based, so adding 1 gives the displayed number; a completed game ends in
+            // its last half inning, top or bottom, before the inning counter moves on.
+            uint currentInning = _model.Inning + 1;
 
 
             // The bottom of an inning is passed as the home-team flag, which points the direction
