@@ -331,7 +331,9 @@ namespace GFContextLib
 		/// <summary>
 		/// Runs, in the order they were added, the components whose run scope matches the
 		/// context's state; while the context enters, a component whose own enter tasks have
-		/// finished counts as entered (a popup's feedback is read while the others still enter).
+		/// finished counts as entered (a popup's feedback is read while the others still enter),
+		/// and one whose enter tasks wait for another component's has not begun to enter and does
+		/// not run (the season hub's waits for the menus' scene and its view).
 		/// An exception in one component is logged and does not stop the others.
 		/// </summary>
 		internal void RunComponents(float aDeltaTime)
@@ -339,10 +341,10 @@ namespace GFContextLib
 			for (int i = 0; i < _components.Count; ++i)
 			{
 				GFContextComponent component = _components[i];
+				bool entering = _actionRun != null && _actionRun.Action == GFContextAction.eEnter;
 
-				if (IsInRunScope(component.RunScope) ||
-				    (_actionRun != null && _actionRun.Action == GFContextAction.eEnter &&
-				     (component.RunScope & GFContextRunScope.eRunWhenEntered) != 0 && _actionRun.IsFinishedFor(component)))
+				if ((IsInRunScope(component.RunScope) && (!entering || _actionRun.IsStartedFor(component))) ||
+				    (entering && (component.RunScope & GFContextRunScope.eRunWhenEntered) != 0 && _actionRun.IsFinishedFor(component)))
 				{
 					try
 					{

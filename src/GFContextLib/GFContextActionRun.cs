@@ -106,6 +106,14 @@ namespace GFContextLib
 		}
 
 		/// <summary>
+		/// True when a task of aComponent in this action has started (or it has none).
+		/// </summary>
+		public bool IsStartedFor(GFContextComponent aComponent)
+		{
+			return _nodes.TrueForAll(node => node.Component != aComponent) || _nodes.Exists(node => node.Component == aComponent && node.Task != null);
+		}
+
+		/// <summary>
 		/// True when every task of aComponent in this action has finished.
 		/// </summary>
 		public bool IsFinishedFor(GFContextComponent aComponent)
