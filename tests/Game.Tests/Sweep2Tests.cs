@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Faults found by playing a season game from the start program: the game's end, its
+	/// scoreboard and the way back to the season hub.
+	/// </summary>
+	[Collection("Engine")]
+	public class Sweep2Tests
+	{
+		/// <summary>
+		/// A new franchise's first game played from the hub, taken to the bottom of the ninth by the
+		/// debug menu (the user's KNIGHTS bat first; the computer's batter hits the forced foul-pole
+		/// home run off the user's pitch): the walk-off ends the game, whose scoreboard shows innings
+		/// one to nine with the run in the ninth; the post-game stats lead back to the hub, which
+		/// enters without running before its view is made and shows the loss in the records.
+		/// </summary>
+		[Fact]
+		public void ASeasonGamePlayedFromTheHubEndsOnItsScoreboardAndTheHubRecordsIt()
+		{
+			WithDebugMenu(() =>
+			{
+				using (PlayerRun run = new PlayerRun())
+				{
+					string scoreboard = null;
+					run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\ntap Next\ntap 52 Games\n"
+						+ "tap CurrentGameSection\ntap Next\ntap Select\ntap Start Game\nwait 300\ntap DebugMenuCollision\ntap Ball game\n"
+						+ string.Concat(Enumerable.Repeat("tap IncrementInning\n", 8))
+						+ "tap End half inning\ntap Toggle Hit Left NYM Foul Pole\ntap Always throw strikes\ntap X\nwait 140\n"
+						+ string.Concat(Enumerable.Repeat("Space\nwait 10\n", 8)) + "wait 300\n",
+						(Action)(() => scoreboard = run.Screen.Describe()),
+						"tap Continue\ntap Continue\n");
+
+					Assert.Contains("/ScoreBoard/ScoreBoardInnings0: 1\n", scoreboard);
+					Assert.Contains("/ScoreBoard/ScoreBoardInnings8: 9\n", scoreboard);
+					Assert.Contains("/ScoreBoard/ScoreBoardDataHomeInnings/Inning8: 1\n", scoreboard);
+					Assert.Equal("eSeasonHubContext", run.Screen.GameFlowContext);
+					Assert.DoesNotContain("SeasonHubComponent.Run", run.GameLog);
+					string hub = run.Screen.Describe();
+					Assert.Contains("/LabelsToLocalize6: 0-1\n", hub);
+					Assert.Contains("/LabelsToLocalize7: 1-0\n", hub);
+				}
+			});
+		}
+
+		/// <summary>Runs a test with the game's settings file (read from the working folder) switching the debug menu on.</summary>
+		private static void WithDebugMenu(Action test)
+		{
+			string config = Path.GetFullPath("rbi_config.xml");
+			string previous = File.Exists(config) ? File.ReadAllText(config) : null;
+			try
+			{
+				File.WriteAllText(config, "<ConfigurationFile><useDebug>true</useDebug></ConfigurationFile>");
+				test();
+			}
+			finally
+			{
+				if (previous != null) File.WriteAllText(config, previous);
+				else File.Delete(config);
+			}
+		}
+	}
+}
