@@ -6,8 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Faults found by playing a season game from the start program: the game's end, its
-	/// scoreboard and the way back to the season hub.
+	/// Faults found by playing a season game and a postseason game from the start program: the
+	/// game's end, its scoreboard and the way back to the season hub.
 	/// </summary>
 	[Collection("Engine")]
 	public class Sweep2Tests
@@ -43,6 +43,39 @@ namespace Game.Tests
 					string hub = run.Screen.Describe();
 					Assert.Contains("/LabelsToLocalize6: 0-1\n", hub);
 					Assert.Contains("/LabelsToLocalize7: 1-0\n", hub);
+					// The achievement for a game played (the first of Achievements.xml) is recorded.
+					Assert.Equal(1, GlobalData.Instance.Session.MainUser.GameProgress.ConsoleAchievement.Achievements[0]);
+				}
+			});
+		}
+
+		/// <summary>
+		/// A new postseason's wild card game played from its hub (the user's KNIGHTS at home), won by
+		/// the user's forced home run in the bottom of the ninth: the hub is entered again without an
+		/// exception and offers the division series' first game, and the bracket shows the score.
+		/// </summary>
+		[Fact]
+		public void APostseasonGamePlayedFromTheHubLeadsToTheNextSeries()
+		{
+			WithDebugMenu(() =>
+			{
+				using (PlayerRun run = new PlayerRun())
+				{
+					string hub = null;
+					run.Run("Return\ntap OK\ntap Play\ntap Postseason\ntap Classic Roster\ntap Select\ntap Next\n"
+						+ "tap CurrentGameSection\ntap Next\ntap Select\ntap Start Game\nwait 300\ntap DebugMenuCollision\ntap Ball game\n"
+						+ string.Concat(Enumerable.Repeat("tap IncrementInning\n", 8))
+						+ "tap End half inning\ntap Toggle Hit Left NYM Foul Pole\ntap Always throw strikes\ntap X\nwait 140\n"
+						+ string.Concat(Enumerable.Repeat("hold 12 Space\nwait 40\n", 8)) + "wait 300\ntap Continue\ntap Continue\n",
+						(Action)(() => hub = run.Screen.Describe()),
+						"tap CalendarSection\n");
+
+					Assert.Contains("/LabelsToLocalize1: ALDS GAME 1", hub);
+					Assert.DoesNotContain("SeasonHubComponent.Run", run.GameLog);
+					string bracket = run.Screen.Describe();
+					Assert.Contains("/AWCTeam1/TeamName: CRH\n", bracket);
+					Assert.Contains("/AWCTeam1/TeamScore: 1\n", bracket);
+					Assert.Contains("/AWCTeam2/TeamScore: 0\n", bracket);
 				}
 			});
 		}
