@@ -706,7 +706,7 @@ namespace Game
         private float _baserunningSpeed;
 
         private bool _isBatting;
-        private eActiveState _activeState = eActiveState.Inactive;
+        private eActiveState _activeState;
         private bool _isOnBench;
 
         private GameObject __helmet;
