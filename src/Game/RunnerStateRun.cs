@@ -56,9 +56,9 @@ namespace Game
             _casualLocomotionSpeedSet = false;
             Runner.SetIdleBlendValue(Runner.GetRandomNormalIdleBlend());
             Runner.SetRunningAnimationSpeed(Runner.MaxMovingSpeed);
-            // The batter-from-home-plate branch applies only while a dead ball is set, for example
-            // after a walk or hit by pitch.
-            if (Runner.IsBatter && !_hasCompletedBattingToRunningTransition && Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && ManagerSingleton<BallGameModel>.Instance.DeadBallType != eDeadBallType.None)
+            // The batter-from-home-plate branch applies to any ball but a foul: a walk, a hit by
+            // pitch, a home run or a ball in play.
+            if (Runner.IsBatter && !_hasCompletedBattingToRunningTransition && Runner.CurrentBase.BaseType == eBaseType.ke_HomePlate && ManagerSingleton<BallGameModel>.Instance.DeadBallType != eDeadBallType.Foul)
             {
                 if (ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.Result == AtBat.AtBatResult.HitByPitch)
                 {
@@ -147,7 +147,7 @@ namespace Game
                 Runner.SetRunningAnimationSpeedDirect(randomCasualWalkSpeed);
                 Runner.PlayAnim(OffAnimHelper.AnimType.CasualLocomotionState);
             }
-            else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
+            else if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.Foul)
             {
                 if (!Runner.IsSwingToRun)
                 {
@@ -315,7 +315,7 @@ namespace Game
             if (!_casualLocomotionSpeedSet && Runner.IsAnimStatePlaying(OffAnimHelper.CasualLocoStateHash))
             {
                 _casualLocomotionSpeedSet = true;
-                if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
+                if (ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.Foul)
                 {
                     float walkSpeed = Runner.GetRandomCasualWalkSpeed(0.1f, 0.2f);
                     Runner.SetRunningAnimationSpeedDirect(walkSpeed);
@@ -361,7 +361,7 @@ namespace Game
             if (Runner.IsAnimPlaying(OffAnimHelper.RunningStateTagHash))
             {
                 StopRootMotionControlled();
-                if (Runner.IsWalking || _noDoubterHRAnim || ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.None)
+                if (Runner.IsWalking || _noDoubterHRAnim || ManagerSingleton<BallGameModel>.Instance.DeadBallType == eDeadBallType.Foul)
                 {
                     _casualLocomotion = true;
                     Runner.Mecanim.applyRootMotion = true;
