@@ -1873,8 +1873,9 @@ namespace Game
             else
             {
                 // The halfway target is used once: it starts GoToHalfwayTarget and is then cleared
-                // back to invalid.
+                // back to invalid. The runner waits there for the catch, not at the base.
                 IsHalfwayRunning = true;
+                RunningMode = eRunningMode.WaitForCatch;
                 StatusFlags.SetFlag((uint)eStatusFlags.WaitingForCatch);
                 CurrentAction = new GoToHalfwayTarget(this);
                 HalfwayRunTarget = HALFWAY_RUN_TARGET_INVALID;
