@@ -127,17 +127,32 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The catch ends the runner's wait for it (at his base or halfway): the AI may then send
+        /// him back to tag up or on.
+        /// </summary>
         public void OnBallCaught(Fielder ballCatcher, bool isFlyBall)
         {
+            EndWaitForCatch();
             if (IsDispatchable)
             {
                 _aiController.OnBallCaught(ballCatcher, isFlyBall);
             }
         }
 
+        /// <summary>
+        /// A ball that lands is no longer caught in the air: the runner waiting for the catch may
+        /// run.
+        /// </summary>
         public void OnBallTouchedGround()
         {
+            EndWaitForCatch();
             _aiController.OnBallTouchedGround();
+        }
+
+        private void EndWaitForCatch()
+        {
+            _runner.StatusFlags.ClearFlag((uint)Runner.eStatusFlags.WaitingForCatch);
         }
 
         public void OnBallThrown(eThrowLocation throwLocation, eThrowType throwType)
