@@ -2,7 +2,7 @@
 // navigation mesh: every point is reachable in a straight line and the path is known at once. After
 // SetDestination, each frame (while the agent is enabled, its object active and it is not stopped) the
 // transform moves toward the destination at speed, turning toward it at angularSpeed, until it is within
-// stoppingDistance; velocity and remainingDistance report that motion. The per-frame step runs as an
+// stoppingDistance; velocity and remainingDistance report that motion. Disabling the agent drops its path. The per-frame step runs as an
 // operation of the frame loop (EngineLoop ticks operations at the start of each frame).
 namespace UnityEngine
 {
@@ -75,6 +75,10 @@ namespace UnityEngine
         }
 
         public void Resume() => isStopped = false;
+
+        /// <summary>A disabled agent leaves the navigation mesh and its path: enabled again, it has none
+        /// (its destination is where it stands) until it is given one.</summary>
+        internal override void OnEngineDisable() => ResetPath();
 
         public void ResetPath()
         {
