@@ -282,12 +282,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The state's root motion moves the Animator's object forward while applyRootMotion is on.</summary>
+        /// <summary>The state's root motion moves the Animator's object (forward, or its root direction) while applyRootMotion is on.</summary>
         private void MoveByRoot(RuntimeAnimatorController.State s, float seconds)
         {
             if (!applyRootMotion || s == null || s.rootSpeed == 0f || seconds <= 0f) return;
             float factor = string.IsNullOrEmpty(s.rootSpeedParameter) ? 1f : GetFloat(s.rootSpeedParameter);
-            transform.position += transform.forward * (s.rootSpeed * factor * seconds);
+            Vector3 direction = s.rootDirection == Vector3.zero ? Vector3.forward : s.rootDirection.normalized;
+            transform.position += transform.TransformDirection(direction) * (s.rootSpeed * factor * seconds);
         }
 
         private void TakeTransition()

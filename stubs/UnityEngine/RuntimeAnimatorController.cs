@@ -12,6 +12,8 @@
 //                                                    // second forward (times the float parameter when
 //                                                    // named), moving the Animator's object while
 //                                                    // applyRootMotion is on
+//           "rootDirection": { "x": 1, "y": 0, "z": 0 },  // the way the root moves in the object's
+//                                                    // own space (forward when left out)
 //           "loop": false,                           // a looping state repeats its events each cycle
 //           "when": [ { "parameter": "Transition", "mode": "Equals", "threshold": 1 } ],
 //           "from": [ "Idle" ],                      // the states "when" leads from ([] = any state)
@@ -61,6 +63,7 @@ namespace UnityEngine
             public float length = 1f;
             public float rootSpeed;
             public string rootSpeedParameter = "";
+            public Vector3 rootDirection;
             public bool loop;
             public Condition[] when = new Condition[0];
             public string[] from = new string[0];
