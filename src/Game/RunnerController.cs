@@ -129,10 +129,15 @@ namespace Game
 
         /// <summary>
         /// The catch ends the runner's wait for it (at his base or halfway): the AI may then send
-        /// him back to tag up or on.
+        /// him back to tag up or on. On a fly ball's catch a runner standing on his start base has
+        /// tagged it, so he is not forced back to it.
         /// </summary>
         public void OnBallCaught(Fielder ballCatcher, bool isFlyBall)
         {
+            if (isFlyBall)
+            {
+                _runner.UpdateTaggedStartBaseAfterCatch();
+            }
             EndWaitForCatch();
             if (IsDispatchable)
             {
