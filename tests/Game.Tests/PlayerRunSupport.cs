@@ -51,7 +51,7 @@ namespace Game.Tests
 			int code;
 			try
 			{
-				code = Program.Run(_arguments, new Lines(lines), output);
+				code = Program.Run(_arguments, new Lines(new object[] { (Action)Seed }.Concat(lines).ToArray()), output);
 			}
 			finally
 			{
@@ -61,6 +61,18 @@ namespace Game.Tests
 			string log = output.ToString().Replace("\r\n", "\n");
 			Assert.True(code == 0, log);
 			return log;
+		}
+
+		/// <summary>
+		/// The game seeds its generator from the clock's milliseconds when the simulation manager
+		/// wakes; before the first typed line, a start takes the same seed each time, so that a
+		/// game's plays are the same from run to run.
+		/// </summary>
+		private static void Seed()
+		{
+			if (!ManagerSingleton<SimulationManager>.IsValid()) return;
+			Reflect.Set(ManagerSingleton<SimulationManager>.Instance, "_seed", 1);
+			Reflect.Set(ManagerSingleton<SimulationManager>.Instance, "RandomGenerator", new SimulationRandom(1));
 		}
 
 		public void Dispose()

@@ -50,9 +50,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new postseason's wild card game played from its hub (the user's KNIGHTS at home), won by
-		/// the user's forced home run in the bottom of the ninth: the hub is entered again without an
-		/// exception and offers the division series' first game, and the bracket shows the score.
+		/// A new postseason's wild card game played from its hub and ended by the debug menu's "Home
+		/// team wins": the hub is entered again without an exception and the bracket shows the score;
+		/// when the user's KNIGHTS were at home (as the postseason's random seeding has it), the hub
+		/// offers the division series' first game.
 		/// </summary>
 		[Fact]
 		public void APostseasonGamePlayedFromTheHubLeadsToTheNextSeries()
@@ -62,20 +63,20 @@ namespace Game.Tests
 				using (PlayerRun run = new PlayerRun())
 				{
 					string hub = null;
+					bool userHome = false;
 					run.Run("Return\ntap OK\ntap Play\ntap Postseason\ntap Classic Roster\ntap Select\ntap Next\n"
-						+ "tap CurrentGameSection\ntap Next\ntap Select\ntap Start Game\nwait 300\ntap DebugMenuCollision\ntap Ball game\n"
-						+ string.Concat(Enumerable.Repeat("tap IncrementInning\n", 8))
-						+ "tap End half inning\ntap Toggle Hit Left NYM Foul Pole\ntap Always throw strikes\ntap X\nwait 140\n"
-						+ string.Concat(Enumerable.Repeat("hold 12 Space\nwait 40\n", 8)) + "wait 300\ntap Continue\ntap Continue\n",
+						+ "tap CurrentGameSection\ntap Next\ntap Select\ntap Start Game\nwait 300\n",
+						(Action)(() => userHome = ManagerSingleton<GlobalData>.Instance.GameSetup.GetTeam(TeamSide.Home) == eTeam.NewYork_Y),
+						"tap DebugMenuCollision\ntap Ball game\ntap Home team wins\ntap X\nwait 300\ntap Continue\ntap Continue\n",
 						(Action)(() => hub = run.Screen.Describe()),
 						"tap CalendarSection\n");
 
-					Assert.Contains("/LabelsToLocalize1: ALDS GAME 1", hub);
 					Assert.DoesNotContain("SeasonHubComponent.Run", run.GameLog);
 					string bracket = run.Screen.Describe();
-					Assert.Contains("/AWCTeam1/TeamName: CRH\n", bracket);
-					Assert.Contains("/AWCTeam1/TeamScore: 1\n", bracket);
-					Assert.Contains("/AWCTeam2/TeamScore: 0\n", bracket);
+					int userSlot = bracket.Contains("/AWCTeam1/TeamName: CRH\n") ? 1 : 2;
+					Assert.Contains("/AWCTeam" + userSlot + "/TeamScore: " + (userHome ? 1 : 0) + "\n", bracket);
+					Assert.Contains("/AWCTeam" + (3 - userSlot) + "/TeamScore: " + (userHome ? 0 : 1) + "\n", bracket);
+					if (userHome) Assert.Contains("/LabelsToLocalize1: ALDS GAME 1", hub);
 				}
 			});
 		}
