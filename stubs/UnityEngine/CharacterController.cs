@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.CharacterController (engine): an upright capsule that Move moves. No collision
-// is resolved: Move moves the transform by the whole motion.
+// Stand-in for UnityEngine.CharacterController (engine): an upright capsule that Move moves. The only
+// collision resolved is with the stadium's fence (the colliders of the Fence layer, the ones the
+// project's physics settings, which are absent, make the players collide with): the capsule stops at
+// the fence and slides along it; anything else lets it through.
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -10,9 +12,20 @@ namespace UnityEngine
 
         public float height { get; set; } = 2f;
 
-        /// <summary>Moves by the whole motion (nothing is in the way).</summary>
+        /// <summary>Moves by the motion, stopped by the fence in its way and sliding along it.</summary>
         public void Move(Vector3 motion)
         {
+            Vector3 flat = new Vector3(motion.x, 0f, motion.z);
+            float length = flat.magnitude;
+            int fence = 1 << LayerMask.NameToLayer("Fence");
+            if (length > 1e-6f && Physics.Raycast(new Ray(transform.position + Vector3.up * (height * 0.5f), flat / length), out RaycastHit hit, length + radius, fence))
+            {
+                Vector3 direction = flat / length;
+                float allowed = Mathf.Max(0f, hit.distance - radius);
+                Vector3 remaining = flat - direction * allowed;
+                Vector3 normal = new Vector3(hit.normal.x, 0f, hit.normal.z).normalized;
+                motion = direction * allowed + (remaining - normal * Vector3.Dot(remaining, normal)) + Vector3.up * motion.y;
+            }
             transform.position += motion;
         }
 
