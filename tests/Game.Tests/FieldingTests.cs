@@ -1,0 +1,95 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Fielding plays: a ball in play from the start program, fielded by the computer's fielders,
+	/// whose play ends with the next batter up; and the runners' side of a catch, through the
+	/// runner's controller on the smallest model state (OnFieldSupport builds it).
+	/// </summary>
+	[Collection("Engine")]
+	public class FieldingTests : IDisposable
+	{
+		public FieldingTests()
+		{
+			PlayerRun.Forget();
+		}
+
+		public void Dispose()
+		{
+			PlayerRun.Forget();
+		}
+
+		/// <summary>
+		/// From the start, typed keys only: the user bats first and swings at the computer's pitches
+		/// until a fair ball is put in play and a fielder takes it; that play ends (the ball game
+		/// leaves fielding for the next pitch). A game's load reads no runner's controller before it
+		/// is set.
+		/// </summary>
+		[Fact]
+		public void ABallInPlayIsFieldedAndThePlayEnds()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				bool fielded = false, ended = false;
+				Action check = () =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					if (!fielded && model.FieldingMode && model.WasBallHit && !model.IsBallDead && model.Baseball.CatchCount > 0)
+					{
+						fielded = true;
+					}
+					else if (fielded && !model.FieldingMode)
+					{
+						ended = true;
+					}
+				};
+				object[] lines = new object[6 + 3 * 25];
+				Array.Copy(new object[] { "Return\nwait 100\nReturn", "tap Play", "tap Exhibition", "tap Next", "Return\nwait 30\nReturn", "wait 1800" }, lines, 6);
+				for (int i = 6; i < lines.Length; i += 3)
+				{
+					lines[i] = "hold 12 Space";
+					lines[i + 1] = "wait 40";
+					lines[i + 2] = check;
+				}
+				run.Run(lines);
+
+				Assert.True(fielded && ended, "fielded " + fielded + ", ended " + ended + "\n" + run.GameLog);
+				Assert.DoesNotContain("at Game.Runner.Execute", run.GameLog);
+			}
+		}
+
+		/// <summary>
+		/// The catch ends a runner's wait for it (the AI takes no decision while he waits), and so
+		/// does the ball's landing; on a fly ball's catch, a runner standing on his start base has
+		/// tagged it (he is no longer forced back to it, and is safe there), one who has left it
+		/// has not.
+		/// </summary>
+		[Fact]
+		public void TheCatchOrTheLandingEndsTheWaitAndATagUpOnTheBaseCounts()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Bases(model);
+			Runner onBase = OnField.RunnerOn(model, eBaseType.ke_FirstBase);
+			Runner offBase = OnField.RunnerOn(model, eBaseType.ke_SecondBase);
+			// The flags a runner makes when he wakes.
+			Reflect.Set(onBase, "StatusFlags", new Flags());
+			Reflect.Set(offBase, "StatusFlags", new Flags());
+			Reflect.Set(onBase, "IsTouchingCurrentBase", true);
+			onBase.WaitForCatch();
+			offBase.WaitForCatch();
+
+			onBase.RunnerController.OnBallCaught(null, true);
+			offBase.RunnerController.OnBallCaught(null, true);
+
+			Assert.False(onBase.IsWaitingForCatch);
+			Assert.True(onBase.TaggedStartBaseAfterCatch);
+			Assert.False(offBase.TaggedStartBaseAfterCatch);
+
+			offBase.WaitForCatch();
+			offBase.RunnerController.OnBallTouchedGround();
+			Assert.False(offBase.IsWaitingForCatch);
+		}
+	}
+}
