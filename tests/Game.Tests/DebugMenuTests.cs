@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheInGamePagesAreListedAndACheatAndHideHudShowOnTheHud()
 		{
-			WithDebugMenu(() =>
+			PlayerRun.WithDebugMenu(() =>
 			{
 				using (PlayerRun run = new PlayerRun())
 				{
@@ -47,7 +46,7 @@ namespace Game.Tests
 		[Fact]
 		public void BattingPracticeFromTheDebugMenuKeepsTheInningAtTwoOutsAndForcesTheHit()
 		{
-			WithDebugMenu(() =>
+			PlayerRun.WithDebugMenu(() =>
 			{
 				using (PlayerRun run = new PlayerRun())
 				{
@@ -74,23 +73,6 @@ namespace Game.Tests
 					Assert.Equal(1, Enumerable.Range(0, 9).Sum(i => model.HomeLineupCard.GetCurrentBatterEntry(i).BattingResults.Homeruns));
 				}
 			});
-		}
-
-		/// <summary>Runs a test with the game's settings file (read from the working folder) switching the debug menu on.</summary>
-		private static void WithDebugMenu(Action test)
-		{
-			string config = Path.GetFullPath("rbi_config.xml");
-			string previous = File.Exists(config) ? File.ReadAllText(config) : null;
-			try
-			{
-				File.WriteAllText(config, "<ConfigurationFile><useDebug>true</useDebug></ConfigurationFile>");
-				test();
-			}
-			finally
-			{
-				if (previous != null) File.WriteAllText(config, previous);
-				else File.Delete(config);
-			}
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -15,12 +14,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheDebugMenuOpensFromTheStartAndItsNetworkPageHostsAFriendlyMatch()
 		{
-			// The game reads its settings file from the working folder.
-			string config = Path.GetFullPath("rbi_config.xml");
-			string previous = File.Exists(config) ? File.ReadAllText(config) : null;
-			try
+			PlayerRun.WithDebugMenu(() =>
 			{
-				File.WriteAllText(config, "<?xml version=\"1.0\"?>\n<ConfigurationFile><useDebug>true</useDebug></ConfigurationFile>\n");
 				using (PlayerRun run = new PlayerRun("--frames", "9000"))
 				{
 					string log = run.Run("Return\nReturn\ntap Play\ntap DebugMenuCollision\ntap Network\nshow\ntap Host\n");
@@ -34,12 +29,7 @@ namespace Game.Tests
 					Assert.True(MultiplayerManager.IsOnlineGame);
 					Assert.False(MultiplayerManager.IsConnected);
 				}
-			}
-			finally
-			{
-				if (previous != null) File.WriteAllText(config, previous);
-				else File.Delete(config);
-			}
+			});
 		}
 	}
 }

@@ -75,6 +75,23 @@ namespace Game.Tests
 			Reflect.Set(ManagerSingleton<SimulationManager>.Instance, "RandomGenerator", new SimulationRandom(1));
 		}
 
+		/// <summary>Runs a test with the game's settings file (read from the working folder) switching the debug menu on.</summary>
+		public static void WithDebugMenu(Action test)
+		{
+			string config = Path.GetFullPath("rbi_config.xml");
+			string previous = File.Exists(config) ? File.ReadAllText(config) : null;
+			try
+			{
+				File.WriteAllText(config, "<ConfigurationFile><useDebug>true</useDebug></ConfigurationFile>");
+				test();
+			}
+			finally
+			{
+				if (previous != null) File.WriteAllText(config, previous);
+				else File.Delete(config);
+			}
+		}
+
 		public void Dispose()
 		{
 			Forget();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -22,7 +21,7 @@ namespace Game.Tests
 		[Fact]
 		public void ASeasonGamePlayedFromTheHubEndsOnItsScoreboardAndTheHubRecordsIt()
 		{
-			WithDebugMenu(() =>
+			PlayerRun.WithDebugMenu(() =>
 			{
 				using (PlayerRun run = new PlayerRun())
 				{
@@ -58,7 +57,7 @@ namespace Game.Tests
 		[Fact]
 		public void APostseasonGamePlayedFromTheHubLeadsToTheNextSeries()
 		{
-			WithDebugMenu(() =>
+			PlayerRun.WithDebugMenu(() =>
 			{
 				using (PlayerRun run = new PlayerRun())
 				{
@@ -79,23 +78,6 @@ namespace Game.Tests
 					if (userHome) Assert.Contains("/LabelsToLocalize1: ALDS GAME 1", hub);
 				}
 			});
-		}
-
-		/// <summary>Runs a test with the game's settings file (read from the working folder) switching the debug menu on.</summary>
-		private static void WithDebugMenu(Action test)
-		{
-			string config = Path.GetFullPath("rbi_config.xml");
-			string previous = File.Exists(config) ? File.ReadAllText(config) : null;
-			try
-			{
-				File.WriteAllText(config, "<ConfigurationFile><useDebug>true</useDebug></ConfigurationFile>");
-				test();
-			}
-			finally
-			{
-				if (previous != null) File.WriteAllText(config, previous);
-				else File.Delete(config);
-			}
 		}
 	}
 }
