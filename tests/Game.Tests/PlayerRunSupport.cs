@@ -65,8 +65,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The game seeds its generator from the clock's milliseconds when the simulation manager
-		/// wakes, and the engine's from the clock's ticks; before the first typed line, a start gives
-		/// both the same seed each time, so that a
+		/// wakes; before the first typed line, a start takes the same seed each time, so that a
 		/// game's plays are the same from run to run.
 		/// </summary>
 		private static void Seed()
@@ -74,7 +73,6 @@ namespace Game.Tests
 			if (!ManagerSingleton<SimulationManager>.IsValid()) return;
 			Reflect.Set(ManagerSingleton<SimulationManager>.Instance, "_seed", 1);
 			Reflect.Set(ManagerSingleton<SimulationManager>.Instance, "RandomGenerator", new SimulationRandom(1));
-			UnityEngine.Random.InitState(1);
 		}
 
 		/// <summary>Runs a test with the game's settings file (read from the working folder) switching the debug menu on.</summary>
