@@ -1,8 +1,9 @@
 // What the start program reads of the running game to print it and to know when the screens wait
 // for input: the current context of each of the game's context managers (those of
 // BootManager.Instance.GameContextSystem), whether the start menu takes its start key, the text
-// of the active labels (those of the user interface, under a UI root), and what the last
-// immediate-mode GUI pass drew (GUI.LastDrawn).
+// of the active labels (those of the user interface, under a UI root), what the last
+// immediate-mode GUI pass drew (GUI.LastDrawn), and where a ball in play is from the user's
+// focused fielder (the renderer's part: the console shows no field).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -198,6 +199,17 @@ namespace Player
                     if (mgr.PendingContextTransitionCount > 0) sb.Append(", ").Append(mgr.PendingContextTransitionCount).Append(" pending");
                     sb.AppendLine();
                 }
+            }
+            // A ball in play on the user's defense: where it is from his focused fielder, on the axes the keys steer him by.
+            BallGameModel model = ManagerSingleton<BallGameModel>.IsValid() ? ManagerSingleton<BallGameModel>.Instance : null;
+            Fielder focused = model != null && model.FieldingMode && model.FielderDispatcher != null ? model.FielderDispatcher.FocusedFielder : null;
+            if (focused != null && !focused.FielderController.UserIsAI && model.Baseball != null && ManagerSingleton<CameraManager>.IsValid())
+            {
+                Camera main = ManagerSingleton<CameraManager>.Instance.GetCamera(CameraManager.CameraInstance.Main);
+                Vector3 offset = model.Baseball.GetPosition() - focused.GetPosition();
+                float ahead = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.up, main)), right = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.right, main));
+                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Math.Abs(ahead).ToString("0.0") + " m " + (ahead < 0 ? "behind" : "ahead of") + " (W) and "
+                    + Math.Abs(right).ToString("0.0") + " m " + (right < 0 ? "left" : "right") + " (D) of the focused fielder " + focused.DefensivePosition + ", " + offset.y.ToString("0.0") + " m up");
             }
             if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
             if (Network.peerType != NetworkPeerType.Disconnected) sb.AppendLine("network: " + Network.peerType.ToString().ToLowerInvariant() + " (the engine's legacy networking)");
