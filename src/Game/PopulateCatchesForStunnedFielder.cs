@@ -18,6 +18,12 @@ namespace Game
             if (_fielder.WasStunned == true)
             {
                 _fielder.WasStunned = false;
+                // A stunned fielder who has taken the ball back himself has no catches to make:
+                // the held ball has no trajectory.
+                if (_fielder.HasBall)
+                {
+                    return TaskStatus.Success;
+                }
                 var fieldersFromWedges =
                     AIManager.GetFielderFromWedges(ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory, false,
                         false);
