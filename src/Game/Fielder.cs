@@ -853,6 +853,10 @@ namespace Game
                 FielderRole = null;
             }
             _actionStr = string.Empty;
+            // A game that ends during a play disposes the fielders without the play's reset: a
+            // thrower's pending face target would read the animator, cleared below, in his last
+            // LateUpdate.
+            UpdateFaceTargetAfterThrow = null;
             base.Dispose();
         }
 
