@@ -208,8 +208,8 @@ namespace Player
                 Camera main = ManagerSingleton<CameraManager>.Instance.GetCamera(CameraManager.CameraInstance.Main);
                 Vector3 offset = model.Baseball.GetPosition() - focused.GetPosition();
                 float ahead = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.up, main)), right = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.right, main));
-                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Math.Abs(ahead).ToString("0.0") + " m " + (ahead < 0 ? "behind" : "ahead of") + " (W) and "
-                    + Math.Abs(right).ToString("0.0") + " m " + (right < 0 ? "left" : "right") + " (D) of the focused fielder " + focused.DefensivePosition + ", " + offset.y.ToString("0.0") + " m up");
+                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Math.Abs(ahead).ToString("0.0") + " m " + (ahead < 0 ? "behind (S)" : "ahead of (W)") + " and "
+                    + Math.Abs(right).ToString("0.0") + " m " + (right < 0 ? "left (A)" : "right (D)") + " of the focused fielder " + focused.DefensivePosition + ", " + offset.y.ToString("0.0") + " m up");
             }
             if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
             if (Network.peerType != NetworkPeerType.Disconnected) sb.AppendLine("network: " + Network.peerType.ToString().ToLowerInvariant() + " (the engine's legacy networking)");
