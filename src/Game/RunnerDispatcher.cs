@@ -242,8 +242,9 @@ namespace Game
                 FacialAnimHelper.UpdateFacialMood(FacialAnimHelper.AnimType.Happy, runner);
                 runner.GoBackToDugout(Character.eReturnToDugoutReason.RunScored);
             }
-            // Runs are submitted for validation only while a play is live.
-            if (ManagerSingleton<BallGameModel>.Instance.PlayActive)
+            // Runs are submitted for validation only while a play is live: the third out ends it,
+            // though the ball game leaves its play state only on its next tick.
+            if (ManagerSingleton<BallGameModel>.Instance.PlayActive && !ManagerSingleton<BallGameModel>.Instance.IsHalfInningOver())
             {
                 _runValidator.SubmitRun(runner);
             }
