@@ -11,13 +11,18 @@ namespace Game
 
         /// <summary>
         /// Runs once per stun: the flag is cleared first so later ticks do nothing until the next
-        /// stun.
+        /// stun. A ball caught before the stun ended (the stunned fielder may catch it again
+        /// himself) has no trajectory, and there are no catches to repopulate.
         /// </summary>
         public override TaskStatus OnUpdate()
         {
             if (_fielder.WasStunned == true)
             {
                 _fielder.WasStunned = false;
+                if (ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory == null)
+                {
+                    return TaskStatus.Success;
+                }
                 var fieldersFromWedges =
                     AIManager.GetFielderFromWedges(ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory, false,
                         false);
