@@ -11,16 +11,15 @@ namespace Game
 
         /// <summary>
         /// Runs once per stun: the flag is cleared first so later ticks do nothing until the next
-        /// stun.
+        /// stun. A ball caught before the stun ended (the stunned fielder may catch it again
+        /// himself) has no trajectory, and there are no catches to repopulate.
         /// </summary>
         public override TaskStatus OnUpdate()
         {
             if (_fielder.WasStunned == true)
             {
                 _fielder.WasStunned = false;
-                // A stunned fielder who has taken the ball back himself has no catches to make:
-                // the held ball has no trajectory.
-                if (_fielder.HasBall)
+                if (ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory == null)
                 {
                     return TaskStatus.Success;
                 }
