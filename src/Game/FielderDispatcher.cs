@@ -372,6 +372,38 @@ namespace Game {
 
             if( ThrowIsPossible() ) {
                 DetectOutsOnBallCaught();
+                DetectRundownOnBallCaught();
+            }
+        }
+
+        /// <summary>
+        /// A fielder who catches the ball on the base a runner is running to, while that runner
+        /// is off his bases, unforced and at least DistancePercentToTriggerRundown of the way from
+        /// the base he left, has him caught between the two: his rundown starts (the holder chases
+        /// him, the others cover both bases).
+        /// </summary>
+        void DetectRundownOnBallCaught() {
+            BallGameModel ballGame = ManagerSingleton<BallGameModel>.Instance;
+            Fielder catcher = Baseball.Owner;
+            if( !ballGame.FieldingMode || ballGame.IsBallDead || catcher == null || catcher.CurrentTouchingBase == eBaseType.ke_None ) {
+                return;
+            }
+            foreach( Runner runner in ballGame.RunnerCollection.ActiveRunners ) {
+                if( runner.IsInRunDown ) {
+                    return;
+                }
+            }
+            foreach( Runner runner in ballGame.RunnerCollection.ActiveRunners ) {
+                if( runner.IsTouchingCurrentBase || runner.IsForcedOut || runner.IsBatting || runner.OutReason != eOutType.None
+                    || runner.NextBase.BaseType != catcher.CurrentTouchingBase ) {
+                    continue;
+                }
+                float basePath = runner.NextBase.GetXZPosition().DistanceTo( runner.CurrentBase.GetXZPosition() );
+                if( runner.GetXZPosition().DistanceTo( runner.CurrentBase.GetXZPosition() ) >= basePath * ballGame.RunDownContext.DistancePercentToTriggerRundown ) {
+                    runner.runDownCoverInfo = new Runner.RunDownCoverInfo( runner.CurrentBase.BaseType, runner.NextBase.BaseType );
+                    ballGame.DispatchRunDownStarted( runner.CurrentBase.BaseType, runner.NextBase.BaseType, runner );
+                    return;
+                }
             }
         }
 
