@@ -91,7 +91,13 @@ namespace Game
 		/// </summary>
 		public void ApplyPlayResult(PlayResult playResult)
 		{
-			if (playResult != PlayResult.BallInPlay || Result == AtBatResult.None)
+			if (Result == AtBatResult.Hit && playResult != PlayResult.BallInPlay)
+			{
+				// The ball in play was called foul after all (a foul, or a bunted foul's strike): the
+				// at bat goes on, and its pitch is counted already.
+				Result = AtBatResult.None;
+			}
+			else if (playResult != PlayResult.BallInPlay || Result == AtBatResult.None)
 			{
 				++PitchCount;
 			}
