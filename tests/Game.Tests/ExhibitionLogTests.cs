@@ -10,8 +10,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class ExhibitionLogTests
 	{
-		private static readonly object[] s_FirstAtBat = { "Return", "wait 100", "Return", "tap Play", "tap Exhibition", "PageDown", "Return", "wait 30", "Return", "wait 100" };
-
 		/// <summary>
 		/// A runner who touches home plate after the third out (in the frame of the out, before the
 		/// ball game leaves the play) scores no run: his run was held while the ball was in play and,
@@ -24,8 +22,7 @@ namespace Game.Tests
 			using (PlayerRun run = new PlayerRun())
 			{
 				int homeRuns = -1, awayRuns = -1;
-				run.Run(s_FirstAtBat.Concat(new object[]
-				{
+				run.Run(PlayerRun.ToTheFirstPitch,
 					(System.Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
@@ -39,8 +36,7 @@ namespace Game.Tests
 						homeRuns = model.Score.GetTotalTeamRuns(TeamSide.Home);
 						awayRuns = model.Score.GetTotalTeamRuns(TeamSide.Away);
 					}),
-					"quit"
-				}).ToArray());
+					"quit");
 
 				Assert.True(homeRuns == 0 && awayRuns == 0, "home " + homeRuns + ", away " + awayRuns + "\n" + run.GameLog);
 			}

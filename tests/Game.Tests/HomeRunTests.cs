@@ -21,7 +21,7 @@ namespace Game.Tests
 				int awayRuns = 0, homeRunTotal = 0, homeRuns = 0;
 				bool popupShown = false;
 				string[] scores = null;
-				string log = run.Run("Return", "wait 100", "Return", "tap Play", "tap Exhibition", "PageDown", "Return", "wait 30", "Return", "wait 100",
+				string log = run.Run(PlayerRun.ToTheFirstPitch,
 					(System.Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;

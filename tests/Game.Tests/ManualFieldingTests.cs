@@ -113,7 +113,7 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun())
 			{
-				run.Run(kToTheField[0], kToTheField[1], kToTheField[2], kToTheField[3], kToTheField[4], kToTheField[5], kToTheField[6], "wait 100",
+				run.Run(PlayerRun.ToTheFirstPitch,
 					(Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;

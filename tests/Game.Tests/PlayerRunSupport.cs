@@ -27,6 +27,9 @@ namespace Game.Tests
 			_arguments = new[] { "--data-path", DataPath }.Concat(arguments).ToArray();
 		}
 
+		/// <summary>Typed lines from the start into an exhibition of the default teams (PageDown on the team choice), its first pitch to come.</summary>
+		public const string ToTheFirstPitch = "Return\nwait 100\nReturn\ntap Play\ntap Exhibition\nPageDown\nReturn\nwait 30\nReturn\nwait 100";
+
 		/// <summary>The game's writable folder (persistentDataPath).</summary>
 		public string DataPath { get; }
 

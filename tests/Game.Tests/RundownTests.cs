@@ -5,21 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Engine")]
-	public class RundownTests : IDisposable
+	public class RundownTests
 	{
-		/// <summary>The exhibition from the start, the user at home: the computer bats first.</summary>
-		private static readonly string[] kToTheField = { "Return\nwait 100\nReturn", "tap Play", "tap Exhibition", "PageDown", "Return", "wait 30", "Return", "wait 300" };
-
-		public RundownTests()
-		{
-			PlayerRun.Forget();
-		}
-
-		public void Dispose()
-		{
-			PlayerRun.Forget();
-		}
-
 		/// <summary>
 		/// The third baseman catching the ball on third while the runner from second is off his
 		/// base starts that runner's rundown once the runner is DistancePercentToTriggerRundown of
@@ -30,7 +17,7 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun())
 			{
-				run.Run(kToTheField[0], kToTheField[1], kToTheField[2], kToTheField[3], kToTheField[4], kToTheField[5], kToTheField[6], "wait 100",
+				run.Run(PlayerRun.ToTheFirstPitch,
 					(Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
