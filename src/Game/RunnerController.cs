@@ -4,15 +4,16 @@ namespace Game
 {
     /// <summary>
     /// Base-running control of one runner. An AI controller reacts to the play for every runner.
-    /// A runner whose offense is played by a person is user controllable: once it is given a run
-    /// order (by the user, or the first one the AI gives for it) the AI is overridden and leaves
-    /// the runner to the user's commands until the next play.
+    /// A runner whose offense is played by a person is user controllable: the AI takes his
+    /// decisions as for any runner until the user commands him (advance, return or steal); from
+    /// then on the AI is overridden and leaves the runner to the user's commands until the next play.
     /// </summary>
     public class RunnerController : Controller
     {
         private readonly Runner _runner;
         private readonly AiRunnerController _aiController;
         private bool _aiOverridden;
+        private bool _userCommanded;
 
         public RunnerController(Runner runner, bool isUserControllable)
         {
@@ -37,6 +38,7 @@ namespace Game
         {
             base.Reset();
             _aiOverridden = false;
+            _userCommanded = false;
             HasAdvanceBaseCommand = false;
             _aiController.Reset();
         }
@@ -73,12 +75,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Hands a user controllable runner over to the user for the rest of the play; an AI
-        /// runner stays with the AI.
+        /// Hands a user controllable runner over to the user for the rest of the play once the
+        /// user has commanded him; before that, and for an AI runner, the AI keeps him.
         /// </summary>
         public void OverrideAi()
         {
-            if (IsUserControllable)
+            if (IsUserControllable && _userCommanded)
             {
                 _aiOverridden = true;
             }
@@ -87,6 +89,7 @@ namespace Game
         #region User commands
         public void UserAdvanceToBase()
         {
+            _userCommanded = true;
             HasAdvanceBaseCommand = true;
             ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
             ManagerSingleton<BallGameModel>.Instance.DispatchRunToNextBase(_runner, true, false, false);
@@ -97,6 +100,7 @@ namespace Game
         /// </summary>
         public void UserReturnToBase()
         {
+            _userCommanded = true;
             HasAdvanceBaseCommand = false;
             ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
             ManagerSingleton<BallGameModel>.Instance.DispatchReturnToPreviousBase(_runner, _runner.CurrentBase.Type, true);
@@ -104,6 +108,7 @@ namespace Game
 
         public void UserStealBase()
         {
+            _userCommanded = true;
             HasAdvanceBaseCommand = true;
             ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.DispatchInputCommandReceived(_runner);
             ManagerSingleton<BallGameModel>.Instance.DispatchStealAttempt(_runner.NextBase.BaseType, _runner, true);

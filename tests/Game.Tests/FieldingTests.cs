@@ -5,8 +5,9 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// Fielding plays: a ball in play from the start program, fielded by the computer's fielders,
-	/// whose play ends with the next batter up; and the runners' side of a catch, through the
-	/// runner's controller on the smallest model state (OnFieldSupport builds it).
+	/// whose play ends with the next batter up; a runner of the user's side, on a ball in play, left
+	/// to the AI; and the runners' side of a catch, through the runner's controller on the smallest
+	/// model state (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
 	public class FieldingTests : IDisposable
@@ -57,6 +58,45 @@ namespace Game.Tests
 
 				Assert.True(fielded && ended, "fielded " + fielded + ", ended " + ended + "\n" + run.GameLog);
 				Assert.DoesNotContain("at Game.Runner.Execute", run.GameLog);
+			}
+		}
+
+		/// <summary>
+		/// From the start, typed keys only, the user swinging with no runner key: a runner of the
+		/// user's side who reaches a base on a ball in play is still run by the AI, which decides
+		/// whether he takes the next base (or tags up); it is overridden only once the user
+		/// commands him. It was overridden at his first run order (the one the AI or the swing
+		/// gave him), so he stopped at the first base he reached.
+		/// </summary>
+		[Fact]
+		public void AUserRunnerIsTheAisUntilTheUserCommandsHim()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				int touches = 0, overridden = 0, commands = 0, swings = 0;
+				BallGameModel subscribed = null;
+				Func<string> play = () =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					if (model != subscribed)
+					{
+						subscribed = model;
+						model.RunnerDispatcher.OnInputReceived += runner => commands++;
+						model.OnRunnerTouchedBase += (runner, touched) =>
+						{
+							if (!runner.RunnerController.IsUserControllable || !model.WasBallHit) return;
+							touches++;
+							if (!runner.RunnerController.IsDispatchable) overridden++;
+						};
+					}
+					return touches > 0 || ++swings > 150 ? "quit" : swings % 2 == 1 ? "hold 12 Space" : "wait 40";
+				};
+				object[] lines = new object[160];
+				lines[0] = "Return\nwait 100\nReturn\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";
+				for (int i = 1; i < lines.Length; i++) lines[i] = play;
+				run.Run(lines);
+
+				Assert.True(touches > 0 && overridden == 0 && commands == 0, "touches " + touches + " (" + overridden + " overridden), runner commands " + commands + "\n" + run.GameLog);
 			}
 		}
 
