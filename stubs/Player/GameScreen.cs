@@ -82,7 +82,8 @@ namespace Player
         }
 
         /// <summary>True when no context manager has a transition to run or a context on its way in
-        /// or out, no busy icon shows and no download runs, so the screens wait for input.</summary>
+        /// or out, no download runs, and a popup on screen has a button to answer or, with none, no busy
+        /// icon shows, so the screens wait for input.</summary>
         public bool IsSettled
         {
             get
@@ -90,8 +91,23 @@ namespace Player
                 if (ContextSystem == null || WWW.RunningRequests > 0) return false;
                 foreach (GFContextMgr mgr in ContextManagers)
                     if (!IsSettledMgr(mgr)) return false;
-                // A popup waiting for its answer may show over the busy icon.
-                return !BusyIconShows || PopupShows;
+                // A popup waiting for its answer may show over the busy icon; one without a button to
+                // answer (e.g. "Downloading rosters...") waits for the game.
+                return PopupShows ? PopupWaitsForAnswer : !BusyIconShows;
+            }
+        }
+
+        /// <summary>A popup (of the popup or TRC flow) shows a button to answer it: a touch target on the
+        /// popup or TRC layer.</summary>
+        public bool PopupWaitsForAnswer
+        {
+            get
+            {
+                if (!PopupShows) return false;
+                foreach (TouchTarget t in TouchTargets())
+                    for (Transform p = t.Object.transform; p != null; p = p.parent)
+                        if (p.CompareTag(Tags.UIPopupLayer) || p.CompareTag(Tags.UITRCLayer)) return true;
+                return false;
             }
         }
 
@@ -273,18 +289,32 @@ namespace Player
         }
 
         /// <summary>The touch target a typed name means: the one whose label text, name or path end is
-        /// that name (any case); of several, the last (the one drawn on top). Null when none is.</summary>
+        /// that name (any case); of several, the last (the one drawn on top) that lies on the screen, else
+        /// the last. Null when none is.</summary>
         public TouchTarget FindTouchTarget(string name)
         {
             TouchTarget found = null;
+            bool foundOnScreen = false;
             foreach (TouchTarget t in TouchTargets())
             {
                 if (string.Equals(t.Label?.Trim(), name, StringComparison.OrdinalIgnoreCase)
                     || string.Equals(t.Object.name, name, StringComparison.OrdinalIgnoreCase)
                     || t.Path.EndsWith("/" + name, StringComparison.OrdinalIgnoreCase))
-                    found = t;
+                {
+                    bool onScreen = OnScreen(t.Object);
+                    if (onScreen || !foundOnScreen) { found = t; foundOnScreen = onScreen; }
+                }
             }
             return found;
+        }
+
+        /// <summary>The middle of the object's collider lies on the screen, as the user-interface camera shows it.</summary>
+        private static bool OnScreen(GameObject go)
+        {
+            Camera cam = UICamera.currentCamera;
+            if (cam == null) return true;
+            Vector3 p = cam.WorldToScreenPoint(go.GetComponent<Collider>().bounds.center);
+            return p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
         }
 
         /// <summary>The button of the last immediate-mode GUI pass whose text is that name (any case); of

@@ -18,7 +18,7 @@ namespace Player
             "  --network KIND      the device's network (Application.internetReachability): none (default), lan, carrier\n" +
             "  --fps N             frames per second of game time (default 30)\n" +
             "  --boot-frames N     the most frames run at the start while waiting for the start menu (default 9000)\n" +
-            "  --settle-frames N   the most frames run after a typed key while the screens change (default 900)\n" +
+            "  --settle-frames N   the most frames run after a typed key while the screens change and no download runs (default 900)\n" +
             "  --frames N          the most frames run in all; the program ends there (default: no limit)\n" +
             "Typed lines: keys to hold for one frame (e.g. Return, DownArrow, Escape; several with spaces),\n" +
             "  'tap NAME' (a touch on the button with that label or name), 'wait N' (N frames),\n" +

@@ -255,18 +255,19 @@ namespace Player
         private const int kQuietFrames = 15;
 
         /// <summary>Runs frames until the contexts have settled and stayed unchanged for kQuietFrames
-        /// (at most --settle-frames).</summary>
+        /// (at most --settle-frames once no download runs: the next typed line waits for a download).</summary>
         private void RunUntilSettled()
         {
             string last = null;
-            int quiet = 0;
+            int quiet = 0, left = _options.SettleFrames;
             RunUntil(() =>
             {
                 string now = _screen.StateSignature;
                 quiet = now == last && _screen.IsSettled ? quiet + 1 : 0;
                 last = now;
-                return quiet >= kQuietFrames;
-            }, _options.SettleFrames);
+                left = WWW.RunningRequests > 0 ? _options.SettleFrames : left - 1;
+                return quiet >= kQuietFrames || left < 0;
+            }, int.MaxValue);
         }
 
         /// <summary>Runs frames until done() holds (checked before each frame) or max frames ran; returns the frames run.</summary>

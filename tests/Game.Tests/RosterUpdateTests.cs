@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Game.Tests
@@ -45,14 +46,17 @@ namespace Game.Tests
 
 		/// <summary>
 		/// An archive whose file hash is wrong is refused by the validation: the boot's roster check
-		/// reports the invalid roster file, shows the failure popup and writes nothing.
+		/// reports the invalid roster file, shows the failure popup and writes nothing. The server is held
+		/// back after its first answer, so the archive comes later than the start program's settle frames:
+		/// the line typed after "tap Yes" is taken only once the download, and the popup without a button
+		/// that shows while it runs, have ended.
 		/// </summary>
 		[Fact]
 		public void ADamagedArchiveIsRefused()
 		{
 			var results = new List<(eRosterUpdateResult, eRosterUpdateError)>();
 			RosterUpdateTask.OnRosterResultHandler record = (result, error, valid, device, version, forced) => results.Add((result, error));
-			using (RosterServer.RosterServer server = Start(true, null))
+			using (RosterServer.RosterServer server = Start(true, new HeldBack()))
 			using (PlayerRun run = new PlayerRun("--network", "lan"))
 			{
 				string output;
@@ -67,6 +71,17 @@ namespace Game.Tests
 				Assert.Equal(new[] { (eRosterUpdateResult.Error, eRosterUpdateError.RosterFileInvalid) }, results);
 				Assert.Contains(kPopup + "The roster update failed. Check your connection and try again.\n", output);
 				Assert.False(File.Exists(Path.Combine(run.DataPath, RosterUpdateTask.kRosterFileName)));
+			}
+		}
+
+		/// <summary>A server log that holds the server back for 3 s on its first line (after its first answer).</summary>
+		private sealed class HeldBack : StringWriter
+		{
+			private int _lines;
+
+			public override void WriteLine(string value)
+			{
+				if (_lines++ == 0) Thread.Sleep(3000);
 			}
 		}
 

@@ -21,8 +21,8 @@ namespace Game.Tests
 			using (PlayerRun run = new PlayerRun())
 			{
 				string teamStats = null, leaders = null, pitchers = null;
-				run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\ntap Next\ntap 52 Games\n"
-					+ "tap CalendarSection\ntap 20\ntap Confirm\ntap Back\ntap TEAM STATS\nswipe SS right\ntap HR\n",
+				run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Full Roster\ntap Select\ntap Next\ntap 52 Games\n"
+					+ "tap CalendarSection\ntap 20\ntap Confirm\ntap Back\ntap TEAM STATS\nswipe C right\ntap HR\n",
 					(Action)(() => teamStats = run.Screen.Describe()),
 					"tap Back\ntap LEAGUE LEADERS\nswipe 1 right\ntap HR\n",
 					(Action)(() => leaders = run.Screen.Describe()),
@@ -30,7 +30,8 @@ namespace Game.Tests
 					(Action)(() => pitchers = run.Screen.Describe()),
 					"tap Back\ntap STANDINGS\nswipe LeagueSwipeMonitor right\n");
 
-				// Team Stats: the team after the user's in name order, its hitters by home runs.
+				// Team Stats: the team after the user's in name order (the swipe on the row of a catcher on the
+				// screen, not on the other catcher's row below it), its hitters by home runs.
 				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
 				List<CYVERATeamInfo> teams = eTeamExtension.GetAllTeamsExceptAllStars()
 					.Select(t => SimulationDataManager.Instance.GetCYVERATeamInfo(t)).OrderBy(t => t.Name).ToList();
