@@ -7,8 +7,9 @@ namespace Game
     /// Finds where a ball's path crosses the outfield wall, seen from above. The wall runs around
     /// home plate (the origin), so Init takes the ground points of the wall collider's mesh,
     /// merges the points that fall on the same ground spot (keeping the greatest height, the top
-    /// of the wall), orders them by their direction from home plate and joins each to the next:
-    /// the wall's outline as ground segments carrying the wall height at each end.
+    /// of the wall), orders them by their direction from home plate and joins each to the next
+    /// (and the last to the first where the fence goes round home plate): the wall's outline as
+    /// ground segments carrying the wall height at each end.
     /// </summary>
     public class FenceSimpleCollisionDetection : MonoBehaviour
     {
@@ -61,6 +62,19 @@ namespace Game
                 Vector2 start = new Vector2(points[i].Item1, points[i].Item2);
                 Vector2 end = new Vector2(points[i + 1].Item1, points[i + 1].Item2);
                 _segments.Add(new LineSegment(start, end, new float[] { heights[points[i]], heights[points[i + 1]] }));
+            }
+
+            // A fence round the whole field (the foul-ground fences and the backstop with the
+            // outfield wall) closes from its last point back to its first; an outline that leaves
+            // half a turn or more open round home plate is the outfield wall alone.
+            if (points.Count > 2)
+            {
+                var first = points[0];
+                var last = points[points.Count - 1];
+                if (Mathf.Atan2(first.Item2, first.Item1) + 2.0f * Mathf.PI - Mathf.Atan2(last.Item2, last.Item1) < Mathf.PI)
+                {
+                    _segments.Add(new LineSegment(new Vector2(last.Item1, last.Item2), new Vector2(first.Item1, first.Item2), new float[] { heights[last], heights[first] }));
+                }
             }
         }
 

@@ -61,6 +61,37 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A throw nobody catches stops at the fence round the field: in the stadium the game loads
+		/// from the start, the path of a throw (as Baseball.Throw makes it) from second base past third
+		/// base ends at the fence on the third base side (the segment that closes the fence's outline),
+		/// and one from centre field past home plate at the backstop, not beyond them.
+		/// </summary>
+		[Fact]
+		public void AThrowPastItsBaseStopsAtTheFenceOrTheBackstop()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				UnityEngine.Vector3 pastThird = UnityEngine.Vector3.zero, pastHome = UnityEngine.Vector3.zero;
+				Func<UnityEngine.Vector3, UnityEngine.Vector3, UnityEngine.Vector3> end = (from, to) =>
+				{
+					BallConstants constants = ManagerSingleton<BallGameModel>.Instance.Baseball.Constants;
+					UnityEngine.Vector3 velocity = (to - from).normalized * 32f + UnityEngine.Vector3.up * 4f;
+					return new BaseballTrajectory(from, velocity, 0f, UnityEngine.Physics.gravity.y, constants, false, false, null,
+					                              constants.GetMaxCatchHeight(eCatchZoneType.Normal), false, UnityEngine.Vector3.zero, true).GetEndPosition();
+				};
+				string log = run.Run(PlayerRun.ToTheFirstPitch, (Action)(() =>
+				{
+					pastThird = end(new UnityEngine.Vector3(27.4f, 1.8f, 27.4f), new UnityEngine.Vector3(0f, 1.1f, 27.4f));
+					pastHome = end(new UnityEngine.Vector3(65f, 1.8f, 65f), new UnityEngine.Vector3(0f, 1.1f, 0f));
+				}));
+
+				// The third base side fence runs 18.3 m off the line, the backstop 18.3 m behind the plate.
+				Assert.True(pastThird.x > -19f && pastThird.z > 0f && pastThird.z < 45f, "past third base: " + pastThird + "\n" + log);
+				Assert.True(pastHome.x + pastHome.z > -19f * 1.415f && pastHome.magnitude < 25f, "past home plate: " + pastHome + "\n" + log);
+			}
+		}
+
+		/// <summary>
 		/// The catch ends a runner's wait for it (the AI takes no decision while he waits), and so
 		/// does the ball's landing; on a fly ball's catch, a runner standing on his start base has
 		/// tagged it (he is no longer forced back to it, and is safe there), one who has left it
