@@ -6,8 +6,8 @@ namespace Game.Tests
 	/// <summary>
 	/// Fielding plays: a ball in play from the start program, fielded by the computer's fielders,
 	/// whose play ends with the next batter up; a runner of the user's side, on a ball in play, left
-	/// to the AI; a throw past its base stopped by the fence; and the runners' side of a catch, through the runner's controller on the smallest
-	/// model state (OnFieldSupport builds it).
+	/// to the AI; a throw past its base stopped by the fence; and the runners' side of a catch,
+	/// through the runner's controller on the smallest model state (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
 	public class FieldingTests : IDisposable
