@@ -104,6 +104,42 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// After his pitch the pitcher's animator takes him from the post-pitch idle back to
+		/// Locomotion: with the computer's ball in play on the user's defense the pitcher comes to
+		/// where he can move (Fielder.CanMove, which every run of a fielder, steered or not, waits
+		/// for).
+		/// </summary>
+		[Fact]
+		public void ThePitcherCanMoveAgainAfterHisPitch()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				bool pitch = false, inPlay = false, canMove = false;
+				Func<string> next = () =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					Fielder pitcher = model.FieldingMode ? model.FielderCollection.Get(eDefensePosition.ke_Pitcher) : null;
+					if (pitcher == null || pitcher.FielderController.UserIsAI || !model.WasBallHit)
+					{
+						pitch = !pitch;
+						return pitch ? "hold 12 Space" : "wait 40";
+					}
+					inPlay = true;
+					canMove = pitcher.CanMove;
+					return canMove ? "quit" : "wait 5";
+				};
+				List<object> lines = new List<object>(kToTheField);
+				for (int i = 0; i < 150; i++)
+				{
+					lines.Add(next);
+				}
+				run.Run(lines.ToArray());
+
+				Assert.True(inPlay && canMove, "a ball in play " + inPlay + ", the pitcher can move " + canMove + "\n" + run.GameLog);
+			}
+		}
+
+		/// <summary>
 		/// A stunned fielder who has taken the ball back himself repopulates no catches (the held
 		/// ball has no trajectory), and a fielder disposed during a play, as a game that ends then
 		/// disposes them, no longer turns to face after his throw in his last LateUpdate.
