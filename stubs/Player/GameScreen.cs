@@ -201,9 +201,10 @@ namespace Player
                 }
             }
             // A ball in play on the user's defense: where it is from his focused fielder, on the axes the keys steer him by.
+            // The dispatcher may still name a fielder of the last half inning, disposed (no controller) when the sides changed.
             BallGameModel model = ManagerSingleton<BallGameModel>.IsValid() ? ManagerSingleton<BallGameModel>.Instance : null;
             Fielder focused = model != null && model.FieldingMode && model.FielderDispatcher != null ? model.FielderDispatcher.FocusedFielder : null;
-            if (focused != null && !focused.FielderController.UserIsAI && model.Baseball != null && ManagerSingleton<CameraManager>.IsValid())
+            if (focused != null && focused.FielderController != null && !focused.FielderController.UserIsAI && model.Baseball != null && ManagerSingleton<CameraManager>.IsValid())
             {
                 Camera main = ManagerSingleton<CameraManager>.Instance.GetCamera(CameraManager.CameraInstance.Main);
                 Vector3 offset = model.Baseball.GetPosition() - focused.GetPosition();
