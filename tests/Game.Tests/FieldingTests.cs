@@ -62,11 +62,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// From the start, typed keys only, the user swinging with no runner key: a runner of the
-		/// user's side who reaches a base on a ball in play is still run by the AI, which decides
-		/// whether he takes the next base (or tags up); it is overridden only once the user
-		/// commands him. It was overridden at his first run order (the one the AI or the swing
-		/// gave him), so he stopped at the first base he reached.
+		/// From the start, typed keys only, Fielding Control Automatic in Settings (so that the
+		/// computer's half innings end, as its batters are put out), the user swinging with no
+		/// runner key: a runner of the user's side who reaches a base on a ball in play is still run
+		/// by the AI, which decides whether he takes the next base (or tags up); it is overridden
+		/// only once the user commands him. It was overridden at his first run order (the one the AI
+		/// or the swing gave him), so he stopped at the first base he reached.
 		/// </summary>
 		[Fact]
 		public void AUserRunnerIsTheAisUntilTheUserCommandsHim()
@@ -89,10 +90,10 @@ namespace Game.Tests
 							if (!runner.RunnerController.IsDispatchable) overridden++;
 						};
 					}
-					return touches > 0 || ++swings > 150 ? "quit" : swings % 2 == 1 ? "hold 12 Space" : "wait 40";
+					return touches > 0 || ++swings > 600 ? "quit" : swings % 2 == 1 ? "hold 12 Space" : "wait 40";
 				};
-				object[] lines = new object[160];
-				lines[0] = "Return\nwait 100\nReturn\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";
+				object[] lines = new object[610];
+				lines[0] = "Return\nwait 100\nReturn\ntap Settings\nswipe FieldingControlTypeStepper right\nswipe FieldingControlTypeStepper right\nBackspace\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";
 				for (int i = 1; i < lines.Length; i++) lines[i] = play;
 				run.Run(lines);
 
