@@ -8,7 +8,8 @@ namespace Game.Tests
 	/// gives them: the start menu, the main menu's Play and Exhibition, the team selection's Next,
 	/// the pitcher choice, then the loading of the stadium and the game's scenes. The computer
 	/// pitches to the user's first batter until his at-bat has a result and the next batter is up;
-	/// the pause menu's Save and Quit then leaves the stadium for the menus.
+	/// the pause menu's Save and Quit then leaves the stadium for the menus. Where a batter's swing
+	/// sends the ball depends on its timing.
 	/// </summary>
 	[Collection("Engine")]
 	public class ExhibitionTests
@@ -106,6 +107,56 @@ namespace Game.Tests
 					Assert.True(exceptions.Length == 1 && run.GameLog.Contains("at QualityManager.AndroidJitInit"), string.Join("\n", exceptions));
 				}
 			});
+		}
+
+		/// <summary>
+		/// From the start, typed keys only, Fielding Control Automatic: the user watches the
+		/// computer's pitches and swings early (0.22 s before the ball reaches home plate) until he
+		/// meets one, then late (0.11 s): the early swing's ball leaves at least 10 degrees off
+		/// centre field to his pull side, the late one's to the opposite side. The computer's
+		/// batters, whose swing timing is drawn for each pitch, send theirs over at least 40 degrees
+		/// of the field. Every swing met the ball at the same bat angle (the ball's path was
+		/// stretched 15-20 m around it), so every ball went within 3 degrees of centre field.
+		/// </summary>
+		[Fact]
+		public void TheSwingsTimingSendsTheBallToPullOrOppositeField()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				System.Collections.Generic.List<float> user = new System.Collections.Generic.List<float>(), computer = new System.Collections.Generic.List<float>();
+				UnityEngine.Vector3 launch = UnityEngine.Vector3.zero;
+				float pullSide = 1f;
+				bool pitched = false;
+				System.Func<string> play = () =>
+				{
+					if (!ManagerSingleton<BallGameModel>.IsValid()) return "quit";
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					bool userBats = ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense().Device != GameFramework.Device.Ai;
+					if (model.Baseball.LastBatVelocity != launch && model.Baseball.LastBatVelocity.x != 0f)
+					{
+						// Degrees off centre field (45 degrees between the foul lines), toward left field positive.
+						launch = model.Baseball.LastBatVelocity;
+						float angle = UnityEngine.Mathf.Atan2(launch.z, launch.x) * UnityEngine.Mathf.Rad2Deg - 45f;
+						(userBats ? user : computer).Add(userBats ? angle * pullSide : angle);
+					}
+					if (user.Count >= 2 && computer.Count >= 6) return "quit";
+					if (!userBats) return (pitched = !pitched) ? "hold 12 Space" : "wait 40";
+					Baseball ball = model.Baseball;
+					float lead = user.Count == 0 ? 0.22f : 0.11f;
+					bool swing = model.WasBallPitched && !model.WasBallHit && UnityEngine.Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * lead;
+					if (!swing) return "wait 1";
+					pullSide = model.CurrentBatter.BattingRighHanded ? 1f : -1f;
+					return "hold 12 Space";
+				};
+				object[] lines = new object[30001];
+				lines[0] = "Return\nwait 100\nReturn\ntap Settings\nswipe FieldingControlTypeStepper right\nswipe FieldingControlTypeStepper right\nBackspace\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";
+				for (int i = 1; i < lines.Length; i++) lines[i] = play;
+				run.Run(lines);
+
+				string angles = "user " + string.Join(", ", user) + "; computer " + string.Join(", ", computer);
+				Assert.True(user.Count >= 2 && user[0] >= 10f && user[1] <= -10f, angles);
+				Assert.True(computer.Count >= 6 && System.Linq.Enumerable.Max(computer) - System.Linq.Enumerable.Min(computer) >= 40f, angles);
+			}
 		}
 	}
 }

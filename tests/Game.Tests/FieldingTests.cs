@@ -1,4 +1,6 @@
 using System;
+using GameFramework;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -73,7 +75,8 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun())
 			{
-				int touches = 0, overridden = 0, commands = 0, swings = 0;
+				int touches = 0, overridden = 0, commands = 0, steps = 0;
+				bool pitched = false;
 				BallGameModel subscribed = null;
 				Func<string> play = () =>
 				{
@@ -89,9 +92,15 @@ namespace Game.Tests
 							if (!runner.RunnerController.IsDispatchable) overridden++;
 						};
 					}
-					return touches > 0 || ++swings > 150 ? "quit" : swings % 2 == 1 ? "hold 12 Space" : "wait 40";
+					if (touches > 0 || ++steps > 8000) return "quit";
+					// On defense Space pitches; at bat the user times his swing to the pitch: Space
+					// once it is 0.15 s in front of home plate.
+					if (ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense().Device == Device.Ai) return (pitched = !pitched) ? "hold 12 Space" : "wait 40";
+					Baseball ball = model.Baseball;
+					bool coming = model.WasBallPitched && !model.WasBallHit && Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * 0.15f;
+					return coming ? "hold 12 Space" : "wait 1";
 				};
-				object[] lines = new object[160];
+				object[] lines = new object[8002];
 				lines[0] = "Return\nwait 100\nReturn\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";
 				for (int i = 1; i < lines.Length; i++) lines[i] = play;
 				run.Run(lines);
