@@ -3,7 +3,8 @@
 // BootManager.Instance.GameContextSystem), whether the start menu takes its start key, the text
 // of the active labels (those of the user interface, under a UI root), what the last
 // immediate-mode GUI pass drew (GUI.LastDrawn), and where a ball in play is from the user's
-// focused fielder (the renderer's part: the console shows no field).
+// focused fielder, or a pitch to his batter from home plate (the renderer's part: the console
+// shows no field).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -227,6 +228,12 @@ namespace Player
                 float ahead = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.up, main)), right = Vector3.Dot(offset, InputUtils.InputDirectionToWorldDirection(Vector2.right, main));
                 sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Math.Abs(ahead).ToString("0.0") + " m " + (ahead < 0 ? "behind (S)" : "ahead of (W)") + " and "
                     + Math.Abs(right).ToString("0.0") + " m " + (right < 0 ? "left (A)" : "right (D)") + " of the focused fielder " + focused.DefensivePosition + ", " + offset.y.ToString("0.0") + " m up");
+            }
+            // A pitch to the user's batter: how far it is from home plate, which the player sees coming.
+            else if (model != null && model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.CurrentBatter != null && model.CurrentBatter.BatterController is UserBatterController)
+            {
+                Vector3 ball = model.Baseball.GetPosition();
+                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Vector2.Distance(new Vector2(ball.x, ball.z), model.GetBasePosition(eBaseType.ke_HomePlate)).ToString("0.0") + " m from home plate");
             }
             if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
             if (Network.peerType != NetworkPeerType.Disconnected) sb.AppendLine("network: " + Network.peerType.ToString().ToLowerInvariant() + " (the engine's legacy networking)");
