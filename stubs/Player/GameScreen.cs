@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using Game;
+using GameFramework;
 using GFContextLib;
 using UnityEngine;
 
@@ -229,11 +230,18 @@ namespace Player
                 sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Math.Abs(ahead).ToString("0.0") + " m " + (ahead < 0 ? "behind (S)" : "ahead of (W)") + " and "
                     + Math.Abs(right).ToString("0.0") + " m " + (right < 0 ? "left (A)" : "right (D)") + " of the focused fielder " + focused.DefensivePosition + ", " + offset.y.ToString("0.0") + " m up");
             }
-            // A pitch to the user's batter: how far it is from home plate, which the player sees coming.
+            // A pitch to the user's batter: how far it is from home plate, and how far to one side of
+            // the bat's sweet spot (the batter's stance, as the AI batter's strategy takes it) along the
+            // way the stick's right (D) steps the batter in the box, which the player sees coming.
             else if (model != null && model.Baseball != null && model.Baseball.CurrentState == Baseball.BallState.Pitched && model.CurrentBatter != null && model.CurrentBatter.BatterController is UserBatterController)
             {
+                Runner batter = model.CurrentBatter;
                 Vector3 ball = model.Baseball.GetPosition();
-                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Vector2.Distance(new Vector2(ball.x, ball.z), model.GetBasePosition(eBaseType.ke_HomePlate)).ToString("0.0") + " m from home plate");
+                Vector2 batToRight = (batter.BattingRighHanded ? batter.transform.right : -batter.transform.right).ToVector2XZ().normalized;
+                Vector2 sweetSpot = batter.transform.position.ToVector2XZ() + batToRight * (model.BatConstants.BatLength * ManagerSingleton<HitQualityCalculator>.Instance.HitConstants.SwingConstants.DistanceQualityMiddlePositionRatio + model.BatConstants.BatHandleLength);
+                float side = Vector2.Dot(ball.ToVector2XZ() - sweetSpot, Vector3.Project(SimMathConstants.LeftOfHomePlate, model.BatterBoxes.Right).ToVector2XZ().normalized);
+                sb.AppendLine("ball: " + model.Baseball.CurrentState + ", " + Vector2.Distance(ball.ToVector2XZ(), model.GetBasePosition(eBaseType.ke_HomePlate)).ToString("0.0") + " m from home plate, "
+                    + Math.Abs(side).ToString("0.00") + " m " + (side < 0 ? "left (A)" : "right (D)") + " of the bat's sweet spot");
             }
             if (BusyIconShows) sb.AppendLine("the busy icon shows (saving or loading)");
             if (Network.peerType != NetworkPeerType.Disconnected) sb.AppendLine("network: " + Network.peerType.ToString().ToLowerInvariant() + " (the engine's legacy networking)");
