@@ -35,9 +35,9 @@ namespace Game
 		{
 			Fielder = fielder;
 
-			// Only first through third base get a target; other throw locations leave the
-			// fielder's movement unchanged.
-			if (baseToMove <= eThrowLocation.ke_ThirdBase)
+			// Only the four bases get a target; the cutoff and the pitch out leave the fielder's
+			// movement unchanged.
+			if (baseToMove <= eThrowLocation.ke_HomePlate)
 			{
 				// A fielder already holding the ball runs to tag the base; Stop clears this flag.
 				if (fielder.HasBall) { fielder.IsRunToTagBase = true; }

@@ -109,7 +109,9 @@ namespace Game
 			_resultRecorded = false;
 			_ballHitWaitForBestCatcher = false;
 
-			if (_fielder != null)
+			// A disposed fielder has let his animator go (a half inning's end while the pitch
+			// runs): he has no animation events left to remove.
+			if (_fielder != null && _fielder.AnimationEventDispatcher != null)
 			{
 				// Removing a freshly created delegate works because delegate equality compares
 				// target and method.

@@ -2282,7 +2282,8 @@ namespace Game
 			// position for that time.
 			if (!_changeDirectionCurve.CanGetRunnerPositionAtTime(time, out position))
 			{
-				float distance = MovementUtils.GetDistance(BaserunningSpeed, time);
+				// A blocked runner goes nowhere (as TagCalculator takes him): he is where he stands.
+				float distance = IsBlocked ? 0f : MovementUtils.GetDistance(BaserunningSpeed, time);
 				position = GetXZPosition() + GetRunningDirection() * distance;
 			}
             return position;

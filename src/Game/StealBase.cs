@@ -33,11 +33,21 @@ namespace Game
 			}
 
             _timeRemainingToStart = context.GetStealJumpTime(stealingAttribute);
+
+            // As RunToBase: a runner who reaches the base without his approach (a base held as
+            // blocked, as home is while a fly out is possible) touches it there.
+            OnTargetReached += Runner.OnTargetReached;
         }
         
         #endregion
         
         #region BaseRunnerAction overrides
+
+        public override void Stop()
+        {
+            base.Stop();
+            OnTargetReached -= Runner.OnTargetReached;
+        }
 
         /// <summary>
         /// User control runs the same timed AI logic, so a user-controlled runner cannot leave

@@ -41,5 +41,28 @@ namespace Game.Tests
 				Assert.True(homeRuns == 0 && awayRuns == 0, "home " + homeRuns + ", away " + awayRuns + "\n" + run.GameLog);
 			}
 		}
+
+		/// <summary>
+		/// A half inning that ends while the pitcher's tree still runs its pitch (a third strike):
+		/// the fielders are disposed, letting their animators go, then destroyed, and the pitch's
+		/// cleanup threw a NullReferenceException at PitchAnimAction.CleanupAction.
+		/// </summary>
+		[Fact]
+		public void APitcherDestroyedDuringHisPitchLogsNoException()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run(PlayerRun.ToTheFirstPitch,
+					(System.Action)(() =>
+					{
+						Fielder pitcher = ManagerSingleton<BallGameModel>.Instance.FielderCollection.Get(eDefensePosition.ke_Pitcher);
+						pitcher.Dispose();
+						UnityEngine.Object.DestroyImmediate(pitcher.gameObject);
+					}),
+					"quit");
+
+				Assert.DoesNotContain("PitchAnimAction.CleanupAction", run.GameLog);
+			}
+		}
 	}
 }

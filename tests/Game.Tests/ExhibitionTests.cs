@@ -139,7 +139,7 @@ namespace Game.Tests
 						float angle = UnityEngine.Mathf.Atan2(launch.z, launch.x) * UnityEngine.Mathf.Rad2Deg - 45f;
 						(userBats ? user : computer).Add(userBats ? angle * pullSide : angle);
 					}
-					if (user.Count >= 2 && computer.Count >= 6) return "quit";
+					if (user.Count >= 2 && computer.Count >= 12) return "quit";
 					if (!userBats) return (pitched = !pitched) ? "hold 12 Space" : "wait 40";
 					Baseball ball = model.Baseball;
 					float lead = user.Count == 0 ? 0.22f : 0.11f;
@@ -155,7 +155,7 @@ namespace Game.Tests
 
 				string angles = "user " + string.Join(", ", user) + "; computer " + string.Join(", ", computer);
 				Assert.True(user.Count >= 2 && user[0] >= 10f && user[1] <= -10f, angles);
-				Assert.True(computer.Count >= 6 && System.Linq.Enumerable.Max(computer) - System.Linq.Enumerable.Min(computer) >= 40f, angles);
+				Assert.True(computer.Count >= 12 && System.Linq.Enumerable.Max(computer) - System.Linq.Enumerable.Min(computer) >= 40f, angles);
 			}
 		}
 	}
