@@ -1,3 +1,4 @@
+using GameFramework;
 using Player;
 using Xunit;
 
@@ -131,6 +132,8 @@ namespace Game.Tests
 				{
 					if (!ManagerSingleton<BallGameModel>.IsValid()) return "quit";
 					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					// The ball is disposed at each new half inning until the next one is made.
+					if (model.Baseball == null) return "wait 1";
 					bool userBats = ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense().Device != GameFramework.Device.Ai;
 					if (model.Baseball.LastBatVelocity != launch && model.Baseball.LastBatVelocity.x != 0f)
 					{
@@ -156,6 +159,61 @@ namespace Game.Tests
 				string angles = "user " + string.Join(", ", user) + "; computer " + string.Join(", ", computer);
 				Assert.True(user.Count >= 2 && user[0] >= 10f && user[1] <= -10f, angles);
 				Assert.True(computer.Count >= 6 && System.Linq.Enumerable.Max(computer) - System.Linq.Enumerable.Min(computer) >= 40f, angles);
+			}
+		}
+
+		/// <summary>
+		/// In the park the game loads from the start, fly balls of both lineups' batters (good
+		/// contact, every 10 degrees from one foul line to the other, launched by the hit data as a
+		/// swing's contact does and flown as Baseball.Hit flies them, with backspin) mostly come down
+		/// in the outfield short of the wall, and one in ten or so clears it; and a ball met at the
+		/// bat's end is bad contact, one at its middle good. The ball flies without drag: the fly
+		/// balls' old launches sent one in seven of these over the wall and one in nine off it or short
+		/// of the outfield (now one in ten and one in twenty), and with no contact tolerance in the
+		/// data no contact could be bad.
+		/// </summary>
+		[Fact]
+		public void FlyBallsLandMostlyInTheOutfieldAndTheBatsEndMakesBadContact()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				int flies = 0, outfield = 0, homeRuns = 0;
+				HitQuality end = HitQuality.Good, middle = HitQuality.Bad;
+				string log = run.Run(PlayerRun.ToTheFirstPitch, (System.Action)(() =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					Runner batter = model.CurrentBatter;
+					BallConstants constants = model.Baseball.Constants;
+					UnityEngine.Vector3 backspin = UnityEngine.Vector3.up * model.BallPhysicsContext.BackSpinVelocity;
+					UnityEngine.Vector2 forward = model.BatterBoxes.Forward.ToVector2XZ().normalized;
+					// A trajectory takes the backspin only for a ball in play.
+					Reflect.Set(model.Baseball, "CurrentState", Baseball.BallState.Hit);
+					foreach (LineupCard lineup in new[] { model.AwayLineupCard, model.HomeLineupCard })
+					{
+						for (int i = 0; i < 9; i++)
+						{
+							Reflect.Set(batter, "_lineupEntry", lineup.GetCurrentBatterEntry(i));
+							for (float angle = -40f; angle <= 40f; angle += 10f)
+							{
+								float horizontal, vertical;
+								UnityEngine.Vector3 velocity = SwingHitCalculator.Instance.GetHitVelocity(model.Baseball, batter, UnityEngine.Vector2.zero, forward.Rotate(angle + 90f), HitQuality.Good,
+									eHitType.FlyBall, HitDirection.Middle, out horizontal, out vertical, null);
+								BaseballTrajectory fly = new BaseballTrajectory(UnityEngine.Vector3.up, velocity, 0f, UnityEngine.Physics.gravity.y, constants, true, false, null,
+									constants.GetMaxCatchHeight(eCatchZoneType.Jump), false, vertical > model.BallPhysicsContext.MinVerticalAngleBackSpin ? backspin : UnityEngine.Vector3.zero, false);
+								flies++;
+								if (fly.TerminateOutside && !fly.BounceInside) homeRuns++;
+								else if ((fly.FirstFenceEvent == null || fly.FirstFenceEvent.Time > fly.FirstBounceTime) && fly.GetPosition(fly.FirstBounceTime).ToVector2XZ().magnitude >= 60f) outfield++;
+							}
+						}
+					}
+					UnityEngine.Vector2 tip = forward.Rotate(90f);
+					end = SwingHitCalculator.Instance.GetHitQuality(model.Baseball, batter, tip, tip, UnityEngine.Vector2.zero, tip);
+					middle = SwingHitCalculator.Instance.GetHitQuality(model.Baseball, batter, tip, tip * 0.5f, UnityEngine.Vector2.zero, tip);
+				}));
+
+				Assert.True(outfield >= flies * 0.8f && homeRuns > 0 && homeRuns <= flies * 0.125f,
+					"fly balls " + flies + ": " + outfield + " in the outfield short of the wall, " + homeRuns + " over it\n" + log);
+				Assert.True(end == HitQuality.Bad && middle == HitQuality.Good, "end " + end + ", middle " + middle);
 			}
 		}
 	}
