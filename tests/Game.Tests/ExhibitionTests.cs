@@ -144,10 +144,7 @@ namespace Game.Tests
 					}
 					if (user.Count >= 2 && computer.Count >= 12) return "quit";
 					if (!userBats) return (pitched = !pitched) ? "hold 12 Space" : "wait 40";
-					Baseball ball = model.Baseball;
-					float lead = user.Count == 0 ? 0.22f : 0.11f;
-					bool swing = model.WasBallPitched && !model.WasBallHit && UnityEngine.Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * lead;
-					if (!swing) return "wait 1";
+					if (!OnField.PitchWithin(model, user.Count == 0 ? 0.22f : 0.11f)) return "wait 1";
 					pullSide = model.CurrentBatter.BattingRighHanded ? 1f : -1f;
 					return "hold 12 Space";
 				};

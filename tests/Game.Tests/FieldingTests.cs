@@ -1,6 +1,5 @@
 using System;
 using GameFramework;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -97,9 +96,7 @@ namespace Game.Tests
 					// On defense Space pitches; at bat the user times his swing to the pitch: Space
 					// once it is 0.15 s in front of home plate.
 					if (ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense().Device == Device.Ai) return (pitched = !pitched) ? "hold 12 Space" : "wait 40";
-					Baseball ball = model.Baseball;
-					bool coming = model.WasBallPitched && !model.WasBallHit && Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * 0.15f;
-					return coming ? "hold 12 Space" : "wait 1";
+					return OnField.PitchWithin(model, 0.15f) ? "hold 12 Space" : "wait 1";
 				};
 				object[] lines = new object[8002];
 				lines[0] = "Return\nwait 100\nReturn\ntap Settings\nswipe FieldingControlTypeStepper right\nswipe FieldingControlTypeStepper right\nBackspace\ntap Play\ntap Exhibition\ntap Next\nReturn\nwait 30\nReturn\nwait 300";

@@ -26,10 +26,7 @@ namespace Game.Tests
 					(Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
-						Runner runner = model.CurrentBatter;
-						runner.IsBatting = false;
-						runner.CurrentBase = model.Bases[(int)eBaseType.ke_ThirdBase];
-						runner.StartBase = runner.CurrentBase;
+						Runner runner = BatterOn(model, eBaseType.ke_ThirdBase);
 						runner.StealNextBase();
 						runner.SetPosition(model.Bases[(int)eBaseType.ke_HomePlate].GetCenterOfBase());
 						Reflect.Set(runner.CurrentAction, "_timeRemainingToStart", 0f);
@@ -56,10 +53,7 @@ namespace Game.Tests
 					(Action)(() =>
 					{
 						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
-						Runner runner = model.CurrentBatter;
-						runner.IsBatting = false;
-						runner.CurrentBase = model.Bases[(int)eBaseType.ke_SecondBase];
-						runner.StartBase = runner.CurrentBase;
+						Runner runner = BatterOn(model, eBaseType.ke_SecondBase);
 						runner.RunToNextBase();
 						Runner onThird = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
 						Reflect.Set(onThird, "_isTouchingCurrentBase", true);
@@ -70,6 +64,16 @@ namespace Game.Tests
 						Assert.Equal(runner.GetXZPosition(), runner.GetFuturePosition(0.25f));
 					}));
 			}
+		}
+
+		/// <summary>The game's current batter, no longer batting, standing on a base as its runner.</summary>
+		private static Runner BatterOn(BallGameModel model, eBaseType baseType)
+		{
+			Runner runner = model.CurrentBatter;
+			runner.IsBatting = false;
+			runner.CurrentBase = model.Bases[(int)baseType];
+			runner.StartBase = runner.CurrentBase;
+			return runner;
 		}
 
 		/// <summary>

@@ -236,6 +236,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Whether a pitch, not yet hit, is coming and lies within the given seconds of home plate
+		/// (the origin) at its speed: the moment a timed swing starts.
+		/// </summary>
+		public static bool PitchWithin(BallGameModel model, float seconds)
+		{
+			Baseball ball = model.Baseball;
+			return model.WasBallPitched && !model.WasBallHit && Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * seconds;
+		}
+
+		/// <summary>
 		/// A main user (at the default computer difficulty) and the difficulty tuning with its
 		/// defaults for the computer side.
 		/// </summary>
