@@ -1942,6 +1942,8 @@ namespace Game
             MovementManager.Stop();
             MovementManager.UpdateAnimations();
             FielderBT.ResetMovement();
+            FielderBT.SetCurrentMoveSpeed(0.0f);
+            FielderBT.SetCurrentMoveDirection(Vector3.zero);
             Mecanim.SetBool(DefAnimHelper.IsTurning, false);
             SetLookAtParams(PlayerCommon.eLookAtParameters.FielderIdle);
             IsChasingBall = false;
@@ -1952,6 +1954,8 @@ namespace Game
             MovingSpeed = 0f;
             FielderRole.Reset();
             FielderBT.ResetMovement();
+            FielderBT.SetCurrentMoveSpeed(0.0f);
+            FielderBT.SetCurrentMoveDirection(Vector3.zero);
             IsChasingBall = false;
         }
 
@@ -2011,6 +2015,8 @@ namespace Game
         {
             runDownCoverInfo = null;
             FielderBT.ResetMovement();
+            FielderBT.SetCurrentMoveSpeed(0.0f);
+            FielderBT.SetCurrentMoveDirection(Vector3.zero);
         }
 
         public bool SetNewRundownInformation(eBaseType firstBase, eBaseType nextBase, Runner runner)

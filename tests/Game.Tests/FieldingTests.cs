@@ -7,8 +7,9 @@ namespace Game.Tests
 	/// <summary>
 	/// Fielding plays: a ball in play from the start program, fielded by the computer's fielders,
 	/// whose play ends with the next batter up; a runner of the user's side, on a ball in play, left
-	/// to the AI; a throw past its base stopped by the fence; and the runners' side of a catch,
-	/// through the runner's controller on the smallest model state (OnFieldSupport builds it).
+	/// to the AI; a throw past its base stopped by the fence; a throw to a fielder a foul stopped
+	/// mid-run; and the runners' side of a catch, through the runner's controller on the smallest
+	/// model state (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
 	public class FieldingTests : IDisposable
@@ -135,6 +136,47 @@ namespace Game.Tests
 				// The third base side fence runs 18.3 m off the line, the backstop 18.3 m behind the plate.
 				Assert.True(pastThird.x > -19f && pastThird.z > 0f && pastThird.z < 45f, "past third base: " + pastThird + "\n" + log);
 				Assert.True(pastHome.x + pastHome.z > -19f * 1.415f && pastHome.magnitude < 25f, "past home plate: " + pastHome + "\n" + log);
+			}
+		}
+
+		/// <summary>
+		/// A fielder a foul ball stops mid-run (FielderDispatcher idles the fielders on a foul)
+		/// catches a throw that comes to him at catch height where he stands, on his base. His tree
+		/// kept his run speed, so as an AI fielder his standing catch, of another speed, was dropped
+		/// every frame and the throw went by him.
+		/// </summary>
+		[Fact]
+		public void AFielderAFoulStopsMidRunCatchesAThrowWhereHeStands()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				Fielder receiver = null;
+				run.Run(PlayerRun.ToTheFirstPitch, (Action)(() =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					receiver = model.FielderCollection.Get(eDefensePosition.ke_SecondBase);
+					Fielder thrower = model.FielderCollection.Get(eDefensePosition.ke_Shortstop);
+					UnityEngine.Vector3 second = model.Bases[(int)eBaseType.ke_SecondBase].GetCenterOfBase();
+					receiver.transform.position = second;
+					// Running, as his tree's seek leaves his speed and direction each frame.
+					receiver.FielderBT.SetCurrentMoveSpeed(receiver.MaxMovingSpeed);
+					receiver.FielderBT.SetCurrentMoveDirection(receiver.transform.forward);
+					// The fielders' part of a foul (the ball game's part ends the play).
+					Reflect.Call(model.FielderDispatcher, "OnBallDead", eDeadBallType.Foul);
+
+					// The throw as ThrowAnimAction makes it, to the base at reception height.
+					UnityEngine.Vector3 from = thrower.GetPosition().WithY(1.8f);
+					UnityEngine.Vector3 to = second.WithY(receiver.FielderConstants.ThrowReceptionHeight);
+					model.Baseball.Throw(from, BallisticTrajectory.GetLaunchVelocity(from, to, 25f, UnityEngine.Physics.gravity.y, receiver.FielderConstants.MaxThrowingAngle),
+					                     to, ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime, eThrowLocation.ke_SecondBase);
+					float landing;
+					model.Baseball.Trajectory.Solve(from.ToVector2XZ().DistanceTo(to.ToVector2XZ()), out landing);
+					model.DispatchBallThrownAttempt(thrower, receiver, eThrowLocation.ke_SecondBase, landing, eThrowType.OutAttempt, eCatchSide.Middle, false, null);
+				}), "wait 25", (Action)(() =>
+				{
+					// The ball comes to him in 0.6 s; he holds it until he throws it back.
+					Assert.True(receiver.HasBall, "speed " + receiver.ActualMoveSpeed + ", ball at " + ManagerSingleton<BallGameModel>.Instance.Baseball.GetPosition());
+				}));
 			}
 		}
 
