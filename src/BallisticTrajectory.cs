@@ -226,9 +226,10 @@ public class BallisticTrajectory : ITrajectory
             {
                 return _startPosition.y;
             }
-            // This is the rise above the start, not an absolute height. For example, vy = 10 and g
-            // = -10 give 5.
-            return (_startVerticalVelocity*_startVerticalVelocity)/(2*-_gravity);
+            // The start height plus the rise above it, as the downward case and the callers'
+            // catch limits are heights above the ground. For example, y0 = 1, vy = 10 and g = -10
+            // give 6.
+            return _startPosition.y + (_startVerticalVelocity*_startVerticalVelocity)/(2*-_gravity);
         }
 
         // This ball is accelerating and will continue to go up for ever and ever

@@ -171,6 +171,27 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A batted ball's bounce, capped to rise the jumping catch height from the ground, peaks
+		/// above it by the ball's radius: the catch solver's jump stretches of it are two, up to
+		/// the top of the band and down from it, not one over the top, where no catch height band
+		/// holds the ball (the solver logged "Couldn't find a CatchHeigh").
+		/// </summary>
+		[Fact]
+		public void ABounceAboveTheJumpHeightIsNotCatchableAtItsTop()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Field(model);
+			Reflect.Set(model.FielderConstants, "_maxReachingCatchHeight", 2.3f);
+			Reflect.Set(model.FielderConstants, "_maxJumpingCatchHeight", 2.9f);
+			BaseballSubTrajectory bounce = OnField.Hit(new Vector3(0f, 1f, 0f), new Vector3(5f, 30f, 5f)).SubTrajectory[1];
+			float minHeight, maxHeight;
+			CatchSolver.GetCatchHeightRange(eCatchType.Jumping, false, false, out minHeight, out maxHeight);
+			List<TimeRange> jump = CatchSolver.GetTimeRangesLimitedWithHeight(minHeight, maxHeight, bounce,
+			                                                                  new List<TimeRange> { new TimeRange(0f, bounce.duration) });
+			Assert.Equal(2, jump.Count);
+		}
+
+		/// <summary>
 		/// A ball a fielder drops at the top of the wall, popping out toward the stands: the
 		/// trajectory Baseball.OnDropped builds is constrained to the field, so it comes down inside
 		/// (not over the wall, where Baseball.IsHomeRun would count it).
