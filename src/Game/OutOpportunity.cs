@@ -90,7 +90,9 @@ namespace Game
 			if (TargetBase != null)
 			{
 				Vector2 runnerPosition = TargetRunner.GetXZPosition();
-				_timeRunnerToBase = GetRunnerToBaseTime(runnerPosition);
+				// A blocked runner never gets to his base (as Runner.TimeToBase has it): a throw or a
+				// run there puts him out however far away the fielder is.
+				_timeRunnerToBase = TargetRunner.IsBlocked ? float.PositiveInfinity : GetRunnerToBaseTime(runnerPosition);
 
 				Vector3 catchPosition;
 				_timeFielderThrowToBase = GetThrowTimeWithThrowAnimTime(Fielder, TargetBase, out catchPosition);

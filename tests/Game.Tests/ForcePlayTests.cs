@@ -52,18 +52,48 @@ namespace Game.Tests
 				run.Run(PlayerRun.ToTheFirstPitch,
 					(Action)(() =>
 					{
-						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
-						Runner runner = BatterOn(model, eBaseType.ke_SecondBase);
-						runner.RunToNextBase();
-						Runner onThird = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
-						Reflect.Set(onThird, "_isTouchingCurrentBase", true);
-						Vector3 third = model.Bases[(int)eBaseType.ke_ThirdBase].RunnerPosition;
-						runner.SetPosition(third + (model.Bases[(int)eBaseType.ke_SecondBase].RunnerPosition - third).normalized * 1.5f);
+						Runner runner = BlockedShortOfThird(ManagerSingleton<BallGameModel>.Instance);
 
 						Assert.True(runner.IsBlocked);
 						Assert.Equal(runner.GetXZPosition(), runner.GetFuturePosition(0.25f));
 					}));
 			}
+		}
+
+		/// <summary>
+		/// A fielder with the ball far from a runner held short of his base has an out at that base
+		/// (a throw there, or a run to it): the runner never reaches it. The catcher holding the ball at home while the
+		/// runner from second stood short of the base the runner from first had taken saw no out,
+		/// and the play never ended.
+		/// </summary>
+		[Fact]
+		public void AFarFielderHasAnOutOnABlockedRunner()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run(PlayerRun.ToTheFirstPitch,
+					(Action)(() =>
+					{
+						BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+						OutOpportunity opportunity = new OutOpportunity(BlockedShortOfThird(model), model.FielderCollection.Get(eDefensePosition.ke_Catcher));
+
+						opportunity.ComputeOutNow();
+
+						Assert.NotEqual(OutOpportunity.eOutType.None, opportunity.OutType);
+					}));
+			}
+		}
+
+		/// <summary>The current batter as the runner from second, running to third and 1.5 m short of it, where another runner stands.</summary>
+		private static Runner BlockedShortOfThird(BallGameModel model)
+		{
+			Runner runner = BatterOn(model, eBaseType.ke_SecondBase);
+			runner.RunToNextBase();
+			Runner onThird = OnField.RunnerOn(model, eBaseType.ke_ThirdBase);
+			Reflect.Set(onThird, "_isTouchingCurrentBase", true);
+			Vector3 third = model.Bases[(int)eBaseType.ke_ThirdBase].RunnerPosition;
+			runner.SetPosition(third + (model.Bases[(int)eBaseType.ke_SecondBase].RunnerPosition - third).normalized * 1.5f);
+			return runner;
 		}
 
 		/// <summary>The game's current batter, no longer batting, standing on a base as its runner.</summary>
