@@ -48,14 +48,16 @@ namespace Game.Tests
 						ended = true;
 					}
 				};
-				object[] lines = new object[6 + 3 * 25];
-				Array.Copy(new object[] { "Return\nwait 100\nReturn", "tap Play", "tap Exhibition", "tap Next", "Return\nwait 30\nReturn", "wait 1800" }, lines, 6);
-				for (int i = 6; i < lines.Length; i += 3)
+				int steps = 0;
+				// The user times his swing to the pitch: Space once it is 0.15 s in front of home plate.
+				Func<string> play = () =>
 				{
-					lines[i] = "hold 12 Space";
-					lines[i + 1] = "wait 40";
-					lines[i + 2] = check;
-				}
+					check();
+					return ended || ++steps > 6000 ? "quit" : ManagerSingleton<BallGameModel>.Instance.Baseball != null && OnField.PitchWithin(ManagerSingleton<BallGameModel>.Instance, 0.15f) ? "hold 12 Space" : "wait 1";
+				};
+				object[] lines = new object[6 + 6000];
+				Array.Copy(new object[] { "Return\nwait 100\nReturn", "tap Play", "tap Exhibition", "tap Next", "Return\nwait 30\nReturn", "wait 1800" }, lines, 6);
+				for (int i = 6; i < lines.Length; i++) lines[i] = play;
 				run.Run(lines);
 
 				Assert.True(fielded && ended, "fielded " + fielded + ", ended " + ended + "\n" + run.GameLog);
