@@ -53,7 +53,8 @@ namespace Game.Tests
 				Func<string> play = () =>
 				{
 					check();
-					return ended || ++steps > 6000 ? "quit" : ManagerSingleton<BallGameModel>.Instance.Baseball != null && OnField.PitchWithin(ManagerSingleton<BallGameModel>.Instance, 0.15f) ? "hold 12 Space" : "wait 1";
+					if (ended || ++steps > 6000) return "quit";
+					return OnField.PitchWithin(ManagerSingleton<BallGameModel>.Instance, 0.15f) ? "hold 12 Space" : "wait 1";
 				};
 				object[] lines = new object[6 + 6000];
 				Array.Copy(new object[] { "Return\nwait 100\nReturn", "tap Play", "tap Exhibition", "tap Next", "Return\nwait 30\nReturn", "wait 1800" }, lines, 6);

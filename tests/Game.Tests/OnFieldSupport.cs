@@ -237,12 +237,13 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Whether a pitch, not yet hit, is coming and lies within the given seconds of home plate
-		/// (the origin) at its speed: the moment a timed swing starts.
+		/// (the origin) at its speed: the moment a timed swing starts. None between half innings,
+		/// while the ball is disposed.
 		/// </summary>
 		public static bool PitchWithin(BallGameModel model, float seconds)
 		{
 			Baseball ball = model.Baseball;
-			return model.WasBallPitched && !model.WasBallHit && Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * seconds;
+			return ball != null && model.WasBallPitched && !model.WasBallHit && Vector3.Dot(ball.GetPosition(), ball.PitchVelocity) < 0f && ball.GetPosition().magnitude <= ball.PitchVelocity.magnitude * seconds;
 		}
 
 		/// <summary>
