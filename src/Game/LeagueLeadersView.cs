@@ -783,7 +783,7 @@ namespace Game
         /// </summary>
         public void GetNextPosition()
         {
-            // Steps forward past positions that have no filter of their own; going past Designate
+            // Steps forward past positions that have no filter of their own; going past Count
             // wraps to StartingPitcher.
             _currPosition += 1;
 
@@ -796,7 +796,7 @@ namespace Game
 
             // Count (all positions) follows Designate, so forward steps from Designate land on
             // Count and the next step wraps.
-            if (_currPosition > eRBITeamPosition.DesignatedHitter)
+            if (_currPosition > eRBITeamPosition.Count)
             {
                 _currPosition = eRBITeamPosition.StartingPitcher;
             }

@@ -52,6 +52,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeagueLeadersStepsForwardFromDesignatedHitterToAllThenWraps()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				string all = null;
+				run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Full Roster\ntap Select\ntap Next\ntap 52 Games\ntap LEAGUE LEADERS\n"
+					+ string.Concat(Enumerable.Repeat("swipe PositionSwipeMonitor right\n", 11)),
+					(Action)(() => all = run.Screen.Describe()), "swipe PositionSwipeMonitor right\n");
+
+				Assert.Contains("/CurrentPositionTitle: All\n", all);
+				Assert.Contains("/CurrentPositionTitle: P\n", run.Screen.Describe());
+			}
+		}
+
+		[Fact]
 		public void TheRosterPanelShowsAPitchersPitchingLine()
 		{
 			using (PlayerRun run = new PlayerRun())
