@@ -256,7 +256,7 @@ namespace Game
                 UIScreenViewMgr.Instance.FocusController.SetFocus(null, PrimaryDevice);
             }
 
-            int scheduleGameDayOfYear = -1;
+            int scheduleGameDayOfYear = new DateTime(matchForTheMonth[0].Date.Year, matchForTheMonth[0].Date.Month, 1).DayOfYear - 1;
             bool outOfReach = false;
 
             bool gamesOver = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.AllGamesPlayed;

@@ -42,5 +42,25 @@ namespace Game.Tests
 				Assert.Contains("M_SeasonHubPrefab(Clone)/LabelsToLocalize6: " + record.Wins + "-" + record.Losses, run.Screen.Describe());
 			}
 		}
+
+		/// <summary>
+		/// An off day before the first game of its month (ORCAS' July 1, between their games of June
+		/// 30 and July 2) is offered as its own date and simulates every game before it.
+		/// </summary>
+		[Fact]
+		public void AnOffDayBeforeItsMonthsFirstGameSimulatesUpToIt()
+		{
+			using (PlayerRun run = new PlayerRun("--frames", "9000"))
+			{
+				string log = run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\n"
+					+ string.Concat(Enumerable.Repeat("tap DownArrow\n", 7)) + "tap Next\ntap 52 Games\n"
+					+ "tap CalendarSection\nswipe 15 right\ntap 1\nshow\ntap Confirm\n");
+
+				Assert.Contains("PopupDescription: Simulate all games up to July 1?\n", log);
+				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
+				Assert.Equal(season.UserSchedule.Count(g => g.Date.Month < 7), season.GamesPlayed);
+				Assert.Equal(new DateTime(2017, 7, 2), season.NextGame.Date.Date);
+			}
+		}
 	}
 }
