@@ -210,6 +210,7 @@ namespace Game
             // save's teams when the game starts.
             LoadSavedRoster();
 
+            gameSetup.SetMercyRule(IsMercy);
             gameSetup.PrepareGame(this.HomeTeam, this.AwayTeam, this.IsUserHometeam, NumberOfInnings, continueGame);
         }
     }

@@ -45,6 +45,23 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// An exhibition whose Game Options turn the mercy rule off, saved and quit in its first
+		/// inning, is continued on the next start with the mercy rule still off.
+		/// </summary>
+		[Fact]
+		public void AContinuedExhibitionKeepsItsMercyRuleOff()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\nwait 100\nReturn\ntap Play\ntap Exhibition\nJoystickButton2\ntap MercyRuleStepper/NextIndicator\ntap Back\ntap Next\nReturn\nwait 30\nReturn\nwait 300",
+					SaveAndQuit, SaveAndQuit, SaveAndQuit);
+				string log = run.Run("tap Continue Game\ntap OK\nwait 30");
+				Assert.Equal("eInGameContext", run.Screen.GameFlowContext);
+				Assert.False(ManagerSingleton<GlobalData>.Instance.GameSetup.GetMercyRule(), log);
+			}
+		}
+
+		/// <summary>
 		/// A whole game from the start, typed lines only: Fielding Control Automatic in Settings, a
 		/// two-inning exhibition with the mercy rule off; the user swings at every pitch, the computer
 		/// fields the balls put in play, and the game reaches Final, its post-game stats and the Play
