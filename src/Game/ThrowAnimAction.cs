@@ -227,7 +227,7 @@ namespace Game
             }
 
             ManagerSingleton<BallGameModel>.Instance.DispatchBallThrownAttempt(_fielder, _throwData.Receiver,
-                _fielder.ThrowLocation, landingTime, _fielder.ThrowType, catchSide, _throwData.IsLeadingThrow, _throwData.CatchAnimData);
+                _throwData.ThrowLocation, landingTime, _throwData.ThrowType, catchSide, _throwData.IsLeadingThrow, _throwData.CatchAnimData);
         }
 
         private Vector3 GetThrowVariability(Vector2 throwPos, Vector2 initialPos, float throwDistance, eThrowLocation throwLocation,

@@ -8,8 +8,8 @@ namespace Game.Tests
 	/// Fielding plays: a ball in play from the start program, fielded by the computer's fielders,
 	/// whose play ends with the next batter up; a runner of the user's side, on a ball in play, left
 	/// to the AI; a throw past its base stopped by the fence; a throw to a fielder a foul stopped
-	/// mid-run; and the runners' side of a catch, through the runner's controller on the smallest
-	/// model state (OnFieldSupport builds it).
+	/// mid-run; the base a thrown ball is headed for; and the runners' side of a catch, through
+	/// the runner's controller on the smallest model state (OnFieldSupport builds it).
 	/// </summary>
 	[Collection("Engine")]
 	public class FieldingTests : IDisposable
@@ -179,6 +179,30 @@ namespace Game.Tests
 				{
 					// The ball comes to him in 0.6 s; he holds it until he throws it back.
 					Assert.True(receiver.HasBall, "speed " + receiver.ActualMoveSpeed + ", ball at " + ManagerSingleton<BallGameModel>.Instance.Baseball.GetPosition());
+				}));
+			}
+		}
+
+		/// <summary>
+		/// A throw to first, as the shortstop's tree computes it (which clears his throw request
+		/// once its data is stored) and lets it go: while it flies, the ball game's throw target is
+		/// first base. It was the cleared request's ke_None.
+		/// </summary>
+		[Fact]
+		public void AThrownBallsTargetIsTheBaseThrownTo()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run(PlayerRun.ToTheFirstPitch, (Action)(() =>
+				{
+					BallGameModel model = ManagerSingleton<BallGameModel>.Instance;
+					Fielder shortstop = model.FielderCollection.Get(eDefensePosition.ke_Shortstop);
+					shortstop.ThrowLocation = eThrowLocation.ke_FirstBase;
+					shortstop.ThrowType = eThrowType.OutAttempt;
+					shortstop.FielderBT.FindTask<ComputeThrowDataAction>().OnStart();
+					Reflect.Call(shortstop.FielderBT.FindTask<ThrowAnimAction>(), "OnThrowballAnimEvent", (UnityEngine.AnimationEvent)null);
+
+					Assert.Equal(eThrowLocation.ke_FirstBase, model.ThrowTargetLocation);
 				}));
 			}
 		}
