@@ -2225,9 +2225,9 @@ namespace Game
 				if( UIScreenFactory.CalendarViewInstance != null )
 				{
 					int fbgmDay = UIScreenFactory.CalendarViewInstance.SimGameDay;
-					// Converts the one-based calendar day into a date in Franchise.kCurrentYear.
+					// Converts the one-based calendar day into a date in the current season's year.
 					// Day 1 gives January 1, and day 32 gives February 1 (1 January plus 31 days).
-					DateTime dayToSim = new DateTime( Franchise.kCurrentYear, 1, 1 ).AddDays( fbgmDay -1 );
+					DateTime dayToSim = new DateTime( ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.CurrentYear, 1, 1 ).AddDays( fbgmDay -1 );
 					dayText = Season.GetMonthDayString( dayToSim );
 				}
 

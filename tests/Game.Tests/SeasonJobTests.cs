@@ -62,5 +62,29 @@ namespace Game.Tests
 				Assert.Equal(new DateTime(2017, 7, 2), season.NextGame.Date.Date);
 			}
 		}
+
+		/// <summary>
+		/// In the leap-year season 2020, the fourth, after three are played out from the calendar and
+		/// the hub (September 30, the postseason, the next season), the popup names the day tapped,
+		/// ORCAS' off day July 1, and simulates every game before it.
+		/// </summary>
+		[Fact]
+		public void ALeapYearSeasonsCalendarNamesTheDayTapped()
+		{
+			string playOut = "tap CalendarSection\n" + string.Concat(Enumerable.Repeat("swipe 15 right\n", 3)) + "tap 30\ntap Confirm\ntap Back\n"
+				+ "tap Advance to Postseason\ntap Continue Franchise\n" + string.Concat(Enumerable.Repeat("tap Simulate Game\ntap Confirm\n", 20))
+				+ "tap Advance to Next Season\n";
+			using (PlayerRun run = new PlayerRun("--frames", "9000"))
+			{
+				string log = run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\n"
+					+ string.Concat(Enumerable.Repeat("tap DownArrow\n", 7)) + "tap Next\ntap 52 Games\n" + string.Concat(Enumerable.Repeat(playOut, 3))
+					+ "tap CalendarSection\nswipe 15 right\ntap 1\nshow\ntap Confirm\n");
+
+				Assert.Contains("PopupDescription: Simulate all games up to July 1?\n", log);
+				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
+				Assert.Equal(2020, season.CurrentYear);
+				Assert.Equal(new DateTime(2020, 7, 2), season.NextGame.Date.Date);
+			}
+		}
 	}
 }
