@@ -12,6 +12,13 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class SeasonJobTests
 	{
+		/// <summary>Typed lines from the start to a new 52-game Classic Roster franchise of ORCAS, on its season hub.</summary>
+		private static readonly string ToOrcasHub = "Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\n"
+			+ string.Concat(Enumerable.Repeat("tap DownArrow\n", 7)) + "tap Next\ntap 52 Games\n";
+
+		/// <summary>Typed lines from the hub: the calendar's July 1 (the month after June), its popup shown, then confirmed.</summary>
+		private const string JulyFirst = "tap CalendarSection\nswipe 15 right\ntap 1\nshow\ntap Confirm\n";
+
 		[Fact]
 		public void TypedInputStartsAFranchiseAndSimulatesItsDays()
 		{
@@ -52,9 +59,7 @@ namespace Game.Tests
 		{
 			using (PlayerRun run = new PlayerRun("--frames", "9000"))
 			{
-				string log = run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\n"
-					+ string.Concat(Enumerable.Repeat("tap DownArrow\n", 7)) + "tap Next\ntap 52 Games\n"
-					+ "tap CalendarSection\nswipe 15 right\ntap 1\nshow\ntap Confirm\n");
+				string log = run.Run(ToOrcasHub + JulyFirst);
 
 				Assert.Contains("PopupDescription: Simulate all games up to July 1?\n", log);
 				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
@@ -76,9 +81,7 @@ namespace Game.Tests
 				+ "tap Advance to Next Season\n";
 			using (PlayerRun run = new PlayerRun("--frames", "9000"))
 			{
-				string log = run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Classic Roster\ntap Select\n"
-					+ string.Concat(Enumerable.Repeat("tap DownArrow\n", 7)) + "tap Next\ntap 52 Games\n" + string.Concat(Enumerable.Repeat(playOut, 3))
-					+ "tap CalendarSection\nswipe 15 right\ntap 1\nshow\ntap Confirm\n");
+				string log = run.Run(ToOrcasHub + string.Concat(Enumerable.Repeat(playOut, 3)) + JulyFirst);
 
 				Assert.Contains("PopupDescription: Simulate all games up to July 1?\n", log);
 				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
