@@ -39,8 +39,8 @@ public class Archive
 		LogicError		= 3,
 	}
 	
-	public int Version { get { return BitConverter.ToInt32(Buffer, _kVersionOffset); } }
-	public int FormatVersion { get { return BitConverter.ToInt32(Buffer, _kFormatVersionOffset); } }
+	public int Version { get { return BitConverter.ToInt32(Buffer, _offset + _kVersionOffset); } }
+	public int FormatVersion { get { return BitConverter.ToInt32(Buffer, _offset + _kFormatVersionOffset); } }
 	public int FileCount { get { return GetFileCount(Buffer, _offset); } }
 	
 	public byte[] Buffer { get; private set; }
@@ -81,10 +81,10 @@ public class Archive
 			
 		// The first four bytes hold a hash of the metadata that follows them; on a mismatch no
 		// archive is created.
-		int hash = BitConverter.ToInt32(buffer, 0);
+		int hash = BitConverter.ToInt32(buffer, offset);
 
-		int metaDataEnd = kFileCountOffset + BitConverter.ToInt32(buffer, kFileCountOffset) * kFileInfoSize;
-		int computedHash = GameFramework.Hash.Jenkins96.ComputeHash(buffer, 4, metaDataEnd);
+		int metaDataEnd = kFileCountOffset + GetFileCount(buffer, offset) * kFileInfoSize;
+		int computedHash = GameFramework.Hash.Jenkins96.ComputeHash(buffer, offset + 4, metaDataEnd);
 
 		//Hash
 		if (hash != computedHash)
@@ -112,7 +112,7 @@ public class Archive
 	/// </summary>
 	public FileInfo GetFileInfo(int index)
 	{
-		int offset = _kFileInfoOffset + index * kFileInfoSize;
+		int offset = _offset + _kFileInfoOffset + index * kFileInfoSize;
 		int fileOffset = BitConverter.ToInt32(Buffer, offset); offset += 4;
 		int fileLength = BitConverter.ToInt32(Buffer, offset); offset += 4;
 		string path = Encoding.ASCII.GetString(Buffer, offset, kRelativePathLength).Trim('\0');
