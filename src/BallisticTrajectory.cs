@@ -163,8 +163,10 @@ public class BallisticTrajectory : ITrajectory
     public bool GetPositiontHeightAtXZ(Vector2 groundPos, out float result)
     {
         var ballToVelocityX = HorizontalVelocity.x;
-        // This is the time at which x reaches groundPos.x. groundPos.y is not used.
-        var endHeight = (groundPos.x - _startPosition.x)/ballToVelocityX;
+        // This is the time at which x reaches groundPos.x, or z reaches groundPos.y when x does not move.
+        var endHeight = ballToVelocityX != 0f
+            ? (groundPos.x - _startPosition.x)/ballToVelocityX
+            : (groundPos.y - _startPosition.z)/HorizontalVelocity.y;
 
         // It's okay to have endHeight being a couple centimeters larger/smaller than computed due to rounding errors
         if (endHeight.AreGreaterThanOrEqual(0f, 0.1f) && endHeight.AreLessThanOrEqual(Duration, 0.1f))
