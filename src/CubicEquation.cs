@@ -175,6 +175,7 @@ public class CubicEquation: iEquationSolver
 			NumRealSolutions = 1;
 			_realSolutions = new List<double>(1){(float)sol1};
 			_complexSolutions = new Complex[]{sol2, sol3};
+			HasComplexSolutions = true;
 		}
 		
 		public int NumRealSolutions { get; private set; }
