@@ -301,8 +301,8 @@ public class DebugTools
 		// A resolution of 8 gives 45-degree segments, and a resolution of 0 or less draws nothing.
 		for(int i = 0; i < resolution; i++)
 		{
-			var startPos = center + (eastPos.Rotate(360 / resolution * i)).ToVector3XZ();
-			var endPos = center + (eastPos.Rotate(360 / resolution * (i + 1))).ToVector3XZ();
+			var startPos = center + (eastPos.Rotate(360f / resolution * i)).ToVector3XZ();
+			var endPos = center + (eastPos.Rotate(360f / resolution * (i + 1))).ToVector3XZ();
 			Debug.DrawLine(startPos, endPos, color);
 		}
 	}
