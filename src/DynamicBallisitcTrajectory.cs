@@ -129,7 +129,7 @@ public class DynamicBallisitcTrajectory : ITrajectory
     }
 
     /// <summary>
-    /// Solves along X only and uses groundPos.y as the right-hand value. A time before the start
+    /// Solves along X, or along Z when X does not move, with zero as the right-hand value. A time before the start
     /// returns the start height, and a time after Duration returns ball-radius height.
     /// </summary>
     public bool GetPositiontHeightAtXZ(Vector2 groundPos, out float result)
@@ -137,7 +137,14 @@ public class DynamicBallisitcTrajectory : ITrajectory
         result = 0.0f;
         float solution1, solution2;
 
-        GetSolution(_acceleration.x, _horizontalVelocity.x, groundPos.x, _startPosition.x, groundPos.y, out solution1, out solution2);
+        if (_horizontalVelocity.x == 0.0f && _acceleration.x == 0.0f)
+        {
+            GetSolution(_acceleration.z, _horizontalVelocity.y, groundPos.y, _startPosition.z, 0.0f, out solution1, out solution2);
+        }
+        else
+        {
+            GetSolution(_acceleration.x, _horizontalVelocity.x, groundPos.x, _startPosition.x, 0.0f, out solution1, out solution2);
+        }
 
         const float epsilon = 0.1f;
         // The 0.1 tolerance accepts solutions that lie just outside [0, Duration].
@@ -280,8 +287,8 @@ public class DynamicBallisitcTrajectory : ITrajectory
 
     public float GetTimeForReachingDistanceZ(float distanceZ)
     {
-        // Uses 0.25 here where the X axis uses 0.5, so Z time uses half the Z acceleration.
-        float A = 0.25f * _acceleration.z;
+        // Uses 0.5 as on the X axis, matching GetPosition.
+        float A = 0.5f * _acceleration.z;
         float B = _horizontalVelocity.y;
         float C = -distanceZ;
 
