@@ -133,12 +133,12 @@ public class Ellipse {
 
 	public Vector2 SnapPointToEllipse(Vector2 av2_LocalPoint) {
 		// The result keeps the point's x/y ratio, so it stays on the line through the center and
-		// the point. Its y is the positive root.
-		float a = av2_LocalPoint.x / av2_LocalPoint.y;
+		// the point. It lies on the same side of the center as the point.
+		float a = 1 / Mathf.Sqrt(Mathf.Pow(av2_LocalPoint.x / this.mf_SemiMajorAxis, 2) + Mathf.Pow(av2_LocalPoint.y / this.mf_SemiMinorAxis, 2));
 
 		Vector2 v2_Result;
-		v2_Result.y = Mathf.Sqrt(1 / (Mathf.Pow(a / this.mf_SemiMajorAxis, 2) + Mathf.Pow(this.mf_SemiMinorAxis, -2)));
-		v2_Result.x = av2_LocalPoint.x * v2_Result.y / av2_LocalPoint.y;
+		v2_Result.y = av2_LocalPoint.y * a;
+		v2_Result.x = av2_LocalPoint.x * a;
 
 		return v2_Result;
 	}
