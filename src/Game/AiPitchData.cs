@@ -79,7 +79,7 @@ namespace Game
 		private Vector2 ComputePitchTarget(bool inStrikeZone, eHandedness pitcherHandedness, eZoneDifficulty zoneDifficulty, ePitchSide pitchSide)
 		{
 			BoxCollider strikeZone = ManagerSingleton<BallGameModel>.Instance.StrikeZoneCollider;
-			Vector2 zoneCenter = (strikeZone.center + strikeZone.transform.forward).ToVector2XZ() * (strikeZone.size.z * 0.5f);
+			Vector2 zoneCenter = strikeZone.transform.TransformPoint(strikeZone.center + Vector3.forward * (strikeZone.size.z * 0.5f)).ToVector2XZ();
 			Vector2 zoneRight = strikeZone.transform.right.ToVector2XZ();
 			float zoneHalfWidth = strikeZone.size.x * 0.5f;
 			float batterHalfWidth = ManagerSingleton<BallGameModel>.Instance.Baseball.BattingViewRadius;
@@ -101,9 +101,8 @@ namespace Game
 			// Assumption: strike zone x = 0;
 			float distanceLimit = UnityEngine.Random.Range(zoneLimits[0], zoneLimits[1]);
 
-			// Batter half-width is added again on top of the limits, which already include it, so
-			// the target sits that much further out.
-			Vector2 pitchTarget = zoneCenter + (zoneRight * pitchSideDir * (distanceLimit + batterHalfWidth));
+			// The limits already include the batter half-width, so the distance is used as is.
+			Vector2 pitchTarget = zoneCenter + (zoneRight * pitchSideDir * distanceLimit);
 			return pitchTarget;
 		}
 
