@@ -877,7 +877,7 @@ namespace Game
                         }
                         //If my are forced to run and the fielder is touching my target base, then This is incorrect
                         //when targetbase == current I am touching a guy, and he has the ball.
-                        if (!ranToForcedBase && Runner.TargetBase.BaseType != Runner.CurrentBase.BaseType)
+                        if (!ranToForcedBase && Runner.TargetBase != null && Runner.TargetBase.BaseType != Runner.CurrentBase.BaseType)
                         {
                             ReturnToPreviousBase(Runner.CurrentBase.Type);
                         }
