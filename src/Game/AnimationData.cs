@@ -418,7 +418,7 @@ namespace Game {
 		public static float GetThrowerMoveDisplacement(Fielder thrower, Vector2 throwTarget) {
 			AnimationData.Data animData = GetThrowAnimData(thrower, throwTarget);
 			if (animData != null) {
-				return animData.AnimationRadiusXZ;
+				return animData.RootMotionDisplacement;
 			}
 
 			// No matching throw data means no movement is assumed.
