@@ -263,12 +263,13 @@ namespace Game
                     break;
             }
 
-			// The callback is one-shot. It is cleared after it runs so that a later save does not
+			// The callback is one-shot. It is cleared before it runs so that a later save does not
 			// fire it again.
 			if(_saveCallback != null)
 			{
-				_saveCallback();
+				Action saveCallback = _saveCallback;
 				_saveCallback = null;
+				saveCallback();
 			}
         }
 		
@@ -457,14 +458,18 @@ namespace Game
              // to avoid a null profile.
              if (_enabled && (_userProfile.IsSaveEnabled))
             {
-            _isSavingUserData = true;
                 if (_saveGameInProgress != null)
                 {
+                    _isSavingUserData = true;
                 	HasAutoSave = isValid;
                     _saveTime = System.DateTime.Now;
 				_saveCallback = callback;
                 // The caller's progress is copied into the held instance. The caller can keep
                 // changing its own object.
+                if (_gameInProgress == null)
+                {
+                    _gameInProgress = new GameInProgress();
+                }
                 _gameInProgress.CopyDataFrom(progress);
                 _gameInProgress.IsDataValid = isValid;
                 _saveGameInProgress.Save(_gameInProgress);
