@@ -10,6 +10,7 @@ namespace Game
 {
     public partial class BallGameModel : ManagerSingleton<BallGameModel>, IStateSyncedObject
     {
+        private System.Action _introAnimCallback;
 		/// <summary>
 		/// Setup using the settings from GlobalData's GameSetup object.
 		/// </summary>
@@ -289,7 +290,8 @@ namespace Game
                     else
                     {
                         // If render settings are not ready yet, the outro is deferred to
-                        // OnSceneRenderSettingsComplete; that path ignores the callback argument.
+                        // OnSceneRenderSettingsComplete; that path uses the stored callback.
+                        _introAnimCallback = callback;
                         SceneRenderSettings.Instance.OnSceneRenderSettingsReady += OnSceneRenderSettingsComplete;
                     }
                 }
@@ -303,7 +305,9 @@ namespace Game
 
         public void OnSceneRenderSettingsComplete()
         {
-            ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay(0.5f, BladeScreenWipe.eWipeState.Outro);
+            System.Action introCallback = _introAnimCallback;
+            _introAnimCallback = null;
+            ManagerSingleton<BladeScreenWipe>.Instance.WipeScreenToStateWithDelay(0.5f, BladeScreenWipe.eWipeState.Outro, introCallback);
             // Unsubscribes after the first notification so the wipe runs only once.
             SceneRenderSettings.Instance.OnSceneRenderSettingsReady -= OnSceneRenderSettingsComplete;
         }
