@@ -431,7 +431,7 @@ namespace Game
             bool isNetworkObserver = !(ManagerSingleton<GlobalData>.Instance.GameSetup.GetUserOffense().Device == Device.LocalUserCount);
 
             // The batting practice runner and the new batter both use the Runner key. If both
-            // apply, Dictionary.Add throws on the duplicate key.
+            // apply, the one entry creates two runners.
             if (ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPractice && ManagerSingleton<GlobalData>.Instance.GameSetup.BattingPracticeNewRunnerBase != eBaseType.ke_None)
             {
                 // Create a second runner for our BP runner
@@ -440,7 +440,8 @@ namespace Game
 
             if (newBatter)
             {
-                creationData.Add(typeof(Runner), new CreationInfo(typeof(Runner), 1, isNetworkObserver));
+                int runnerCount = creationData.ContainsKey(typeof(Runner)) ? 2 : 1;
+                creationData[typeof(Runner)] = new CreationInfo(typeof(Runner), runnerCount, isNetworkObserver);
             }
 
             if (newHalfInning)
