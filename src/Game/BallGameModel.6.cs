@@ -646,8 +646,11 @@ namespace Game
                         // in this case all fielders are already catching the normal way, update everyone's catches
                         FindBestCatcher(outfieldWedgeFielders, -1, 0, false);
                         // notify that we have a new best catcher so that necessary playbook actions can be executed
-                        BestCatcherPosition = BestCatcher.DefensivePosition;
-                        DispatchReassignPlaybookActions(failedFielder);
+                        if (BestCatcher != null)
+                        {
+                            BestCatcherPosition = BestCatcher.DefensivePosition;
+                            DispatchReassignPlaybookActions(failedFielder);
+                        }
                     } else if(ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory != null)
                     {
                         failedFielder.RecalculateCatches();
