@@ -313,10 +313,10 @@ namespace Game {
                     EndHalfInning();
                 }
 
-                // Clients wipe only for an in-play home run; once the half inning is over, the
+                // Clients wipe only for a home run; once the half inning is over, the
                 // half-inning swap does its own wipe, so the flag carries the same test the host
                 // applies below.
-                SendServerToClientRPC("RPC_ResetWipe", RPCMode.Others, Baseball.IsHomeRun && !IsHalfInningOver());
+                SendServerToClientRPC("RPC_ResetWipe", RPCMode.Others, (Baseball.IsHomeRun || Baseball.IsFoulPoleHomeRun) && !IsHalfInningOver());
 
 				// Observers get their wipe and pause-button state through RPC_ResetWipe, so only
 				// the host and active players run this block.
@@ -691,9 +691,9 @@ namespace Game {
 
         [RPC]
         private void RPC_ReplaceBatter(int playerDataID) {
-			// The player ID is looked up in the roster of the defense side. The ID has to be
+			// The player ID is looked up in the roster of the offense side. The ID has to be
 			// there, or the null result fails in ReplaceBatter.
-			eRosterType rosterType = GlobalData.GameSetup.GetRosterType(GetDefenseSide());
+			eRosterType rosterType = GlobalData.GameSetup.GetRosterType(GetOffenseSide());
 			ReplaceBatter(ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(playerDataID));
         }
 
@@ -712,7 +712,7 @@ namespace Game {
 
         [RPC]
         private void RPC_ReplaceBatterWithPitcher(int playerDataID) {
-            eRosterType rosterType = GlobalData.GameSetup.GetRosterType(GetDefenseSide());
+            eRosterType rosterType = GlobalData.GameSetup.GetRosterType(GetOffenseSide());
             ReplaceBatterWithPitcher(ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(playerDataID));
         }
 
