@@ -104,9 +104,11 @@ namespace Game
                 {
                     OnFenceCollision(fenceEvent);
                 }
-
-                // Track the fence check
-                LastFenceEventChecked++;
+                else
+                {
+                    // Track the fence check
+                    LastFenceEventChecked++;
+                }
             }
         }
 
