@@ -129,17 +129,16 @@ namespace Game
                 {
                     // A ball with catch data is only judged over the fence once its trajectory has
                     // ended.
-                    if (Baseball.CatchData == null || currentTime > Baseball.Trajectory.EndTime)
+                    if (Baseball.CatchData == null || Baseball.Trajectory == null || currentTime > Baseball.Trajectory.EndTime)
                     {
-                        if (bestCatcher != null && bestCatcher.HasCatches)
+                        // With no possible catch it is judged at once. Otherwise waits until the best
+                        // fielder's last catch window has passed, unless all of that fielder's
+                        // catches are chasing ones.
+                        if (bestCatcher == null || !bestCatcher.HasCatches ||
+                            (!bestCatcher.OnlyHasChasingCatches() && currentTime > bestCatcher.BestCatch.MaxTime) || bestCatcher.OnlyHasChasingCatches())
                         {
-                            // Waits until the best fielder's last catch window has passed, unless
-                            // all of that fielder's catches are chasing ones.
-                            if ((!bestCatcher.OnlyHasChasingCatches() && currentTime > bestCatcher.BestCatch.MaxTime) || bestCatcher.OnlyHasChasingCatches())
-                            {
-                                OnOverFence();
-                                ++_nextFenceEventIndex;
-                            }
+                            OnOverFence();
+                            ++_nextFenceEventIndex;
                         }
                     }
                 }
