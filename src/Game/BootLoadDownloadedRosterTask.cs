@@ -30,7 +30,13 @@ namespace Game
                 // returning Running after the bundle has loaded.
                 if(rosterBundleStatus != Status.Running)
                 {
-                    if (ManagerSingleton<SimulationDataManager>.IsValid())
+                    if (rosterBundleStatus != Status.Succeeded)
+                    {
+                        RosterUtils.HasDownloadableRoster = false;
+                        rosterBundleLoadingTask = null;
+                        _status = rosterBundleStatus;
+                    }
+                    else if (ManagerSingleton<SimulationDataManager>.IsValid())
                     {
                         // Here we need to let know to persistent entities that we have updated team pictures
                         ManagerSingleton<SimulationDataManager>.Instance.UpdateUpdatedTeamList();
