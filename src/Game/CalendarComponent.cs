@@ -111,9 +111,9 @@ namespace Game
 					ChangeMonth(1);
 					break;
 				case UIEventID.eJumpMonth:
-					// Indexes the next unplayed game, which is out of range once every game has
+					// Indexes the next unplayed game, or the last game once every game has
 					// been played.
-					GameSchedule nextGame = _schedule[_currentSeason.GamesPlayed];
+					GameSchedule nextGame = _schedule[_currentSeason.AllGamesPlayed ? _currentSeason.GamesPlayed - 1 : _currentSeason.GamesPlayed];
 					int nextMonth = nextGame.Date.Month;
 					ChangeMonth(nextMonth - _currentShowedMonth);
 					break;
