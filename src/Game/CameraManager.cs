@@ -221,6 +221,8 @@ namespace Game
 				else
 					this.task = new TaskSequence(new TimerTask(delay, !true), new DelegateTask(() => { this.DoChangeMode(mode); }));
 			}
+			else
+				this.task = null;
 		}
 
 		public void SetSideCameraActive(eThrowLocation aBase, bool isActive)
@@ -258,16 +260,16 @@ namespace Game
 			}
 
 			if (notify)
-				OnSideCameraChange(firstBaseCamera.enabled, thirdBaseCamera.enabled);
+				OnSideCameraChange(this._firstBaseCameraEnable, this._thirdBaseCameraEnable);
 		}
 
 		public bool IsSideCameraActive(eThrowLocation aBase)
 		{
 			bool active = false;
 			if (aBase == eThrowLocation.ke_FirstBase)
-				active = this._cameraList[this._firstBaseCameraIndex].enabled;
+				active = this._firstBaseCameraEnable;
 			else if (aBase == eThrowLocation.ke_ThirdBase)
-				active = this._cameraList[this._thirdBaseCameraIndex].enabled;
+				active = this._thirdBaseCameraEnable;
 			
 			return active;
 		}
