@@ -174,10 +174,10 @@ namespace Game
                                     // distance test.
                                     if (((absorbTag && isRunningAtRunner) || (slidingTag && runnerCanSlide) || (!slidingTag && !absorbTag)))
                                     {
-                                        // Every branch replaces bestTag, so the last tag that
-                                        // passes wins; only the branch for a sliding tag over a
-                                        // non-sliding one passes absorbTag instead of
-                                        // isRunningAtRunner.
+                                        // A sliding tag outranks an absorb tag, which outranks a
+                                        // plain tag; a plain tag replaces only another plain tag.
+                                        // Only the branch for a sliding tag over a non-sliding one
+                                        // passes absorbTag instead of isRunningAtRunner.
                                         if (bestTag == null)
                                         {
                                             bestTag = new TagData(slidingTag, isRunningAtRunner, baseTag, fielderToRunnerDir, runAnimLevel, closestRunner, data);
@@ -193,6 +193,7 @@ namespace Game
                                             bestTag = new TagData(slidingTag, isRunningAtRunner, baseTag, fielderToRunnerDir, runAnimLevel, closestRunner, data);
                                         }
                                         else
+                                        if (!slidingTag && !absorbTag && bestTag.IsSlidingTag == false && bestTag.IsAbsorbTag == false)
                                         {
                                             bestTag = new TagData(slidingTag, isRunningAtRunner, baseTag, fielderToRunnerDir, runAnimLevel, closestRunner, data);
                                         }
