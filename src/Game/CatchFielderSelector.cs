@@ -58,15 +58,15 @@ namespace Game
 			TimeRange unreachableHeightsRange = CatchSolver.GetOutOfReachMaximumHeight(catchableHeight, numSolutions, trajectory);
 
 			if (unreachableHeightsRange != null) {
-				validTimeRange.AddRange(TimeRange.Exclude(unreachableHeightsRange, possibleTRange));
+				validTimeRange.Add(unreachableHeightsRange);
 			}
 
-			List<TimeRange> currentRange = new List<TimeRange>();
+			List<TimeRange> currentRange = possibleTRange;
 			foreach (TimeRange unreachableTRange in validTimeRange) {
 				currentRange = TimeRange.Exclude(unreachableTRange, currentRange);
 			}
 
-			Vector2 strikeZonePosition = trajectory.GetPosition(currentRange[1].MinTime);
+			Vector2 strikeZonePosition = trajectory.GetPosition(currentRange[currentRange.Count - 1].MinTime);
 			Vector2 endPositionSubtrajectory = trajectory.EndPosition;
 			Vector2 sZoneContainerVector = ManagerSingleton<BallGameModel>.Instance.StrikeZoneCollider.gameObject.transform.forward;
 			// Wedge edges are found by rotating the strike zone forward direction. The angles
