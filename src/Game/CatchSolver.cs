@@ -498,9 +498,8 @@ namespace Game{
 			FielderConstants fc=ManagerSingleton<BallGameModel>.Instance.FielderConstants;
 			if ( catchType == eCatchType.General || catchType==eCatchType.Chasing || catchType==eCatchType.Comebacker) {
 				minCatchReach = 0;
-				// This passes !isOutfielder, while other branches pass isOutfielder. The third
-				// argument here is true for infielders.
-				maxCatchReach = fc.GetCatchRadius (eCatchType.General, false, !isOutfielder);
+				// The third argument here is true for outfielders.
+				maxCatchReach = fc.GetCatchRadius (eCatchType.General, false, isOutfielder);
 
 			} else if (catchType == eCatchType.Reaching) {
 				if (!missCatch) {
@@ -1166,6 +1165,7 @@ namespace Game{
 					CatchTypeRange catchTypeRange=CreateFakeCatch(fielder, eCatchRunSpeed.Run, trajectoryIndex, ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory.FirstFenceTime, ballTrajectory);
 					foundCatches.Add(catchTypeRange);
 				}
+				foundCatches.RemoveAll(x => x == null);
 				return foundCatches;
 			}
 
@@ -1357,6 +1357,7 @@ namespace Game{
 					}
 				}
 			}
+			foundCatches.RemoveAll(x => x == null);
 			ModifyForWallCatches(fielder, ref foundCatches);
 			RemoveCatchesBeyondTheWall(baseballTrajectory, ref foundCatches);
 
@@ -1378,10 +1379,9 @@ namespace Game{
 			BaseballTrajectory traj=ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory;
 			float closestDist=0;
 			if(traj.FirstFenceEvent!=null){
-				// This is the squared ground distance from the first bounce to the first fence
-				// contact. It is compared with RunningWallCatchDistance without squaring that
-				// constant.
-				closestDist=(traj.GetPosition(traj.FirstBounceTime).ToVector2XZ() - traj.GetPosition(traj.FirstFenceTime).ToVector2XZ()).sqrMagnitude;
+				// This is the ground distance from the first bounce to the first fence
+				// contact. It is compared with RunningWallCatchDistance.
+				closestDist=(traj.GetPosition(traj.FirstBounceTime).ToVector2XZ() - traj.GetPosition(traj.FirstFenceTime).ToVector2XZ()).magnitude;
 			}
 			// Wall Distance check, Distance to bounce point
 			if (closestDist > 0 && closestDist < ManagerSingleton<BallGameModel>.Instance.FielderConstants.RunningWallCatchDistance ||
