@@ -11,12 +11,12 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Jumping catches use a per-subdivision diving distance. Every other type ignores the
+		/// Diving catches use a per-subdivision diving distance. Every other type ignores the
 		/// index and returns its base catch radius.
 		/// </summary>
 		public static float GetSubdivisionRadius(this eCatchType catchType, int subdivisionIndex = 0)
 		{
-			if (catchType == eCatchType.Jumping)
+			if (catchType == eCatchType.Diving)
 			{
 				return ManagerSingleton<BallGameModel>.Instance.FielderConstants.GetDivingCatchSubdivisionMaxDistance(subdivisionIndex);
 			}
