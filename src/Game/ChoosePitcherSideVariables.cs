@@ -345,6 +345,10 @@ namespace Game
                     ManagerSingleton<PromptsManager>.Instance.SetPromptUsable(PromptType.eY_Button, true);
                     _playerInfoCard.AnimateOut(() => RestoreDefaultState());
                 }
+                else
+                {
+                    RestoreDefaultState();
+                }
                 return false;
             }
             // Quit
