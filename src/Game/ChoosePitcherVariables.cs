@@ -196,9 +196,9 @@ namespace Game
 
 			if(_rankedTimerValue <= 0)
 			{
-				// After expiry _rankedTimer is null, so a later SetRankedTimerVisibility call
-				// would fail.
-				_rankedTimer = null;
+				// After expiry _timerTask is null, so the countdown stops while the timer display
+				// remains usable.
+				_timerTask = null;
 				_rankedTimerValue = 0;
 				SetRankedTimerValue(0);
 
