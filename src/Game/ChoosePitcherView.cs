@@ -62,6 +62,7 @@ namespace Game
 			
 			if (MultiplayerManager.IsConnected && MultiplayerManager.IsRankedGame && MultiplayerManager.IsHost)
 			{
+				_menuVariables.OnTimerElapsed -= OnRankedTimerElapsed;
 				_menuVariables.OnTimerElapsed += OnRankedTimerElapsed;
 				StartRankedTimer();
 			}
