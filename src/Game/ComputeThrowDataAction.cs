@@ -31,8 +31,8 @@ namespace Game
 
             Fielder receiver = null;
             bool isLeadingThrow = false;
-            // With no throw location requested, _taskStatus keeps its value from the previous run
-            // of this task.
+            // With no throw location requested, the task fails.
+            _taskStatus = TaskStatus.Failure;
             if (_fielder.ThrowLocation != eThrowLocation.ke_None)
             {
                 float leadingThrowCatchTime = 0.0f;
