@@ -25,7 +25,7 @@ namespace Game
         {
             for (int gender = _materials.Length, g = 0; g < gender; g++)
             {
-                for (int i = 0; i < _materials[g].Count; i++)
+                for (int i = 1; i < _materials[g].Count; i++)
                 {
                     if (Application.isEditor)
                     {
