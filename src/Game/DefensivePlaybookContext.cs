@@ -341,6 +341,7 @@ namespace Game
 		
 		public PlaybookCollection()
 		{
+			_plays = new List<PlaybookPlay>();
 			
 		}
 		#region IEnumerable implementation
@@ -353,7 +354,8 @@ namespace Game
 		#region properties
 		public List<PlaybookPlay> Plays 
 		{ 
-			get; set;
+			get { return _plays; }
+			set { _plays = value; }
 		}
 		#endregion
 		#region operators
