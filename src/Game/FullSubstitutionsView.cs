@@ -90,6 +90,11 @@ namespace Game
 		/// </summary>
 		private int _lineupIndeSubbedInDuringDoubleSwap;
 
+		/// <summary>
+		/// True between the start and the finish of a two-phase double switch.
+		/// </summary>
+		private bool _twoPhaseDoubleSwitchStarted;
+
 		public enum eMobileNav
 		{
 			Left,
@@ -349,7 +354,7 @@ namespace Game
 			{
 				if (!_showingInfoCard)
 				{
-					if (_selectedIndex != -1)
+					if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
 					{
 						CancelSwap();
 					}
@@ -396,6 +401,12 @@ namespace Game
 				// only reset the flag.
 				if (_curSwitchState != eSwitchStates.DesignatedHitterToFielder && _curSwitchState != eSwitchStates.FielderToDesignatedHitter)
 				{
+					if (_twoPhaseDoubleSwitchStarted)
+					{
+						ManagerSingleton<BallGameModel>.Instance.SwitchPlayerFieldPositions(_activeTeamSide, eRBITeamPosition.StartingPitcher, _fieldPositions[_selectedIndex], _useDesignatedHitter);
+						RestoreFielderList();
+						_twoPhaseDoubleSwitchStarted = false;
+					}
 					RestoreLists();
 					PopulateScreen();
 				}
@@ -528,6 +539,10 @@ namespace Game
 						case UIFocusController.GenericInputs.RightTrigger:
 						{
 							_menuVariables.RtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
+							if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
+							{
+								CancelSwap();
+							}
 							ChangeActiveTeam();
 							break;
 						}
@@ -535,6 +550,10 @@ namespace Game
 						case UIFocusController.GenericInputs.InputsCountEnd:
 						{
 							_menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
+							if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
+							{
+								CancelSwap();
+							}
 							ChangeActiveTeam();
 							break;
 						}
@@ -551,7 +570,7 @@ namespace Game
 		/// </summary>
 		private void MobileChangeTeam()
 		{
-			if (_selectedIndex != -1)
+			if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
 			{
 				CancelSwap();
 			}
@@ -1054,9 +1073,8 @@ namespace Game
 
 			SetButtonMode(FullSubstitutionsRenderer.eButtonMode.PlayerSwap);
 
-			// This guard only checks the upper bound, so _selectedIndex must not be -1 when
-			// ClearSwap is called.
-			if (_selectedList.Renderers.Count > _selectedIndex)
+			// The selected row is reset only when a selection exists and is still in range.
+			if (_selectedIndex != -1 && _selectedList.Renderers.Count > _selectedIndex)
 			{
 				((FullSubstitutionsRenderer)_selectedList.Renderers[_selectedIndex]).SetSelected(_unhighlightedColor, false);
 			}
@@ -1344,6 +1362,8 @@ namespace Game
 			// The lists are backed up first so CancelSwap can undo every step of the double
 			// switch.
 			BackupLists();
+			BackupFielderList();
+			_twoPhaseDoubleSwitchStarted = true;
 			FullSubstitutionsData switchInData = _currentList[_selectedLineup].Data[_selectedIndex];
 			eRBITeamPosition switchInPosition = switchInData.Position;
 			int switchInNumber = switchInData.LineupNumber;
@@ -1397,6 +1417,8 @@ namespace Game
 		private void StartDoubleSwitchBullpenPitcherToFielder()
 		{
 			BackupLists();
+			BackupFielderList();
+			_twoPhaseDoubleSwitchStarted = true;
 			FullSubstitutionsData switchInData = _currentList[_currentLineup].Data[_index];
 			// The runner state belongs to the batting slot. It is carried onto the incoming
 			// pitcher's lineup row and cleared on the benched fielder.
@@ -1465,6 +1487,7 @@ namespace Game
 			_bench.RemoveAt(_index);
 			PopulateScreen();
 			ClearSwap();
+			_twoPhaseDoubleSwitchStarted = false;
 
 			_curSwitchState = eSwitchStates.None;
 
