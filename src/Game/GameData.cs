@@ -94,14 +94,14 @@ namespace Game
                 // "M/dd/yy" needs a two-digit day, so "4/05" parses here. A one-digit day such as
                 // "4/5" fails and falls through to the "M/d/yy" attempt below.
                 bool result =
-                    DateTime.TryParseExact(dateAndTime, "M/dd/yy H:mm", null, System.Globalization.DateTimeStyles.None,
+                    DateTime.TryParseExact(dateAndTime, "M/dd/yy H:mm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,
                         out _date);
                 // When neither format matches, the failed TryParseExact leaves _date as
                 // default(DateTime). That default has hour 0, so IsDayGame then reports true.
                 if (result == false)
                 {
                     // Try again, different format
-                    result = DateTime.TryParseExact(dateAndTime, "M/d/yy H:mm", null,
+                    result = DateTime.TryParseExact(dateAndTime, "M/d/yy H:mm", System.Globalization.CultureInfo.InvariantCulture,
                         System.Globalization.DateTimeStyles.None, out _date);
                     if (result == false)
                     {
