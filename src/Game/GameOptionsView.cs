@@ -145,8 +145,9 @@ namespace Game
 			_outroAnimFinished = false;
 			_introAnimFinished = false;
 
-			// Added on every Show and never removed in Hide, so each Show stacks another handler
-			// on OnAnimationFinished.
+			// Removed before adding so repeated Shows keep a single handler on OnAnimationFinished;
+			// it stays through Hide for the Outro callback and is removed in Destroy.
+			_menuVariables.OnAnimationFinished -= OnAnimationFinished;
 			_menuVariables.OnAnimationFinished += OnAnimationFinished;
             _menuVariables.RosterSizeSwipeMonitor.OnSwipeStarted += OnSwipeStarted;
             _menuVariables.RosterSizeSwipeMonitor.OnSwipeEnded += OnSwipeEnded;
@@ -440,6 +441,10 @@ namespace Game
                 _optionsNav = null;
             }
             
+            if (_menuVariables != null)
+            {
+                _menuVariables.OnAnimationFinished -= OnAnimationFinished;
+            }
             _menuVariables = null;
 
             base.Destroy();
