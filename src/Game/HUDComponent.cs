@@ -575,7 +575,7 @@ namespace Game
 					_homeRunScore--;
 					ManagerSingleton<AudioScripts>.Instance.ScoreUpdate.Play();
 
-					if (ManagerSingleton<BallGameModel>.Instance.GetOffenseSide() == TeamSide.Away)
+					if (ManagerSingleton<BallGameModel>.Instance.GetOffenseSide() == TeamSide.Home)
 					{
 						score = ManagerSingleton<BallGameModel>.Instance.Score.GetTotalTeamRuns(TeamSide.Home) - _homeRunScore;
 						UIScreenFactory.HUDMenuViewInstance.SetUpdaterTeamRunScore((uint) score, true, true);
