@@ -1370,6 +1370,7 @@ namespace Game
                     _menuVariables.MobilePitcherMainLayoutForMinimapController[(int)GetCurrentResolution()].Deactivate();
                     _menuVariables.MobilePitcherFieldingLayoutForMinimapController[(int)GetCurrentResolution()].Deactivate();
                     _menuVariables.MobilePitcherAutomaticLayoutForMinimapController[(int)GetCurrentResolution()].Deactivate();
+                    _menuVariables.MobilePitcherShootLayoutForMinimapController[(int)GetCurrentResolution()].Deactivate();
                 }
             }
             else
