@@ -72,7 +72,7 @@ namespace Game
                 if( _savingIconVisible != value )
                 {
                     _savingIconVisible = value;
-                    SavingIcon.SetActive(_savingIconPile > 0);
+                    SavingIcon.SetActive(value);
                 }
             }
         }
@@ -135,7 +135,7 @@ namespace Game
         {
             // Clamped at zero so extra hide requests cannot drive the count negative.
             _savingIconPile = Mathf.Clamp( _savingIconPile + (aShow ? 1 : -1) , 0, int.MaxValue);
-            SavingIcon.SetActive(_savingIconPile > 0);
+            SavingIcon.SetActive(IsSavingIconVisible);
         }
 
         public bool IsSavingLoadingIconActive()
