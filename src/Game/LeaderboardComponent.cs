@@ -180,7 +180,7 @@ namespace Game
 
             // Once the counter is zero this early return no longer applies, so the error is
             // reported below.
-            if (_errorOnRetrieveStats && _runningCoroutines < 0)
+            if (_errorOnRetrieveStats && _runningCoroutines > 0)
             {
                 return;
             }
