@@ -132,6 +132,7 @@ namespace Game
       base.Show();
       // The intro plays only once the first data arrives in SetLeaderboardMenu, not here.
       _waitingForData = true;
+      _isIntroDone = false;
       SetCommonBackgroundVisibility(true);
       OnEntered();
       UIScreenViewMgr.Instance.FocusController.Activate();
