@@ -124,6 +124,7 @@ namespace Game
         {
             RemoveInputBackListener();
             RemoveInputSelectListener();
+            RemoveInputGenericListener();
 
             _statVariables.LeagueSwipeMonitor.OnSwipeStarted -= OnSwipeStarted;
             _statVariables.LeagueSwipeMonitor.OnSwipeEnded -= OnSwipeEnded;
@@ -723,10 +724,12 @@ namespace Game
             {
                 UIGrid currentGrid = _statVariables.ScrollView.GetComponent<UIGrid>();
 
-                // The stored rank must still index a live row; it is kept across refills and only
-                // replaced below.
-                LeagueLeadersRenderer oldRenderer = currentGrid.GetChild(_statVariables.SelectedPlayerRank).GetComponent<LeagueLeadersRenderer>();
-                oldRenderer.SetHighlighted(false);
+                // The stored rank is kept across refills, so after a shorter refill its row is gone.
+                Transform oldChild = currentGrid.GetChild(_statVariables.SelectedPlayerRank);
+                if (oldChild != null)
+                {
+                    oldChild.GetComponent<LeagueLeadersRenderer>().SetHighlighted(false);
+                }
             
                 LeagueLeadersRenderer newRenderer = currentGrid.GetChild(btnId).GetComponent<LeagueLeadersRenderer>();
                 newRenderer.SetHighlighted(true);

@@ -66,6 +66,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// League Leaders of the American league with a lower row selected (the fortieth of All),
+		/// then stepped back to the designated hitters, a shorter list: its first is selected and
+		/// the panel shows him.
+		/// </summary>
+		[Fact]
+		public void LeagueLeadersSteppedToAShorterListFromALowerRowSelectsItsFirst()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Full Roster\ntap Select\ntap Next\ntap 52 Games\ntap LEAGUE LEADERS\n"
+					+ "swipe 1 right\ntap 40\nswipe PositionSwipeMonitor left\n");
+
+				string leaders = run.Screen.Describe();
+				Assert.Contains("/CurrentPositionTitle: DH\n", leaders);
+				Assert.Contains("/PlayerPosition: DH\n", leaders);
+				Assert.DoesNotMatch(@"at Game\.LeagueLeaders", run.GameLog);
+			}
+		}
+
 		[Fact]
 		public void TheRosterPanelShowsAPitchersPitchingLine()
 		{
