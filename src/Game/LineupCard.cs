@@ -884,12 +884,12 @@ namespace Game
                 }
             }
 
-            // Overwrites the first nine roster fielders, but _fieldPositions is not rebuilt here
-            // and keeps its earlier contents.
+            // Overwrites the first nine roster fielders, then rebuilds _fieldPositions from them.
             for (int i = 0; i < 9; ++i)
             {
                 _teamRosterData.Fielders[i] = teamData.BattingLineup[i];
             }
+            GetFieldPositions();
 
             for (int i = 0; i < teamData.Bench.Count; ++i)
             {
