@@ -145,7 +145,7 @@ namespace Game {
 			if (RbiLogo != null) {
 				// The mode changes only when a logo exists, so CurrentCameraMode stays unchanged
 				// otherwise.
-				Utilities.SetRenderLayer (RbiLogo.transform, "RBI_Logo");
+				Utilities.SetRenderLayer (RbiLogo.transform, kUi3dLayer);
 				_currentCameraMode = eCameraMode.UI3D;
 			}
 		}
