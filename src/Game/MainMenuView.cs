@@ -322,7 +322,7 @@ namespace Game
         {
             if( device == PrimaryDevice )
             {
-                if( !_subMenuInfos[source].IsLocked )
+                if( source != null && !_subMenuInfos[source].IsLocked )
                 {
                     EventData.ItemSelectionData data = new EventData.ItemSelectionData( device, _subMenuInfos[source] );
                     DispatchEvent( UIEventID.eSubMenuItemSelection, data );
@@ -555,7 +555,15 @@ namespace Game
                         }
                         else if( scrollList == _scrollList )
                         {
-                            OnMainMenuSelect( _mainMenuInfos.FirstOrDefault( x => x.Value == buttonData ).Key, device );
+                            GameObject mainKey = _mainMenuInfos.FirstOrDefault( x => x.Value == buttonData ).Key;
+                            if( mainKey != null )
+                            {
+                                OnMainMenuSelect( mainKey, device );
+                            }
+                            else if( device == PrimaryDevice )
+                            {
+                                OnItemSelected( buttonData, device, buttonData.IsLocked );
+                            }
                         }
                     }
                     break;
