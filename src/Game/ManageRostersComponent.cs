@@ -113,6 +113,7 @@ namespace Game
                             hasLoadedRoster = true;
                             UIScreenFactory.ManageRostersViewInstance.Initialize();
                             rosterBundleLoadingTask.AddBundle(BundleUtils.GetTeamRosterAssetBundle(UIScreenFactory.ManageRostersViewInstance.CurrentTeam));
+                            trackedBundleLoadStatus = Task.Status.Running;
                         });
                     }
                     // This is set right away, even on the path where the bundle is queued later
