@@ -1122,10 +1122,11 @@ namespace Game
                 if (sourceList == (int)eNavBlock.Bench)
                 {
                     // This turns the bullpen row back into a Pitchers index. DataIndex counts from
-                    // 1 among pitchers listed after the full rotation. Example: DataIndex 1 maps
-                    // to Pitchers[_kNumPitchersInFullRotation], and DataIndex 2 to the next entry.
+                    // 1 among pitchers listed after the rotation (full for 25-player rosters,
+                    // classic otherwise). Example: DataIndex 1 maps to the first Pitchers entry
+                    // after the rotation, and DataIndex 2 to the next entry.
                     sourceIndex = sourceRosterData.DataIndex - 1; // Bullpen players start at index 1
-                    sourceIndex += GameSetup._kNumPitchersInFullRotation;
+                    sourceIndex += (_rosterSize == 25) ? GameSetup._kNumPitchersInFullRotation : GameSetup._kNumPitchersInClassicRotation;
                     // Putting the original DataIndex back on the swapped-in row keeps the
                     // bullpen-to-Pitchers mapping for this slot. The mapping follows the slot, not
                     // the player.
@@ -1134,7 +1135,7 @@ namespace Game
                 if (destList == (int)eNavBlock.Bench)
                 {
                     destIndex = destRosterData.DataIndex - 1; // Bullpen players start at index 1
-                    destIndex += GameSetup._kNumPitchersInFullRotation;
+                    destIndex += (_rosterSize == 25) ? GameSetup._kNumPitchersInFullRotation : GameSetup._kNumPitchersInClassicRotation;
                     _currentList[destList].Data[destIdx].DataIndex = destRosterData.DataIndex;
                 }
 
