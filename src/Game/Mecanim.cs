@@ -311,6 +311,12 @@ namespace Game
                 {
                     return;
                 }
+
+                if (ShouldSendRPC)
+                {
+                    SendRPC("RPC_speed", RPCMode.Others, value);
+                }
+
                 SetSpeed(value);
             }
         }
