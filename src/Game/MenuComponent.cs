@@ -115,8 +115,15 @@ namespace Game
 
             mLeaveTask = new GFMasterAsyncTask(AsyncTaskMgr);
             // mLeaveTask is finished in OnLeaveCompleted when eScreenLeft arrives, after the
-            // screen is destroyed.
-            UIScreenViewMgr.Instance.LeaveScreen(ScreenID);
+            // screen is destroyed. Without a screen it is finished straight away.
+            if (UIScreenViewMgr.Instance.GetScreen(ScreenID) == null)
+            {
+                mLeaveTask.TerminateTask(true);
+            }
+            else
+            {
+                UIScreenViewMgr.Instance.LeaveScreen(ScreenID);
+            }
             return mLeaveTask;
         }
 
