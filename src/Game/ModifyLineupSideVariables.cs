@@ -483,7 +483,7 @@ namespace Game
         private PlayerData GetPitcherData()
         {
             int pitcherId = GetPitcherId();
-            return ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType).GetPlayer(pitcherId);
+            return ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(ManagerSingleton<GlobalData>.Instance.GameSetup.GetRosterType(TeamSide)).GetPlayer(pitcherId);
         }
 
         /// <summary>
