@@ -349,6 +349,7 @@ namespace Game
       // SetRankedTimerValue.
       if (MultiplayerManager.IsConnected && MultiplayerManager.IsRankedGame && MultiplayerManager.IsHost)
       {
+        _menuVariables.OnTimerElapsed -= OnRankedTimerElapsed;
         _menuVariables.OnTimerElapsed += OnRankedTimerElapsed;
         StartRankedTimer();
       }
@@ -358,6 +359,7 @@ namespace Game
     {
       RemoveInputBackListener();
       RemoveInputSelectListener();
+      RemoveInputGenericListener();
       UIScreenViewMgr.Instance.FocusController.Deactivate();
 
       if (_goingIntoGame)
