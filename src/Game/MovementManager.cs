@@ -149,7 +149,7 @@ namespace Game
 				// Control speed (accelerate as necessary)
 				Vector3 moveDir = MoveDirection;
 				bool decelerate = false;
-				if (_actualSpeed < _moveSpeed)
+				if (_actualSpeed <= _moveSpeed)
 				{
 					// If we're close enough to start decelerating then decel (unless we're already at zero speed, in which case just keep
 					// going at zero)
