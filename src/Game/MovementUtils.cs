@@ -51,14 +51,16 @@ namespace Game
         {
             float distance = 0.0f;
             // When already at maxSpeed, the acceleration phase is skipped and all of deltaTime
-            // runs at constant speed. If deltaTime is shorter than the acceleration time, the
-            // leftover time goes negative and subtracts from the distance.
+            // runs at constant speed. If deltaTime is shorter than the acceleration time, only
+            // the part of the acceleration phase inside deltaTime is counted.
             if (!FloatExt.AreEqual(actualSpeed, maxSpeed, 0.001f))
             {
                 FielderConstants constants = ManagerSingleton<BallGameModel>.Instance.FielderConstants;
 
                 float acceleration = constants.FielderRunAcceleration;
                 float accelerateTime = AccelerateTime(acceleration, actualSpeed, maxSpeed);
+                if (deltaTime < accelerateTime)
+                    return GetDistance(actualSpeed, Mathf.Sign(maxSpeed - actualSpeed) * Mathf.Abs(acceleration), deltaTime);
                 distance = AccelerateDistance(acceleration, actualSpeed, maxSpeed);
                 deltaTime -= accelerateTime;
             }
@@ -115,9 +117,8 @@ namespace Game
                 // delta time is equal to acceleration time
                 float accelerationTimeForFullDeceleration = GetAccelerationTimeForFullDeceleration(acceleration,
                     deceleration, deltaTime, currentSpeed);
-                // This is the speed when acceleration ends, so it equals finalSpeed and not the
-                // speed at accelerationTimeForFullDeceleration.
-                float speedAtFullStop = GetSpeedAtTime(currentSpeed, acceleration, timeUntilMaximumSpeed);
+                // This is the speed at accelerationTimeForFullDeceleration, where braking begins.
+                float speedAtFullStop = GetSpeedAtTime(currentSpeed, acceleration, accelerationTimeForFullDeceleration);
                 distanceWithDeceleration = GetDistance(currentSpeed, acceleration, accelerationTimeForFullDeceleration) +
                                            GetDistance(speedAtFullStop, deceleration,
                                                deltaTime - accelerationTimeForFullDeceleration);
