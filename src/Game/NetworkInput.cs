@@ -43,7 +43,7 @@ namespace Game
             InputUtils.eInput.DPad_Vertical 
         };
 
-        private static string[] _axisNames = new[] { "AnalogHorizontal", "AnalogVertical", "DPad_Horizontal", "DPad_Vertical" };
+        private string[] _axisNames = new[] { "AnalogHorizontal", "AnalogVertical", "DPad_Horizontal", "DPad_Vertical" };
         /// <summary>
         /// The four axis values and ten button states are static, so every instance writes and
         /// sends the same local values.
@@ -64,7 +64,7 @@ namespace Game
 				InputUtils.eInput.UI_Select,
             };
 
-		private static string[] _buttonsNames = new[]
+		private string[] _buttonsNames = new[]
         {
             "Fielding_Throw", 
 			"Fielding_Switch", 
@@ -99,7 +99,7 @@ namespace Game
             _inputAxis = new Dictionary<string, float>(_axisNames.Length);
             for (int i = 0; i < _axisNames.Length; i++)
             {
-                // The static name arrays are overwritten with resolved input names, so the
+                // The name arrays are overwritten with resolved input names, so the
                 // dictionary keys and the deserialize lookups stay in step.
                 _axisNames[i] = InputUtils.GetInputName(_axisInputNames[i]);
                 _inputAxis.Add(_axisNames[i], 0);
@@ -316,9 +316,9 @@ namespace Game
             }
             
             string axisName = null;
-            for (int i = 0; i < _axisNames.Length; i++)
+            for (int i = 0; i < _axisInputNames.Length; i++)
             {
-                axisName = _axisNames[i];
+                axisName = networkInput != null ? networkInput._axisNames[i] : null;
                 sbyte outx = reader.ReadSByte();
                 if (networkInput != null)
                 {
@@ -337,9 +337,9 @@ namespace Game
             {
                 // Walks the buttons in reverse, taking the lowest bit first, to undo the shift
                 // order used while writing.
-                for (int i = _buttonsNames.Length - 1; i >= 0; --i)
+                for (int i = networkInput._buttonsNames.Length - 1; i >= 0; --i)
                 {
-                    string currentButton = _buttonsNames[i];
+                    string currentButton = networkInput._buttonsNames[i];
 
                     // extract the bool out of the ref int
                     bool bxx = ((btnState & 1) != 0);
