@@ -41,8 +41,10 @@ namespace Game
 
             _ballDirectionOfTravel = SimMathConstants.InFrontOfHomePlate;
 
-            if( _model.GetFirstBouncePosition(out _ballDirectionOfTravel) )
+            Vector3 firstBouncePosition;
+            if( _model.GetFirstBouncePosition(out firstBouncePosition) )
             {
+                _ballDirectionOfTravel = firstBouncePosition;
                 _ballDirectionOfTravel.y = 0f;
                 _ballDirectionOfTravel.Normalize();
 
