@@ -174,17 +174,17 @@ namespace Game
 		{
 			UIScreenFactory.OptionsViewInstance.OnUIScreenViewEvent += OnUICallback;
 
+			_batterMiniMapTutorialKey = "tutotial_BatterMinimapMobileHardcoreiPadController";
+			_batterTutorialKey = "tutotial_BatterMobileHardcoreiPadController";
+			_pitcherTutorialKey = "tutotial_PitcherMobileHardcoreiPadController";
+			_pitcherShootKey = "tutotial_Shoot Control";
+
 			InitScreen();
 
 			_aSettingHasChanged = false;
 			_currentlySaving = false;
 			_currentlySavingGameProgress = false;
 			_quitOnLoadFinish = false;
-
-			_batterMiniMapTutorialKey = "tutotial_BatterMinimapMobileHardcoreiPadController";
-			_batterTutorialKey = "tutotial_BatterMobileHardcoreiPadController";
-			_pitcherTutorialKey = "tutotial_PitcherMobileHardcoreiPadController";
-			_pitcherShootKey = "tutotial_Shoot Control";
 
 			((OptionsContext)Context).PopupUserFeedbackComponent.onTransitionCompleted += OnPopupFeedback; // important: be sure to deregister at the end
 
@@ -398,6 +398,7 @@ namespace Game
 					}
 					else
 					{
+						UIScreenFactory.OptionsViewInstance.OnUIScreenViewEvent += OnUICallback; // Get the screen back into active mode
 						UIScreenFactory.OptionsViewInstance.ReturnOptionsFocus();
 						ManagerSingleton<MultiplayerManager>.Instance.DisableInputForLoading(true);
 					}

@@ -45,6 +45,23 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// With a tutorial seen (its key stored in the PlayerPrefs), the Settings screen entered the
+		/// first time from the main menu offers to reset the tutorials.
+		/// </summary>
+		[Fact]
+		public void TheSettingsOfferTheTutorialsResetOnTheFirstVisitOnceATutorialWasSeen()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				string log = run.Run("Return\nReturn\n",
+					(Action)(() => UnityEngine.PlayerPrefs.SetInt("tutotial_BatterMobileHardcoreiPadController", 1)), "tap Settings\nshow\n");
+
+				// The reset button takes touches (a disabled one is no touch target).
+				Assert.Contains("  " + UILocalization.kResetOnboarding + "  (BootManager/UI Root/UIPopupLayer/M_OptionsPrefab(Clone)/ResetOnboardingButton)\n", log);
+			}
+		}
+
+		/// <summary>
 		/// The game picks its text table from the device's language as it starts.
 		/// </summary>
 		[Fact]
