@@ -81,14 +81,15 @@ namespace Game
             {
                 for (var i = 0; i < filterThresholdPercentages.Count; ++i)
                 {
+                    staminaFilterReducedPitcherList.Clear();
                     for (var j = 0; j < availablePitchers.Count; ++j)
                     {
                         currentPitcherStats = teamStats.GetPlayerStatsRecord(availablePitchers[j].PlayerId);
                         var currentPitcherStaminaPercentage = (currentPitcherStats.SavedStamina/currentPitcherStats.MaxStamina)*
                                                               100;
 
-                        // The list is not cleared between thresholds, so pitchers that passed
-                        // earlier thresholds stay in and can appear more than once.
+                        // The list is cleared for each threshold, so it holds only the pitchers
+                        // above the current threshold.
                         if (currentPitcherStaminaPercentage > filterThresholdPercentages[i])
                         {
                             staminaFilterReducedPitcherList.Add(availablePitchers[j]);
