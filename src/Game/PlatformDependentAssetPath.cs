@@ -35,11 +35,11 @@ namespace Game
 
         public static implicit operator T(PlatformDependentAssetPath<T> obj)
         {
-            // The console path is always replaced: the Android path is used when it is not null,
+            // The console path is always replaced: the Android path is used when it is not empty,
             // otherwise the mobile path.
             var assetPath = obj._console; 
 
-            if (obj._android != null)
+            if (!string.IsNullOrEmpty(obj._android))
             {
                 assetPath = obj._android;
             }
@@ -50,9 +50,10 @@ namespace Game
 
             UnityEngine.Object asset = null;
 
-            // Strips the file extension for the resource lookup. A path without a '.' makes
-            // LastIndexOf return -1 and Substring throw, and a null path throws as well.
-            var resourcePath = assetPath.Substring(0, assetPath.LastIndexOf('.'));
+            // Strips the file extension for the resource lookup. A path without a '.' is
+            // used as it is, and a null path throws.
+            var extensionIndex = assetPath.LastIndexOf('.');
+            var resourcePath = extensionIndex >= 0 ? assetPath.Substring(0, extensionIndex) : assetPath;
             ManagerSingleton<ResourceStreamer>.Instance.TryGetAsset(resourcePath, out asset);
 
             // A failed lookup yields null. An asset of a different type throws
