@@ -25,7 +25,10 @@ namespace Game
                 streamedObject = obj._android;
             }
             #endif
-            streamedObject = obj._mobile;
+            if (streamedObject == null)
+            {
+                streamedObject = obj._mobile;
+            }
 
             if (streamedObject != null)
             {
