@@ -432,13 +432,27 @@ namespace Game
 		{
 			Transform[] AllPlayerLODS = _playerFullLOD.GetComponentsInChildren<Transform>();
 			bool Found = false;
+			string skinTone = PlayerData.SkinTone.ToString();
+			bool toneExists = false;
+			for (int i = 0; i < AllPlayerLODS.Length; i++)
+			{
+				if (IsEthnicityLOD(AllPlayerLODS[i]) && AllPlayerLODS[i].name.EndsWith(skinTone))
+				{
+					toneExists = true;
+					break;
+				}
+			}
+			if (!toneExists)
+			{
+				skinTone = eSkinTone.Caucasian.ToString();
+			}
 			for (int i = 0; i < AllPlayerLODS.Length; i++)
 			{
 				//Remember if transform ENDS in the eSKinTone, then it is a LOD head
 				if (IsEthnicityLOD(AllPlayerLODS[i]))
 				{
 					//we want to remove the materials/LODS that don't equal the color we want them to be
-					if (!AllPlayerLODS[i].name.EndsWith(PlayerData.SkinTone.ToString()))
+					if (!AllPlayerLODS[i].name.EndsWith(skinTone))
 					{
 						// Heads for other skin tones are disabled, their renderer removed and the
 						// object deactivated, leaving only the matching head.
