@@ -209,11 +209,11 @@ namespace Game
         {
             var angle = 2.0f * Mathf.PI * ManagerSingleton<SimulationManager>.Instance.RandomBetweenLimits(0f, 1f);
             var rx = ManagerSingleton<SimulationManager>.Instance.RandomBetweenLimits(0f, 1f) + ManagerSingleton<SimulationManager>.Instance.RandomBetweenLimits(0f, 1f);
-            // The offset uses rw alone and is never multiplied by radius. The Vector2 result is
+            // The offset is rw scaled by radius. The Vector2 result is
             // converted to a Vector3 with z equal to 0.
             var rw = rx > 1f ? 2f - rx : rx;
-            var xOffset = rw * Mathf.Cos(angle);
-            var yOffset = rw * Mathf.Sin(angle);
+            var xOffset = radius * rw * Mathf.Cos(angle);
+            var yOffset = radius * rw * Mathf.Sin(angle);
             var destination = new Vector2(target.x + xOffset, target.y + yOffset);
             SetMovementToPosition(destination);
         }
