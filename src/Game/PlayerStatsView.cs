@@ -528,8 +528,8 @@ namespace Game
 
             grid.Reposition();
             _statVariables.ScrollView.GetComponent<UIScrollView>().ResetPosition();
-            // The previous SelectedPlayerRank row is un-highlighted first. If the new list is
-            // shorter, or empty, GetChild with an out-of-range index can fail.
+            // The previous SelectedPlayerRank row is un-highlighted first, if it still exists. An
+            // empty list selects nothing.
             SetPlayerStatsFocus(0);
         }
 
@@ -696,10 +696,14 @@ namespace Game
             if (_statVariables.InfoCardsOverlay.gameObject.activeSelf)
                 return;
 
+            if (btnId < 0 || btnId >= _statData.Count)
+                return;
+
             UIGrid grid = _statVariables.ScrollView.GetComponent<UIGrid>();
-            PlayerStatRenderer oldPlayerRenderer = grid.GetChild(_statVariables.SelectedPlayerRank).
-                GetComponent<PlayerStatRenderer>();
-            oldPlayerRenderer.SetHighlighted(false);
+            Transform oldChild = grid.GetChild(_statVariables.SelectedPlayerRank);
+            PlayerStatRenderer oldPlayerRenderer = oldChild != null ? oldChild.GetComponent<PlayerStatRenderer>() : null;
+            if (oldPlayerRenderer != null)
+                oldPlayerRenderer.SetHighlighted(false);
             PlayerStatRenderer newPlayerRenderer = grid.GetChild(btnId).
                 GetComponent<PlayerStatRenderer>();
             newPlayerRenderer.SetHighlighted(true);

@@ -67,6 +67,25 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Team Stats with a lower row selected (the centre fielder's, below the pitchers), then
+		/// switched to the pitchers (X), a shorter list: its first pitcher is selected and the panel
+		/// shows his pitching ratings.
+		/// </summary>
+		[Fact]
+		public void TeamStatsSwitchedToItsPitchersFromALowerRowSelectsTheFirstPitcher()
+		{
+			using (PlayerRun run = new PlayerRun())
+			{
+				run.Run("Return\ntap OK\ntap Play\ntap Season\ntap Full Roster\ntap Select\ntap Next\ntap 52 Games\ntap TEAM STATS\ntap CF\nX\n");
+
+				string pitchers = run.Screen.Describe();
+				Assert.Contains("/Stat2Title: GS\n", pitchers);
+				Assert.Contains("/BarStatLabel1: " + UILocalization.kAttributeMaxStamina.ToUpper() + "\n", pitchers);
+				Assert.DoesNotMatch(@"at Game\.PlayerStats", run.GameLog);
+			}
+		}
+
+		/// <summary>
 		/// League Leaders of the American league with a lower row selected (the fortieth of All),
 		/// then stepped back to the designated hitters, a shorter list: its first is selected and
 		/// the panel shows him.
