@@ -1009,12 +1009,14 @@ namespace Game
             // Arrange the information by priority
             List<PlayerSubstitutionData> arrangedList = new List<PlayerSubstitutionData>();
             PlayerSubstitutionData currentPitcherSubData = null;
-            // These values aren't reset for each player. A non-starter, or a starter missing from
-            // the roster, keeps the previous starter's rotation and IP.
+            // These values are reset for each player. A non-starter, or a starter missing from
+            // the roster, keeps the default rotation and IP.
             int pitcherRotation = -1;
             float ipCurrentSeason = 0f;
             for (int i = 0; i < allPlayers.Count; i++)
             {
+                pitcherRotation = -1;
+                ipCurrentSeason = 0f;
                 PlayerSubstitutionData.ePlayerState state = GetPlayerStatus(allPlayers[i], availablePlayers);
 
                 // The current pitcher is left out of the list completely.
