@@ -496,10 +496,10 @@ namespace Game
 						index = i;
 					}
 				}
-				// When the wanted player sits at list index 0, the AI cursor starts at 1,
-				// otherwise at 0. Either way AutoSelectFrame has to step through the list before
-				// pressing, so the computer's pick visibly scrolls instead of firing at once.
-				_selectedPlayerIndexForAI = index != 0? 0 : 1;
+				// When the wanted player sits at list index 0 and the list has more than one
+				// entry, the AI cursor starts at 1, otherwise at 0. AutoSelectFrame then steps
+				// through the list before pressing, so the computer's pick visibly scrolls.
+				_selectedPlayerIndexForAI = (index != 0 || data.Count < 2)? 0 : 1;
 			}
 
 			ResetPlayerSelectionMenu(device);
@@ -718,10 +718,9 @@ namespace Game
 			{
 				case eScrollListEvents.ItemSelected:
 					selectedPlayer = (_substitutionCollection[device].Renderers[(int)obj]) as UIPlayerSubstitutionRenderer;
-					// The selection is always reported as coming from Ai. So local and remote
-					// picks go through the Ai path of PlayerSelected, and the event carries
-					// Device.Ai.
-					PlayerSelected(Device.Ai);
+					// The selection is reported with the device whose list it came from, so
+					// the event carries that device.
+					PlayerSelected(device);
 					
 					break;
 
