@@ -88,6 +88,7 @@ namespace Game
             {
                 // Any other popup result also restores the UI callback so the screen responds
                 // again.
+                UIScreenFactory.PostSeasonViewInstance.OnUIScreenViewEvent -= OnUICallback;
                 UIScreenFactory.PostSeasonViewInstance.OnUIScreenViewEvent += OnUICallback;
             }
         }
