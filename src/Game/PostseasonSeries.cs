@@ -353,6 +353,10 @@ namespace Game
         {
             _gamesPlayed = 0;
 
+            _winPitcherIds.Clear();
+            _losePitcherIds.Clear();
+            _savePitcherIds.Clear();
+
             HomeFieldAdvantageTeam = eTeam.None;
             OtherTeam = eTeam.None;
 

@@ -287,6 +287,33 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// A standalone postseason whose user game was played (its winning, losing and saving
+		/// pitchers recorded) and then set up again: no series of the new bracket keeps more
+		/// decisions than the games it has played, so the first postseason's decisions do not count
+		/// in the pitchers' series records.
+		/// </summary>
+		[Fact]
+		public void ANewPostseasonKeepsNoPitcherDecisionsOfTheLastOne()
+		{
+			SeasonSupport.Start();
+			GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
+			Postseason postseason = SeasonSupport.Progress.StandalonePostseason;
+			SeasonSupport.Run(postseason.Setup(eTeam.Seattle, GlobalData.kClassicRosterSize, eRosterType.Original));
+			postseason.ApplyUserGameResult(new GameResult(true, 3, 2), 1, 2, 3);
+
+			SeasonSupport.Run(postseason.Setup(eTeam.Seattle, GlobalData.kClassicRosterSize, eRosterType.Original));
+			var bracket = new List<PostseasonSeries> { postseason.GetSeries(eLeague.None, ePostseasonLevel.WorldSeries, 0) };
+			for (int i = 0; i < bracket.Count; i++)
+				bracket.AddRange(new[] { bracket[i].ChildSeries1, bracket[i].ChildSeries2 }.Where(c => c != null));
+			foreach (PostseasonSeries series in bracket)
+			{
+				Assert.True(series.WinPitcherIds.Count <= series.GamesPlayed);
+				Assert.True(series.LossPitcherIds.Count <= series.GamesPlayed);
+				Assert.True(series.SavePitcherIds.Count <= series.GamesPlayed);
+			}
+		}
+
 		/// <summary>Checks a finished series and the rounds below it; returns their games.</summary>
 		private static int CheckSeries(PostseasonSeries series)
 		{
