@@ -384,7 +384,7 @@ namespace Game
                 {
                     MobileButtonPrompt prompt = _promptsContainer.transform.GetChild(i).gameObject.GetComponent<MobileButtonPrompt>();
 
-                    if (prompt != null && prompt.Type == type)
+                    if (prompt != null && prompt.Type == type && _activePrompts.Contains(prompt.gameObject))
                     {
                         // The panel is refreshed before the change rather than after it.
                         _buttonPromptsBar.GetComponent<UIPanel>().Refresh();
