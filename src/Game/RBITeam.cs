@@ -1119,9 +1119,9 @@ namespace Game
         }
 
         /// <summary>
-        /// Rebuilds the pitchers from the global roster size's list. Rotation is numbered from 0 in
-        /// string order, while AddPitcher and Validate use rotation 1 and up, closer 6 and -1. A
-        /// list loaded here therefore does not pass the rotation checks. An empty or non-numeric
+        /// Rebuilds the pitchers from the global roster size's list. Rotation is implied by string
+        /// order: 1 and up for the starters, then the closer (6), then -1 for the rest, as
+        /// AddPitcher and Validate use. An empty or non-numeric
         /// item throws in Convert.ToInt32 after the list has already been cleared.
         /// </summary>
         public void UpdatePitchersFromOnlineData(string pitcherList)
@@ -1140,11 +1140,13 @@ namespace Game
             string[] pitcherIdStrings = pitcherList.Split(split);
 
             pitchers.Clear();
-            int rotation = 0;
+            int rotation = 1;
+            int rotationCount = (pitchers == ClassicPitcherList) ? GameSetup._kNumPitchersInClassicRotation : GameSetup._kNumPitchersInFullRotation;
 
             foreach (string id in pitcherIdStrings)
             {
-                pitchers.Add(new PitcherInfo(Convert.ToInt32(id), rotation));
+                int rotationPosition = rotation <= rotationCount ? rotation : (rotation == rotationCount + 1 ? kCloserPitcherRotationPosition : kPitcherBatterEntryId);
+                pitchers.Add(new PitcherInfo(Convert.ToInt32(id), rotationPosition));
                 rotation++;
             }
         }
