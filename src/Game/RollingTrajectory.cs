@@ -191,16 +191,16 @@ namespace Game
             }
             else
             {
-                float A = 0.5f * Deceleration;
+                float A = 0.5f * -Deceleration;
                 float B = _startSpeed;
-                float C = distance;
+                float C = -distance;
                 QuadraticEquation quad = new QuadraticEquation(A, B, C);
 
                 float solution2;
                 float solution1;
                 quad.Solve(0.0f, out solution2, out solution1);
 
-                time = Mathf.Max(solution2, solution1);
+                time = (solution2 > 0.0f && solution1 > 0.0f) ? Mathf.Min(solution2, solution1) : Mathf.Max(solution2, solution1);
             }
 
             return time;
