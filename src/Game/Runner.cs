@@ -2243,6 +2243,7 @@ namespace Game
             {
                 Base _base = ManagerSingleton<BallGameModel>.Instance.Bases[(int)currentBase];
                 time += (_base.RunnerPosition.ToVector2XZ() - current).magnitude / BaserunningSpeed;
+                current = _base.RunnerPosition.ToVector2XZ();
             }
 
             if (IsChangingDirection)
