@@ -29,6 +29,7 @@ namespace Game
             _runner.AnimationEventDispatcher.OnTouchBaseAnimEvent += OnTouchBase;
             _runner.SetIdleBlendValue(2.0f);
             _moveTargetSet = false;
+            _skipLocomotionExitCheckThisFrame = false;
             _runner.StateApproachBaseStatus.CurrentStateStatus = eStateStatus.Entering;
 
             _runner.SetRunningAnimationSpeedDirect(0.8f);
@@ -58,11 +59,11 @@ namespace Game
                 if (_returnToBase || touchLocation != eThrowLocation.ke_HomePlate)
                 {
                     float slideSlideChance = Random.value;
-                    // When the forced base type is the next base, the chance is forced to 0 so the
-                    // runner always slides feet first.
+                    // When the forced base type is the next base, the chance is forced to 1 so the
+                    // runner always dives.
                     if (_runner.ForcedBaseType == _runner.NextBase.BaseType)
                     {
-                        slideSlideChance = 0;
+                        slideSlideChance = 1;
                     }
 
                     // 0.5 or below slides feet first (slide type 0); above slides head first (type
