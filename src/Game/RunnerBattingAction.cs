@@ -56,8 +56,8 @@ namespace Game
 
                 if (ManagerSingleton<BallGameModel>.Instance.WasBallPitched && !ManagerSingleton<BallGameModel>.Instance.WasPitchCaught)
                 {
-                    // Subscribed to the idle event but points to the loaded handler; OnEnd does
-                    // not remove it.
+                    // Subscribed to the idle event but points to the loaded handler; OnEnd
+                    // removes it.
                     _runner.AnimationEventDispatcher.OnBatterToIdleAnimEvent += OnBatterToLoaded;
                 }
                 else
@@ -96,13 +96,14 @@ namespace Game
                 _swingLoaded = true;
                 _runner.PlayAnim(OffAnimHelper.AnimType.LoadSwing);
             }
-            // Success every frame, so the tree re-runs this task each tick.
-            return TaskStatus.Success;
+            // Running every frame, so the task keeps waiting for the pitch.
+            return TaskStatus.Running;
         }
         
         public override void OnEnd()
         {
             _runner.AnimationEventDispatcher.OnBatterToIdleAnimEvent -= OnBatterToIdle;
+            _runner.AnimationEventDispatcher.OnBatterToIdleAnimEvent -= OnBatterToLoaded;
             _runner.AnimationEventDispatcher.OnCanCheckSwingAnimEvent -= OnCanCheckSwing;
             _pitcher.AnimationEventDispatcher.OnLoadSwingAnimEvent -= OnLoadSwing;
             ManagerSingleton<BallGameModel>.Instance.OnPitcherSubstitution -= HandleOnPitcherSubstitution;
