@@ -352,8 +352,8 @@ namespace Game
 
         void ForceRunnerToDugout()
         {
-            // Iterates the live active collection while removing runners from it.
-            foreach (Runner runner in _runnerCollection.ActiveRunners)
+            // Iterates a copied list, since removing runners alters the active collection.
+            foreach (Runner runner in _runnerCollection.ActiveRunners.List())
             {
                 RemoveRunner(runner, Runner.eActiveState.Retired);
                 runner.GoBackToDugout(Character.eReturnToDugoutReason.None);
@@ -371,7 +371,7 @@ namespace Game
 
         void OnBallDead(eDeadBallType deadBallType)
         {
-            foreach (Runner runner in _runnerCollection.ActiveRunners)
+            foreach (Runner runner in _runnerCollection.ActiveRunners.List())
             {
                 uint baseCount = deadBallType.FreeBaseCount();
                 eBaseType runnerBase = ((eBaseType)runner.StartBase.Type).AddBases(baseCount);
