@@ -100,7 +100,7 @@ namespace Game {
             // The flag is cleared on the first frame the state hash equals the lead-off idle tag
             // hash, and it never sets itself again within this task.
             if( _forceRootMotionOffUntilInLeadoffIdle )
-                _forceRootMotionOffUntilInLeadoffIdle = !( _runner.Mecanim.GetCurrentAnimatorStateInfo(0).fullPathHash == OffAnimHelper.LeadoffIdleTagHash );
+                _forceRootMotionOffUntilInLeadoffIdle = !( _runner.Mecanim.GetCurrentAnimatorStateInfo(0).tagHash == OffAnimHelper.LeadoffIdleTagHash );
 
             // Success is decided only by the lead-off idle state hash, so the task keeps running
             // until the animator gets there.
