@@ -135,10 +135,11 @@ namespace Game {
                     // arrives; only then does it unsubscribe itself.
                     _runner.AnimationEventDispatcher.OnEnableRootMotionAnimEvent += OnEnableRootMotion;
                     
-                    // Only the right-handed variant sets a random anim param here; a left-handed
-                    // batter keeps whatever param is already set.
+                    // The random anim param follows the batter's handedness.
                     if( ManagerSingleton<BallGameModel>.Instance.CurrentAtBat.BattingRightHanded ) {
                         _runner.SetRandomAnimParam( "SwingToRuns.SwingToRun_Right" );
+                    } else {
+                        _runner.SetRandomAnimParam( "SwingToRuns.SwingToRun_Left" );
                     }
 
                     _runner.SetRunningAnimationSpeedDirect( 1.0f );
