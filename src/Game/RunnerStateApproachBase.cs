@@ -52,9 +52,9 @@ namespace Game {
 					// go for a dive if it's the base we're going to
 					if ( Runner.ForcedBaseType == Runner.NextBase.BaseType )
 					{
-						// A forced base always gets a dive: 0 is at most 0.5, yet slide type 1 is
+						// A forced base always gets a dive: 1 is above 0.5, and slide type 1 is
 						// set only above 0.5.
-						slideChance = 0.0f;
+						slideChance = 1.0f;
 					}
 					
 					_slideFeetFirst = slideChance <= 0.5f;
