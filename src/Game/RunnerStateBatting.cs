@@ -109,9 +109,10 @@ namespace Game {
 		
 		public override void Out()
 		{
-			// Both handlers are removed whichever branch of In added them; removing one that was
-			// never added does nothing. OnBatterToLoaded is never removed here.
+			// All handlers are removed whichever branch of In added them; removing one that was
+			// never added does nothing.
 			Runner.AnimationEventDispatcher.OnBatterToIdleAnimEvent -= OnBatterToIdle;
+			Runner.AnimationEventDispatcher.OnBatterToIdleAnimEvent -= OnBatterToLoaded;
 			Runner.AnimationEventDispatcher.OnCanCheckSwingAnimEvent -= OnCanCheckSwing;
 			_pitcher.AnimationEventDispatcher.OnLoadSwingAnimEvent -= OnLoadSwing;
 			ManagerSingleton<BallGameModel>.Instance.OnPitcherSubstitution -= HandleOnPitcherSubstitution;
