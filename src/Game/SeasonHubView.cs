@@ -650,8 +650,8 @@ namespace Game
 
                         if (_menuVariables.ScreenSections[(int)eScreenSection.Calendar].ContentCount > PostseasonLevelExt.MaxLength(currentUserSeries.Level))
                         {
-                            for (int extraCalendarObjectIndex = _menuVariables.ScreenSections[(int)eScreenSection.Calendar].ContentCount;
-                                extraCalendarObjectIndex < PostseasonLevelExt.MaxLength(currentUserSeries.Level); ++extraCalendarObjectIndex)
+                            for (int extraCalendarObjectIndex = _menuVariables.ScreenSections[(int)eScreenSection.Calendar].ContentCount - 1;
+                                extraCalendarObjectIndex >= PostseasonLevelExt.MaxLength(currentUserSeries.Level); --extraCalendarObjectIndex)
                             {
                                 UnityEngine.Object.Destroy(_menuVariables.ScreenSections[(int)eScreenSection.Calendar].GetContentChild(extraCalendarObjectIndex).gameObject);
                             }
@@ -818,7 +818,10 @@ namespace Game
 
                             calendarObject.SetObjectData(calendarData);
 
-                            _menuVariables.ScreenSections[(int)eScreenSection.Calendar].AddContent(calendarObject.gameObject);
+                            if (createGameObject)
+                            {
+                                _menuVariables.ScreenSections[(int)eScreenSection.Calendar].AddContent(calendarObject.gameObject);
+                            }
                         }
 
                         Vector2 size = new Vector2(calendarObject.Width, calendarObject.Height);
