@@ -290,8 +290,8 @@ namespace Game
 			
 			if( IsSaveGameEnabled( ProfileCollection[0] ) ) {
 				_loadingGameProgress = true;
-				// MainUser here is the AI user set up by Reset, unless a user was added after it.
-				bool qIsMainUser = sharedProfileCollection[0].Device == MainUser.Device;
+				// The main device is the one passed to RetrieveProfiles.
+				bool qIsMainUser = sharedProfileCollection[0].Device == _mainUserDevice;
             _saveGameProgress = new SaveObject<Game.SaveGame.GameProgress, Version>( ManagerSingleton<GlobalData>.Instance.SaveVersion,
 																											 GameProgressFilename, // filename
                                                                                      (int)Session.SaveSlot.GameProgress, // id
@@ -459,6 +459,7 @@ namespace Game
 					// start save request
 					
 					if (bFirst == false) {
+						bFirst = true;
 						user.SaveFileGameProgress.OnSaveDone += OnSaveDoneGameProgress;
 						user.SaveGameProgressData();
 					}
@@ -548,6 +549,14 @@ namespace Game
 				}
 				
 				userToSaveGameProgress.SaveGameProgressData();
+			} else if (optionSaveOperationQueue.Count >= 1) {
+				User userToSaveOption = optionSaveOperationQueue.Peek();
+				if (userToSaveOption.SaveFileOptions != null) {
+					userToSaveOption.SaveFileOptions.OnSaveDone += OnSaveDoneOption;
+				} else {
+					optionSaveOperationQueue.Dequeue();
+				}
+				userToSaveOption.SaveOptionsData();
 			}
 
          CheckAndDispatchOnReady();
