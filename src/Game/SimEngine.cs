@@ -611,9 +611,12 @@ namespace Game
 
             if (_simData.DisplaySimGameResults)
             {
-                timer.Stop();
-                SimLog += "@@@ Game took: " + timer.ElapsedMilliseconds + " / " + timer.ElapsedTicks + "\n";
-                timer.Reset();
+                if (timer != null)
+                {
+                    timer.Stop();
+                    SimLog += "@@@ Game took: " + timer.ElapsedMilliseconds + " / " + timer.ElapsedTicks + "\n";
+                    timer.Reset();
+                }
 
                 SimLog += "@@@ Game Over: " + _scoreboard.AwayScore + " (E: " + _scoreboard.AwayErrors +") (Away) - " + _scoreboard.HomeScore + " (E: " + _scoreboard.HomeErrors + ") (Home) (Inning: " + _scoreboard.Inning + ")\n";
                 SimLog += "@@@ Home Batters:\n";
