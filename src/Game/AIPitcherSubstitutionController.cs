@@ -138,11 +138,11 @@ namespace Game
             // take out any starters, this is mainly for 16 man teams since we won't take anyone from the starters
             List<RBITeam.PitcherInfo> reliefingPitchers =
                 PitcherSubstitutionUtility.FilterPitchersByPredicate(aceStarters, item => item.RotationPosition == -1);
-            // On 16-man rosters rotation starters may relieve, so the stamina-filtered list
-            // replaces the bullpen-only list.
+            // On 16-man rosters rotation starters may relieve, so the stamina-filtered list, or
+            // every available pitcher when none qualifies, replaces the bullpen-only list.
             if (ManagerSingleton<GlobalData>.Instance.RosterSize == 16)
             {
-                reliefingPitchers = starters;
+                reliefingPitchers = starters.Count > 0 ? starters : aceStarters;
             }
 
             // With nobody rested enough, the best of the bullpen list is picked regardless of

@@ -552,7 +552,7 @@ namespace Game {
 					// The batter is recognised by player id, because GetCurrentBatter returns a
 					// new SimPlayerInfo and not the one on base.
 					bool batterIsRunner = (_runnersOnBase[b]._playerData.Id == batter._playerData.Id);
-					if(!batterIsRunner || (batterIsRunner && _simData.CanBatterAdvance)) {
+					if((!batterIsRunner || (batterIsRunner && _simData.CanBatterAdvance)) && (b + 1 >= 3 || _runnersOnBase[b + 1] == null)) {
 						int advanceAttemptStat = 0;
 						if(_simData.UseDebugStats) {
 							advanceAttemptStat = (int)(_simData.BatterSpeedStat * _simData.AdvanceAttemptPercent);
@@ -853,9 +853,10 @@ namespace Game {
 			// Bullpen pitchers are simply those without a rotation position, so no assumptions are needed.
 			List<RBITeam.PitcherInfo> bullpenPitchers = PitcherSubstitutionUtility.FilterPitchersByPredicate(bullpen, f => f.RotationPosition == -1);
 			// On 16-man rosters no pitcher is marked as a reliever, so the pool is the
-			// stamina-qualified list, not the pitchers without a rotation slot.
+			// stamina-qualified list, or every available pitcher when none qualifies, not the
+			// pitchers without a rotation slot.
 			if(ManagerSingleton<GlobalData>.Instance.RosterSize == 16) {
-				bullpenPitchers = bullpenQualifiedAndRested;
+				bullpenPitchers = bullpenQualifiedAndRested.Count > 0 ? bullpenQualifiedAndRested : bullpen;
 			}
 			// If no one meets the stamina threshold, a pitcher is still picked from the bullpen
 			// pool, with the last argument set to true.

@@ -140,6 +140,40 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A runner takes an extra base only when it is free: with runners on third and second
+		/// (a single, then a double), every runner who tries makes it; the one on second who tries
+		/// while the one on third holds stays on second, so each runner left the bases only by
+		/// scoring.
+		/// </summary>
+		[Fact]
+		public void ARunnerTakesAnExtraBaseOnlyWhenItIsFree()
+		{
+			SeasonSupport.Start();
+			NewFranchise(eTeam.Boston);
+			SimDataContext sim = GlobalData.Instance.SimDataContext;
+			sim.UseDebugStats = true;
+			sim.BatterSpeedStat = 100;
+			sim.AdvanceAttemptPercent = 0.5f;
+			sim.AdvanceSuccessPercent = 10f;
+			sim.CanBatterAdvance = true;
+			SimScoreboard board = NewScoreboard(eTeam.Atlanta, eTeam.Arizona);
+			for (int play = 0; play < 20; play++)
+			{
+				board.ClearBases();
+				board.ProcessHit(1, false);
+				board.AdvanceToNextBatter();
+				board.ProcessHit(2, false);
+				Assert.Equal(2, board.NumRunnersOnBase());
+				int runs = board.AwayScore;
+
+				board.RunnerAdvanceCheck();
+
+				Assert.Equal(2, board.NumRunnersOnBase() + board.AwayScore - runs);
+				board.AdvanceToNextBatter();
+			}
+		}
+
+		/// <summary>
 		/// The save goes by the lead a reliever takes over: one who comes in 10 runs up (as the
 		/// closer, or for a tired starter) and gets one out earns none; a closer who comes in 2 up
 		/// and finishes the inning earns it.
