@@ -100,7 +100,7 @@ public class SimulationDataManager : ManagerSingleton<SimulationDataManager>
 
 	public SaveGame.RBIRoster CreateRosterFromCurrentTeamList(string name)
 	{
-		return CreateRosterFromCurrentTeamList(name, eRosterType.Original);
+		return CreateRosterFromCurrentTeamList(name, ManagerSingleton<GlobalData>.Instance.Session.MainUser.Options.RosterType);
 	}
 
     public SaveGame.RBIRoster CreateRosterFromCurrentTeamList(string name, eRosterType rosterType)
