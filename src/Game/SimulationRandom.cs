@@ -201,7 +201,7 @@ namespace Game {
         public void Next(SimulationLevel level) {
             // Pops every level deeper than the given one. The given level's generator keeps its
             // current position, so the new children are seeded from fresh draws.
-            while (_seeds.Count > (int)level) {
+            while (_seeds.Count > (int)level + 1) {
                 RemoveLevel();
             }
             //After we removed all RNG streams above what was pushed as the level
