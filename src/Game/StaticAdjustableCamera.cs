@@ -33,8 +33,8 @@ namespace Game
 
         private AdjustableCameraConstants GetConstantsForPlatform()
         {
-            // Any assigned Android set is used on every platform, not only Android.
-            return _cameraConstantsAndroid != null ? _cameraConstantsAndroid : _cameraConstants;
+            // An assigned Android set is used only on Android.
+            return ( Application.platform == RuntimePlatform.Android && _cameraConstantsAndroid != null ) ? _cameraConstantsAndroid : _cameraConstants;
         }
 
         void OnEnable()
