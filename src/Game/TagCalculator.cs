@@ -114,7 +114,7 @@ namespace Game
 
 			Vector2 tagPositionRunner = runnerPos + runVelocity * (timeTagged - currentTime);
 			Vector2 tagPositionFielder = tagPositionRunner - fielderPos;
-			Vector2 fielderPosition = (tagPositionFielder) * (1.0f - GetTagRadius (fielder, runner, eTagType.None) / tagPositionFielder.magnitude);
+			Vector2 fielderPosition = fielderPos + (tagPositionFielder) * (1.0f - GetTagRadius (fielder, runner, eTagType.None) / tagPositionFielder.magnitude);
 
 			return new TagInfo (timeTagged, tagType, runner, tagPositionRunner, fielderPosition);
 		}
