@@ -631,6 +631,8 @@ namespace Game
 		{
 			switch (_prevContext)
 			{	
+				case GameFlowContextMgr.ContextUid.eRankedModeContext:
+				case GameFlowContextMgr.ContextUid.eFriendlyModeContext:
 				case GameFlowContextMgr.ContextUid.eExhibitionModeContext:
 					// Exhibition, ranked and friendly play all need both slots filled. If either
 					// is empty, only an error sound plays and nothing changes.
@@ -777,6 +779,10 @@ namespace Game
 				case GameFlowContextMgr.ContextUid.eFranchiseTeamSelectDisplayContext:
 				case GameFlowContextMgr.ContextUid.eStandAlonePostSeasonSelectDisplayContext:
 				{
+					if(PlayersDataReady[0] == null)
+					{
+						break;
+					}
 					UIScreenFactory.TeamSelectionViewInstance.BothPlayersReady				= true;
 					
 					ISeason currentSeason = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ActiveSeason;
