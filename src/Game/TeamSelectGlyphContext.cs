@@ -91,7 +91,7 @@ public class TeamSelectGlyphContext : MonoBehaviour
 	public void SetTeamSelectGlyphsActive( bool isActive )
 	{
 		// A coroutine needs an active object, so an inactive one takes the colors at once.
-		if( gameObject.activeSelf )
+		if( gameObject.activeInHierarchy )
 		{
 			StartCoroutine( WaitUntilEndOfFrameToRender( isActive ) );
 		}
