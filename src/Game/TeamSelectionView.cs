@@ -513,9 +513,16 @@ namespace Game
             // Now grab a random team.
             eTeam randomTeam = (eTeam) Random.Range(0, maxRange);
             GameObject newFocus = GetRendererFromTeam(randomTeam, side);
+            if (newFocus == null && _scrollLists[(int)side].Renderers.Count > 0)
+            {
+                newFocus = _scrollLists[(int)side].Renderers[Random.Range(0, _scrollLists[(int)side].Renderers.Count)].gameObject;
+            }
 
             // Set the new team to focus.
-            MenuVariables.SideScrollViews[(int)side].GetComponent<UICenterOnChild>().CenterOn(newFocus.transform);
+            if (newFocus != null)
+            {
+                MenuVariables.SideScrollViews[(int)side].GetComponent<UICenterOnChild>().CenterOn(newFocus.transform);
+            }
 
             // Nothing yields before this point, so both players' input is unblocked in the same
             // frame the randomisation started.
