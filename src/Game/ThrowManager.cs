@@ -68,9 +68,10 @@ namespace Game
 
             // When no throw data is returned, the previous _throwAnimType and _throwData are
             // reused.
-            _throwData = _fielder.FielderBT.GetThrowData();
-            if (_throwData != null)
+            var newThrowData = _fielder.FielderBT.GetThrowData();
+            if (newThrowData != null)
             {
+                _throwData = newThrowData;
                 if (_throwData.ThrowType == eThrowType.PickOff)
                 {
                     if (_throwData.ThrowLocation == eThrowLocation.ke_PitchOut)
