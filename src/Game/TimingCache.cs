@@ -282,10 +282,9 @@ namespace Game
 
         private float UpdateThrowTimeAtLocation(Fielder thrower, Vector2 throwerPosition, AnimationData.Data throwAnimData, Base baseLocation, out Vector3 catchPosition)
         {
-            // The distance is measured from the thrower's current position, not from
-            // throwerPosition, even though throwerPosition is what the trajectory and the cache
-            // key use.
-            float throwDist = (baseLocation.GetXZPosition() - thrower.GetXZPosition()).magnitude;
+            // The distance is measured from throwerPosition, the same position the trajectory and
+            // the cache key use.
+            float throwDist = (baseLocation.GetXZPosition() - throwerPosition).magnitude;
             // A target within the general catch subdivision radius counts as no throw. The time is
             // zero and the catch point is the base itself.
             if (throwDist - CatchTypeExt.GetSubdivisionRadius(eCatchType.General) > 0)
