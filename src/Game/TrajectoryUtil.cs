@@ -316,11 +316,9 @@ namespace Game
             }
             else if (numSolutions == 2)
             {
-                // The midpoint is computed as (|s1| - |s0|) / 2 + s0, which equals the true
-                // midpoint only when both roots share a sign. For roots 2 and 6 it gives 4, and
-                // for roots -2 and 6 it gives 4 as well, which lies outside the middle of the
-                // interval.
-                float midpoint = ((Mathf.Abs(solutions[1]) - Mathf.Abs(solutions[0])) / 2.0f) + solutions[0];
+                // The midpoint is computed as (s0 + s1) / 2, the middle of the interval between
+                // the two roots. For roots 2 and 6 it gives 4, and for roots -2 and 6 it gives 2.
+                float midpoint = (solutions[0] + solutions[1]) / 2.0f;
                 // If the polynomial has the same sign between the two roots as it has to the left
                 // of them, both roots are touching points rather than crossings. In that case each
                 // root is added as a zero-length range.
@@ -348,7 +346,7 @@ namespace Game
             }
             else if (numSolutions == 3)
             {
-                float midpoint = ((Mathf.Abs(solutions[1]) - Mathf.Abs(solutions[0])) / 2.0f) + solutions[0];
+                float midpoint = (solutions[0] + solutions[1]) / 2.0f;
                 bool sameSign = Mathf.Sign(equation.Calculate(midpoint)) == Mathf.Sign(valueLeft);
 
                 // With three roots, one of them is a touching point. The sign of the polynomial at
@@ -420,7 +418,7 @@ namespace Game
             }
             else if (numSolutions == 2)
             {
-                float midpoint = ((Mathf.Abs(solutions[1]) - Mathf.Abs(solutions[0])) / 2.0f) + solutions[0];
+                float midpoint = (solutions[0] + solutions[1]) / 2.0f;
                 bool positive = Mathf.Sign(equation.Calculate(midpoint)) == Mathf.Sign(1.0f);
 
                 if (comesFromANegativeVolume)
@@ -576,7 +574,7 @@ namespace Game
 
             //Constants
             float a = 0.25f * ( z1ax_pot + z1ay_pot - fielderAcc_PoT );
-            float b = z1ax * z1x + z1ay * z1y - ( fielderAcc + fielderAcc_PoT * fielderDelay );
+            float b = z1ax * z1x + z1ay * z1y - ( fielderAcc * fielderVel + fielderAcc_PoT * fielderDelay );
             float c = z1x_pot + z1y_pot + z1ax * satx + z1ay * saty - ( 1.5f * fielderAcc_PoT * fielderDelay_Pot + 3 * fielderAcc * fielderVel * fielderDelay + fielderVel_PoT );
 
             float d = z1x * ( 2.0f * satx ) + z1y * ( 2.0f * saty ) - ( 3.0f * fielderAcc * fielderDelay_Pot * fielderVel + 2.0f * fielderVel_PoT * fielderDelay + fielderAcc_PoT * fielderDelay_Pot * fielderDelay );

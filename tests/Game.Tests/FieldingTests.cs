@@ -238,5 +238,21 @@ namespace Game.Tests
 			offBase.RunnerController.OnBallTouchedGround();
 			Assert.False(offBase.IsWaitingForCatch);
 		}
+
+		/// <summary>
+		/// A fielder speeding up from 2 m/s at 2 m/s^2 toward a ball lying 10 m away covers
+		/// 2t + t^2 metres, so he reaches it at -1 + sqrt(11) s and can take it from then on.
+		/// </summary>
+		[Fact]
+		public void AnAcceleratingFielderReachesAStillBallWhenHisRunCoversTheDistance()
+		{
+			bool runningCatch, belowLimit;
+			var ranges = TrajectoryUtil.Get2DCollisionAcceleratedBaseballAcceleratedFielder(0f, 0f, 10f, UnityEngine.Vector2.zero, UnityEngine.Vector2.zero,
+				new UnityEngine.Vector2(10f, 0f), 2f, 2f, UnityEngine.Vector2.zero, 0f, 0f, out runningCatch, out belowLimit);
+
+			Assert.Single(ranges);
+			Assert.Equal(-1.0 + Math.Sqrt(11.0), ranges[0].MinTime, 2);
+			Assert.Equal(10f, ranges[0].MaxTime);
+		}
 	}
 }
