@@ -101,9 +101,12 @@ namespace Game
 				_showVSScreen = (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Demo) ? false : true;
 				// Captures the current ambient light so Run can hold it, and later fade from it to
 				// the stadium's light.
-				_initialSceneColor = RenderSettings.ambientLight;
-				_lightIsSaved = false;
-				_lightIsRestored = false;
+				if ((LoadTasks)aActionTask == LoadTasks.eLoadScenes)
+				{
+					_initialSceneColor = RenderSettings.ambientLight;
+					_lightIsSaved = false;
+					_lightIsRestored = false;
+				}
 
 				switch ((LoadTasks)aActionTask)
 				{
