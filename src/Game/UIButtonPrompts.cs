@@ -104,8 +104,8 @@ namespace Game
 		};
 		
 		/// <summary>
-		/// Indexed by the raw PromptType value rather than its bit position, so only values 0
-		/// through 8 fall inside this table.
+		/// Indexed by the PromptType bit position, so only bit positions 0 through 8 fall inside
+		/// this table.
 		/// </summary>
 		private static readonly UIFocusController.GenericInputs[] _promptActions =
 		{
@@ -186,6 +186,18 @@ namespace Game
 		void OnDestroy()
 		{
 		}
+
+		private static int BitIndex(PromptType promptType)
+		{
+			int value = (int)promptType;
+			int index = 0;
+			while (value > 1)
+			{
+				value >>= 1;
+				index++;
+			}
+			return index;
+		}
 		
 		#endregion		
 		
@@ -215,12 +227,12 @@ namespace Game
 
 		public void Add(PromptType promptType, string promptString, bool makePixelPerfect, float deltaBetweenButtonsValue)
 		{
-			// Nothing happens when the pool is exhausted. Prompts are taken in list order, so slot
-			// N is always _prompts[N].
+			// Nothing happens when the pool is exhausted. The first pool entry that is not already
+			// active is taken.
 			if(_activePrompts.Count < _prompts.Count)
 			{
 				//get next prompt in pool that doesn't have anything on it
-				GameObject nextUnusedPrompt = _prompts[_activePrompts.Count];
+				GameObject nextUnusedPrompt = _prompts.Find(p => !_activePrompts.Contains(p));
 				nextUnusedPrompt.SetActive(true);
 				//Set Prompt Texture
 				UISprite sprite = nextUnusedPrompt.GetComponentInChildren<UISprite>();
@@ -258,11 +270,12 @@ namespace Game
 				}
 				SetInFocusAndActivate actionComponent = nextUnusedPrompt.GetComponentInChildren<SetInFocusAndActivate>();
 				Debug.Log(promptType + " with index " + (int)promptType);
-				if (actionComponent != null)
+				int actionIndex = BitIndex(promptType);
+				if (actionComponent != null && actionIndex < _promptActions.Length)
 				{
-					// Uses the flag value itself as the index, for example eA_Button is 1 and maps
-					// to Back, which differs from the switch below.
-					actionComponent.InputsToFake[0] = _promptActions[(int)promptType];
+					// Uses the flag's bit position as the index, for example eA_Button is 1 and
+					// maps to InputsCountStart, matching the switch below.
+					actionComponent.InputsToFake[0] = _promptActions[actionIndex];
 				}
 				//set prompt text
 				UILabel label = nextUnusedPrompt.GetComponentInChildren<UILabel>();
@@ -331,7 +344,7 @@ namespace Game
 		
 		/// <summary>
 		/// Add2 uses pool slots 4 and up and leaves the background bar unsized and the prompts
-		/// unpositioned. Here the flag value is used directly as a texture index, not its log2.
+		/// unpositioned. Here the flag's bit position is used as the texture index.
 		/// </summary>
 		public void Add2(PromptType promptType, string promptString, bool makePixelPerfect, float deltaBetweenButtonsValue)
 		{
@@ -346,7 +359,7 @@ namespace Game
 				sprite.atlas = PromptAtlas;
 				if (sprite != null)
 				{
-					sprite.spriteName = _promptTextures[(int)promptType];
+					sprite.spriteName = _promptTextures[BitIndex(promptType)];
 					if(makePixelPerfect)
 					{
 						sprite.MakePixelPerfect();
