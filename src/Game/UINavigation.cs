@@ -292,6 +292,14 @@ namespace Game
 				{
 					NavigateLeft(col - 1);
 				}
+				else if (_loopType == eLoopType.Horizontal || _loopType == eLoopType.HorizontalAndVertical)
+				{
+					if (_maxCol > 1 && GetNumberOfActiveItemsOnRow(_currentRowFocus) > 1)
+					{
+						// Loop: Go to the last item if we are at the most left
+						NavigateLeft(_maxCol - 1);
+					}
+				}
 			}
 			else
 			{
