@@ -148,7 +148,7 @@ namespace Game
                 if (_batterStatsLabel != null)
                 {
                     string avg_value, hr_value, hr_stat, sb_value;
-                    bool usePregameStats = false;
+                    bool usePregameStats = true;
 
                     int playerId = Data.Data.Id;
                     // Named defenseSide but read from GetOffenseSide, since the batter belongs to
@@ -241,8 +241,8 @@ namespace Game
                                 }
                                 else
                                 {
-                                    // With usePregameStats starting false in this block, the merge
-                                    // below never runs here and the stored stats are shown.
+                                    // Below the World Series the merge below is skipped and the
+                                    // stored stats are shown.
                                     usePregameStats = false;
                                 }
 
@@ -284,7 +284,7 @@ namespace Game
                 string stat_value = string.Empty;
                 int so_value = 0;
 
-                // Unlike the batter path this starts true, so season stats are merged with the
+                // As in the batter path this starts true, so season stats are merged with the
                 // current game unless a branch clears it.
                 bool usePregameStats = true;
 
