@@ -232,7 +232,10 @@ namespace Game
             {
                 // Repositions before the animation plays so the new play does not begin at the old
                 // spot.
-                UpdatePosition();
+                if(Runner != null && UiBasePositions != null && Runner.CurrentBase != null && Runner.NextBase != null)
+                {
+                    UpdatePosition();
+                }
                 _animation.Play();
             }
             
