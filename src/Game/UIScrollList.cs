@@ -88,6 +88,10 @@ namespace Game
 		{
 			// ListInfos must exist again before SetVisual, because CreateItemRenderer writes an
 			// entry for every renderer.
+			if(data == Data)
+			{
+				Data = null;
+			}
 			Invalidate();
 			
 			ListInfos = new Dictionary<GameObject, ScrollListData>();
