@@ -239,9 +239,10 @@ namespace Game
 			var key = new UniformTextRenderer.Key(_pendingRequests[0].PlayerData.Id, _pendingRequests[0].UniformInfo.TextInfo.Id);
             var texture = new UniformTextTexture(key, AndroidUniformTextRenderer.Instance.TextureResult);
             var refCountedTexture = new RefCounted<UniformTextTexture>(texture);
-            // A request for a key already stored keeps the stored entry, but its callback still
-            // gets the newly built texture.
+            // A request for a key already stored keeps the stored entry and adds a reference to it;
+            // the newly built texture is destroyed and its callback gets the stored one.
             if (!_textures.ContainsKey(key)) { _textures.Add(key, refCountedTexture); }
+            else { refCountedTexture = _textures[key]; refCountedTexture.Acquire(); DestroyTexture2D(texture.Texture); texture = refCountedTexture.Object; }
 			_pendingRequests[0].Callback(texture);
 			
 			_pendingRequests.RemoveAt(0);
