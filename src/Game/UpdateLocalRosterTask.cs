@@ -108,6 +108,7 @@ namespace Game
 							if ( formatVersion != _localRosterFormatVersion )
 							{
 								DispatchResult( eRosterUpdateResult.IncompatibleRoster );
+								return;
 							}
 
 							if (_serverVersions[i] != _localVersions[i])
@@ -189,7 +190,11 @@ namespace Game
 					DispatchResult(eRosterUpdateResult.DownloadCancelled);
 					break;
 				case FileDownloaderResult.ErrorCode.Failure:
+				case FileDownloaderResult.ErrorCode.NotFound:
 					DispatchError(eRosterUpdateError.RosterFileDownloadFailed);
+					break;
+				case FileDownloaderResult.ErrorCode.ServerNotFound:
+					DispatchError(eRosterUpdateError.RosterServerOffline);
 					break;
 			}
 		}

@@ -74,6 +74,33 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The server has the version file but not the archive (not found): the boot's roster check
+		/// reports the failed download and shows the failure popup instead of waiting for it.
+		/// </summary>
+		[Fact]
+		public void AMissingArchiveEndsTheCheckWithTheFailurePopup()
+		{
+			var results = new List<(eRosterUpdateResult, eRosterUpdateError)>();
+			RosterUpdateTask.OnRosterResultHandler record = (result, error, valid, device, version, forced) => results.Add((result, error));
+			using (RosterServer.RosterServer server = Start(false, null))
+			using (PlayerRun run = new PlayerRun("--network", "lan"))
+			{
+				Reflect.Get<Dictionary<string, byte[]>>(server, "_files").Remove(RosterServer.RosterServer.ServerFolder + RosterUpdateTask.kRosterFileName);
+				string output;
+				try
+				{
+					output = run.Run(PointAt(server), (Action)(() => RosterUpdateTask.OnResult += record), "Return\ntap OK\ntap Yes\nshow\n");
+				}
+				finally
+				{
+					RosterUpdateTask.OnResult -= record;
+				}
+				Assert.Equal(new[] { (eRosterUpdateResult.Error, eRosterUpdateError.RosterFileDownloadFailed) }, results);
+				Assert.Contains(kPopup + "The roster update failed. Check your connection and try again.\n", output);
+			}
+		}
+
 		/// <summary>A server log that holds the server back for 3 s on its first line (after its first answer).</summary>
 		private sealed class HeldBack : StringWriter
 		{
