@@ -425,6 +425,10 @@ namespace Game
 
 				ReloadRosters(onLoadDoneCallback);
 			}
+			else if (onLoadDoneCallback != null)
+			{
+				onLoadDoneCallback();
+			}
         }
 
 		/// <summary>
@@ -439,6 +443,11 @@ namespace Game
 				{
 					_onLoadDoneCallback = onLoadDoneCallback;
 					SaveFileRosters.Load();
+				}
+				else
+				{
+					// The running load finishes by calling this one as well.
+					_onLoadDoneCallback += onLoadDoneCallback;
 				}
 			}
 			else if (onLoadDoneCallback != null)
