@@ -378,8 +378,8 @@ namespace Game
 		{
 			UIScreenViewMgr.Instance.FocusController.SetFocusGroup(_mainMenuNav, PrimaryDevice, UINavigation.eLoopType.Vertical, UISound.SoundEvent.eGeneric, true, false);
 
-			// Each call adds another handler, so repeated focusing without Outro raises each
-			// scroll event more than once.
+			// Removing first keeps a single handler however often focus is restored.
+			_scrollList.OnScrollListEvent -= OnScrollListEvent;
 			_scrollList.OnScrollListEvent += OnScrollListEvent;
 		}
 
