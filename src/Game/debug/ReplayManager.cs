@@ -178,9 +178,10 @@ namespace Game.debug
                 _upButton.Render();
                 _downButton.Render();
 
-                // Assumes a current half-inning exists while visible; showing the viewer before
-                // any half-inning starts leaves this null.
-                _currentHalfInning.Render(_gameInfo.X, _gameInfo.Y + _gameInfo.Height, _recordsDisplayHeight);
+                // Showing the viewer before any half-inning starts leaves this null, so nothing
+                // is rendered for it then.
+                if (_currentHalfInning != null)
+                    _currentHalfInning.Render(_gameInfo.X, _gameInfo.Y + _gameInfo.Height, _recordsDisplayHeight);
             }
         }
 
@@ -262,12 +263,14 @@ namespace Game.debug
 
         private void ScrollUp(Button unused)
         {
-            _currentHalfInning.ScrollUp();
+            if (_currentHalfInning != null)
+                _currentHalfInning.ScrollUp();
         }
 
         private void ScrollDown(Button unused)
         {
-            _currentHalfInning.ScrollDown();
+            if (_currentHalfInning != null)
+                _currentHalfInning.ScrollDown();
         }
 
         private void OnNextPlay(Button unused = null)
@@ -276,7 +279,7 @@ namespace Game.debug
             {
                 // Stepping past the end of a half-inning rolls into the next recorded one,
                 // starting from its first play.
-                if (!_currentHalfInning.MoveOnePlayForward())
+                if (_currentHalfInning != null && !_currentHalfInning.MoveOnePlayForward())
                 {
                     if (_currentHalfInningIndex < _records.Count - 1)
                     {
@@ -292,7 +295,7 @@ namespace Game.debug
             {
                 // Stepping before the start rolls into the previous half-inning, starting from its
                 // last play.
-                if (!_currentHalfInning.MoveOnePlayBackward())
+                if (_currentHalfInning != null && !_currentHalfInning.MoveOnePlayBackward())
                 {
                     if (_currentHalfInningIndex > 0)
                     {
