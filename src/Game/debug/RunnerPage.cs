@@ -9,7 +9,7 @@ namespace Game.debug
     public class RunnerPage : GameFramework.debug.control.ObjectPage
     {
 		public RunnerPage(Runner runner)
-			: base( string.Empty )
+			: base( string.Empty, runner )
 		{
 		}
 
