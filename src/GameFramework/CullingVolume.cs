@@ -22,6 +22,7 @@ namespace GameFramework
         /// callback.
         /// </summary>
         private bool? __culled;
+        private bool _seenThisPass;
 
         public CullingVolume(Vector3 center, Vector3 size, int maxIteration, Action<IList<object>, bool> onVisibilityChanged)
         {
@@ -49,6 +50,7 @@ namespace GameFramework
         public void Begin()
         {
             Culled = false;
+            _seenThisPass = false;
             using (var enumerator = ((IEnumerable<CullingVolume>)_subVolumes).GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -74,6 +76,7 @@ namespace GameFramework
             if (GeometryUtility.TestPlanesAABB(frustum, _bounds))
             {
                 Culled = false;
+                _seenThisPass = true;
                 using (var enumerator = _subVolumes.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -82,7 +85,7 @@ namespace GameFramework
                     }
                 }
             }
-            else
+            else if (!_seenThisPass)
             {
                 Culled = true;
             }
