@@ -171,6 +171,10 @@ namespace GameFramework
 		/// Worker thread.
 		/// </summary>
 		private BackgroundWorker _backgroundWorker;
+		/// <summary>
+		/// The web request, created and polled on the main thread.
+		/// </summary>
+		private WWW _unpackerWWW;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="GameFramework.FileLoaderTask"/> class.
@@ -189,7 +193,7 @@ namespace GameFramework
 			base.DoStart ();
 			_backgroundWorker = new BackgroundWorker();
 			_backgroundWorker.DoWork += DoWorkAsync;
-			_backgroundWorker.RunWorkerAsync();
+			_unpackerWWW = new WWW(Request.File);
 		}
 
 		/// <summary>
@@ -200,7 +204,12 @@ namespace GameFramework
 			base.DoExecute(deltaTime);
 			Status status = Status.Running;
 
-			// The result is assigned from the worker thread, so a non-null value is the only
+			if (_result == null && _unpackerWWW != null && _unpackerWWW.isDone)
+			{
+				DoWorkAsync(this, null);
+			}
+
+			// The result is assigned once the request finishes, so a non-null value is the only
 			// completion signal.
 			if(_result != null)
 			{
@@ -217,15 +226,14 @@ namespace GameFramework
 		/// <param name="e">Event.</param>
 		private void DoWorkAsync(object sender, DoWorkEventArgs e)
 		{
-			// Runs on a background thread; the result stays Failure with null data unless the
-			// request reports no error.
+			// Runs on the main thread once the request is done; the result stays Failure with null
+			// data unless the request reports no error.
 			byte[] data = null;
 			FileLoaderResult.ErrorCode eError = FileLoaderResult.ErrorCode.Failure;
 
-			WWW unpackerWWW = new WWW(Request.File);
+			WWW unpackerWWW = _unpackerWWW;
 
-			// Busy-waits on this worker thread until the request finishes, so this thread is held
-			// for the whole load.
+			// The request is already finished when this runs, so this loop exits at once.
 			while(!unpackerWWW.isDone) { }
 
 
