@@ -341,7 +341,7 @@ namespace GameFramework
 
 				// With the sentinel length the content is everything after the hash, e.g. a
 				// 104-byte file with validation gives 100 bytes of content.
-				int contentLength = (lenght == FileReader.kReadCompleteFileLenght) ? fileData.Length - hashSize : lenght;
+				int contentLength = (lenght == FileReader.kReadCompleteFileLenght) ? fileData.Length - offset - hashSize : lenght;
 
 				content = new byte[contentLength];
 
