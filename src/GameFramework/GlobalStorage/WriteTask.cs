@@ -38,7 +38,7 @@ namespace GameFramework.GlobalStorage
 
             _status = Status.Running;
 
-            using (var writer = _fileWriter = new FileWriter())
+            _fileWriter = new FileWriter();
             {
                 // The target is a plain folder path with no file URL prefix. Bytes 0 to Length-1
                 // of Buffer are written.
