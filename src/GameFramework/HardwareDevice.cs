@@ -26,8 +26,8 @@ namespace GameFramework
 		/// <summary>
 		/// Compares ids, so two separate instances with the same id are equal.
 		/// </summary>
-		public static bool operator ==( HardwareDevice a, HardwareDevice b ) { return a._hardwareDeviceId == b._hardwareDeviceId; }
-		public static bool operator !=( HardwareDevice a, HardwareDevice b ) { return a._hardwareDeviceId != b._hardwareDeviceId; }
+		public static bool operator ==( HardwareDevice a, HardwareDevice b ) { if ( ReferenceEquals( a, null ) || ReferenceEquals( b, null ) ) return ReferenceEquals( a, b ); return a._hardwareDeviceId == b._hardwareDeviceId; }
+		public static bool operator !=( HardwareDevice a, HardwareDevice b ) { if ( ReferenceEquals( a, null ) || ReferenceEquals( b, null ) ) return !ReferenceEquals( a, b ); return a._hardwareDeviceId != b._hardwareDeviceId; }
 
 	}
 
