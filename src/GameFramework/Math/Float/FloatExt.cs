@@ -14,8 +14,8 @@ namespace GameFramework.Math.Float
         public static float SignedRoot(float val, int root)
         {
             // Odd roots take the root of |val| and reapply the sign, so SignedRoot(-8, 3) is -2.
-            // Even roots pass val straight to Mathf.Pow, so a negative val gives NaN.
-            return (root % 2 == 0 ? 1 : Mathf.Sign(val)) * Mathf.Pow(root % 2 == 0 ? val : Mathf.Abs(val), 1.0f/(float) root);
+            // Even roots do the same, so SignedRoot(-4, 2) is -2.
+            return Mathf.Sign(val) * Mathf.Pow(Mathf.Abs(val), 1.0f/(float) root);
         }
 
         ///<summary>Returns true if v1 is greater than or equal to v2 within an epsilon tolerance</summary>
