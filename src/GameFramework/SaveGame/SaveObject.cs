@@ -61,6 +61,12 @@ namespace GameFramework.SaveGame
 
             Serialize(obj);
 
+            if (_saveOperation.InBuffer == null)
+            {
+                OnSaveDone(Operation.eResult.InvalidUserBuffer, _userData);
+                return;
+            }
+
             _saveFile.Save(_saveOperation);
         }
 
@@ -91,6 +97,7 @@ namespace GameFramework.SaveGame
             catch (NotSupportedException e)
             {
                 Debug.LogException(e);
+                _saveOperation.InBuffer = null;
             }
         }
         
