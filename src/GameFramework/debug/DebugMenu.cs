@@ -169,8 +169,15 @@ namespace GameFramework.debug
 		public void SetTop(control.Page page)
 		{
 			// On an empty stack this only pushes.
+			if (TopPage != null)
+			{
+				TopPage.OnUnfocus();
+			}
 			PopInternal();
-			Push(page);
+			page.Stack = this;
+			_stack.Add(page);
+			TopPage.OnFocus();
+			UpdateTop();
 		}
 
 		public void Push(control.Page page)
