@@ -52,9 +52,22 @@ namespace GameFramework.debug.control
 		{
 			if(GlobalData.Instance.CheckConfigDebugFlag())
 			{
-				// Values are read again on every render so the display follows the live object.
-				UpdateValues();
-				base.DoRender();
+				// An object already being rendered further up the tree is not expanded again.
+				if(__obj != null && _rendering.Exists(o => ReferenceEquals(o, __obj)))
+				{
+					return;
+				}
+				_rendering.Add(__obj);
+				try
+				{
+					// Values are read again on every render so the display follows the live object.
+					UpdateValues();
+					base.DoRender();
+				}
+				finally
+				{
+					_rendering.RemoveAt(_rendering.Count - 1);
+				}
 			}
 		}
 
@@ -140,5 +153,6 @@ namespace GameFramework.debug.control
 
 		private object __obj;
 		private List<MemberValueCtrl> _values = new List<MemberValueCtrl>();
+		private static readonly List<object> _rendering = new List<object>();
 	}
 }
