@@ -35,8 +35,11 @@ namespace GameFramework.debug.control
 			}
 			set {
 				// The control only exists when the debug flag was on at construction; otherwise
-				// setting this throws.
-				control.Value = value;
+				// the value is ignored.
+				if(control != null)
+				{
+					control.Value = value;
+				}
 			}
 		}
 
