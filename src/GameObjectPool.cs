@@ -95,9 +95,9 @@ public class GameObjectPool : ManagerSingleton<GameObjectPool>
 
                 if (!isPrespawn)
                 {
-					// Reuse takes every unused object, not just spawnCount. With 5 unused and a
-					// request for 2, all 5 are returned, and the count of -3 instantiates nothing.
-					int i = unused.Count;
+					// Reuse takes at most spawnCount unused objects. With 5 unused and a
+					// request for 2, 2 are returned, and the count of -3 instantiates nothing.
+					int i = Mathf.Min(unused.Count, spawnCount);
                     for (int k = 0; k < i; k++)
                     {
                         GameObject go = unused[unused.Count - 1];
