@@ -838,6 +838,8 @@ public class GraphicsSettings : MonoBehaviour
         UpdateFieldDegradationQuality();
         UpdateShadowQuality();
         UpdatePlayerAssetsQuality();
+        UpdatePlayerAccessoriesQuality();
+        UpdatePlayerHeadQuality();
         // Turns Default into the matching explicit MSAA level so later queries report the real
         // sample count; an unmatched value becomes Off.
         if (AntiAliasingLevel == AntiAliasingQualityLevel.Default)
