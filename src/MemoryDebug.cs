@@ -95,15 +95,16 @@ public class MemoryDebug : MonoBehaviour
         // set memoryAnalysis to false because we use the menu option to disable it now.
         memoryAnalysis = false;
 
-        // Disabling here means the setup block below is skipped and Update never runs until
-        // something enables the component again.
+        // Disabling here means Update never runs until something enables the component again;
+        // the setup block below uses the state the component started with.
+        bool wasEnabled = enabled;
         enabled = false;
 
 		// debugUI must be assigned in the inspector, because its parent is deactivated even while
 		// the component stays disabled.
 		ShowDeepMetricsOutput(memoryAnalysis);
 
-        if (enabled)
+        if (wasEnabled)
         {
             // singleton init
             if (Instance == null)
