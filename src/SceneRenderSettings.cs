@@ -72,8 +72,8 @@ public class SceneRenderSettings : MonoBehaviour {
         "PitchersPlateGroundLevel",
         "PitchersPlate"});
 
-    private static Dictionary<GraphicsEffects, MonoBehaviour> effectsMap;
-    private static Dictionary<GraphicsEffects, Type> effectsTypeMap;
+    private static Dictionary<GraphicsEffects, MonoBehaviour> effectsMap = new Dictionary<GraphicsEffects, MonoBehaviour>();
+    private static Dictionary<GraphicsEffects, Type> effectsTypeMap = new Dictionary<GraphicsEffects, Type>();
 
     public static void RenderLog(string s, loglevel l = loglevel.normal, int stackdepth = 1, string token = "[*]")
     {
@@ -149,8 +149,6 @@ public class SceneRenderSettings : MonoBehaviour {
 
         }
 
-        // Assumes effectsMap has been created; both static maps are dereferenced here and in
-        // RegisterGraphicsEffect without a null check.
         RenderLog(effectsMap.Count + " effects registered");
     }
 
@@ -318,6 +316,8 @@ public class SceneRenderSettings : MonoBehaviour {
         // The renderer cache is only needed during render-queue setup, so it is released once
         // initialization finishes.
         renderers = null;
+        if (_dofFocus != null)
+            _dofInitPos = _dofFocus.transform.position;
         initComplete = true;
         OnSceneRenderSettingsReady();
     }
@@ -420,9 +420,9 @@ public class SceneRenderSettings : MonoBehaviour {
     {
         if (!failedInit && !runningInEditMode)
         {
-            // Indexing throws KeyNotFoundException for an effect that was never mapped; the null
-            // check only covers a component that was destroyed.
-            if (effectsMap[g] != null)
+            // An effect that was never mapped is skipped; the null check also covers a component
+            // that was destroyed.
+            if (effectsMap.ContainsKey(g) && effectsMap[g] != null)
             {
                 effectsMap[g].enabled = enable;
 				RenderLog("SetEffectVisibility(" + g.ToString() + ", " + enable + ")", loglevel.details);
@@ -434,7 +434,7 @@ public class SceneRenderSettings : MonoBehaviour {
     {
         if (!failedInit)
         {
-            if (effectsMap[g] != null)
+            if (effectsMap.ContainsKey(g) && effectsMap[g] != null)
             {
                 effectsMap[g].enabled = !effectsMap[g].enabled;
                 RenderLog("ToggleEffect(" + g.ToString() + ", " + effectsMap[g].enabled + ")");
