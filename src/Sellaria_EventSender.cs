@@ -67,8 +67,8 @@ public class Sellaria_EventSender : MonoBehaviour
 
 	public void SendEventToEventReceiver( Sellaria_EventReceiver ao_EventReceiver )
 	{
-		// Passes the receiver's own type, so the type check in SendEvent always matches and this
-		// sender's event list is not consulted.
-		ao_EventReceiver.SendEvent( mi_EventToSend, ao_EventReceiver.GetEventType( ) );
+		// Passes this sender's event list type, so SendEvent can check it against the receiver's
+		// own type.
+		ao_EventReceiver.SendEvent( mi_EventToSend, GetEventType( ) );
 	}
 }
