@@ -70,9 +70,10 @@ public class SetInFocusAndActivate : MonoBehaviour
 		for(int i = 0; InputsNameToFake != null && i < InputsNameToFake.Length; i++)
 			InputManagerAbstractionLayer.Instance.AddInput(Game.InputUtils.GetInputName(InputsNameToFake[i]), PowerForNamedInputs.Length > i ? PowerForNamedInputs[i] : 1.0f);
 	}
-	void OnPress()
+	void OnPress(bool isPressed)
 	{
-		if(IsOnPressInput)
+		// The press message also arrives on release; only the press itself activates.
+		if(IsOnPressInput && isPressed)
 		{
 			pressed = true;
 			ActivateInput();
