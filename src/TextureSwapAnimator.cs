@@ -41,9 +41,9 @@ public class TextureSwapAnimator : MonoBehaviour {
 			 
 				if( (!hasLooped || loop) )
 				{
-				 // Playback halts on the last frame; the delay clock only runs while DoUpdate is
-				 // true and is never reset.
-				 if (timeDelay >= secondsToDelay && index < (frames.Length - 1))
+				 // Playback wraps to frame 0 when looping, else halts on the last frame; the delay
+				 // clock only runs while DoUpdate is true and is never reset.
+				 if (timeDelay >= secondsToDelay)
 					{
 						// Advances at most one frame per Update; at 24 fps that is at least about
 						// 0.042 s per frame.
@@ -54,7 +54,10 @@ public class TextureSwapAnimator : MonoBehaviour {
 						}
 						
 						if (index >= frames.Length)
+						{
 							hasLooped = true;
+							index = loop ? 0 : frames.Length - 1;
+						}
 				
 						gameObject.GetComponent<Renderer>().material.mainTexture = frames[index];
 					}
