@@ -3,8 +3,8 @@ using UnityEngine;
 using Game;
 
 /// <summary>
-/// Clears the renderer's IsAnimating flag once, when the state's normalized time reaches its
-/// length.
+/// Clears the renderer's IsAnimating flag once, when the state's normalized time reaches the
+/// end of its first loop.
 /// </summary>
 public class UICommonButtonAnimEvent : StateMachineBehaviour {
 
@@ -26,7 +26,7 @@ public class UICommonButtonAnimEvent : StateMachineBehaviour {
 	{
 		// Requires a UICommonRenderer on the animator's object. The finishedAnimating flag keeps
 		// the reset to once per state entry.
-		if (stateInfo.normalizedTime >= stateInfo.length && !finishedAnimating)
+		if (stateInfo.normalizedTime >= 1f && !finishedAnimating)
 		{
 			finishedAnimating = true;
 			animator.GetComponent<UICommonRenderer>().IsAnimating = false;
