@@ -6,11 +6,11 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Faults found by playing the menus' jobs from the start program: the season hub once the
-	/// regular season ends in it, the controls screen's pages.
+	/// Menu jobs played from the start program: the season hub once the regular season ends in it,
+	/// the controls screen's pages.
 	/// </summary>
 	[Collection("Engine")]
-	public class SweepTests
+	public class SeasonEndAndControlsTests
 	{
 		/// <summary>
 		/// The user's last regular-season game simulated from the hub finishes the season in place:

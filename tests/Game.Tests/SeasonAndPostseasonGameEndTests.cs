@@ -5,11 +5,11 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Faults found by playing a season game and a postseason game from the start program: the
-	/// game's end, its scoreboard and the way back to the season hub.
+	/// A season game and a postseason game played from the start program: the game's end, its
+	/// scoreboard and the way back to the season hub.
 	/// </summary>
 	[Collection("Engine")]
-	public class Sweep2Tests
+	public class SeasonAndPostseasonGameEndTests
 	{
 		/// <summary>
 		/// A new franchise's first game played from the hub, taken to the bottom of the ninth by the
