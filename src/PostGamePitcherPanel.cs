@@ -95,8 +95,7 @@ public class PostGamePitcherPanel : MonoBehaviour
 			teamIndex = (int)winningTeamSide;
 		}
 
-		// BUGDB #59885:
-		//	 - "If a team's starting pitcher has a "W" or "L" mark, the pitching stats will show the W/L record."
+		// If a team's starting pitcher has a "W" or "L" mark, the pitching stats show the W/L record.
 		bool shouldShowWinLossRecords = stats.ShowWinLossRecords();
 
 		// With records shown, the value keeps the win/loss or save record set above; otherwise it
