@@ -109,7 +109,7 @@ namespace Game
 		/// </summary>
 		public void SetAsBestCatcher()
 		{
-			bool flag = false;
+			bool shuffleStepChosen = false;
 			if (this._fielder.IsAIControlled() && ManagerSingleton<BallGameModel>.Instance.Baseball.Trajectory.GetMaxHeight() >= ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.TrajectoryMinHeight)
 			{
 				CatchDetails bestHighCatchDetails = this._fielder.GetBestHighCatchDetails();
@@ -118,30 +118,30 @@ namespace Game
 					// Time left before the catch animation must trigger, minus a safety buffer.
 					// For example, a trigger at 3.0 s, a play time of 1.0 s and a buffer of 0.5 s
 					// leave 1.5 s.
-					float num = bestHighCatchDetails.AnimTriggerTime - ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime - ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.AiTimeBuffer;
+					float timeBeforeCatchTrigger = bestHighCatchDetails.AnimTriggerTime - ManagerSingleton<SimulationManager>.Instance.CurrentPlayTime - ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.AiTimeBuffer;
 					float bestCatchMovementSpeed = this._fielder.GetBestCatchMovementSpeed();
 					MovementUtils.TimeToCoverDistance(this._fielder.ActualMoveSpeed, bestCatchMovementSpeed, Vector2Ext.DistanceTo(bestHighCatchDetails.FielderPosition, this._fielder.GetXZPosition()), out float speed, out float travelTime);
 					// Slack time once the run to the catch point is covered; without positive
 					// slack there is no room to shuffle.
-					float num3 = num - travelTime;
-					if (num3 > 0f && !this._fielder.BestCatch.Stationnary)
+					float slackTime = timeBeforeCatchTrigger - travelTime;
+					if (slackTime > 0f && !this._fielder.BestCatch.Stationnary)
 					{
 						// Removes the time spent braking to and accelerating from shuffle speed.
-						num3 -= ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed / ManagerSingleton<BallGameModel>.Instance.FielderConstants.FielderRunDeceleration + ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed / ManagerSingleton<BallGameModel>.Instance.FielderConstants.FielderRunAcceleration;
+						slackTime -= ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed / ManagerSingleton<BallGameModel>.Instance.FielderConstants.FielderRunDeceleration + ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed / ManagerSingleton<BallGameModel>.Instance.FielderConstants.FielderRunAcceleration;
 						// Divides the slack between running out and shuffling back. For example, a
 						// catch speed of 6 and a shuffle speed of 2 give 4, so only a quarter of
 						// the slack distance is used.
-						float num4 = 1f + bestCatchMovementSpeed / ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed;
+						float runOutAndBackRatio = 1f + bestCatchMovementSpeed / ManagerSingleton<BallGameModel>.Instance.AttributeContext.ShuffleStepMoveSpeed;
 						// The offset is capped at the configured shuffle radius.
-						float num5 = UnityEngine.Mathf.Min(ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.Radius, bestCatchMovementSpeed * num3 / num4);
-						if (num5 > 0f)
+						float shuffleRadius = UnityEngine.Mathf.Min(ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.Radius, bestCatchMovementSpeed * slackTime / runOutAndBackRatio);
+						if (shuffleRadius > 0f)
 						{
-							flag = true;
+							shuffleStepChosen = true;
 							// Random direction with a length between the configured percentage of
 							// the radius and the full radius, so the AI never lands exactly on the
 							// catch point.
-							UnityEngine.Vector2 b = UnityEngine.Random.insideUnitCircle.normalized * UnityEngine.Random.Range(num5 * ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.AiMaximumRadiusPercentage * 0.01f, num5);
-							this.CurrentAction = new FielderAction(this._fielder, (bestHighCatchDetails.FielderPosition + b).ToVector3XZ(), bestCatchMovementSpeed, CurrentAction_OnFinished);
+							UnityEngine.Vector2 shuffleOffset = UnityEngine.Random.insideUnitCircle.normalized * UnityEngine.Random.Range(shuffleRadius * ManagerSingleton<BallGameModel>.Instance.FielderConstants.ShuffleStep.AiMaximumRadiusPercentage * 0.01f, shuffleRadius);
+							this.CurrentAction = new FielderAction(this._fielder, (bestHighCatchDetails.FielderPosition + shuffleOffset).ToVector3XZ(), bestCatchMovementSpeed, CurrentAction_OnFinished);
 							// The true catch point is stored so CatchBall later walks back to it
 							// at shuffle speed.
 							this._fielder.FielderBT.SetAimForShuffleStepDestination(bestHighCatchDetails.FielderPosition.ToVector3XZ());
@@ -149,7 +149,7 @@ namespace Game
 					}
 				}
 			}
-			if (!flag && !this._fielder.BestCatch.Stationnary)
+			if (!shuffleStepChosen && !this._fielder.BestCatch.Stationnary)
 			{
 				// A zero vector marks that no shuffle aim is set; CatchBall tests for it with
 				// IsZero.
@@ -292,13 +292,13 @@ namespace Game
 				{
 					eBaseType startBase = this._fielder.runDownCoverInfo.RunDownTarget.runDownCoverInfo.StartBase;
 					eBaseType nextBase = this._fielder.runDownCoverInfo.RunDownTarget.runDownCoverInfo.NextBase;
-					Base @base = ManagerSingleton<BallGameModel>.Instance.Bases[(int)startBase];
-					Base base2 = ManagerSingleton<BallGameModel>.Instance.Bases[(int)nextBase];
-					float sqrMagnitude = (@base.GetXZPosition() - this._fielder.GetXZPosition()).sqrMagnitude;
-					float sqrMagnitude2 = (base2.GetXZPosition() - this._fielder.GetXZPosition()).sqrMagnitude;
+					Base startBaseObject = ManagerSingleton<BallGameModel>.Instance.Bases[(int)startBase];
+					Base nextBaseObject = ManagerSingleton<BallGameModel>.Instance.Bases[(int)nextBase];
+					float sqrDistanceToStartBase = (startBaseObject.GetXZPosition() - this._fielder.GetXZPosition()).sqrMagnitude;
+					float sqrDistanceToNextBase = (nextBaseObject.GetXZPosition() - this._fielder.GetXZPosition()).sqrMagnitude;
 					// Compares squared distances to avoid square roots; on a tie the chase goes
 					// toward nextBase.
-					if (sqrMagnitude > sqrMagnitude2)
+					if (sqrDistanceToStartBase > sqrDistanceToNextBase)
 					{
 						this._fielder.runDownCoverInfo.NextBase = startBase;
 					}
@@ -307,9 +307,9 @@ namespace Game
 						this._fielder.runDownCoverInfo.NextBase = nextBase;
 					}
 					Base lastRunnerBase;
-					Base nextBase2;
-					bool flag2 = this._fielder.runDownCoverInfo.RunDownTarget.HasCrossedRundownThrowLimit(out lastRunnerBase, out nextBase2);
-					if (this._fielder.FielderController.UserIsAI && flag2 && this._fielder.IsChasingInRundown && !this._fielder.IsInCoverEnterRadius(nextBase2.BaseType) && this._fielder.HasBall && !this._fielder.IsThrowing && this._fielder.runDownCoverInfo.NextBase == nextBase)
+					Base runnerNextBase;
+					bool crossedThrowLimit = this._fielder.runDownCoverInfo.RunDownTarget.HasCrossedRundownThrowLimit(out lastRunnerBase, out runnerNextBase);
+					if (this._fielder.FielderController.UserIsAI && crossedThrowLimit && this._fielder.IsChasingInRundown && !this._fielder.IsInCoverEnterRadius(runnerNextBase.BaseType) && this._fielder.HasBall && !this._fielder.IsThrowing && this._fielder.runDownCoverInfo.NextBase == nextBase)
 					{
 						this.OnRunDownThrowPointReached(startBase, nextBase);
 					}
@@ -371,23 +371,23 @@ namespace Game
 				// Assumes exactly one second baseman and one shortstop in the collection; indexing
 				// fails otherwise.
 				List<Fielder> list = ManagerSingleton<BallGameModel>.Instance.FielderCollection.FindAll((Fielder x) => x.DefensivePosition == eDefensePosition.ke_SecondBase || x.DefensivePosition == eDefensePosition.ke_Shortstop);
-				Fielder fielder = null;
-				Fielder fielder2 = null;
-				Base @base = ManagerSingleton<BallGameModel>.Instance.Bases[1];
+				Fielder secondBaseman = null;
+				Fielder shortstop = null;
+				Base secondBase = ManagerSingleton<BallGameModel>.Instance.Bases[1];
 				if (list[0].DefensivePosition == eDefensePosition.ke_SecondBase)
 				{
-					fielder = list[0];
-					fielder2 = list[1];
+					secondBaseman = list[0];
+					shortstop = list[1];
 				}
 				else
 				{
-					fielder = list[1];
-					fielder2 = list[0];
+					secondBaseman = list[1];
+					shortstop = list[0];
 				}
-				float num = UnityEngine.Vector2.Distance(@base.GetXZPosition(), fielder.GetXZPosition());
-				float num2 = UnityEngine.Vector2.Distance(@base.GetXZPosition(), fielder2.GetXZPosition());
+				float secondBasemanDistance = UnityEngine.Vector2.Distance(secondBase.GetXZPosition(), secondBaseman.GetXZPosition());
+				float shortstopDistance = UnityEngine.Vector2.Distance(secondBase.GetXZPosition(), shortstop.GetXZPosition());
 				// On equal distances the second baseman takes the bag.
-				return (num <= num2) ? eDefensePosition.ke_SecondBase : eDefensePosition.ke_Shortstop;
+				return (secondBasemanDistance <= shortstopDistance) ? eDefensePosition.ke_SecondBase : eDefensePosition.ke_Shortstop;
 			}
 			case eThrowLocation.ke_ThirdBase:
 				return eDefensePosition.ke_ThirdBase;
@@ -412,24 +412,24 @@ namespace Game
 		private void DoDefensivePlaybookPlay(eDefensePosition playLocation)
 		{
 			RunnersOnBase runnersOnBase = ManagerSingleton<BallGameModel>.Instance.RunnerDispatcher.GetRunnersOnBase();
-			PlayLocation playLocation2 = DefensivePlaybookContext.FromDefensePositon(playLocation);
-			PlaybookPlay playbookPlay = ManagerSingleton<BallGameModel>.Instance.DefensivePlaybookContext.PlaybookCollection.Get(playLocation2, runnersOnBase, ManagerSingleton<BallGameModel>.Instance.Baseball.LandingSide);
+			PlayLocation playbookLocation = DefensivePlaybookContext.FromDefensePositon(playLocation);
+			PlaybookPlay playbookPlay = ManagerSingleton<BallGameModel>.Instance.DefensivePlaybookContext.PlaybookCollection.Get(playbookLocation, runnersOnBase, ManagerSingleton<BallGameModel>.Instance.Baseball.LandingSide);
 			if (playbookPlay != null)
 			{
-				PlayLocation fielder = DefensivePlaybookContext.FromDefensePositon(this._fielder.DefensivePosition);
+				PlayLocation fielderLocation = DefensivePlaybookContext.FromDefensePositon(this._fielder.DefensivePosition);
 				// Find returns null if this position is missing from the play, and reading
 				// FielderActions then throws.
-				PlaybookActionCollection fielderActions = playbookPlay.Fielders.Find((PlayBookFielder x) => x.FielderPosition == fielder).FielderActions;
-				List<FielderAction> fielderActions2 = new List<FielderAction>();
+				PlaybookActionCollection fielderActions = playbookPlay.Fielders.Find((PlayBookFielder x) => x.FielderPosition == fielderLocation).FielderActions;
+				List<FielderAction> roleActions = new List<FielderAction>();
 				// On an extreme foul no new action is assigned, and the current action keeps
 				// running.
 				if (!ManagerSingleton<BallGameModel>.Instance.IsExtremeFoul)
 				{
 					if (fielderActions.Actions.Count > 0)
 					{
-						fielderActions.Actions.ForEach(delegate(PlaybookAction pba)
+						fielderActions.Actions.ForEach(delegate(PlaybookAction playbookAction)
 						{
-							fielderActions2.Add(this.ToFielderRoleAction(this._fielder, playLocation, pba));
+							roleActions.Add(this.ToFielderRoleAction(this._fielder, playLocation, playbookAction));
 						});
 					}
 					else
@@ -437,10 +437,10 @@ namespace Game
 						this._fielder.ResetCatches();
 						this._fielder.FielderBT.SetRole(eRole.None);
 					}
-					if (fielderActions2.Count > 0)
+					if (roleActions.Count > 0)
 					{
 						// Only the first playbook action is run; the rest are built but not kept.
-						this.CurrentAction = fielderActions2[0];
+						this.CurrentAction = roleActions[0];
 						if (ManagerSingleton<GlobalData>.Instance.CheckConfigDebugFlag())
 						{
 						}
@@ -488,10 +488,10 @@ namespace Game
 			}
 			case ActionTypes.Cover:
 			{
-				Cover result2 = new Cover(fielder, playbookAction.CoverLocation, playbookAction.CoverDistance, null);
+				Cover coverAction = new Cover(fielder, playbookAction.CoverLocation, playbookAction.CoverDistance, null);
 				fielder.ResetCatches();
 				fielder.FielderBT.SetRole(eRole.Cover);
-				result = result2;
+				result = coverAction;
 				break;
 			}
 			case ActionTypes.Cutoff:
