@@ -585,12 +585,12 @@ namespace Game
 		{
 			// The diving range sizes are summed and the comebacker catch heights collected, but
 			// neither result is stored or returned, so this method changes no state.
-			float num = 0f;
+			float divingRangeTotal = 0f;
 			float[] divingCatchRangeSizes = this._divingCatchRangeSizes;
 			for (int i = 0; i < divingCatchRangeSizes.Length; i++)
 			{
-				float num2 = divingCatchRangeSizes[i];
-				num += num2;
+				float rangeSize = divingCatchRangeSizes[i];
+				divingRangeTotal += rangeSize;
 			}
 			List<eCatchHeight> list = new List<eCatchHeight>();
 			foreach (PitcherComebackerAnimAction.ComebackerOutcomeChances current in this._comebackerTunables.Outcomes)
@@ -669,15 +669,15 @@ namespace Game
 		/// </summary>
 		public float GetDivingCatchSubdivisionMaxDistance(int subdivisionIndex)
 		{
-			float num = this._jumpingCatchRadius;
-			float num2 = 0f;
+			float jumpingRadius = this._jumpingCatchRadius;
+			float maxDistance = 0f;
 			// The bound is inclusive, so subdivisionIndex must be below
 			// GetDivingCatchSubdivisionCount() or the array read throws.
 			for (int i = 0; i <= subdivisionIndex; i++)
 			{
-				num2 += num * this._divingCatchRangeSizes[i];
+				maxDistance += jumpingRadius * this._divingCatchRangeSizes[i];
 			}
-			return num2;
+			return maxDistance;
 		}
 
 		/// <summary>
@@ -695,11 +695,11 @@ namespace Game
 			{
 				return this.GetMaxCatchHeight(catchHeight, false, false) / 2f;
 			}
-			float num = this.GetMaxCatchHeight(catchHeight, false, false);
+			float maxHeight = this.GetMaxCatchHeight(catchHeight, false, false);
 			// This relies on the eCatchHeight values being declared consecutively from Ground
 			// upward. Reordering the enum would pair a band with the wrong floor.
-			float num2 = this.GetMaxCatchHeight((eCatchHeight)(catchHeight - 1), false, false);
-			return (num + num2) / 2f;
+			float floorHeight = this.GetMaxCatchHeight((eCatchHeight)(catchHeight - 1), false, false);
+			return (maxHeight + floorHeight) / 2f;
 		}
 
 		/// <summary>
@@ -803,24 +803,24 @@ namespace Game
 		/// </summary>
 		public float GetThrowReleaseDistance(Fielder.eThrowDistance distanceType)
 		{
-			float num;
+			float releaseDistance;
 			switch (distanceType)
 			{
 			case Fielder.eThrowDistance.Short:
-				num = this._shortThrowReleaseDistance;
+				releaseDistance = this._shortThrowReleaseDistance;
 				break;
 			case Fielder.eThrowDistance.Medium:
-				num = this._mediumThrowReleaseDistance;
+				releaseDistance = this._mediumThrowReleaseDistance;
 				break;
 			case Fielder.eThrowDistance.Long:
-				num = this._longThrowReleaseDistance;
+				releaseDistance = this._longThrowReleaseDistance;
 				break;
 			default:
-				num = 0f;
+				releaseDistance = 0f;
 				break;
 			}
 			float fieldingViewScale = ManagerSingleton<CameraManager>.Instance.CameraConstants.FieldingViewScale;
-			return num * fieldingViewScale;
+			return releaseDistance * fieldingViewScale;
 		}
 
 		/// <summary>
