@@ -34,12 +34,12 @@ public class RBI15LogoMaterialBlend : MonoBehaviour
 			this.elapsedTime = Time.time - this.startTime;
 			if (this.elapsedTime >= this.waitTime && this.animate)
 			{
-				float num = Time.deltaTime * this.materialBlendSpeed;
-				this.totalInterp += num;
+				float blendStep = Time.deltaTime * this.materialBlendSpeed;
+				this.totalInterp += blendStep;
 				// Each step lerps from the current, already blended material, so the approach is
 				// gradual rather than linear. totalInterp only sums the steps to decide when to
 				// switch shader.
-				base.GetComponent<Renderer>().material.Lerp(base.GetComponent<Renderer>().material, this.targetMaterial, num);
+				base.GetComponent<Renderer>().material.Lerp(base.GetComponent<Renderer>().material, this.targetMaterial, blendStep);
 				// Without shaderSwitch, animate stays true and the blend runs every frame.
 				if (this.shaderSwitch && this.totalInterp >= 1f)
 				{
