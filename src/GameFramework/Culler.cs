@@ -54,25 +54,25 @@ namespace GameFramework
         /// </summary>
         public void Execute(IEnumerable<Camera> activeCameras)
         {
-            var enumerator2 = activeCameras.GetEnumerator();
+            var cameraEnumerator = activeCameras.GetEnumerator();
             try
             {
-                while (enumerator2.MoveNext())
+                while (cameraEnumerator.MoveNext())
                 {
-                    var current = enumerator2.Current;
+                    var current = cameraEnumerator.Current;
                     var frustum = GeometryUtility.CalculateFrustumPlanes(current);
-                    using (var enumerator3 = _cullingVolumes.Values.GetEnumerator())
+                    using (var volumeEnumerator = _cullingVolumes.Values.GetEnumerator())
                     {
-                        while (enumerator3.MoveNext())
+                        while (volumeEnumerator.MoveNext())
                         {
-                            enumerator3.Current.UpdateVisibility(frustum);
+                            volumeEnumerator.Current.UpdateVisibility(frustum);
                         }
                     }
                 }
             }
             finally
             {
-                enumerator2.Dispose();
+                cameraEnumerator.Dispose();
             }
         }
 
@@ -148,7 +148,7 @@ namespace GameFramework
             // Each call shifts the object's count by +1 on culled, -1 on visible; zero or above
             // marks it culled. The count starts at 0, so a new object reads as culled after its
             // first change.
-            var num = culled ? 1 : -1;
+            var countChange = culled ? 1 : -1;
             for (var i = 0; i < objects.Count; i++)
             {
                 var cullable = (ICullable) objects[i];
@@ -158,7 +158,7 @@ namespace GameFramework
                 var obj2 = cullable;
                 var index = obj2;
                 var num2 = dictionary2[index];
-                dictionary[obj2] = num2 = num2 + num;
+                dictionary[obj2] = num2 = num2 + countChange;
                 num3 = num2;
                 if (num3 >= 0)
                 {
