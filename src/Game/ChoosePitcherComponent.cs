@@ -273,12 +273,12 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
     void OnNetworkUICallback(UIEventID eventId, object obj)
     {
         GameFramework.debug.Log.Network("OnNetworkUICallback(" + eventId + ")");
-        var obj1 = obj as UIScreenView;
+        var screenView = obj as UIScreenView;
         // Events whose sender is not a UIScreenView are ignored, because the device is needed for
         // transitions.
-        if(obj1 != null)
+        if(screenView != null)
         {
-            Device device = obj1.PrimaryDevice;
+            Device device = screenView.PrimaryDevice;
             switch(eventId)
             {
                 case UIEventID.eOnlineRostersInited:
@@ -310,10 +310,10 @@ public class ChoosePitcherComponent : MultiplayerManagerCallbackListenerComponen
     void OnUICallback(UIEventID eventId, object obj)
     {
         GameFramework.debug.Log.Network("OnUICallback(" + eventId + ")");
-        var obj1 = obj as UIScreenView;
-        if(obj1 != null)
+        var screenView = obj as UIScreenView;
+        if(screenView != null)
         {
-            Device device = obj1.PrimaryDevice;
+            Device device = screenView.PrimaryDevice;
             switch(eventId)
             {
                 case UIEventID.eNavBack:
