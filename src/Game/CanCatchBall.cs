@@ -390,10 +390,10 @@ namespace Game
                     // their trigger time has come.
                     if (currentTimeNow.AreGreaterThanOrEqual(animTriggerTime, 0.001f))
                     {
-                        BestRangeAnimation twn = new BestRangeAnimation(_fielder, catchTypeRange, eCatchHeight.Medium, 0, catchTypeRange.MinDetail.BallPosition.ToVector2XZ());
-                        if (twn.AnimData != null)
+                        BestRangeAnimation rangeAnimation = new BestRangeAnimation(_fielder, catchTypeRange, eCatchHeight.Medium, 0, catchTypeRange.MinDetail.BallPosition.ToVector2XZ());
+                        if (rangeAnimation.AnimData != null)
                         {
-                            catchInRanges.Add(twn);
+                            catchInRanges.Add(rangeAnimation);
                         }
                     }
                     continue;
