@@ -202,11 +202,11 @@ namespace Game
         /// Outs recorded during the current play are added back so the count reflects the start of
         /// the play. Example: 2 outs total with 1 from this play gives 3 - 2 + 1 = 2.
         /// </summary>
-        public int OutsRemainingAtBeginningOfPlay { get { return 3 - Outs + _currentPlayOutCount; } }
+        public int OutsRemainingAtBeginningOfPlay { get { return kOutPerInningSide - Outs + _currentPlayOutCount; } }
         /// <summary>
         /// Assumes three outs per half inning; this goes to zero when the side is retired.
         /// </summary>
-        public int OutsRemainingInHalfInning { get { return 3 - Outs; } }
+        public int OutsRemainingInHalfInning { get { return kOutPerInningSide - Outs; } }
 
         public bool FieldingMode { get; private set; }
 

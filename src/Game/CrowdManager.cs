@@ -220,7 +220,7 @@ namespace Game
         /// </summary>
         void OnOut(Runner runner, eOutType outType, int playOutCount)
         {
-            if(ballGameModel.IsHomeTeamPitching() && ballGameModel.Outs == 3)
+            if(ballGameModel.IsHomeTeamPitching() && ballGameModel.Outs == BallGameModel.kOutPerInningSide)
             {
                 ChangeCrowdMood(CrowdState.Clapping);
             }

@@ -864,7 +864,7 @@ namespace Game
             }
 
             // if we get the Third Out. last Out on the Half Inning. 3rd Out
-            if (ManagerSingleton<BallGameModel>.Instance.Outs == 3)
+            if (ManagerSingleton<BallGameModel>.Instance.Outs == BallGameModel.kOutPerInningSide)
             {
                 DebugAudio("Third Out");
                 ManagerSingleton<AudioScripts>.Instance.CrowdThirdOutSound.Play(_model.IsHomeTeamPitching());

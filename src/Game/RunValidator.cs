@@ -94,7 +94,7 @@ namespace Game
             {
                 // Runs are held until there are too few forceable runners to make the remaining
                 // outs, or until the ball goes foul, which voids the play and keeps them held.
-                int outsRemaining = 3 - _model.Outs;
+                int outsRemaining = BallGameModel.kOutPerInningSide - _model.Outs;
                 bool enoughRunnersAreForceOut = outsRemaining <= GetPossibleForceOutCount();
                 // A foul keeps the runs unofficial so the reset will discard them.
                 bool ballWasHitIntoFoulAndEntirePlayMoot = (_model.Baseball.FoulTrigger != eFoulTrigger.None);
