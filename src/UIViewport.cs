@@ -31,7 +31,7 @@ public class UIViewport : MonoBehaviour
 			// Builds a normalised viewport rect. Screen y grows upward, so the bottom edge comes
 			// from bottomRight. On a 1000x500 screen, corners at (100,400) and (300,100) give
 			// (0.1, 0.2, 0.2, 0.6).
-			Rect rect = new Rect(topLeftScreen.x / (float)Screen.width, bottomRightScreen.y / (float)Screen.height, (bottomRightScreen.x - topLeftScreen.x) / (float)Screen.width, (topLeftScreen.y - bottomRightScreen.y) / (float)Screen.height);
+			Rect rect = new Rect(topLeftScreen.x / Screen.width, bottomRightScreen.y / Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width, (topLeftScreen.y - bottomRightScreen.y) / Screen.height);
 			// The size scales with the rect height, so content keeps the same on-screen scale as
 			// fullSize would give at full height.
 			float size = this.fullSize * rect.height;

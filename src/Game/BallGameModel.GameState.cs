@@ -484,7 +484,7 @@ namespace Game
         {
             float elapsedTime = GetElapsedTimeInSeconds();
             // Whole hours are truncated. Example: 5400 s gives 1.5, shown as "1".
-            float elapsedHour = (float)elapsedTime / (float)3600;
+            float elapsedHour = elapsedTime / 3600f;
             
             return ((int)elapsedHour).ToString();
         }
@@ -492,11 +492,11 @@ namespace Game
         public string GetElapsedMinutes()
         {
             float elapsedTime = GetElapsedTimeInSeconds();
-            float elapsedMinutes = elapsedTime / (float)60;
+            float elapsedMinutes = elapsedTime / 60f;
             
             // Minutes are taken modulo 60 and padded to two digits. Example: 5400 s gives 90 min,
             // shown as "30".
-            return ((int)elapsedMinutes % (int)60).ToString().PadLeft(2, '0');
+            return ((int)elapsedMinutes % 60).ToString().PadLeft(2, '0');
         }
         
         public void StartTimer()

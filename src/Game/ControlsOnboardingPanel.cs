@@ -143,7 +143,7 @@ namespace Game
                         int stringTableId = -1;
                         for (int j = 0; j < entry.MobileButtonLabelPairs.Length; ++j)
                         {
-                            if ((int)entry.MobileButtonLabelPairs[j].ButtonId == ((int)1 << i))
+                            if ((int)entry.MobileButtonLabelPairs[j].ButtonId == (1 << i))
                             {
                                 stringTableId = entry.MobileButtonLabelPairs[j].ButtonStringGroup;
                                 break;

@@ -88,13 +88,13 @@ namespace Game.SaveGame
         ptr += 4;
 
         Buffer.BlockCopy(strBytes, 0, buffer, ptr, strBytes.Length);
-        ptr += (int)strBytes.Length;
+        ptr += strBytes.Length;
 
         Buffer.BlockCopy(BitConverter.GetBytes(_saveDate.Length), 0, buffer, ptr, 4);
         ptr += 4;
 
         Buffer.BlockCopy(dateBytes, 0, buffer, ptr, dateBytes.Length);
-        ptr += (int)dateBytes.Length;
+        ptr += dateBytes.Length;
 
         Buffer.BlockCopy(BitConverter.GetBytes(_RBITeams.Count), 0, buffer, ptr, 4);
         ptr += 4;
