@@ -121,8 +121,7 @@ namespace Game
         {
             get 
             {
-                SystemLanguage Language = __language.Get();
-                return Language;
+                return __language.Get();
             }
         }
 

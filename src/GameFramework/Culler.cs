@@ -152,15 +152,9 @@ namespace GameFramework
             for (var i = 0; i < objects.Count; i++)
             {
                 var cullable = (ICullable) objects[i];
-                var dictionary = _managedObjects;
-                int num3;
-                var dictionary2 = dictionary;
-                var obj2 = cullable;
-                var index = obj2;
-                var num2 = dictionary2[index];
-                dictionary[obj2] = num2 = num2 + countChange;
-                num3 = num2;
-                if (num3 >= 0)
+                var count = _managedObjects[cullable] + countChange;
+                _managedObjects[cullable] = count;
+                if (count >= 0)
                 {
                     cullable.Culled = true;
                 }
