@@ -840,8 +840,8 @@ namespace Game
                 BallGameModel.Instance.FieldingMode &&
                 !BallGameModel.Instance.IsBallHomeRun &&
                 !Runner.IsWaitingForCatch &&
-                !(willbeAirCatch && BallGameModel.Instance.OutsRemainingInHalfInning == 1) && //GP-214-no one runs on 3rd out
-                !BallGameModel.Instance.IsBallFoul &&	//GP-10 if the ball is foul dont do anything
+                !(willbeAirCatch && BallGameModel.Instance.OutsRemainingInHalfInning == 1) && //no one runs on 3rd out
+                !BallGameModel.Instance.IsBallFoul &&	//if the ball is foul dont do anything
                 BallGameModel.Instance.Baseball.FoulTrigger != eFoulTrigger.TouchGroundFenceOrOutOfPlay &&
                 !(BallGameModel.Instance.Baseball.IsThrown && !BallGameModel.Instance.Baseball.HasMissedThrowTarget) &&
                 !(Runner.IsApprochingBase && !Runner.CanContinueDuringApproach()) &&

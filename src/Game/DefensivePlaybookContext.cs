@@ -168,7 +168,7 @@ namespace Game
 		[SerializeField]
 		private float _distanceFromSupport;
 		[SerializeField]
-		private bool _isUsingBaseToMove = true; //default to Base see FIRE-18264 'the initial default should be the move to base in general terms'
+		private bool _isUsingBaseToMove = true; //default to Base: the initial default should be the move to base in general terms
 		#region public properties
 		
 		/// <summary>

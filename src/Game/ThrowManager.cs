@@ -81,7 +81,6 @@ namespace Game
                     else
                     {
 						eThrowLocation throwLocation = _throwData.ThrowLocation;
-						//[status: hotfix startDate: 20/04/16 JIRA: SCRUM-2106]
 						//keep the direction the fielder is facing instead of doing a random turn.
 						if (!_fielder.RightHanded)
 						{
@@ -95,7 +94,6 @@ namespace Game
 							}
 						}
 						_fielder.Mecanim.SetInt(DefAnimHelper.PickoffTargetHash, (int)throwLocation);
-						//[status: hotfix endDate: 20/04/16]
                         _throwAnimType = DefAnimHelper.AnimType.Pickoff;
                     }
                 }
