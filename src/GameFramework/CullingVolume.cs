@@ -93,7 +93,7 @@ namespace GameFramework
 
         public bool AddElement(object o, Bounds bounds)
         {
-            var flag = false;
+            var added = false;
             if (_bounds.Intersects(bounds))
             {
                 // Objects at least as large as a child stay here. A leaf stores everything, since
@@ -101,7 +101,7 @@ namespace GameFramework
                 if (bounds.extents.sqrMagnitude >= _childrenExtentsMagSquare)
                 {
                     _objects.Add(o);
-                    flag = true;
+                    added = true;
                 }
                 else
                 {
@@ -111,41 +111,41 @@ namespace GameFramework
                         {
                             // An object overlapping several children is stored in each one, though
                             // this node counts it once.
-                            flag |= enumerator.Current.AddElement(o, bounds);
+                            added |= enumerator.Current.AddElement(o, bounds);
                         }
                     }
                 }
             }
 
-            if (flag)
+            if (added)
             {
                 _objectCount++;
             }
 
-            return flag;
+            return added;
         }
 
         public bool RemoveElement(object o)
         {
-            var flag = false;
+            var removed = false;
             if (_objects.Remove(o))
             {
-                flag = true;
+                removed = true;
             }
             else
             {
                 foreach (var volume in _subVolumes)
                 {
-                    flag |= volume.RemoveElement(o);
+                    removed |= volume.RemoveElement(o);
                 }
             }
 
-            if (flag)
+            if (removed)
             {
                 _objectCount--;
             }
 
-            return flag;
+            return removed;
         }
 
         private bool? Culled
@@ -176,20 +176,20 @@ namespace GameFramework
             // maxIteration counts levels including this one; 1 makes a leaf.
             if (maxIteration > 1)
             {
-                var item = new List<CullingVolume>(8);
+                var subVolumes = new List<CullingVolume>(8);
                 maxIteration--;
                 for (var i = 0; i < 8; i++)
                 {
                     // Each child is half the size, centred a quarter of the size from this centre
                     // toward one of the eight octants.
-                    var vector = _bounds.extents/2f;
-                    var center = _bounds.center + vector.NegateComponentsSign(i);
-                    var vector3 = _bounds.size/2f;
-                    item.Add(new CullingVolume(center, vector3, maxIteration, _onVisibilityChanged));
+                    var childOffset = _bounds.extents/2f;
+                    var center = _bounds.center + childOffset.NegateComponentsSign(i);
+                    var childSize = _bounds.size/2f;
+                    subVolumes.Add(new CullingVolume(center, childSize, maxIteration, _onVisibilityChanged));
                 }
 
-                _childrenExtentsMagSquare = item[0]._bounds.extents.sqrMagnitude;
-                _subVolumes = item;
+                _childrenExtentsMagSquare = subVolumes[0]._bounds.extents.sqrMagnitude;
+                _subVolumes = subVolumes;
             }
             else
             {
