@@ -152,7 +152,6 @@ namespace GameFramework
         {
             set
             {
-                var flag = true;
                 // Fires only on a real change, comparing both the value and whether it is set.
                 if ((__culled.GetValueOrDefault() != value.GetValueOrDefault()) || ((__culled != null) != (value != null)))
                 {
@@ -160,7 +159,7 @@ namespace GameFramework
                     _onVisibilityChanged(_objects, __culled.GetValueOrDefault( ));
                     // Culling is pushed down to children; becoming visible is not, so children are
                     // tested on their own in UpdateVisibility.
-                    if ((__culled.GetValueOrDefault( ) == flag) && (__culled != null))
+                    if ((__culled.GetValueOrDefault( ) == true) && (__culled != null))
                     {
                         for (var i = 0; i < _subVolumes.Count; i++)
                         {
