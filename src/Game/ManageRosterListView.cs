@@ -171,20 +171,20 @@ namespace Game
 		private void SetupListIndexes()
 		{
 			this.InitializeRosterIndexList();
-			int num = 0;
+			int nextIndex = 0;
 			if (this.CurrentScreenMode == ManageRosterListView.eScreenMode.Select || this.CurrentScreenMode == ManageRosterListView.eScreenMode.LoadDelete || this.CurrentScreenMode == ManageRosterListView.eScreenMode.InitialRosterCheck)
 			{
-				this._rosterTypeIndexPosition[0] = num++;
+				this._rosterTypeIndexPosition[0] = nextIndex++;
 				if (RosterUtils.HasDownloadableRoster)
 				{
-					this._rosterTypeIndexPosition[1] = num++;
+					this._rosterTypeIndexPosition[1] = nextIndex++;
 				}
 			}
 			else if (this.CurrentScreenMode == ManageRosterListView.eScreenMode.Save)
 			{
-				this._rosterTypeIndexPosition[2] = num++;
+				this._rosterTypeIndexPosition[2] = nextIndex++;
 			}
-			this._rosterTypeIndexPosition[3] = num;
+			this._rosterTypeIndexPosition[3] = nextIndex;
 		}
 
 		private void ReloadUserRosterList()
@@ -393,8 +393,8 @@ namespace Game
 		{
 			// The X prompt is disabled on the original and downloaded rows. Absent groups are at
 			// -1, which never equals a valid index.
-			bool flag = this._index != this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DefaultRoster) && this._index != this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DownloadedRoster);
-			ManagerSingleton<PromptsManager>.Instance.SetPromptUsable(PromptType.eX_Button, flag);
+			bool canDeleteRoster = this._index != this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DefaultRoster) && this._index != this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DownloadedRoster);
+			ManagerSingleton<PromptsManager>.Instance.SetPromptUsable(PromptType.eX_Button, canDeleteRoster);
 		}
 
 		private void DefaultRosterIsLoaded()
@@ -470,7 +470,7 @@ namespace Game
 				{
 					this.SelectedRoster = null;
 				}
-				bool flag = false;
+				bool inputHandled = false;
 				switch (input)
 				{
 				// This value serves as the confirm input here.
@@ -479,13 +479,13 @@ namespace Game
 					{
 						if (this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DefaultRoster))
 						{
-							flag = true;
+							inputHandled = true;
 							this.ResetRosterToDefault();
 							DispatchEvent(UIEventID.eItemSelection);
 						}
 						else if (RosterUtils.HasDownloadableRoster && this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DownloadedRoster))
 						{
-							flag = true;
+							inputHandled = true;
 							this.SetRostersToDownloadedRoster();
 							DispatchEvent(UIEventID.eItemSelection);
 						}
@@ -494,7 +494,7 @@ namespace Game
 							// Loading is asynchronous. SelectedRosterIsLoaded sets the roster type
 							// and re-enables input.
 							this.ActivateWaitIcon(ManageRosterListView.eWaitIconType.Load);
-							flag = true;
+							inputHandled = true;
 							ManagerSingleton<GlobalData>.Instance.Session.MainUser.SetActiveRosterName(this.SelectedRoster);
 							ManagerSingleton<GlobalData>.Instance.Session.MainUser.LoadRoster(this.SelectedRoster, new Action(this.SelectedRosterIsLoaded));
 						}
@@ -509,21 +509,21 @@ namespace Game
 						if (this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DefaultRoster))
 						{
 							this.ActivateWaitIcon(ManageRosterListView.eWaitIconType.Load);
-							flag = true;
+							inputHandled = true;
 							this.ResetRosterToDefault();
 							this.DefaultRosterIsLoaded();
 						}
 						else if (RosterUtils.HasDownloadableRoster && this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DownloadedRoster))
 						{
 							this.ActivateWaitIcon(ManageRosterListView.eWaitIconType.Load);
-							flag = true;
+							inputHandled = true;
 							this.SetRostersToDownloadedRoster();
 							DispatchEvent(UIEventID.eItemSelection);
 						}
 						else if (this._index >= this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.UserRosters))
 						{
 							this.ActivateWaitIcon(ManageRosterListView.eWaitIconType.Load);
-							flag = true;
+							inputHandled = true;
 							ManagerSingleton<GlobalData>.Instance.Session.MainUser.SetActiveRosterName(this.SelectedRoster);
 							ManagerSingleton<GlobalData>.Instance.Session.MainUser.LoadRoster(this.SelectedRoster, new Action(this.SelectedRosterIsLoaded));
 						}
@@ -533,14 +533,14 @@ namespace Game
 					{
 						if (this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.CreateNewRoster))
 						{
-							flag = true;
+							inputHandled = true;
 							// A fresh unique name becomes the save target for the create-new flow.
 							this.SelectedRoster = ManagerSingleton<GlobalData>.Instance.Session.MainUser.GetUniqueRosterName();
 							DispatchEvent(UIEventID.eManageRosterListCreateNew);
 						}
 						else if (this._index >= this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.UserRosters))
 						{
-							flag = true;
+							inputHandled = true;
 							DispatchEvent(UIEventID.eManageRosterListOverwriteRoster);
 						}
 					}
@@ -556,17 +556,17 @@ namespace Game
 						{
 							if (this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DefaultRoster))
 							{
-								flag = true;
+								inputHandled = true;
 								DispatchEvent(UIEventID.eManageRosterListDeleteDefaultRoster);
 							}
 							else if (this._index == this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.DownloadedRoster))
 							{
-								flag = true;
+								inputHandled = true;
 								DispatchEvent(UIEventID.eManageRosterListDeleteDownloadedRoster);
 							}
 							else if (this._index >= this.GetIndexPosForType(ManageRosterListView.eRosterGroupType.UserRosters))
 							{
-								flag = true;
+								inputHandled = true;
 								DispatchEvent(UIEventID.eManageRosterListDeleteRoster);
 							}
 							UISound.Play(UISound.SoundType.eSelect, UISound.SoundEvent.eGeneric, true);
