@@ -1294,8 +1294,8 @@ namespace Game
                 }
                 RostersPlayerData playerSwapStats = _currentList[list1].Data[idx1];
                 RostersPlayerData playerToBench = _currentList[list2].Data[idx2];
-                RostersPlayerData worry1 = new RostersPlayerData(_currentList[list1].Data[idx1]);
-                RostersPlayerData worry2 = new RostersPlayerData(_currentList[list2].Data[idx2]);
+                RostersPlayerData playerSwapStatsCopy = new RostersPlayerData(_currentList[list1].Data[idx1]);
+                RostersPlayerData playerToBenchCopy = new RostersPlayerData(_currentList[list2].Data[idx2]);
                 PlayerData playerData1 = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(playerSwapStats.PlayerId);
 
                 // Swap the player IDs in the complete roster data
@@ -1329,16 +1329,16 @@ namespace Game
 
                 // Do the swap in the lists and in the complete roster data
                 _currentList[list1].Data[idx1] = _currentList[list2].Data[idx2];
-                _currentList[list1].Data[idx1].LineupNumber = worry1.LineupNumber;
+                _currentList[list1].Data[idx1].LineupNumber = playerSwapStatsCopy.LineupNumber;
                 _currentList[list2].Data[idx2] = playerSwapStats;
-                _currentList[list2].Data[idx2].LineupNumber = worry2.LineupNumber;
+                _currentList[list2].Data[idx2].LineupNumber = playerToBenchCopy.LineupNumber;
 
                 // Set outgoing player position to bench position (if outgoing player was a fielder)
                 if (list2 == 0)
                 {
                     PlayerData playerData2 = ManagerSingleton<SimulationDataManager>.Instance.GetPlayerList(rosterType).GetPlayer(playerToBench.PlayerId);
                     _currentList[list1].Data[idx1].Position = playerData2.NaturalPosition;
-                    _currentList[list2].Data[idx2].Position = worry2.Position;
+                    _currentList[list2].Data[idx2].Position = playerToBenchCopy.Position;
                 }
 
                 if (_currentList[list1].Data[idx1].IsOutOfPosition || _currentList[list2].Data[idx2].IsOutOfPosition)
