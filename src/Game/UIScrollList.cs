@@ -115,12 +115,12 @@ namespace Game
 		protected void CreateItemRenderer(int rendererId, T data)
 		{
 			GameObject rendererGO   		= NGUITools.AddChild(_container, _prefabRenderer);
-			UIRenderer<T>	ett     		= rendererGO.GetComponent<UIRenderer<T>>();
-			ett.SetData(data);
-			Renderers.Add(ett);
+			UIRenderer<T>	renderer		= rendererGO.GetComponent<UIRenderer<T>>();
+			renderer.SetData(data);
+			Renderers.Add(renderer);
 
 			// Id stays the data index for the renderer's lifetime. SlotId changes on every layout.
-			ListInfos[ett.gameObject] = new ScrollListData{Id = rendererId, SlotId = rendererId};
+			ListInfos[renderer.gameObject] = new ScrollListData{Id = rendererId, SlotId = rendererId};
 		}
 
 		public void DestroyRendererGameObjects()
