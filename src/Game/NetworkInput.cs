@@ -342,10 +342,10 @@ namespace Game
                     string currentButton = networkInput._buttonsNames[i];
 
                     // extract the bool out of the ref int
-                    bool bxx = ((btnState & 1) != 0);
+                    bool isPressed = ((btnState & 1) != 0);
 
                     // attAch the button to refernce list
-                    networkInput._inputButtons[currentButton].Get = bxx;
+                    networkInput._inputButtons[currentButton].Get = isPressed;
 
                     // shift int
                     btnState >>= 1;
