@@ -988,22 +988,22 @@ namespace Game{
 
 			// The same span, from the start of the first scanned stretch to the start of the last,
 			// is passed as the duration for every stretch.
-			float BCD = estEndTime - bstStartTime;
+			float subTrajectoryDuration = estEndTime - bstStartTime;
 			float v0 = fielder.ActualMoveSpeed;
-			float Xmax, WBlasting;
+			float Xmax, distanceWithDeceleration;
 			Vector2 F0 = fielder.GetXZPosition ();
 			bool willBeReachableAtPreviousTraj = false;
 			for (int i = startIndex; i <= endIndex; i++) {
 				BaseballSubTrajectory bst2 = trajectory.SubTrajectory [i];
-				CatchTiming timing = new CatchTiming (curTime, trajectory.StartTime, bst2.StartTime, BCD, delay);
+				CatchTiming timing = new CatchTiming (curTime, trajectory.StartTime, bst2.StartTime, subTrajectoryDuration, delay);
 
-				float TmovBalle = timing.MovementTime - animTime;
+				float movementTime = timing.MovementTime - animTime;
 
-				MovementUtils.DistanceCoveredInTime (v0, fielder.MaxMovingSpeed, TmovBalle, out Xmax, out WBlasting);
+				MovementUtils.DistanceCoveredInTime (v0, fielder.MaxMovingSpeed, movementTime, out Xmax, out distanceWithDeceleration);
 
 				// A stretch counts as reachable if there is time to move, if it is a single point,
 				// or if its ground path comes within the distance run plus the animation radius.
-				if (TmovBalle > 0 || bst2.IsPoint || TrajectoryUtil.IsTrajectoryReachable (bst2.StartPosition.ToVector2XZ (), bst2.EndPosition.ToVector2XZ (),
+				if (movementTime > 0 || bst2.IsPoint || TrajectoryUtil.IsTrajectoryReachable (bst2.StartPosition.ToVector2XZ (), bst2.EndPosition.ToVector2XZ (),
 					                                   F0, Xmax + animRadius)) {
 					willBeReachableAtPreviousTraj = true;
 					if (i < subTrajCount && !result.Contains (i))
