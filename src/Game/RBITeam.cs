@@ -53,19 +53,19 @@ namespace Game
             {
                 // The int count must come before the items, because the reader uses it to know how
                 // many entries to take.
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_reservePlayers.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_reservePlayers.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _reservePlayers.Count; i++)
                 {
-                    Buffer.BlockCopy(BitConverter.GetBytes((int)_reservePlayers[i]), 0, buffer, ptr, 4); ptr += 4;
+                    Buffer.BlockCopy(BitConverter.GetBytes(_reservePlayers[i]), 0, buffer, ptr, 4); ptr += 4;
                 }
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_classicPitcherList != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_classicPitcherList.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_classicPitcherList.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _classicPitcherList.Count; i++)
                 {
                     ptr = _classicPitcherList[i].SerializeToBuffer(ref buffer, ptr);
@@ -73,11 +73,11 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_fullPitcherList != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_fullPitcherList.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_fullPitcherList.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _fullPitcherList.Count; i++)
                 {
                     ptr = _fullPitcherList[i].SerializeToBuffer(ref buffer, ptr);
@@ -85,11 +85,11 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_NL_Classic_Lineups != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_NL_Classic_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_NL_Classic_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _NL_Classic_Lineups.Count; i++)
                 {
                     ptr = _NL_Classic_Lineups[i].SerializeToBuffer(ref buffer, ptr);
@@ -97,11 +97,11 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_AL_Classic_Lineups != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_AL_Classic_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_AL_Classic_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _AL_Classic_Lineups.Count; i++)
                 {
                     ptr = _AL_Classic_Lineups[i].SerializeToBuffer(ref buffer, ptr);
@@ -109,11 +109,11 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_NL_Full_Lineups != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_NL_Full_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_NL_Full_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _NL_Full_Lineups.Count; i++)
                 {
                     ptr = _NL_Full_Lineups[i].SerializeToBuffer(ref buffer, ptr);
@@ -121,11 +121,11 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             if (_AL_Full_Lineups != null)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)_AL_Full_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(_AL_Full_Lineups.Count), 0, buffer, ptr, 4); ptr += 4;
                 for (int i = 0; i < _AL_Full_Lineups.Count; i++)
                 {
                     ptr = _AL_Full_Lineups[i].SerializeToBuffer(ref buffer, ptr);
@@ -133,7 +133,7 @@ namespace Game
             }
             else
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
             }
             return ptr;
         }
@@ -350,9 +350,9 @@ namespace Game
 
             public int SerializeToBuffer(ref byte[] buffer, int ptr)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)PlayerId), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(PlayerId), 0, buffer, ptr, 4); ptr += 4;
                 Buffer.BlockCopy(BitConverter.GetBytes((int)RbiPosition), 0, buffer, ptr, 4); ptr += 4;
-                Buffer.BlockCopy(BitConverter.GetBytes((int)LineupPosition), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(LineupPosition), 0, buffer, ptr, 4); ptr += 4;
                 return ptr;
             }
 
@@ -404,8 +404,8 @@ namespace Game
 
             public int SerializeToBuffer(ref byte[] buffer, int ptr)
             {
-                Buffer.BlockCopy(BitConverter.GetBytes((int)PlayerId), 0, buffer, ptr, 4); ptr += 4;
-                Buffer.BlockCopy(BitConverter.GetBytes((int)RotationPosition), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(PlayerId), 0, buffer, ptr, 4); ptr += 4;
+                Buffer.BlockCopy(BitConverter.GetBytes(RotationPosition), 0, buffer, ptr, 4); ptr += 4;
                 return ptr;
             }
 
@@ -1186,7 +1186,7 @@ namespace Game
             {
                 if (Lineup != null)
                 {
-                    Buffer.BlockCopy(BitConverter.GetBytes((int)Lineup.Count), 0, buffer, ptr, 4); ptr += 4;
+                    Buffer.BlockCopy(BitConverter.GetBytes(Lineup.Count), 0, buffer, ptr, 4); ptr += 4;
                     for (int i = 0; i < Lineup.Count; i++)
                     {
                         ptr = Lineup[i].SerializeToBuffer(ref buffer, ptr);
@@ -1194,7 +1194,7 @@ namespace Game
                 }
                 else
                 {
-                    Buffer.BlockCopy(BitConverter.GetBytes((int)0), 0, buffer, ptr, 4); ptr += 4;
+                    Buffer.BlockCopy(BitConverter.GetBytes(0), 0, buffer, ptr, 4); ptr += 4;
                 }
                 return ptr;
             }
