@@ -915,7 +915,7 @@ namespace Game
                     {
                         // In the default batting practice mode, outs are capped at 2, so
                         // IsHalfInningOver never becomes true from outs.
-                        if (Outs >= 3)
+                        if (Outs >= kOutPerInningSide)
                         {
                             Outs = 2;
                         }
@@ -957,7 +957,7 @@ namespace Game
 
             // The check uses == 3, so batting practice modes that keep Outs below 3 never trigger
             // the excited pitcher face.
-            if (Outs == 3)
+            if (Outs == kOutPerInningSide)
             {
                 Fielder pitcher = FielderCollection.Find(f => f.DefensivePosition == eDefensePosition.ke_Pitcher);
                 FacialAnimHelper.UpdateFacialMood(FacialAnimHelper.AnimType.Excited, pitcher);
@@ -1001,7 +1001,7 @@ namespace Game
             if (_noEndHalfInnind)
                 return false;
 
-            return Outs >= 3;
+            return Outs >= kOutPerInningSide;
         }
 
         public eGameOverType GetGameOverType()

@@ -155,7 +155,7 @@ namespace Game
             Outs = gameSetup.IsContinuingGameInProgress ? _gameInProgress.InningInfo.Outs : 0;
             // A saved match that had already ended, or had three outs recorded, is flagged so the
             // pending play is ended immediately instead of resumed.
-            if(gameSetup.IsContinuingGameInProgress && (_gameInProgress.IsGameOver || _gameInProgress.InningInfo.Outs >= 3))
+            if(gameSetup.IsContinuingGameInProgress && (_gameInProgress.IsGameOver || _gameInProgress.InningInfo.Outs >= kOutPerInningSide))
             {
                 _gameInProgressForceEndPlay = true;
             }
