@@ -450,8 +450,8 @@ namespace Game
                             // retired.
                             if (_scoreboard.Outs == 2 || (_scoreboard.Outs == 1 && numRunnersOnBase > 0))
                             {
-                                pitcher._stats.UpdatePlayerStat(PlayerStats.eStats.OutsRecorded, PlayerStats.eStatUpdateMode.eSimulated, 3 - _scoreboard.Outs);
-                                _scoreboard.Outs = 3;
+                                pitcher._stats.UpdatePlayerStat(PlayerStats.eStats.OutsRecorded, PlayerStats.eStatUpdateMode.eSimulated, BallGameModel.kOutPerInningSide - _scoreboard.Outs);
+                                _scoreboard.Outs = BallGameModel.kOutPerInningSide;
                             }
                             else if (numRunnersOnBase > 0)
                             {
@@ -487,10 +487,10 @@ namespace Game
                             // A triple play retires the batter plus every runner, capped at three
                             // outs. Example: 0 outs and one runner on give 2 outs and empty bases,
                             // so the inning continues.
-                            if (numRunnersOnBase + _scoreboard.Outs + 1 >= 3)
+                            if (numRunnersOnBase + _scoreboard.Outs + 1 >= BallGameModel.kOutPerInningSide)
                             {
-                                pitcher._stats.UpdatePlayerStat(PlayerStats.eStats.OutsRecorded, PlayerStats.eStatUpdateMode.eSimulated, 3 - _scoreboard.Outs);
-                                _scoreboard.Outs = 3;
+                                pitcher._stats.UpdatePlayerStat(PlayerStats.eStats.OutsRecorded, PlayerStats.eStatUpdateMode.eSimulated, BallGameModel.kOutPerInningSide - _scoreboard.Outs);
+                                _scoreboard.Outs = BallGameModel.kOutPerInningSide;
                             }
                             else
                             {
