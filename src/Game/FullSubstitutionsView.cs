@@ -539,10 +539,6 @@ namespace Game
 						case UIFocusController.GenericInputs.RightTrigger:
 						{
 							_menuVariables.RtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
-							if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
-							{
-								CancelSwap();
-							}
 							ChangeActiveTeam();
 							break;
 						}
@@ -550,10 +546,6 @@ namespace Game
 						case UIFocusController.GenericInputs.InputsCountEnd:
 						{
 							_menuVariables.LtPrompt.transform.localScale = new Vector3(kBumperReleaseScale, kBumperReleaseScale, kBumperReleaseScale);
-							if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
-							{
-								CancelSwap();
-							}
 							ChangeActiveTeam();
 							break;
 						}
@@ -586,8 +578,17 @@ namespace Game
 			ChangeActiveTeam();
 		}
 
+		/// <summary>
+		/// Every team switch first cancels a pending selection or double switch, as the triggers
+		/// and MobileChangeTeam need, so its backup is not lost.
+		/// </summary>
 		private void ChangeActiveTeam()
 		{
+			if (_selectedIndex != -1 || _curSwitchState != eSwitchStates.None)
+			{
+				CancelSwap();
+			}
+
 			if (_activeTeamSide == _userTeamSide)
 			{
 				// The user's pending edits live only in the working lists. They are backed up

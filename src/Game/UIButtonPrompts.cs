@@ -186,18 +186,6 @@ namespace Game
 		void OnDestroy()
 		{
 		}
-
-		private static int BitIndex(PromptType promptType)
-		{
-			int value = (int)promptType;
-			int index = 0;
-			while (value > 1)
-			{
-				value >>= 1;
-				index++;
-			}
-			return index;
-		}
 		
 		#endregion		
 		
@@ -270,7 +258,7 @@ namespace Game
 				}
 				SetInFocusAndActivate actionComponent = nextUnusedPrompt.GetComponentInChildren<SetInFocusAndActivate>();
 				Debug.Log(promptType + " with index " + (int)promptType);
-				int actionIndex = BitIndex(promptType);
+				int actionIndex = (int)System.Math.Log((int)promptType, 2);
 				if (actionComponent != null && actionIndex < _promptActions.Length)
 				{
 					// Uses the flag's bit position as the index, for example eA_Button is 1 and
@@ -359,7 +347,7 @@ namespace Game
 				sprite.atlas = PromptAtlas;
 				if (sprite != null)
 				{
-					sprite.spriteName = _promptTextures[BitIndex(promptType)];
+					sprite.spriteName = _promptTextures[(int)System.Math.Log((int)promptType, 2)];
 					if(makePixelPerfect)
 					{
 						sprite.MakePixelPerfect();
