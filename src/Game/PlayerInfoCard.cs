@@ -104,9 +104,9 @@ namespace Game
         {
             _deviceNumber = deviceNumber;
             _playerData = playerData;
-            // teamOverride is used as the player's team as given. With the default None, the team
-            // info, colour and roster lookups all use None.
-            _playerTeam = teamOverride;
+            // teamOverride, when given, is used as the player's team. With the default None, the
+            // player's own team is used for the team info, colour, roster and stats lookups.
+            _playerTeam = (teamOverride != eTeam.None) ? teamOverride : playerData.Team;
             _playerTeamInfo = ManagerSingleton<SimulationDataManager>.Instance.GetCYVERATeamInfo(_playerTeam);
 
             // The tint is looked up by team Id, not by the eTeam value.
@@ -164,7 +164,7 @@ namespace Game
                                                currentPlayerRosterType,
                                                eListSide.Left,
                                                statType,
-                                               teamOverride,
+                                               _playerTeam,
                                                position);
                 _leftInfoPanel.gameObject.SetActive(true);
             }
@@ -174,7 +174,7 @@ namespace Game
                                                 currentPlayerRosterType,
                                                 eListSide.Right,
                                                 statType,
-                                                teamOverride,
+                                                _playerTeam,
                                                 position);
                 _rightInfoPanel.gameObject.SetActive(true);
             }
