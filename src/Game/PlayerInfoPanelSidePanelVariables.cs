@@ -72,7 +72,7 @@ public class PlayerInfoPanelSidePanelVariables : MonoBehaviour
 		
 		bool isPitcherView= playerData.NaturalPosition.IsPitcher();
 		
-		// The stat type overrides the position. Fielding forces the pitcher view and Batting
+		// The stat type overrides the position. Pitching forces the pitcher view and Batting
 		// forces the player view; any other type keeps the natural position.
 		if(statType == eStatType.Pitching)
 			isPitcherView= true;
