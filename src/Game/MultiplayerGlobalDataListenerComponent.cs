@@ -357,8 +357,8 @@ namespace Game
         {
             GameFramework.debug.Log.Network("CompleteGenericOnInviteAccept");
 
-            // The confirmation popup is shown only for ranked mode while connected; otherwise the
-            // status is set here. JoinSession is called in both cases.
+            // The confirmation popup is shown only for ranked mode while connected, and its
+            // positive answer joins; otherwise the status is set and the session joined here.
             if (ManagerSingleton<GlobalData>.Instance.GameSetup.GameMode == eGameMode.Ranked && MultiplayerManager.IsConnected)
             {
                 DisplayPopUp(PopupTransitionMap.ePopupTransition.FriendlyAcceptInvite, GameFramework.Device.Invalid);
@@ -366,9 +366,8 @@ namespace Game
             else
             {
                 ManagerSingleton<GlobalData>.Instance.DisconnectionStatus = GlobalData.eDisconnectionStatus.InviteAccepted;
+                ManagerSingleton<MultiplayerManager>.Instance.JoinSession();
             }
-
-            ManagerSingleton<MultiplayerManager>.Instance.JoinSession();
 
             ManagerSingleton<GlobalData>.Instance.ResetOutgameInviteFlag();
         }
