@@ -334,13 +334,10 @@ namespace Game
             return GetCoveredBases()[theBase];
         }
 
-        /// <summary>
-        /// This writes the covered-bases map yet raises OnBaseCoverAssigned.
-        /// </summary>
         public void CoverBase(eBaseType theBase, Fielder fielder)
         {
             GetCoveredBases()[theBase] = fielder;
-            OnBaseCoverAssigned(theBase, fielder);
+            OnBaseCovered(theBase, fielder);
         }
 
         void SetCoveredBases(Dictionary<eBaseType, Fielder> value)
@@ -350,13 +347,10 @@ namespace Game
             GlobalVariables.Instance.SetVariable(GlobalVar.CoveredBases.ToString(), sharedMap);
         }
 
-        /// <summary>
-        /// This writes the assignment map yet raises OnBaseCovered.
-        /// </summary>
         public void AssignCoverBase(eBaseType theBase, Fielder fielder)
         {
             GetBaseCoverAssignment()[theBase] = fielder;
-            OnBaseCovered(theBase, fielder);
+            OnBaseCoverAssigned(theBase, fielder);
         }
 
         Dictionary<eBaseType, Fielder> GetCoveredBases()
