@@ -271,13 +271,13 @@ namespace Game
 
         void OnSetAutomaticFielding(bool automaticFielding)
         {
-            // Turning automatic fielding off selects the user controller, which is null for an AI
-            // device.
+            // Turning automatic fielding off selects the user controller; an AI device has none
+            // and keeps the AI controller.
             if ( automaticFielding )
             {
                 __activeController = _aiController;
             }
-            else
+            else if ( _userController != null )
             {
                 __activeController = _userController;
             }
