@@ -23,6 +23,9 @@ namespace Game
 			protected set
 			{
 
+				// The old action's type is kept before it is stopped and cleared below.
+				this.PreviousActionType = (this._currentAction == null) ? eActionType.Undefined : this._currentAction.ActionType;
+
 				// Setting the same action again does not stop it, and still fires OnActionChanged.
 				if (this._currentAction != null && this._currentAction != value)
 				{
@@ -30,9 +33,6 @@ namespace Game
 					this._currentAction = null;
 				}
 
-				// The old action was just cleared above, so after a real change PreviousActionType
-				// becomes None.
-				this.PreviousActionType = (this._currentAction == null) ? eActionType.Undefined : this._currentAction.ActionType;
 				this._currentAction = value;
 
 				if (this.OnActionChanged != null)
