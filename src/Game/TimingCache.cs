@@ -185,9 +185,8 @@ namespace Game
             float rs = targetRunner.BaserunningSpeed;
             float returnDistance = elapsedTime * rs; //ft/s
 
-            // The two operands are the same position, so the direction is the zero vector.
-            // Normalize leaves it at zero, and the result is always the runner's current position.
-            Vector2 direction = targetRunner.GetXZPosition() - targetRunner.GetXZPosition();
+            // He runs toward his action's target, or his next base while veering or idle.
+            Vector2 direction = targetRunner.GetRunningDirection();
             direction.Normalize();
             return targetRunner.GetXZPosition() + (direction * returnDistance);
         }
