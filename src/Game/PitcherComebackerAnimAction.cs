@@ -41,19 +41,16 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Handlers are removed only when the task did not end while Running, so an interrupted
-		/// catch still gets its anim events.
+		/// Handlers are removed however the task ends, interrupted too, since OnStart adds them
+		/// again when it starts anew.
 		/// </summary>
 		public override void OnEnd()
 		{	
 			_fielder.FielderBT.SetIsThrowTransitionReady(true);
-			if (_status != TaskStatus.Running)
-			{
-				_status = TaskStatus.Inactive;
-				_fielder.AnimationEventDispatcher.OnCatchBallAnimEvent -= new System.Action<AnimationEvent>(OnAnimCatchBall);
-				_fielder.AnimationEventDispatcher.OnThrowSwitchHandsAnimEvent -= new System.Action<AnimationEvent>(OnThrowSwitchHands);
-				_fielder.Mecanim.applyRootMotion = false;
-			}
+			_status = TaskStatus.Inactive;
+			_fielder.AnimationEventDispatcher.OnCatchBallAnimEvent -= new System.Action<AnimationEvent>(OnAnimCatchBall);
+			_fielder.AnimationEventDispatcher.OnThrowSwitchHandsAnimEvent -= new System.Action<AnimationEvent>(OnThrowSwitchHands);
+			_fielder.Mecanim.applyRootMotion = false;
 		}
 		
 		public void Reset()
