@@ -87,7 +87,7 @@ namespace Game
 		public override void Hide()
 		{
             RemoveInputBackListener();
-            RemoveInputSelectListener();
+            RemoveInputGenericListener();
 
 			_menuVariables.LeagueSwipeMonitor.OnSwipeStarted -= OnSwipeStarted;
 			_menuVariables.LeagueSwipeMonitor.OnSwipeEnded -= OnSwipeEnded;
