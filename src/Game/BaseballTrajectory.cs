@@ -1030,9 +1030,7 @@ namespace Game
         private bool DetectFenceCollisionAndGetNewEndtime(TrajectoryCalculationContext context, float trajectorySolveTime, ITrajectory trajectory, bool rolling, out float endTime)
         {
             endTime = context.StartTime + trajectorySolveTime;
-            // The trajectory position is added to the start position, so this assumes the
-            // trajectory returns offsets from its start.
-            Vector2 pos = (context.StartPosition + trajectory.GetPosition(trajectorySolveTime)).ToVector2XZ();
+            Vector2 pos = trajectory.GetPosition(trajectorySolveTime).ToVector2XZ();
             CreateFenceEvent(context, pos, endTime, trajectory, rolling);
 
             // Adjust time value with fence hit time
