@@ -259,9 +259,7 @@ namespace Game
 		{
 			if(animationDuration > 0)
 			{
-				// When animated, pos is an offset added to the current local position. Without
-				// animation, pos becomes the absolute position.
-				TweenPosition.Begin(_container, animationDuration, _container.transform.localPosition + pos).method = UITweener.Method.EaseInOut;
+				TweenPosition.Begin(_container, animationDuration, pos).method = UITweener.Method.EaseInOut;
 			}
 			else
 			{
