@@ -365,7 +365,7 @@ public abstract class StateMachine : MonoBehaviour
 		bool lb_StateHasChanged = ChangeState<StateT>();
 		if (lb_StateHasChanged)
 		{
-			State lo_NewNextState = GetCurrentState();
+			State lo_NewNextState = GetNextState();
 			
 			if( onTransition != null )
 			{

@@ -164,9 +164,9 @@ namespace Game.Tests
 
 		private class TestMachine : StateMachine
 		{
-			protected override void CreateTransitions() { }
+			protected override void CreateTransitions() { SetTransitions<FirstState>(1); }
 
-			public override bool CheckAndExecuteTransition(int au16_TransitionID) { return false; }
+			public override bool CheckAndExecuteTransition(int au16_TransitionID) { return Transition<SecondState>(au16_TransitionID); }
 		}
 
 		private class CountingState : State
@@ -204,6 +204,25 @@ namespace Game.Tests
 			Assert.Equal(1, second.Outs);
 			Assert.Equal(2, first.Ins);
 			Assert.Same(first, machine.GetCurrentState());
+		}
+
+		[Fact]
+		public void AStateMachineTransitionTellsItsListenerTheStateLeftAndTheStateEntered()
+		{
+			EngineLoop.Reset();
+			GameObject go = new GameObject("Machine");
+			TestMachine machine = go.AddComponent<TestMachine>();
+			FirstState first = go.AddComponent<FirstState>();
+			SecondState second = go.AddComponent<SecondState>();
+			List<State> told = new List<State>();
+			machine.AddOnTransition((id, previous, next) => { told.Add(previous); told.Add(next); });
+			machine.SetStartState<FirstState>();
+			machine.StartStateMachine();
+			machine.Execute(0f);
+
+			Assert.True(machine.ExecuteTransitions());
+
+			Assert.Equal(new State[] { first, second }, told);
 		}
 	}
 }
