@@ -26,6 +26,11 @@ namespace Game.Tests
 						User user = ManagerSingleton<GlobalData>.Instance.Session.MainUser;
 						user.GameProgress.ConsoleAchievement.Achievements[0] = 3;
 						user.SaveGameProgressData();
+						// The screen settings, which no screen of this build sets, saved as the others.
+						user.Options.GammaCorrectionValue = 0.8f;
+						user.Options.WindowMode = eWindowMode.Windowed;
+						user.Options.ResolutionSelection = 2;
+						user.SaveOptionsData();
 					}), "wait 5");
 				Assert.True(File.Exists(Path.Combine(run.DataPath, "options")), first + run.GameLog);
 
@@ -39,6 +44,7 @@ namespace Game.Tests
 				Assert.Equal((int)eAiDifficulty.Hard, ManagerSingleton<BallGameModel>.Instance.DifficultyContext.Difficulty);
 				Assert.Equal(0.9f, options.MusicVolumeValue, 3);
 				Assert.Equal(eFielderControlScheme.Modern, options.FieldingControlScheme);
+				Assert.Equal(new object[] { 0.8f, eWindowMode.Windowed, 2 }, new object[] { options.GammaCorrectionValue, options.WindowMode, options.ResolutionSelection });
 				Assert.Equal("HARD", UIScreenFactory.OptionsViewInstance.MenuVariables.CpuDifficultyStepper.DataField.text);
 				Assert.Equal(3, ManagerSingleton<GlobalData>.Instance.Session.MainUser.GameProgress.ConsoleAchievement.Achievements[0]);
 			}

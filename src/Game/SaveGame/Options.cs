@@ -8,7 +8,8 @@ namespace Game.SaveGame
 	/// <summary>
 	/// Settings saved per profile through ISerializable, each field stored under a short
 	/// single-letter key. The deserializing constructor and GetObjectData must use the same key
-	/// set, and every key read here must be present in the saved data.
+	/// set, and every key read here must be present in the saved data, but for gamma, window mode and
+	/// resolution, which older files lack.
 	/// </summary>
 	[Serializable]
    public class Options : ISerializable
@@ -99,6 +100,17 @@ namespace Game.SaveGame
 			RateMyAppTimerBinary = (long)info.GetValue(_kRateMyAppGameTimerKey, typeof(long));
 			HasChoosenScreenSize = info.GetBoolean(_kHasChoosenScreenSize);
 			_screensizeSelection = info.GetInt32(_kScreenSizeSelection);
+			// Files saved before gamma, window mode and resolution were stored lack their keys:
+			// from the first missing one on, the defaults stay.
+			try
+			{
+				GammaCorrectionValue = info.GetSingle(_kGammaCorrectionKey);
+				_windowMode = info.GetInt32(_kWindowModeKey);
+				_resolutionSelection = info.GetInt32(_kResolutionWitdh);
+			}
+			catch (SerializationException)
+			{
+			}
 
          // If other music is already playing when options load, the property reads and writes
          // switch to the temporary volume.
@@ -219,6 +231,9 @@ namespace Game.SaveGame
 			info.AddValue(_kRateMyAppGameTimerKey, RateMyAppTimerBinary);
 			info.AddValue(_kHasChoosenScreenSize, HasChoosenScreenSize);
 			info.AddValue(_kScreenSizeSelection, _screensizeSelection);
+			info.AddValue(_kGammaCorrectionKey, GammaCorrectionValue);
+			info.AddValue(_kWindowModeKey, _windowMode);
+			info.AddValue(_kResolutionWitdh, _resolutionSelection);
       }
       #endregion
 
