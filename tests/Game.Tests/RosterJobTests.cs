@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -55,6 +56,31 @@ namespace Game.Tests
 			BitConverter.GetBytes(GameFramework.Hash.Jenkins96.ComputeHash(sound, 4, sound.Length - 4)).CopyTo(sound, 0);
 			Assert.Equal(Archive.ErrorCode.Success, Archive.Create(sound, 0, sound.Length, out Archive archive));
 			Assert.Equal(1, archive.FileCount);
+		}
+
+		/// <summary>
+		/// The boot's read of the local roster file fills the roster work buffer it hands the reader.
+		/// </summary>
+		[Fact]
+		public void TheLocalRosterReadFillsTheRosterWorkBuffer()
+		{
+			UnityEngine.EngineLoop.Reset();
+			string folder = Path.Combine(Path.GetTempPath(), "roster-job-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			UnityEngine.Application.SetPersistentDataPath(folder);
+			byte[] bytes = { 7, 1, 2, 3, 5 };
+			File.WriteAllBytes(Path.Combine(folder, RosterUpdateTask.kRosterFileName), bytes);
+			GameFramework.GlobalStorage.ReadResult read = null;
+			LoadLocalRosterTask task = new LoadLocalRosterTask(0, result => read = result);
+
+			for (int frame = 0; frame < 20 && read == null; frame++)
+			{
+				task.Execute(0f);
+			}
+
+			Assert.True(read.Suceeded);
+			Assert.Equal(bytes, RosterWorkBuffer.Buffer.Take(bytes.Length));
+			Directory.Delete(folder, true);
 		}
 
 		/// <summary>The batting order of the first lineup the output showed.</summary>

@@ -69,6 +69,12 @@ namespace GameFramework.GlobalStorage
             {
                 _status = Status.Succeeded;
 
+                // The caller's buffer, if it gave one, is filled with the data read.
+                if (ReadRequest.Buffer != null)
+                {
+                    System.Buffer.BlockCopy(result.Data, 0, ReadRequest.Buffer, 0, result.Data.Length);
+                }
+
                 fileReadResult = new ReadResult(true, BaseStorageResult.eError.None, result.Data, result.Data.Length);
             } 
             else 
