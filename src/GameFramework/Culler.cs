@@ -99,16 +99,17 @@ namespace GameFramework
         }
 
         /// <summary>
-        /// Volumes store the objects passed to AddElement, so only a Transform added as the
-        /// cullable itself is found here. Counts in _managedObjects are left untouched.
+        /// Removes a cullable passed to AddElement from the volumes and from _managedObjects, so it
+        /// may be added again.
         /// </summary>
-        public void RemoveElement(Transform transfo)
+        public void RemoveElement(ICullable cullable)
         {
+            _managedObjects.Remove(cullable);
             using (var enumerator = _cullingVolumes.Values.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    enumerator.Current.RemoveElement(transfo);
+                    enumerator.Current.RemoveElement(cullable);
                 }
             }
         }
