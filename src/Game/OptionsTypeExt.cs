@@ -5,8 +5,8 @@ namespace Game
   public static class OptionsTypeExt
   {
     /// <summary>
-    /// Valid types lie from kWatchWin up to but not including kCount, so the kCount sentinel itself
-    /// is rejected.
+    /// Valid types lie from MainMenuOptions up to but not including Count, so the Count sentinel
+    /// itself is rejected.
     /// </summary>
     public static bool IsValid(this OptionsType type)
     {
