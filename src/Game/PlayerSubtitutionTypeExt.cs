@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Game {
     /// <summary>
-    /// Range check that assumes Pitcher and Pinch bound a contiguous block of the enum; adding a
+    /// Range check that assumes Pitcher and Batter bound a contiguous block of the enum; adding a
     /// member outside that span makes it invalid.
     /// </summary>
     public static class PlayerSubtitutionTypeExt {
