@@ -155,8 +155,6 @@ public class PostSeasonHubCalendarObject : UISectionObject<PostSeasonHubCalendar
 					SetVersusLabel();
 					SetTeamTexture(data.VersusTeam, versusTeamTex);
 					break;
-				// The score labels are not switched off here, so they keep whatever state the tile
-				// had before.
 				case eCalendarObjectFormat.IfNecessary:
 					gameLabel.enabled = true;
 					gameNumberLabel.enabled = true;
@@ -172,6 +170,8 @@ public class PostSeasonHubCalendarObject : UISectionObject<PostSeasonHubCalendar
 					notInVersusLabel.enabled = false;
 					outline.enabled = true;
 					timeLabel.enabled = false;
+					notInAwayScoreLabel.enabled = false;
+					notInHomeScoreLabel.enabled = false;
 					notInIfNecessarylabel.enabled = false;
 					SetVersusLabel();
 					SetTeamTexture(data.VersusTeam, versusTeamTex);

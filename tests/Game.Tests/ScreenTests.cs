@@ -203,5 +203,40 @@ namespace Game.Tests
 				Assert.Equal("L 5-2", tile.transform.Find("ResultLabel").GetComponent<UILabel>().text);
 			}
 		}
+
+		/// <summary>
+		/// A tile that showed a game between other teams, then reused for the user's "if necessary"
+		/// game, hides the other teams' scores.
+		/// </summary>
+		[Fact]
+		public void PostSeasonTileReusedForAnIfNecessaryGameHidesTheOtherTeamsScores()
+		{
+			using (ScreenScene scene = new ScreenScene())
+			{
+				scene.Frames(1);
+				ScreenScene.LoadTexts(kEnglish);
+				GlobalData.Instance.Session.RetrieveProfiles(Device.UnityInputDevice1);
+				scene.Frames(1);
+				GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
+				eTeam userTeam = GlobalData.Instance.Session.MainUser.GameProgress.ActivePostseason.ChosenUserTeam;
+
+				PostSeasonHubCalendarObject tile = ScreenScene.Spawn("UIPrefabs/Renderers/PostSeasonHubCalendarObject").GetComponent<PostSeasonHubCalendarObject>();
+				tile.SetObjectData(new PostSeasonHubCalendarData
+				{
+					Format = PostSeasonHubCalendarObject.eCalendarObjectFormat.NotInGame,
+					HomeTeamScore = 3,
+					AwayTeamScore = 1,
+				});
+				tile.SetObjectData(new PostSeasonHubCalendarData
+				{
+					Format = PostSeasonHubCalendarObject.eCalendarObjectFormat.IfNecessary,
+					HomeTeam = userTeam,
+					AwayTeam = eTeam.Boston,
+				});
+
+				Assert.False(tile.transform.Find("NotInHomeScoreLabel").GetComponent<UILabel>().enabled);
+				Assert.False(tile.transform.Find("NotInAwayScoreLabel").GetComponent<UILabel>().enabled);
+			}
+		}
 	}
 }
