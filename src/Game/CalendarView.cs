@@ -366,9 +366,9 @@ namespace Game
                             TeamSide side = gs.GetPlayerSide(realTeam);
 
                             _gameObjectToGameScheduleMapping.Add(go, gs);
-                            // When the user is away, the logo comes from the AwayTeam entry.
-                            // Otherwise it comes from HomeTeam.
-                            CYVERATeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetCYVERATeamInfo(gs.AwayTeam) : SimulationDataManager.Instance.GetCYVERATeamInfo(gs.HomeTeam);
+                            // When the user is away, the opponent's logo comes from the HomeTeam
+                            // entry. Otherwise it comes from AwayTeam.
+                            CYVERATeamInfo oppoTeamInfo = side == TeamSide.Away ? SimulationDataManager.Instance.GetCYVERATeamInfo(gs.HomeTeam) : SimulationDataManager.Instance.GetCYVERATeamInfo(gs.AwayTeam);
                             gdv.TeamIcon.gameObject.SetActive(true);
                             gdv.TeamIcon.mainTexture = UITextureManager.Instance.TeamLogoTextures[(int)oppoTeamInfo.Id];
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -65,6 +67,28 @@ namespace Game.Tests
 				Season season = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason;
 				Assert.Equal(season.UserSchedule.Count(g => g.Date.Month < 7), season.GamesPlayed);
 				Assert.Equal(new DateTime(2017, 7, 2), season.NextGame.Date.Date);
+			}
+		}
+
+		/// <summary>
+		/// Each game day of the calendar shows the logo of the user's opponent, at home and away.
+		/// </summary>
+		[Fact]
+		public void TheCalendarShowsTheOpponentsLogoOnItsGameDays()
+		{
+			using (PlayerRun run = new PlayerRun("--frames", "9000"))
+			{
+				run.Run(ToOrcasHub + "tap CalendarSection\n");
+
+				eTeam user = GlobalData.Instance.Session.MainUser.GameProgress.Franchise.CurrentSeason.ChosenUserTeam;
+				Dictionary<GameObject, GameSchedule> days = Reflect.Get<Dictionary<GameObject, GameSchedule>>(UIScreenFactory.CalendarViewInstance, "_gameObjectToGameScheduleMapping");
+				Assert.Contains(days.Values, g => g.HomeTeam == user);
+				Assert.Contains(days.Values, g => g.AwayTeam == user);
+				foreach (KeyValuePair<GameObject, GameSchedule> day in days)
+				{
+					eTeam opponent = day.Value.HomeTeam == user ? day.Value.AwayTeam : day.Value.HomeTeam;
+					Assert.Same(UITextureManager.Instance.TeamLogoTextures[(int)opponent], day.Key.GetComponent<CalendarDayVariable>().TeamIcon.mainTexture);
+				}
 			}
 		}
 
