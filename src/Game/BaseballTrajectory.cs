@@ -255,8 +255,8 @@ namespace Game
 
 
         /// <summary>
-        /// The limit is passed when the path start and the given point lie on opposite sides of the
-        /// limit point. That makes the dot product of their offsets from it negative; touching
+        /// The limit is passed when the path start and the given point, both on the ground (x, z),
+        /// lie on opposite sides of the limit point. That makes the dot product of their offsets from it negative; touching
         /// gives 0 and is not a pass.
         /// </summary>
         private bool PassedLimit(Vector2 subStartPos)
@@ -268,7 +268,7 @@ namespace Game
 
             // Uses the first stored sub-trajectory, so it must only be called after at least one
             // has been added.
-            Vector2 startPos = GetStartPosition();
+            Vector2 startPos = GetStartPosition().ToVector2XZ();
             Vector2 startPosFromLimit = startPos - limit.Value;
             Vector2 subStartPosFromLimit = subStartPos - limit.Value;
 
@@ -307,7 +307,7 @@ namespace Game
 
                     // The context has already moved to the end of the new arc, so this tests the
                     // position where the next part would start.
-                    passedLimit = PassedLimit(context.StartPosition);
+                    passedLimit = PassedLimit(context.StartPosition.ToVector2XZ());
                     if (creationOfRollingTrajectory || passedLimit)
                     {
                         break;

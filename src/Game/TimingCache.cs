@@ -318,7 +318,7 @@ namespace Game
                 ManagerSingleton<BallGameModel>.Instance.Baseball.Constants, 
                 false, 
                 false, 
-                throwTarget.ToVector3XZ(), 
+                throwTarget, 
                 ManagerSingleton<BallGameModel>.Instance.Baseball.Constants.GetMaxCatchHeight(eCatchZoneType.Normal),
                 false, new Vector3(), true);
 

@@ -184,6 +184,26 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The path the ball game times a throw on (its travel limit the target on the ground)
+		/// ends where the ball first lands past the target: a throw 30 m up the first base line
+		/// stops at its first bounce. The limit was judged on x and height, so it bounced on.
+		/// </summary>
+		[Fact]
+		public void AThrowsTimedPathEndsWhereItFirstLandsPastItsTarget()
+		{
+			BallGameModel model = OnField.Model();
+			OnField.Field(model);
+			BallConstants constants = OnField.Constants(model.Baseball);
+			UnityEngine.Vector3 from = new UnityEngine.Vector3(0f, 1.8f, 0f), target = new UnityEngine.Vector3(0f, 1.1f, 30f);
+			UnityEngine.Vector3 velocity = BallisticTrajectory.GetLaunchVelocity(from, target, 25f, UnityEngine.Physics.gravity.y, 45f);
+			BaseballTrajectory path = new BaseballTrajectory(from, velocity, 0f, UnityEngine.Physics.gravity.y, constants, false, false, target.ToVector2XZ(),
+			                                                 constants.GetMaxCatchHeight(eCatchZoneType.Normal), false);
+
+			Assert.True(path.GetPosition(path.FirstBounceTime).z > 30f);
+			Assert.Equal(path.GetPosition(path.FirstBounceTime), path.GetEndPosition());
+		}
+
+		/// <summary>
 		/// A throw to first, as the shortstop's tree computes it (which clears his throw request
 		/// once its data is stored) and lets it go: while it flies, the ball game's throw target is
 		/// first base. It was the cleared request's ke_None.
