@@ -163,8 +163,9 @@ namespace Game
                     int hashCount = catches.Count;
 
                     float totalCatchTimes = 0.0f;
+                    int timedCount = 0;
                     // Min and max are seeded with infinities only when there is data; with no
-                    // animations all three values stay 0.
+                    // animations, or none with a positive event time, all three values stay 0.
                     if (hashCount > 0)
                     {
                         _minCatchTimeByType[(int)catchType] = float.PositiveInfinity;
@@ -172,10 +173,11 @@ namespace Game
 
                         for (int j = 0; j < hashCount; ++j)
                         {
-                            // Animations without a positive event time are skipped for min, max
-                            // and the sum, but still count in the divisor below.
+                            // Animations without a positive event time are skipped for min, max,
+                            // the sum and the divisor below.
                             if (catches[j].EventTime > 0.0f)
                             {
+                                ++timedCount;
                                 totalCatchTimes += catches[j].EventTime;
 
                                 if (catches[j].EventTime < _minCatchTimeByType[(int)catchType])
@@ -186,9 +188,11 @@ namespace Game
                             }
                         }
 
-                        // Example: event times 0.4, 0.6 and 0 give 1.0 / 3 = 0.33 rather than 0.5.
-                        // If every time is 0, min stays at infinity and max at negative infinity.
-                        _averageCatchTimeByType[(int)catchType] = totalCatchTimes / (float)hashCount;
+                        // Example: event times 0.4, 0.6 and 0 give 1.0 / 2 = 0.5.
+                        if (timedCount > 0)
+                            _averageCatchTimeByType[(int)catchType] = totalCatchTimes / (float)timedCount;
+                        else
+                            _minCatchTimeByType[(int)catchType] = _maxCatchTimeByType[(int)catchType] = 0.0f;
                     }
                 }
             }
