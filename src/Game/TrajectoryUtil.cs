@@ -660,12 +660,12 @@ namespace Game
             float time = distance / fielder.MaxMovingSpeed;
 
             // Subtracting the delay can make the time negative. Fielders that arrive before the
-            // delay ends get Infinity, so they sort last rather than first.
+            // delay ends get 0, as they are there in time.
             time -= delay;
 
             if (time < 0)
             {
-                return Mathf.Infinity;
+                return 0.0f;
             }
 
             return time;
