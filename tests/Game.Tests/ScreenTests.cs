@@ -174,6 +174,20 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Loads the texts and the profile into the scene and sets the postseason mode; returns the
+		/// user's postseason team.
+		/// </summary>
+		private static eTeam EnterPostseason(ScreenScene scene)
+		{
+			scene.Frames(1);
+			ScreenScene.LoadTexts(kEnglish);
+			GlobalData.Instance.Session.RetrieveProfiles(Device.UnityInputDevice1);
+			scene.Frames(1);
+			GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
+			return GlobalData.Instance.Session.MainUser.GameProgress.ActivePostseason.ChosenUserTeam;
+		}
+
+		/// <summary>
 		/// Slip PostSeasonHubCalendarObject: a played game shows the winner's score first, as the
 		/// season hub does, also when the user's team lost at home.
 		/// </summary>
@@ -182,12 +196,7 @@ namespace Game.Tests
 		{
 			using (ScreenScene scene = new ScreenScene())
 			{
-				scene.Frames(1);
-				ScreenScene.LoadTexts(kEnglish);
-				GlobalData.Instance.Session.RetrieveProfiles(Device.UnityInputDevice1);
-				scene.Frames(1);
-				GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
-				eTeam userTeam = GlobalData.Instance.Session.MainUser.GameProgress.ActivePostseason.ChosenUserTeam;
+				eTeam userTeam = EnterPostseason(scene);
 
 				GameObject tile = ScreenScene.Spawn("UIPrefabs/Renderers/PostSeasonHubCalendarObject");
 				tile.GetComponent<PostSeasonHubCalendarObject>().SetObjectData(new PostSeasonHubCalendarData
@@ -213,12 +222,7 @@ namespace Game.Tests
 		{
 			using (ScreenScene scene = new ScreenScene())
 			{
-				scene.Frames(1);
-				ScreenScene.LoadTexts(kEnglish);
-				GlobalData.Instance.Session.RetrieveProfiles(Device.UnityInputDevice1);
-				scene.Frames(1);
-				GlobalData.Instance.GameSetup.GameMode = eGameMode.Postseason;
-				eTeam userTeam = GlobalData.Instance.Session.MainUser.GameProgress.ActivePostseason.ChosenUserTeam;
+				eTeam userTeam = EnterPostseason(scene);
 
 				PostSeasonHubCalendarObject tile = ScreenScene.Spawn("UIPrefabs/Renderers/PostSeasonHubCalendarObject").GetComponent<PostSeasonHubCalendarObject>();
 				tile.SetObjectData(new PostSeasonHubCalendarData
