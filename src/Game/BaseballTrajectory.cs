@@ -256,8 +256,8 @@ namespace Game
 
         /// <summary>
         /// The limit is passed when the path start and the given point, both on the ground (x, z),
-        /// lie on opposite sides of the limit point. That makes the dot product of their offsets from it negative; touching
-        /// gives 0 and is not a pass.
+        /// lie on opposite sides of the limit point. That makes the dot product of their offsets
+        /// from it negative; touching gives 0 and is not a pass.
         /// </summary>
         private bool PassedLimit(Vector2 subStartPos)
         {
